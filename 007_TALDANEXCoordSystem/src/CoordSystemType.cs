@@ -1,0 +1,19 @@
+using TALDANEX.Entities.Geometries;
+
+namespace TALDANEX.CoordSystem
+{
+    /// <summary>
+    /// 坐标系类型
+    /// </summary>
+    public enum CoordSystemType
+    {
+        /// <summary>
+        /// 地理坐标系
+        /// </summary>
+        Geographic,
+        /// <summary>
+        /// 投影坐标系
+        /// </summary>
+        Projection
+    }
+}

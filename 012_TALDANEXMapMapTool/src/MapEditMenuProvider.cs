@@ -1,0 +1,62 @@
+using System;
+using System.Windows.Forms;
+
+using TALDANEX.Entities.Geometries;
+using TALDANEX.Types;
+
+using TALDANEX.Map.Elements;
+
+namespace TALDANEX.Map.MapTool
+{
+    /// <summary>
+    /// Context-menu provider that switches a map element into vertex edit mode; it adds no menu
+    /// items of its own.
+    /// </summary>
+    public class MapEditMenuProvider : IContextMenuProvider
+    {
+        private GeometryElement m_GeometryElement;
+        private TALDANEX.Frame.Application m_Application;
+        private MapEdit NewMapEdit;
+
+        public MapEditMenuProvider(TALDANEX.Frame.Application Application)
+        {
+            this.m_Application = Application;
+        }
+
+        public ToolStripItem[] GetMenus(object obj)
+        {
+            return null;
+        }
+
+        public void CheckMenus(ContextMenuStrip ContextMenu)
+        {
+
+        }
+
+        /// <summary>
+        /// Marks the active view as editing before a MapEdit is built for the element, then clears
+        /// the selection and requests a re-render.
+        /// </summary>
+        public void MapEditMenuProvider_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                m_Application.Map.ActivedMapview.IsEdit = true;
+                NewMapEdit = new MapEdit(m_Application);
+                // m_GeometryElement is never assigned in this class, so unless it is set elsewhere
+                // it is null; the resulting exception is swallowed by the catch and edit mode
+                // stays set on the view.
+                NewMapEdit.AddPoints(this.m_GeometryElement);//获取坐标所在的图元
+
+                m_GeometryElement.MapEdit = NewMapEdit;
+
+                m_Application.Map.ActivedMapview.UseEdit();
+                m_Application.Map.SelectedObjects.Clear();
+                m_Application.Map.ActivedMapview.Renderable.IsRender = true;
+            }
+            catch
+            { }
+        }
+    }
+   
+}

@@ -1,0 +1,23 @@
+using System.Windows.Forms;
+
+using TALDANEX.Frame;
+using TALDANEX.Types;
+
+namespace TALDANEX.Plugin.FeatureToolTip
+{
+    /// <summary>
+    /// Entry point the host uses to find plugins in this assembly. It exposes the single tooltip
+    /// plugin.
+    /// </summary>
+    class ToolTipPluginAssemblyLoaded : AssemblyPluginLoadAttribute
+    {
+        public override IPlugin[] GetPlugins()
+        {
+            IPlugin[] pPlugin = new IPlugin[1];
+
+            pPlugin[0] = new ToolTipPlugin();
+
+            return pPlugin;
+        }
+    }
+}
