@@ -60,11 +60,10 @@ namespace TALDANEX.GPS
                 }
                 else
                 {
-                    // Latitude is "ddmm.mmmm": two degree digits, then minutes, and the minutes
-                    // part must be at least seven characters. For example, "3015.1234" gives 30 +
-                    // 15.1234/60 = 30.25206 degrees. A shorter minutes part throws and is caught
-                    // below.
-                    this.Gpgga.Latitude = double.Parse(S.Split(new char[] { ',' })[2].Substring(0, 2)) + (double.Parse(S.Split(new char[] { ',' })[2].Substring(2, 7)) / 60.0);
+                    // Latitude is "ddmm.mmmm": two degree digits, then the minutes with any number
+                    // of decimals. For example, "3015.1234" gives 30 + 15.1234/60 = 30.25206
+                    // degrees.
+                    this.Gpgga.Latitude = double.Parse(S.Split(new char[] { ',' })[2].Substring(0, 2)) + (double.Parse(S.Split(new char[] { ',' })[2].Substring(2)) / 60.0);
                 }
                 this.Gpgga.Hemishere_lat = S.Split(new char[] { ',' })[3];
                 if (S.Split(new char[] { ',' })[4] == "")
@@ -75,7 +74,7 @@ namespace TALDANEX.GPS
                 {
                     // Longitude is "dddmm.mmmm" with three degree digits. For example,
                     // "12030.5000" gives 120 + 30.5/60 = 120.50833 degrees.
-                    this.Gpgga.Longitude = double.Parse(S.Split(new char[] { ',' })[4].Substring(0, 3)) + (double.Parse(S.Split(new char[] { ',' })[4].Substring(3, 7)) / 60.0);
+                    this.Gpgga.Longitude = double.Parse(S.Split(new char[] { ',' })[4].Substring(0, 3)) + (double.Parse(S.Split(new char[] { ',' })[4].Substring(3)) / 60.0);
                 }
             }
             catch
@@ -192,7 +191,7 @@ namespace TALDANEX.GPS
                     // Degrees-and-minutes are converted to radians. For example, "3015.1234" gives
                     // 30.25206 degrees × π/180 ≈ 0.52800 rad. The sign is not applied, so the
                     // hemisphere letter must be read alongside it.
-                    this.Gpgll.Latitude = ((double.Parse(S.Split(new char[] { ',' })[1].Substring(0, 2)) + (double.Parse(S.Split(new char[] { ',' })[1].Substring(2, 7)) / 60.0)) * Pi) / 180.0;
+                    this.Gpgll.Latitude = ((double.Parse(S.Split(new char[] { ',' })[1].Substring(0, 2)) + (double.Parse(S.Split(new char[] { ',' })[1].Substring(2)) / 60.0)) * Pi) / 180.0;
                 }
                 this.Gpgll.Hemishere_lat = S.Split(new char[] { ',' })[2];
                 if (S.Split(new char[] { ',' })[3] == "")
@@ -201,7 +200,7 @@ namespace TALDANEX.GPS
                 }
                 else
                 {
-                    this.Gpgll.Longitude = ((double.Parse(S.Split(new char[] { ',' })[3].Substring(0, 3)) + (double.Parse(S.Split(new char[] { ',' })[3].Substring(3, 7)) / 60.0)) * Pi) / 180.0;
+                    this.Gpgll.Longitude = ((double.Parse(S.Split(new char[] { ',' })[3].Substring(0, 3)) + (double.Parse(S.Split(new char[] { ',' })[3].Substring(3)) / 60.0)) * Pi) / 180.0;
                 }
             }
             catch
@@ -339,22 +338,22 @@ namespace TALDANEX.GPS
         }
 
         /// <summary>
-        /// Each GSV sentence carries up to four satellites. They are appended to m_Satinfo at the
-        /// running index i, so twelve satellites fill the array over three sentences.
+        /// Each GSV sentence carries up to four satellites. They are written to m_Satinfo at the
+        /// slots of the sentence's number, so twelve satellites fill the array over three sentences.
         /// </summary>
         private void GPGSVtransinfo(string S)
         {
             try
             {
-                // The index wraps before writing. It only ever advances by 4 from 0, so it takes
-                // the values 0, 4 and 8, and the four writes below stay within the 12 slots.
+                // The index wraps before writing, so the four writes below stay within the 12 slots.
                 if (this.i >= 12)
                 {
                     this.i = 0;
                 }
+                // Satellites this sentence does not carry are left at 0.
+                this.Gpgsv = new GPGSV();
                 // Fields 1 to 3 are the total number of GSV sentences, this sentence's number, and
-                // the satellites in view. They are stored but not used to place entries, so the
-                // slot depends only on how many GSV sentences have arrived.
+                // the satellites in view. The sentence's number places its entries.
                 if (S.Split(new char[] { ',' })[1] == "")
                 {
                     this.Gpgsv.SenNum = 0;
@@ -370,6 +369,7 @@ namespace TALDANEX.GPS
                 else
                 {
                     this.Gpgsv.LocalSVNum = int.Parse(S.Split(new char[] { ',' })[2]);
+                    this.i = (this.Gpgsv.LocalSVNum - 1) * 4 % 12;
                 }
                 if (S.Split(new char[] { ',' })[3] == "")
                 {
@@ -414,8 +414,8 @@ namespace TALDANEX.GPS
                     this.Gpgsv.SNR1 = int.Parse(S.Split(new char[] { ',' })[7].Split(new char[] { '*' })[0]);
                 }
                 // If the sentence has fewer than four satellites, the missing index throws and is
-                // caught. The unparsed satellites keep their values from the previous GSV
-                // sentence, and those values are still copied into m_Satinfo below.
+                // caught. The unparsed satellites stay at 0, and those values are still copied
+                // into m_Satinfo below.
                 if (S.Split(new char[] { ',' })[8] == "")
                 {
                     this.Gpgsv.PRNCode2 = 0;
@@ -579,7 +579,7 @@ namespace TALDANEX.GPS
                 }
                 else
                 {
-                    this.Gprmc.Latitude = ((double.Parse(S.Split(new char[] { ',' })[3].Substring(0, 2)) + (double.Parse(S.Split(new char[] { ',' })[3].Substring(2, 7)) / 60.0)) * 3.1415926535897931) / 180.0;
+                    this.Gprmc.Latitude = ((double.Parse(S.Split(new char[] { ',' })[3].Substring(0, 2)) + (double.Parse(S.Split(new char[] { ',' })[3].Substring(2)) / 60.0)) * 3.1415926535897931) / 180.0;
                 }
                 this.Gprmc.Hemishere_lat = S.Split(new char[] { ',' })[4];
                 if (S.Split(new char[] { ',' })[5] == "")
@@ -588,7 +588,7 @@ namespace TALDANEX.GPS
                 }
                 else
                 {
-                    this.Gprmc.Longitude = ((double.Parse(S.Split(new char[] { ',' })[5].Substring(0, 3)) + (double.Parse(S.Split(new char[] { ',' })[5].Substring(3, 7)) / 60.0)) * 3.1415926535897931) / 180.0;
+                    this.Gprmc.Longitude = ((double.Parse(S.Split(new char[] { ',' })[5].Substring(0, 3)) + (double.Parse(S.Split(new char[] { ',' })[5].Substring(3)) / 60.0)) * 3.1415926535897931) / 180.0;
                 }
                 this.Gprmc.Hemishere_log = S.Split(new char[] { ',' })[6];
                 if (S.Split(new char[] { ',' })[7] == "")
@@ -895,7 +895,7 @@ namespace TALDANEX.GPS
                 }
                 else
                 {
-                    this.Pgrmf.Time = S.Split(new char[] { ',' })[4].Substring(4, 2) + ":" + S.Split(new char[] { ',' })[4].Substring(2, 2) + ":" + S.Split(new char[] { ',' })[4].Substring(0, 2);
+                    this.Pgrmf.Time = S.Split(new char[] { ',' })[4].Substring(0, 2) + ":" + S.Split(new char[] { ',' })[4].Substring(2, 2) + ":" + S.Split(new char[] { ',' })[4].Substring(4, 2);
                 }
                 if (S.Split(new char[] { ',' })[5] == "")
                 {
@@ -911,7 +911,7 @@ namespace TALDANEX.GPS
                 }
                 else
                 {
-                    this.Pgrmf.Latitude = ((double.Parse(S.Split(new char[] { ',' })[6].Substring(0, 2)) + (double.Parse(S.Split(new char[] { ',' })[6].Substring(2, 7)) / 60.0)) * 3.1415926535897931) / 180.0;
+                    this.Pgrmf.Latitude = ((double.Parse(S.Split(new char[] { ',' })[6].Substring(0, 2)) + (double.Parse(S.Split(new char[] { ',' })[6].Substring(2)) / 60.0)) * 3.1415926535897931) / 180.0;
                 }
                 this.Pgrmf.Hemishere_lat = S.Split(new char[] { ',' })[7];
                 if (S.Split(new char[] { ',' })[8] == "")
@@ -920,7 +920,7 @@ namespace TALDANEX.GPS
                 }
                 else
                 {
-                    this.Pgrmf.Longitude = ((double.Parse(S.Split(new char[] { ',' })[8].Substring(0, 3)) + (double.Parse(S.Split(new char[] { ',' })[8].Substring(3, 7)) / 60.0)) * 3.1415926535897931) / 180.0;
+                    this.Pgrmf.Longitude = ((double.Parse(S.Split(new char[] { ',' })[8].Substring(0, 3)) + (double.Parse(S.Split(new char[] { ',' })[8].Substring(3)) / 60.0)) * 3.1415926535897931) / 180.0;
                 }
             }
             catch
@@ -1170,6 +1170,21 @@ namespace TALDANEX.GPS
         /// characters throw. Unlisted types, including other talker IDs such as GN, are ignored.
         /// </summary>
         public void Transinfo(string S)
+        {
+            // Numbers in a sentence always use '.', whatever the machine's culture.
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            try
+            {
+                this.TransinfoByKey(S);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        private void TransinfoByKey(string S)
         {
             string key = S.Substring(1, 5);
             switch (key)
