@@ -61,7 +61,7 @@ namespace TALDANEX.Entities.MapEntities
                         // The sheet collection is returned as a byte array built by ObjectToVar,
                         // not as the live collection, so a caller's changes to it do not reach
                         // this map.
-                        MapEntityPublicUnit.ObjectToVar(ref temp_Variant, this.Sheets);
+                        MapEntityPublicUnit.ObjectToVar(ref temp_Variant, this.Sheets, null, Factory.faNotFactory);
                         return temp_Variant;
                     }
                 case "COORDINATESYSID":
@@ -91,7 +91,7 @@ namespace TALDANEX.Entities.MapEntities
                     {
                         byte[] temp_Variant;                                             
                         temp_Variant = null;
-                        MapEntityPublicUnit.ObjectToVar(ref temp_Variant, this.SheetGroups);
+                        MapEntityPublicUnit.ObjectToVar(ref temp_Variant, this.SheetGroups, null, Factory.faNotFactory);
                         return temp_Variant;
                     }
                 default:
@@ -140,7 +140,7 @@ namespace TALDANEX.Entities.MapEntities
                 case "SHEETS":
                     // The bytes are loaded into the existing Sheets collection, because the
                     // property has no setter to replace it.
-                    MapEntityPublicUnit.VarToObject((byte[])AttrValue, this.Sheets);
+                    MapEntityPublicUnit.VarToObject((byte[])AttrValue, this.Sheets, Factory.faNotFactory);
                     break;
                 case "COORDINATESYSID":
                     this.CoordinateSysID = AttrValue.ToString();
@@ -169,7 +169,7 @@ namespace TALDANEX.Entities.MapEntities
                     this.SimpleMap = AttrValue;
                     break;
                 case "SHEETGROUPS":
-                    MapEntityPublicUnit.VarToObject((byte[])AttrValue, this.SheetGroups);
+                    MapEntityPublicUnit.VarToObject((byte[])AttrValue, this.SheetGroups, Factory.faNotFactory);
                     break;
                 default:
                     m_Properties.SetValueByName(AttrName, AttrValue);
@@ -240,7 +240,7 @@ namespace TALDANEX.Entities.MapEntities
             this.m_YLow = TempReader.ReadDouble();
             this.m_Scale = TempReader.ReadDouble();
             this.m_CoordinateSysID = TempReader.ReadString();
-            this.m_CoordinateSysType = (CSPointConstants)TempReader.ReadInt32();
+            this.m_CoordinateSysType = (TALDANEX.Entities.Geometries.CSPointConstants)TempReader.ReadInt32();
             // Sheets are loaded into the existing collection, so any entries it already holds may
             // remain unless that collection clears itself first.
             m_Sheets.LoadFromStream(AStream);

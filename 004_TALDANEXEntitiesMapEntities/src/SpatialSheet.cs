@@ -53,7 +53,7 @@ namespace TALDANEX.Entities.MapEntities
                         byte[] temp_Variant;
                         temp_Variant = null;
                         // The entries are returned as a byte array, not as the live collection.
-                        MapEntityPublicUnit.ObjectToVar(ref temp_Variant, this.SheetEntries);
+                        MapEntityPublicUnit.ObjectToVar(ref temp_Variant, this.SheetEntries, null, Factory.faNotFactory);
                         return temp_Variant;
                     }
                 case "FEATURECLASSID":
@@ -69,7 +69,7 @@ namespace TALDANEX.Entities.MapEntities
             switch (AttrName.ToUpper())
             {
                 case "SHEETENTRIES":
-                    MapEntityPublicUnit.VarToObject((byte[])AttrValue, this.SheetEntries);
+                    MapEntityPublicUnit.VarToObject((byte[])AttrValue, this.SheetEntries, Factory.faNotFactory);
                     break;
                 case "FEATURECLASSID":
                     // VarDataReader.ToString does the conversion, in place of a direct cast.

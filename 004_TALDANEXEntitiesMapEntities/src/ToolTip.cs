@@ -78,7 +78,7 @@ namespace TALDANEX.Entities.MapEntities
                 case "TOOLTIPENTRIES":
                     // The bytes are loaded into the existing entry collection, because the
                     // property has no setter.
-                    MapEntityPublicUnit.VarToObject((byte[])AttrValue, this.ToolTipEntries);
+                    MapEntityPublicUnit.VarToObject((byte[])AttrValue, this.ToolTipEntries, Factory.faNotFactory);
                     break;
                 default:
                     m_Properties.SetValueByName(AttrName, AttrValue);
@@ -107,7 +107,7 @@ namespace TALDANEX.Entities.MapEntities
                     {
                         byte[] temp_Variant;
                         temp_Variant = null;
-                        MapEntityPublicUnit.ObjectToVar(ref temp_Variant, this.ToolTipEntries);
+                        MapEntityPublicUnit.ObjectToVar(ref temp_Variant, this.ToolTipEntries, null, Factory.faNotFactory);
                         return temp_Variant; 
                     }
                 // An unmatched name returns the list of all custom property names, not the value

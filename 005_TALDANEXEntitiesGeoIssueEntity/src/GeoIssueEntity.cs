@@ -754,7 +754,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
             {
                 // For field definitions, the caller's own object is filled in place and null is
                 // returned. The result must be read from vObject, not from the return value.
-                case Factory.FieldDefsFactory:
+                case Factory.faNotFactory:
                     {
                         ((EntityObject)vObject).LoadFromStream(mStream);
                         mStream.Dispose();
@@ -763,25 +763,25 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 // Here vObject must be a GeometryFactory instance, and for DSKeyFactory a
                 // DSFactory. Style and Condition use static loaders, so vObject is not used for
                 // them.
-                case Factory.GeometryFactory:
+                case Factory.faGeometry:
                     {
                         Geometry vGeo = ((GeometryFactory)vObject).LoadGeometry(mStream);
                         mStream.Dispose();
                         return vGeo;
                     }
-                case Factory.StyleFactory:
+                case Factory.faStyle:
                     {
                         Style vStyle = StyleFactory.LoadStyle(mStream);
                         mStream.Dispose();
                         return vStyle;
                     }
-                case Factory.ConditionFactory:
+                case Factory.faCondition:
                     {
                         Condition vCondition = ConditionFactory.LoadCondition(mStream);
                         mStream.Dispose();
                         return vCondition;
                     }
-                case Factory.DSKeyFactory:
+                case Factory.faDSKey:
                     {
                         DSKey vValue = ((DSFactory)vObject).LoadDS(mStream);
                         mStream.Dispose();
