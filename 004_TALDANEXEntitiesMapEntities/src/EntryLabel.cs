@@ -106,8 +106,8 @@ namespace TALDANEX.Entities.MapEntities
             // therefore read only after that block has been consumed.
             m_Visible = BinaryReader.ReadAnsiBoolean();
             m_ByScale = BinaryReader.ReadAnsiBoolean();
-            m_MaxScale = BinaryReader.ReadDouble();
             m_MinScale = BinaryReader.ReadDouble();
+            m_MaxScale = BinaryReader.ReadDouble();
 
             // Any nonzero flag means geometry follows. When the flag is zero, an existing
             // m_StaticLabel is kept as it is rather than cleared. The style is likewise kept when

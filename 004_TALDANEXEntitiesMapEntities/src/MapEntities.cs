@@ -886,9 +886,7 @@ namespace TALDANEX.Entities.MapEntities
             tw.Write(m_MetaClassName);
             count = this.Count;
             tw.Write(count);
-            // The loop bound is count - 1, so one rule fewer than the written count is saved. For
-            // count 3, rules 0 and 1 are written after the 3.
-            for (int iLoop = 0; iLoop < count - 1; iLoop++)
+            for (int iLoop = 0; iLoop < count; iLoop++)
             {
                 ((MapRule)m_ObjectList[this.GetIntIndex(iLoop)]).SaveToStream(AStream);
             }
@@ -904,9 +902,7 @@ namespace TALDANEX.Entities.MapEntities
 
             count = tr.ReadInt32();
             m_ObjectList.Clear();
-            // The load loop uses the same count - 1 bound as SaveToStream, so the count read here
-            // and the number of rules read agree only with this class's own save.
-            for (int iLoop = 0; iLoop < count - 1; iLoop++)
+            for (int iLoop = 0; iLoop < count; iLoop++)
             {
                 mapRule = new MapRule();
                 mapRule.LoadFromStream(AStream);
@@ -930,13 +926,7 @@ namespace TALDANEX.Entities.MapEntities
                 IndexInt = -1;
                 for (int i = 0; i < count; i++)
                 {
-                    // Rule lookup by string casts each element to Map. Elements added by
-                    // LoadFromStream are MapRule, and the cast throws on them.
-                    if (string.Compare(MapName, ((Map)this[i]).Name) == 0)
-                    {
-                        IndexInt = i;
-                    }
-                    if (string.Compare(MapName, ((Map)this[i]).ObjectID) == 0)
+                    if (string.Compare(MapName, this[i].ObjectID) == 0)
                     {
                         IndexInt = i;
                     }

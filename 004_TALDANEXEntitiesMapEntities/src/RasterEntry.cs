@@ -79,9 +79,7 @@ namespace TALDANEX.Entities.MapEntities
         public override void LoadFromStream(Stream AStream)
         {
             TALDANEXEncodingReader aReader = new TALDANEXEncodingReader(AStream);
-            // This uses Read() while the matching write is an int; the cast to EntiretyTypeEnum
-            // relies on Read() consuming the same width that Write((int)) produced.
-            m_IsEntirety = (EntiretyTypeEnum)aReader.Read();
+            m_IsEntirety = (EntiretyTypeEnum)aReader.ReadInt32();
             this.m_ObjectID = aReader.ReadAnsiString();
             this.m_MetaClassName = aReader.ReadAnsiString();
             this.m_Properties.LoadFromStream(AStream);

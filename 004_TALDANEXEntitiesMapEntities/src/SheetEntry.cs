@@ -264,7 +264,7 @@ namespace TALDANEX.Entities.MapEntities
 				case "CONDITION":
 					byte[] ConditionBuffer = null;
 					ConditionFactory ConditionFactory = new ConditionFactory();
-					MapEntityPublicUnit.ObjectToVar(ref ConditionBuffer,null,ConditionFactory, Factory.faCondition);
+					MapEntityPublicUnit.ObjectToVar(ref ConditionBuffer,this.m_Condition,ConditionFactory, Factory.faCondition);
 					return ConditionBuffer;
 				// The tooltip, the rule group and the label are returned as serialized byte
 				// arrays, the form SetAttrByName accepts for the same names.

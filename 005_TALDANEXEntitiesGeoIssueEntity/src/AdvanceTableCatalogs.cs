@@ -1104,10 +1104,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 l = -1;
                 for (Int32 j = 0; j < i; j++)
                 {
-                    // Matching casts each page to ElementAction, so pages that are not
-                    // ElementAction give null and throw NullReferenceException when their ObjectID
-                    // is read.
-                    if (String.Compare(sValue, (this[j] as ElementAction).ObjectID) == 0)
+                    if (String.Compare(sValue, (this[j] as IssuePage).ObjectID) == 0)
                         l = j;
                 }
                 // String.Format uses the identifier as the format string, so the message is the

@@ -29,11 +29,9 @@ namespace TALDANEX.Entities.GeoIssueEntity
             {
                 string IDStr = (string)Index;
                 I = -1;
-                for (int i = 0; i < FCount - 1; i++)
+                for (int i = 0; i < FCount; i++)
                 {
-                    // A string index is resolved only for the ID "0". Any other string returns -1
-                    // instead of throwing.
-                    if ((IDStr == "0") && (GetIntIndex(i) == 0))//此处的ID对应这FunQueriesItem的名称，如果为0，及返回
+                    if (IDStr == FFunQueries[i].ObjectID)//此处的ID对应这FunQueriesItem的名称
                     {
                         I = i;
                         break;

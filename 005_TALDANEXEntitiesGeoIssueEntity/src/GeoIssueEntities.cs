@@ -935,14 +935,14 @@ namespace TALDANEX.Entities.GeoIssueEntity
 			lvStream.Write(m_MetaClassName);
 			//标识信息
 			lvStream.Write(m_ObjectID);
-			lvStream.Write(m_ParaDirection);
 			//用户自定义数据
 			this.m_Properties.SaveToStream(AStream);
 			lvStream.Write(m_ParaName);
+			lvStream.Write(m_ParaType);
 			lvStream.Write(m_ParaOrder);
 			lvStream.Write(m_ParaPrecition);
 			lvStream.Write(m_ParaSize);
-			lvStream.Write(m_ParaType);
+			lvStream.Write(m_ParaDirection);
 			lvStream.Write(m_ParaValue);
 		}
 		#endregion
@@ -1268,7 +1268,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
 			for(int i=0;i<lvCount;i=i+1)
 			{
 				lvDSFactory=new DSFactory();
-				lvDSFactory.LoadDS(AStream);
+				lvDSFactory.SaveDS(AStream,m_DSKeys[i]);
 				lvDSFactory=null;
 			}
 		}

@@ -193,7 +193,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
             }
             m_DBID = Reader.ReadAnsiString();
         }
-        public DSFormat DoGet_DSFormat()
+        public virtual DSFormat DoGet_DSFormat()
         {
             return m_DSFormat;
         }
@@ -403,6 +403,23 @@ namespace TALDANEX.Entities.GeoIssueEntity
 
         public void DoSaveToStream(Stream AStream)
         {
+            TALDANEXEncodingWriter Writer = new TALDANEXEncodingWriter(AStream);
+            Writer.WriteAnsiString(m_ObjectID);
+            Writer.Write((int)m_IsEntirety);
+            Writer.WriteAnsiString(m_MetaClassName);
+            m_Properties.SaveToStream(AStream);
+            Writer.WriteAnsiString(m_DSName);
+            Writer.Write((int)m_DSFormat);
+            Writer.WriteAnsiBoolean(m_DBKey == null);
+            if (m_DBKey != null)
+                m_DBKey.SaveToStream(AStream);
+            Writer.WriteAnsiString(m_FromSect);
+            Writer.WriteAnsiString(m_GroupbySect);
+            Writer.WriteAnsiString(m_HavingSect);
+            Writer.WriteAnsiString(m_SelectSect);
+            Writer.WriteAnsiString(m_WhereSect);
+            Writer.WriteAnsiString(m_OrderbySect);
+            Writer.WriteAnsiString(m_DBID);
         }
         /// <summary>
         /// Read order for this class: ID, entirety int, meta class name, custom properties, name,
@@ -445,7 +462,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
         /// <summary>
         /// A SQL data source always reports SQLSentence from here, whatever m_DSFormat holds.
         /// </summary>
-        public DSFormat DoGet_DSFormat()
+        public override DSFormat DoGet_DSFormat()
         {
             return DSFormat.SQLSentence;
         }
@@ -674,7 +691,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 iIndex = -1;
                 for (int i = 0; i < iCount; i++)
                 {
-                    if (string.Compare(aName, ((ElementAction)this[i]).ObjectID) == 0)
+                    if (string.Compare(aName, ((SJJInfo)this[i]).ObjectID) == 0)
                         iIndex = i;
                 }
                 if (iIndex < 0)
@@ -731,7 +748,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
             int iCount = m_SJJInfos.Count;
             oWriter.Write(m_MetaClassName);
             oWriter.Write(iCount);
-            for (int i = 0; i < iCount - 1; i++)
+            for (int i = 0; i < iCount; i++)
             {
                 ((SJJInfo)this[i]).SaveToStream(AStream);
             }
@@ -745,7 +762,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
             AnsiEncodingReader oReader = new AnsiEncodingReader(AStream );
             m_MetaClassName=oReader.ReadString();
             int iCount=oReader.ReadInt32();
-            for (int i = 0; i < iCount - 1; i++)
+            for (int i = 0; i < iCount; i++)
             {
                 SJJInfo aSJJ = new SJJInfo();
                 aSJJ.LoadFromStream(AStream);
@@ -1158,7 +1175,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 iIndex=-1;
                 for (int i = 0; i < iCount; i++)
                 {
-                    if (string.Compare(aName, ((HelpHyperLink)this[i]).ObjectID) == 0)
+                    if (string.Compare(aName, ((AttrExtendRelation)this[i]).ObjectID) == 0)
                         iIndex = i;
                 }
                 if (iIndex < 0)
@@ -1174,7 +1191,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
         {
             if (IsValidElement  (Value))
 	        {
-                 m_AttrRelations.Add ((HelpTreeNode)Value) ;
+                 m_AttrRelations.Add ((AttrExtendRelation)Value) ;
 	        }
         }
         public override void Clear()
@@ -1196,7 +1213,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
         {
             if (IsValidElement  (Value))
 	        {
-                m_AttrRelations.Insert(GetIntIndex (Index),(HelpTreeNode)Value);
+                m_AttrRelations.Insert(GetIntIndex (Index),(AttrExtendRelation)Value);
 	        }
         }
 
@@ -1213,7 +1230,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
 
         public override GeneralObject this[object Index]
         {
-            get { return  (HelpTreeNode)m_AttrRelations[GetIntIndex(Index)]; }
+            get { return  (AttrExtendRelation)m_AttrRelations[GetIntIndex(Index)]; }
         }
 
         public override string GetTypeName()

@@ -93,10 +93,10 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 Index1 = -1;
                 for (i1 = 0; i1 < Count; ++i1)
                 {
-                    // Elements are cast to HelpHyperLink for the ObjectID comparison. The match is
+                    // The match is
                     // case-sensitive, and when IDs repeat the last match wins because the loop
                     // does not stop early.
-                    if (string.Compare(str1, ((HelpHyperLink)(this[i1])).ObjectID) == 0)
+                    if (string.Compare(str1, ((HelpTreeNode)(this[i1])).ObjectID) == 0)
                         Index1 = i1;
                 }
                 // An unknown string ID throws, so Delete, Insert and the indexer never get a

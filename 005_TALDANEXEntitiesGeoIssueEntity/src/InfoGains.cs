@@ -35,9 +35,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 i = -1;
                 for (int j = 0; j <= size - 1; j++)
                 {
-                    // Only the string "0" can match, and then only when the list is non-empty,
-                    // giving index 0.
-                    if (Id == "0" && GetIntIndex(j) == 0)
+                    if (Id == m_InfoGains[j].ObjectID)
                     {
                         i = j;
                         break;

@@ -43,15 +43,13 @@ namespace TALDANEX.Entities.GeoIssueEntity
             }
             else if (Index.GetType() == typeof(string))
             {
-                // String lookup casts every item to ElementAction, so any item of another type
-                // throws InvalidCastException.
                 int i = this.Count;
                 string ID = (string)Index;
                 int index = -1;
                 for (int j = 0; j <= i - 1; j++)
                 {
                     // No break, so with duplicate IDs the last match wins.
-                    if (string.Compare(ID, ((ElementAction)this[j]).ObjectID) == 0)
+                    if (string.Compare(ID, ((IssueElement)this[j]).ObjectID) == 0)
                         index = j;
                 }
                 // A missing ID throws rather than returning -1.

@@ -85,9 +85,6 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 Writer.WriteAnsiBoolean(Value);
                 m_DBKey.SaveToStream(AStream);
             }
-            // These two strings and the parameter set are written here, but DoLoadFromStream does
-            // not read them and goes straight to DBID after the DBKey, so save and load do not
-            // line up for the same bytes.
             Writer.WriteAnsiString(m_SPName);
             Writer.WriteAnsiString(m_ResultType);
             if (m_SPParas == null)
@@ -132,13 +129,18 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 // before DBID is read.
                 m_DBKey.LoadFromStream(AStream);
             }
+            m_SPName = Reader.ReadAnsiString();
+            m_ResultType = Reader.ReadAnsiString();
+            m_SPParas = Reader.ReadAnsiBoolean() ? null : new SPParas();
+            if (m_SPParas != null)
+                m_SPParas.LoadFromStream(AStream);
             m_DBID = Reader.ReadAnsiString();
         }
         /// <summary>
         /// 该类中内部的方法，[能获得]数据格式
         /// </summary>
         /// <returns>数据格式</returns>
-        public DSFormat DoGet_DSFormat()
+        public override DSFormat DoGet_DSFormat()
         {
             // This always returns SPSentence, regardless of the DSFormat property.
             return DSFormat.SPSentence;

@@ -614,7 +614,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
             this.m_IsEntirety = (EntiretyTypeEnum)m_PositionLoader.ReadInt32();
             this.m_ObjectID = m_PositionLoader.ReadAnsiString();
             this.m_MetaClassName = m_PositionLoader.ReadAnsiString();
-            m_Properties.SaveToStream_SpectialSplice(AStream);
+            m_Properties.LoadFromStream_SpectialSplice(AStream);
             this.m_SplicelTitle=m_PositionLoader.ReadAnsiString();
             IsNull = m_PositionLoader.ReadUnicodeBoolean();
             if(IsNull)
