@@ -10,6 +10,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 高级显示分表控制配置列表
     /// </summary>
+    [Serializable]
     public class AdvanceTableCatalogs : CollectionObject
     {
         private List<AdvanceTableCatalog> m_AdvCatas = new List<AdvanceTableCatalog>();
@@ -159,6 +160,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 特征值统计配置列表
     /// </summary>
+    [Serializable]
     public class SpecialtyStats : CollectionObject
     {
         private String m_MetaClassName;
@@ -297,6 +299,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 用于SPVIEW部分对象的封装。
     /// </summary>
+    [Serializable]
     public class SPDSS : CollectionObject
     {
         private List<SQLDS> m_SQLDSS = new List<SQLDS>();
@@ -432,6 +435,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 帮助快速链接列表。
     /// </summary>
+    [Serializable]
     public class HelpHyperLinks : CollectionObject
     {
         private String m_MetaClassName;
@@ -576,6 +580,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 功能查询参数配置列表
     /// </summary>
+    [Serializable]
     public class FunQueryParams : CollectionObject
     {
         private List<FunQueryParam> m_List = new List<FunQueryParam>();
@@ -700,6 +705,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 外部链接
     /// </summary>
+    [Serializable]
     public class ExteriorLink : GeneralObject      
     {
         private String m_ObjectID;
@@ -938,6 +944,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 规则查询参数样式配置
     /// </summary>
+    [Serializable]
     public class SPParas : CollectionObject
     {
         private List<SPPara> m_SPParas = new List<SPPara>();
@@ -1077,6 +1084,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 类仅适合一散页配置，提供最基本的功能。列表的大小；添加一页，删除一页，获取一页。
     /// </summary>
+    [Serializable]
     public class IssuePages : CollectionObject
     {
         private String m_MetaClassName;

@@ -8,6 +8,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// An action bound to a map element, identified by feature class ID and element ID, with an
     /// open type.
     /// </summary>
+    [Serializable]
     public class ElementAction : GeneralObject
     {
         #region 属性变量定义

@@ -7,6 +7,7 @@ namespace TALDANEX.Entities.GeoIssueEntity //元素动作对象
     /// <summary>
     /// Collection of ElementAction items. It is saved as meta class name, count, then each item.
     /// </summary>
+    [Serializable]
     public class ElementActions : BaseEntityClass.CollectionObject
     {
         private string m_MetaClassName;

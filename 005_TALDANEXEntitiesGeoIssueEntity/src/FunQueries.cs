@@ -9,6 +9,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// Collection of FunQuery items. Its stream layout puts the count before the meta class name,
     /// the reverse of the other collections here.
     /// </summary>
+    [Serializable]
     public class FunQueries : BaseEntityClass.CollectionObject
     {
         #region FunQuery子类

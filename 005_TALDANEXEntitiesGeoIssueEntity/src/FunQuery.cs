@@ -9,6 +9,7 @@ namespace TALDANEX.Entities.GeoIssueEntity //功能查询参数对象
     /// Parameter object for a function query. It carries child queries, parameters, and two
     /// optional filter conditions, and saves them all in a fixed binary layout.
     /// </summary>
+    [Serializable]
     public class FunQuery : BaseEntityClass.GeneralObject
     {
         /// <summary>

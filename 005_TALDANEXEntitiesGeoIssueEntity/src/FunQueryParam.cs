@@ -10,6 +10,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
 	/// <summary>
 	/// 查询参数
 	/// </summary>
+    [Serializable]
     public class FunQueryParam : GeneralObject
     {
         #region 属性变量定义

@@ -139,6 +139,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
 	/// <summary>
 	/// AttrExtendRelation类
 	/// </summary>
+	[Serializable]
 	public class AttrExtendRelation : GeneralObject
 	{
 		#region 变量定义
@@ -446,6 +447,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
 	/// <summary>
 	/// SQLDSS类
 	/// </summary>
+	[Serializable]
 	public class SQLDSS : CollectionObject
 	{
 		#region 变量定义
@@ -669,6 +671,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
 	/// <summary>
 	/// SPPara类
 	/// </summary>
+	[Serializable]
 	public class SPPara : GeneralObject
 	{
 		#region Array变量定义

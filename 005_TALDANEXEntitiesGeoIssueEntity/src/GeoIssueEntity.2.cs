@@ -238,6 +238,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// A data source built from the separate parts of a SQL statement (select, from, where, order
     /// by, group by, having) together with an optional database key.
     /// </summary>
+    [Serializable]
     public class SQLDS : DSKey
     {
         private ICF m_Icf = new ICF();
@@ -528,6 +529,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// The base element with only the common fields: ID, entirety, meta class name and custom
     /// properties.
     /// </summary>
+    [Serializable]
     public class IssueElement : GeneralObject
     {
 
@@ -660,6 +662,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// A collection of SJJInfo entries kept in insertion order. An entry can be reached by int
     /// position or by its ObjectID string.
     /// </summary>
+    [Serializable]
     public class SJJInfos : CollectionObject
     {
         private string m_MetaClassName;
@@ -817,6 +820,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// One field of a dataset: SJXMC, PYDM, a field type and a display order, plus the common
     /// object fields.
     /// </summary>
+    [Serializable]
     public class SJJFieldDef : GeneralObject
     {  
         private string m_SJXMC;
@@ -1112,6 +1116,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// A collection of attribute extension relations with the same index rules as SJJInfos: int
     /// positions or ObjectID strings.
     /// </summary>
+    [Serializable]
     public class AttrExtendRelations : CollectionObject
     {
         private string m_MetaClassName;

@@ -468,6 +468,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 自定义字段信息集合
     /// </summary>
+    [Serializable]
     public class SJJFieldDefs : CollectionObject
     {
         public SJJFieldDefs()
@@ -717,6 +718,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 转换Varient的方法类
     /// </summary>
+    [Serializable]
     public class ICF
     {
 

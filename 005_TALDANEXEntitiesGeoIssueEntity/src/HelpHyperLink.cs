@@ -7,6 +7,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 帮助超链接类
     /// </summary>
+    [Serializable]
     public class HelpHyperLink : GeneralObject
     {
         #region 属性变量定义

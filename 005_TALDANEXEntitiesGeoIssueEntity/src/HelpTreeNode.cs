@@ -7,6 +7,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 帮助系统目录树节点对象
     /// </summary>
+    [Serializable]
     public class HelpTreeNode : GeneralObject
     {
         /// <summary>

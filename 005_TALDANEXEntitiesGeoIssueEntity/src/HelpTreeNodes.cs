@@ -7,6 +7,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 助手— 唤起助手团体
     /// </summary>
+    [Serializable]
     public class HelpTreeNodes : CollectionObject
     {
         #region 变量定义

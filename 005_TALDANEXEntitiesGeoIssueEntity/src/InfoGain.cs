@@ -6,6 +6,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 地理课题—[课题][图层]--信息获取信息获取
     /// </summary>
+    [Serializable]
     public class InfoGain : GeneralObject
     {
         #region 变量定义

@@ -8,6 +8,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
 	/// <summary>
 	/// 信息量集合
 	/// </summary>
+    [Serializable]
     public class InfoGains : CollectionObject
     {
         #region 变量定义

@@ -11,6 +11,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
 	/// <summary>
 	/// 上报要素集合
 	/// </summary>
+    [Serializable]
     public class IssueElements : CollectionObject
     {
         #region 变量定义

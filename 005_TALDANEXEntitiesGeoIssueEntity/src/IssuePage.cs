@@ -8,6 +8,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 问题类
     /// </summary>
+    [Serializable]
     public class IssuePage : GeneralObject
     {
         private string m_ObjectID;

@@ -6,6 +6,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 描述性类，描述某一属性信息。如：医院、商店、销售记录等
     /// </summary>
+    [Serializable]
     public class SJJInfo : GeneralObject
     {
         #region 变量定义

@@ -6,6 +6,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// <summary>
     /// 表示存储过程数据集
     /// </summary>
+    [Serializable]
     public class SPDS : DSKey
     {
         #region 变量定义

@@ -8,6 +8,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
 	/// <summary>
 	/// 地块专题统计
 	/// </summary>
+    [Serializable]
     public class SpecialtyStat : GeneralObject
     {
         #region 属性变量定义
