@@ -1065,10 +1065,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
         public override void SaveToStream(Stream AStream)
         {
             Int32 i;
-            // The header here is written with UnicodeWriter while LoadFromStream reads with
-            // AnsiEncodingReader. Round-tripping depends on both writers encoding the name the
-            // same way.
-            BinaryWriter sw = new UnicodeWriter(AStream);
+            BinaryWriter sw = new AnsiEncodingWriter(AStream);
             i = this.m_SPParas.Count;
             sw.Write(this.m_MetaClassName);
             sw.Write(i);
