@@ -193,7 +193,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
             }
             m_DBID = Reader.ReadAnsiString();
         }
-        public DSFormat DoGet_DSFormat()
+        public virtual DSFormat DoGet_DSFormat()
         {
             return m_DSFormat;
         }
@@ -238,6 +238,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// A data source built from the separate parts of a SQL statement (select, from, where, order
     /// by, group by, having) together with an optional database key.
     /// </summary>
+    [Serializable]
     public class SQLDS : DSKey
     {
         private ICF m_Icf = new ICF();
@@ -403,6 +404,23 @@ namespace TALDANEX.Entities.GeoIssueEntity
 
         public void DoSaveToStream(Stream AStream)
         {
+            TALDANEXEncodingWriter Writer = new TALDANEXEncodingWriter(AStream);
+            Writer.WriteAnsiString(m_ObjectID);
+            Writer.Write((int)m_IsEntirety);
+            Writer.WriteAnsiString(m_MetaClassName);
+            m_Properties.SaveToStream(AStream);
+            Writer.WriteAnsiString(m_DSName);
+            Writer.Write((int)m_DSFormat);
+            Writer.WriteAnsiBoolean(m_DBKey == null);
+            if (m_DBKey != null)
+                m_DBKey.SaveToStream(AStream);
+            Writer.WriteAnsiString(m_FromSect);
+            Writer.WriteAnsiString(m_GroupbySect);
+            Writer.WriteAnsiString(m_HavingSect);
+            Writer.WriteAnsiString(m_SelectSect);
+            Writer.WriteAnsiString(m_WhereSect);
+            Writer.WriteAnsiString(m_OrderbySect);
+            Writer.WriteAnsiString(m_DBID);
         }
         /// <summary>
         /// Read order for this class: ID, entirety int, meta class name, custom properties, name,
@@ -445,7 +463,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
         /// <summary>
         /// A SQL data source always reports SQLSentence from here, whatever m_DSFormat holds.
         /// </summary>
-        public DSFormat DoGet_DSFormat()
+        public override DSFormat DoGet_DSFormat()
         {
             return DSFormat.SQLSentence;
         }
@@ -511,6 +529,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// The base element with only the common fields: ID, entirety, meta class name and custom
     /// properties.
     /// </summary>
+    [Serializable]
     public class IssueElement : GeneralObject
     {
 
@@ -643,6 +662,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// A collection of SJJInfo entries kept in insertion order. An entry can be reached by int
     /// position or by its ObjectID string.
     /// </summary>
+    [Serializable]
     public class SJJInfos : CollectionObject
     {
         private string m_MetaClassName;
@@ -674,7 +694,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 iIndex = -1;
                 for (int i = 0; i < iCount; i++)
                 {
-                    if (string.Compare(aName, ((ElementAction)this[i]).ObjectID) == 0)
+                    if (string.Compare(aName, ((SJJInfo)this[i]).ObjectID) == 0)
                         iIndex = i;
                 }
                 if (iIndex < 0)
@@ -731,7 +751,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
             int iCount = m_SJJInfos.Count;
             oWriter.Write(m_MetaClassName);
             oWriter.Write(iCount);
-            for (int i = 0; i < iCount - 1; i++)
+            for (int i = 0; i < iCount; i++)
             {
                 ((SJJInfo)this[i]).SaveToStream(AStream);
             }
@@ -745,7 +765,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
             AnsiEncodingReader oReader = new AnsiEncodingReader(AStream );
             m_MetaClassName=oReader.ReadString();
             int iCount=oReader.ReadInt32();
-            for (int i = 0; i < iCount - 1; i++)
+            for (int i = 0; i < iCount; i++)
             {
                 SJJInfo aSJJ = new SJJInfo();
                 aSJJ.LoadFromStream(AStream);
@@ -800,6 +820,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// One field of a dataset: SJXMC, PYDM, a field type and a display order, plus the common
     /// object fields.
     /// </summary>
+    [Serializable]
     public class SJJFieldDef : GeneralObject
     {  
         private string m_SJXMC;
@@ -1095,6 +1116,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
     /// A collection of attribute extension relations with the same index rules as SJJInfos: int
     /// positions or ObjectID strings.
     /// </summary>
+    [Serializable]
     public class AttrExtendRelations : CollectionObject
     {
         private string m_MetaClassName;
@@ -1158,7 +1180,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 iIndex=-1;
                 for (int i = 0; i < iCount; i++)
                 {
-                    if (string.Compare(aName, ((HelpHyperLink)this[i]).ObjectID) == 0)
+                    if (string.Compare(aName, ((AttrExtendRelation)this[i]).ObjectID) == 0)
                         iIndex = i;
                 }
                 if (iIndex < 0)
@@ -1174,7 +1196,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
         {
             if (IsValidElement  (Value))
 	        {
-                 m_AttrRelations.Add ((HelpTreeNode)Value) ;
+                 m_AttrRelations.Add ((AttrExtendRelation)Value) ;
 	        }
         }
         public override void Clear()
@@ -1196,7 +1218,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
         {
             if (IsValidElement  (Value))
 	        {
-                m_AttrRelations.Insert(GetIntIndex (Index),(HelpTreeNode)Value);
+                m_AttrRelations.Insert(GetIntIndex (Index),(AttrExtendRelation)Value);
 	        }
         }
 
@@ -1213,7 +1235,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
 
         public override GeneralObject this[object Index]
         {
-            get { return  (HelpTreeNode)m_AttrRelations[GetIntIndex(Index)]; }
+            get { return  (AttrExtendRelation)m_AttrRelations[GetIntIndex(Index)]; }
         }
 
         public override string GetTypeName()
