@@ -1,6 +1,6 @@
 // Stand-in for the Oracle client System.Data.OracleClient: the Oracle server can't be had here.
 // Only the members that 008_TALDANEX calls; the work is handed on to SQLite through Mono.Data.Sqlite.
-// The Oracle connection string's Data Source is the SQLite file; Oracle's "delete T where" becomes
+// The Oracle connection string's Data Source is the SQLite file (relative to the program folder); Oracle's "delete T where" becomes
 // "delete from T where"; :name parameters stay.
 using System.Data.Common;
 using System.Text.RegularExpressions;
@@ -39,12 +39,18 @@ namespace System.Data.OracleClient
             set { m_ConnectionString = value; }
         }
 
+        public ConnectionState State
+        {
+            get { return m_Connection == null ? ConnectionState.Closed : ConnectionState.Open; }
+        }
+
         public void Open()
         {
             DbConnectionStringBuilder oraBuilder = new DbConnectionStringBuilder();
             oraBuilder.ConnectionString = m_ConnectionString;
             SqliteConnectionStringBuilder liteBuilder = new SqliteConnectionStringBuilder();
-            liteBuilder.DataSource = (string)oraBuilder["Data Source"];
+            // Like a TNS name, a relative Data Source is found beside the program.
+            liteBuilder.DataSource = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)oraBuilder["Data Source"]);
             liteBuilder.FailIfMissing = true;
             m_Connection = new SqliteConnection(liteBuilder.ConnectionString);
             m_Connection.Open();
@@ -185,14 +191,31 @@ namespace System.Data.OracleClient
 
         public int Fill(DataTable dataTable)
         {
-            using (SqliteDataAdapter adapter = new SqliteDataAdapter(SelectCommand.ToSqlite()))
-                return adapter.Fill(dataTable);
+            return Fill(null, dataTable);
         }
 
         public int Fill(DataSet dataSet)
         {
-            using (SqliteDataAdapter adapter = new SqliteDataAdapter(SelectCommand.ToSqlite()))
-                return adapter.Fill(dataSet);
+            return Fill(dataSet, null);
+        }
+
+        // Like a data adapter, Fill opens a closed connection and closes it again.
+        private int Fill(DataSet dataSet, DataTable dataTable)
+        {
+            OracleConnection connection = SelectCommand.Connection;
+            bool opened = connection != null && connection.State == ConnectionState.Closed;
+            if (opened)
+                connection.Open();
+            try
+            {
+                using (SqliteDataAdapter adapter = new SqliteDataAdapter(SelectCommand.ToSqlite()))
+                    return dataSet != null ? adapter.Fill(dataSet) : adapter.Fill(dataTable);
+            }
+            finally
+            {
+                if (opened)
+                    connection.Close();
+            }
         }
     }
 }

@@ -1,0 +1,212 @@
+-- TALDANEX 服务器数据库：元数据、服务器直接使用的表和几行初始数据（SQLite）
+-- 系统 '1' 是默认系统；各系统的数据都在服务器设置文件指定的同一个数据库文件中。
+
+-- 各系统的连接数据（ObjectID 即 SystemID）
+create table TALDANEX_DBSOURCE (OBJECTID text primary key, USERNAME text, USERPWD text, ISDEFAULT integer);
+insert into TALDANEX_DBSOURCE values ('1', 'gisuser', '', 1);
+
+-- 元数据类：CLASSTYPE / SIMPLETYPE 为枚举成员名
+create table TALDANEX_METACLASS (OBJECTID text primary key, SYSID text, NAME text, TABLENAME text, CLASSTYPE text, SIMPLETYPE text);
+-- 类定义：ATTRTYPE / REFCLASSTYPE 为枚举成员名，XSSX 为显示顺序
+create table TALDANEX_CLASSDEF (CLASSID text, XSSX integer, ATTRNAME text, COLUMNNAME text, ATTRTYPE text, REFCLASSTYPE text, REFCLASSID text, ISCUSTOM integer);
+
+-- 二进制字段所引用的简单类
+insert into TALDANEX_METACLASS values ('GEOMETRY', '1', '几何', null, 'ImageFile', 'Geometry');
+insert into TALDANEX_METACLASS values ('STYLE', '1', '样式', null, 'ImageFile', 'Style');
+insert into TALDANEX_METACLASS values ('CONDITION', '1', '条件', null, 'ImageFile', 'Condition');
+insert into TALDANEX_METACLASS values ('SYMBOLDATA', '1', '符号数据', null, 'ImageFile', 'Symbol');
+insert into TALDANEX_METACLASS values ('ENUM', '1', '枚举', null, 'ctEnum', 'None');
+
+-- 地图：图册、图、光栅层、矢量层、层项、标签、成图规则组
+create table sjzz_tc00 (TCID text primary key, MC text, OWNERID text);
+create table sjzz_t00 (TID text primary key, TCID text, MC text, XLOW real, YLOW real, XHIGH real, YHIGH real, BLC real, GUID text, ZBDLX integer, GROOM blob);
+create table sjzz_gs00 (GSCID text primary key, MC text, SJLX integer, GUID text, KDW integer, KSJ integer);
+create table sjzz_gx00 (TID text, GSCID text);
+create table sjzz_gs01 (GSCXID text primary key, GSCID text, MC text, HS integer, LS integer, ZK integer, ZG integer, KK integer, KG integer, ZXBLC real, ZDBLC real, KDW integer);
+create table sjzz_sl00 (SLCID text primary key, SLCMC text, TSLX integer, KDW integer, KSJ integer, TSID text);
+create table sjzz_gx01 (TID text, SLCID text);
+create table sjzz_sl01 (SLCXID text primary key, SLCID text, MC text, TSID text, ZXBLC real, ZDBLC real, KSJ integer, ASBLXS integer, KDW integer, TZLID text, TJ blob, CTGZZID text, ENTRYLABELID text, TOOLTIPID text);
+create table sjzz_bq00 (BQID text primary key, BDS text, KSJ integer, ASBLXS integer, ZXBLC real, ZDBLC real, STATICLABEL blob);
+create table sjzz_ctgz00 (CTGZZID text primary key, TJ blob, YS blob, GLYS blob);
+
+insert into TALDANEX_METACLASS values ('MC_MAPC', '1', '图册', 'sjzz_tc00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_MAPC', 1, 'OBJECTID', 'TCID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_MAPC', 2, 'NAME', 'MC', 'String', 'Normal', null, 1);
+insert into TALDANEX_METACLASS values ('MC_MAP', '1', '图', 'sjzz_t00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_MAP', 1, 'OBJECTID', 'TID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_MAP', 2, 'NAME', 'MC', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_MAP', 3, 'XLOW', 'XLOW', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_MAP', 4, 'YLOW', 'YLOW', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_MAP', 5, 'XHIGH', 'XHIGH', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_MAP', 6, 'YHIGH', 'YHIGH', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_MAP', 7, 'SCALE', 'BLC', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_MAP', 8, 'COORDINATESYSID', 'GUID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_MAP', 9, 'COORDINATESYSTYPE', 'ZBDLX', 'atInteger', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_MAP', 10, 'GROOM', 'GROOM', 'atBlob', 'Association', 'GEOMETRY', 0);
+insert into TALDANEX_METACLASS values ('MC_RSHEET', '1', '光栅层', 'sjzz_gs00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_RSHEET', 1, 'OBJECTID', 'GSCID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RSHEET', 2, 'NAME', 'MC', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RSHEET', 3, 'DATATYPE', 'SJLX', 'atInteger', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RSHEET', 4, 'COORDINATESYSID', 'GUID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RSHEET', 5, 'LOCATABLE', 'KDW', 'atBoolean', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RSHEET', 6, 'VISIBLE', 'KSJ', 'atBoolean', 'Normal', null, 0);
+insert into TALDANEX_METACLASS values ('MC_RENTRY', '1', '光栅层项', 'sjzz_gs01', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 1, 'OBJECTID', 'GSCXID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 2, 'OWNERID', 'GSCID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 3, 'NAME', 'MC', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 4, 'LINENUMBER', 'HS', 'atInteger', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 5, 'COLNUMBER', 'LS', 'atInteger', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 6, 'TOTALWIDTH', 'ZK', 'atInteger', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 7, 'TOTALHEIGHT', 'ZG', 'atInteger', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 8, 'BLOCKWIDTH', 'KK', 'atInteger', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 9, 'BLOCKHEIGHT', 'KG', 'atInteger', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 10, 'MINSCALE', 'ZXBLC', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 11, 'MAXSCALE', 'ZDBLC', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RENTRY', 12, 'LOCATABLE', 'KDW', 'atBoolean', 'Normal', null, 0);
+insert into TALDANEX_METACLASS values ('MC_RENTRIES', '1', '光栅层项集合', 'sjzz_gs01', 'CommonClass', 'None');
+insert into TALDANEX_METACLASS values ('MC_VSHEET', '1', '矢量层', 'sjzz_sl00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 1, 'OBJECTID', 'SLCID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 2, 'NAME', 'SLCMC', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 3, 'ISENTIRETY', 'TSLX', 'atInteger', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 4, 'LOCATABLE', 'KDW', 'atBoolean', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 5, 'VISIBLE', 'KSJ', 'atBoolean', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 6, 'FEATURECLASSID', 'TSID', 'String', 'Normal', null, 0);
+insert into TALDANEX_METACLASS values ('MC_VENTRY', '1', '矢量层项', 'sjzz_sl01', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 1, 'OBJECTID', 'SLCXID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 2, 'OWNERID', 'SLCID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 3, 'NAME', 'MC', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 4, 'FEATURECLASSID', 'TZLID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 5, 'MINSCALE', 'ZXBLC', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 6, 'MAXSCALE', 'ZDBLC', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 7, 'VISIBLE', 'KSJ', 'atBoolean', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 8, 'BYSCALE', 'ASBLXS', 'atBoolean', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 9, 'LOCATABLE', 'KDW', 'atBoolean', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 10, 'MAPRULEGROUPID', 'CTGZZID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 11, 'ENTRYLABELID', 'ENTRYLABELID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 12, 'TOOLTIPID', 'TOOLTIPID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_VENTRY', 13, 'CONDITION', 'TJ', 'atBlob', 'Association', 'CONDITION', 0);
+insert into TALDANEX_METACLASS values ('MC_LABEL', '1', '层项标签', 'sjzz_bq00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_LABEL', 1, 'OBJECTID', 'BQID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_LABEL', 2, 'EXPRESSION', 'BDS', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_LABEL', 3, 'VISIBLE', 'KSJ', 'atBoolean', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_LABEL', 4, 'BYSCALE', 'ASBLXS', 'atBoolean', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_LABEL', 5, 'MINSCALE', 'ZXBLC', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_LABEL', 6, 'MAXSCALE', 'ZDBLC', 'atDouble', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_LABEL', 7, 'STATICLABEL', 'STATICLABEL', 'atBlob', 'Normal', null, 0);
+insert into TALDANEX_METACLASS values ('MC_RULEGROUP', '1', '成图规则组', 'sjzz_ctgz00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_RULEGROUP', 1, 'OBJECTID', 'CTGZZID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_RULEGROUP', 2, 'CONDITION', 'TJ', 'atBlob', 'Association', 'CONDITION', 0);
+insert into TALDANEX_CLASSDEF values ('MC_RULEGROUP', 3, 'STYLE', 'YS', 'atBlob', 'Association', 'STYLE', 0);
+insert into TALDANEX_CLASSDEF values ('MC_RULEGROUP', 4, 'HIGHLIGHTSTYLE', 'GLYS', 'atBlob', 'Association', 'STYLE', 0);
+
+insert into sjzz_tc00 values ('{00000000-0000-0000-0000-000000000000}', '地图', '');
+insert into sjzz_tc00 values ('{C0000000-0000-0000-0000-000000000001}', '基础图册', '{00000000-0000-0000-0000-000000000000}');
+insert into sjzz_t00 values ('{A0000000-0000-0000-0000-000000000001}', '{C0000000-0000-0000-0000-000000000001}', '基础地图', 0, 0, 1000, 800, 10000, '', 0, null);
+insert into sjzz_sl00 values ('{B0000000-0000-0000-0000-000000000001}', '道路', 1, 1, 1, '');
+insert into sjzz_gx01 values ('{A0000000-0000-0000-0000-000000000001}', '{B0000000-0000-0000-0000-000000000001}');
+insert into sjzz_bq00 values ('{D0000000-0000-0000-0000-000000000001}', 'NAME', 1, 0, 0, 100000, null);
+insert into sjzz_sl01 values ('{E0000000-0000-0000-0000-000000000001}', '{B0000000-0000-0000-0000-000000000001}', '道路中线', '', 0, 100000, 1, 0, 1, 'ROAD', null, '', '{D0000000-0000-0000-0000-000000000001}', '');
+
+-- 线型、划、划信息
+create table xxgl_xx00 (XXID text primary key, XXMC text, XXLX integer);
+create table xxgl_xh00 (XHID text primary key, XHMC text, XHSJ blob);
+create table xxgl_xx01 (XXID text, XHID text, PYL real);
+insert into TALDANEX_METACLASS values ('MC_LINESTYLE', '1', '线型', 'xxgl_xx00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_LINESTYLE', 1, 'OBJECTID', 'XXID', 'String', 'PropertyClass', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_LINESTYLE', 2, 'NAME', 'XXMC', 'String', 'PropertyClass', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_LINESTYLE', 3, 'ISENTIRETY', 'XXLX', 'atInteger', 'PropertyClass', null, 0);
+insert into TALDANEX_METACLASS values ('MC_LINESTYLES', '1', '线型集合', 'xxgl_xx00', 'CommonClass', 'None');
+insert into TALDANEX_METACLASS values ('MC_STROKE', '1', '划', 'xxgl_xh00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_STROKE', 1, 'OBJECTID', 'XHID', 'String', 'PropertyClass', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_STROKE', 2, 'NAME', 'XHMC', 'String', 'PropertyClass', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_STROKE', 3, 'DATA', 'XHSJ', 'atBlob', 'PropertyClass', null, 0);
+insert into TALDANEX_METACLASS values ('MC_STROKEINFO', '1', '划信息', 'xxgl_xx01', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_STROKEINFO', 1, 'OWNERID', 'XXID', 'String', 'PropertyClass', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_STROKEINFO', 2, 'STROKEID', 'XHID', 'String', 'PropertyClass', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_STROKEINFO', 3, 'OFFSET', 'PYL', 'atDouble', 'PropertyClass', null, 0);
+insert into xxgl_xx00 values ('{F0000000-0000-0000-0000-000000000001}', '实线', 2);
+
+-- 符号
+create table fhgl_fh00 (FHID text primary key, FHMC text, FHLX integer, FHSJ blob);
+insert into TALDANEX_METACLASS values ('MC_SYMBOL', '1', '符号', 'fhgl_fh00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_SYMBOL', 1, 'OBJECTID', 'FHID', 'String', 'Relation', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SYMBOL', 2, 'NAME', 'FHMC', 'String', 'Relation', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SYMBOL', 3, 'SYMBOLTYPE', 'FHLX', 'atInteger', 'Relation', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SYMBOL', 4, 'DATA', 'FHSJ', 'atBlob', 'Complex', null, 0);
+insert into TALDANEX_METACLASS values ('MC_SYMBOLS', '1', '符号集合', 'fhgl_fh00', 'CommonClass', 'None');
+
+-- 应用功能：表别名、应用树、静态/动态地图、数据源、样式、坐标数据、叠加、网络追踪、报表
+create table taldanex_metaalias (ALIASNAME text primary key, TABLENAME text);
+insert into taldanex_metaalias values ('SDPGWAPP', 'SDPGWAPP');
+insert into taldanex_metaalias values ('SDPGWSTATICMAP', 'SDPGWSTATICMAP');
+insert into taldanex_metaalias values ('SDPGWDYNAMICMAP', 'SDPGWDYNAMICMAP');
+insert into taldanex_metaalias values ('SDPGWDATASOURCE', 'SDPGWDATASOURCE');
+insert into taldanex_metaalias values ('sdpgwdatasource', 'SDPGWDATASOURCE');
+insert into taldanex_metaalias values ('SDPGWSTYLE', 'SDPGWSTYLE');
+insert into taldanex_metaalias values ('COORDDATA', 'COORDDATA');
+insert into taldanex_metaalias values ('OVERLAP', 'OVERLAP');
+insert into taldanex_metaalias values ('NetWorkTrace', 'NETWORKTRACE');
+insert into taldanex_metaalias values ('NETWORKTEMP', 'NETWORKTEMP');
+insert into taldanex_metaalias values ('NetWork', 'NETWORK');
+create table SDPGWAPP (ID integer primary key, PARENTID integer, CAPTION text, DEPTH integer);
+create table SDPGWSTATICMAP (APPID integer, MAPID text, DATASOURCEID text);
+create table SDPGWDYNAMICMAP (APPID integer, DATASOURCEID text, QUERYSQL text, FEATURECLASS text, NAME text, STYLEID text, MINSCALE real, MAXSCALE real, VISIBLE integer, LOCATABLE integer, LABELEXPRESSION text, ENTRYLABELID text, TOOLTIPID text, ORDERNO integer);
+create table SDPGWDATASOURCE (ID integer primary key, SERVERIP text, SERVERPORT text, USERNAME text, PASSWORD text, DATASOURCE text, SYSTEMID text);
+create table SDPGWSTYLE (ID text primary key, NAME text, STYLETYPE integer, COLOR text, FILLCOLOR text, LINEWIDTH integer, LINESTYLENAME text, SYMBOLNAME text, SYMBOLSIZE real, XOFFSET real, YOFFSET real, LABELFONT text, LABELWIDTH real, LABELHEIGHT real);
+create table COORDDATA (APPID integer, DATASOURCEID text, FEATURECLASS text, X real, Y real);
+create table OVERLAP (APPID integer, DATASOURCEID text, FEATURECLASS text, QUERYSQL text);
+create table NETWORKTRACE (APPID integer, DATASOURCEID text, QUERYSQL text, FEATURECLASS text);
+create table NETWORK (APPID integer, DATASOURCEID text, OBJECTID text, FEATURECLASS text);
+create table NETWORKTEMP (OBJECTID text, KEY text, FEATURECLASS text, DATA text);
+create table SDPGWREPORT (APPID text, NAME text, URL text);
+insert into SDPGWAPP values (1, -1, '地图浏览', 0);
+insert into SDPGWAPP values (2, 1, '基础地图', 1);
+-- DATASOURCE 是数据库文件（相对路径相对于服务器程序目录）
+insert into SDPGWDATASOURCE values (1, '127.0.0.1', '', 'gisuser', '', 'taldanex-server.db', '1');
+-- MAPID 列是在数据源上执行、返回图ID的SQL
+insert into SDPGWSTATICMAP values (2, 'select TID from sjzz_t00 where MC=''基础地图''', 1);
+insert into SDPGWSTYLE values ('1', '红线', 2, '255,0,0', '255,255,255', 2, '实线', '', 0, 0, 0, '', 0, 0);
+insert into OVERLAP values (2, 1, 'ROAD', '');
+
+-- 扩展服务：权限、用户环境、信息拾取、专业叠加、双击事件、功能查询、工具提示
+create table sdpgwgroupuser (GROUPID text, USERNAME text);
+create table RIGHT_PURVIEW (GROUPID text, FUNCTIONID text);
+create table ENVIRONMENTINFO (USERNAME text primary key, ENVIRONMENTINFO text);
+create table YYGL_SQ00 (CLASS_ID text, XXID text, XXMC text, SJY_ID text);
+create table yygl_gn00 (CXID text primary key, CLASS_ID text, GNMC text, GNSJ blob);
+create table sjgl_sp02 (SJY_ID text, CSMC text, CSZ text);
+create table zygl_dj00 (DJID text primary key, OWNERID text, DJMC text, TZLID text);
+create table yygl_sj00 (SJID text primary key, CLASS_ID text, SJMC text, DZ text);
+create table yygl_ts00 (GJTSID text primary key, BT text);
+create table yygl_ts01 (TSXID text primary key, GJTSID text, SXM text, QZ text);
+insert into sdpgwgroupuser values ('G1', 'admin');
+insert into RIGHT_PURVIEW values ('G1', '1');
+insert into RIGHT_PURVIEW values ('G1', '2');
+insert into ENVIRONMENTINFO values ('admin', '<Environment/>');
+insert into TALDANEX_METACLASS values ('156', '1', '专业叠加', 'zygl_dj00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('156', 1, 'OBJECTID', 'DJID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('156', 2, 'OWNERID', 'OWNERID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('156', 3, 'NAME', 'DJMC', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('156', 4, 'FEATURECLASSID', 'TZLID', 'String', 'ctLink', null, 0);
+insert into zygl_dj00 values ('{90000000-0000-0000-0000-000000000001}', '{00000000-0000-0000-0000-000000000000}', '道路叠加', 'ROAD');
+insert into TALDANEX_METACLASS values ('MC_TOOLTIP', '1', '工具提示', 'yygl_ts00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_TOOLTIP', 1, 'OBJECTID', 'GJTSID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_TOOLTIP', 2, 'TITLE', 'BT', 'String', 'ctLink', null, 0);
+insert into TALDANEX_METACLASS values ('MC_TOOLTIPENTRY', '1', '工具提示项', 'yygl_ts01', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_TOOLTIPENTRY', 1, 'OBJECTID', 'TSXID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_TOOLTIPENTRY', 2, 'OWNERID', 'GJTSID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_TOOLTIPENTRY', 3, 'ATTRNAME', 'SXM', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_TOOLTIPENTRY', 4, 'PREFIX', 'QZ', 'String', 'ctLink', null, 0);
+insert into yygl_ts00 values ('{80000000-0000-0000-0000-000000000001}', '道路');
+insert into yygl_ts01 values ('{80000000-0000-0000-0000-000000000002}', '{80000000-0000-0000-0000-000000000001}', 'NAME', '名称：');
+insert into TALDANEX_METACLASS values ('MC_ACTION', '1', '特征元素的双击事件', 'yygl_sj00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_ACTION', 1, 'OBJECTID', 'SJID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_ACTION', 2, 'NAME', 'SJMC', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_ACTION', 3, 'URL', 'DZ', 'String', 'ctLink', null, 0);
+insert into TALDANEX_METACLASS values ('MC_FUNQUERY', '1', '功能查询', 'yygl_gn00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_FUNQUERY', 1, 'OBJECTID', 'CXID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_FUNQUERY', 2, 'FUNTITLE', 'GNMC', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_FUNQUERY', 3, 'DATA', 'GNSJ', 'atBlob', 'ctLink', null, 0);
+insert into TALDANEX_METACLASS values ('MC_INFOGAIN', '1', '信息拾取', 'YYGL_SQ00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_INFOGAIN', 1, 'OBJECTID', 'XXID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_INFOGAIN', 2, 'NAME', 'XXMC', 'String', 'ctLink', null, 0);
