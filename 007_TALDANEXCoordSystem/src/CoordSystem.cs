@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 
-using TALDANEX.Types.Angle;
+using AngleType = TALDANEX.Types.Angle.AngleType;
 using TALDANEX.Entities.Geometries;
 
 namespace TALDANEX.CoordSystem
@@ -275,6 +275,17 @@ namespace TALDANEX.CoordSystem
             visitor.GeometryConvernt(geometry, this, Option);
         }
 
+        /// <summary>
+        /// 坐标转换:地理坐标转换为该坐标系投影平面上的原始坐标
+        /// </summary>
+        /// <param name="X">X坐标</param>
+        /// <param name="Y">Y坐标</param>
+        /// <param name="Z">Z坐标</param>
+        public void ConvertToOrigin(ref double X, ref double Y, ref double Z)
+        {
+            this.Transform(ref X, ref Y, ref Z, TransformOption.GeographicToProjection);
+        }
+
         #endregion
 
         #region 坐标转换
@@ -292,12 +303,12 @@ namespace TALDANEX.CoordSystem
             if (this.CoordSystemType == CoordSystemType.Geographic && TargetCoordSystem.CoordSystemType == CoordSystemType.Geographic)
             {
                 //如果同为经纬度坐标系
-                if (this.GeographicSetting.AngleType == AngleType.Degree && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Angle)
+                if (this.GeographicSetting.AngleType == AngleType.Degree && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Radian)
                 {
                     this.Transform(ref X, ref Y, ref Z, TransformOption.DegreeToAngle);
                     return;
                 }
-                if (this.GeographicSetting.AngleType == AngleType.Angle && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Degree)
+                if (this.GeographicSetting.AngleType == AngleType.Radian && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Degree)
                 {
                     this.Transform(ref X, ref Y, ref Z, TransformOption.AngleToDegree);
                     return;
@@ -368,12 +379,12 @@ namespace TALDANEX.CoordSystem
             if (this.CoordSystemType == CoordSystemType.Geographic && TargetCoordSystem.CoordSystemType == CoordSystemType.Geographic)
             {
                 //如果同为经纬度坐标系
-                if (this.GeographicSetting.AngleType == AngleType.Degree && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Angle)
+                if (this.GeographicSetting.AngleType == AngleType.Degree && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Radian)
                 {
                     this.Transform(points, TransformOption.DegreeToAngle);
                     return;
                 }
-                if (this.GeographicSetting.AngleType == AngleType.Angle && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Degree)
+                if (this.GeographicSetting.AngleType == AngleType.Radian && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Degree)
                 {
                     this.Transform(points, TransformOption.AngleToDegree);
                     return;
@@ -436,12 +447,12 @@ namespace TALDANEX.CoordSystem
             if (this.CoordSystemType == CoordSystemType.Geographic && TargetCoordSystem.CoordSystemType == CoordSystemType.Geographic)
             {
                 //如果同为经纬度坐标系
-                if (this.GeographicSetting.AngleType == AngleType.Degree && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Angle)
+                if (this.GeographicSetting.AngleType == AngleType.Degree && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Radian)
                 {
                     this.Transform(Vectors, TransformOption.DegreeToAngle);
                     return;
                 }
-                if (this.GeographicSetting.AngleType == AngleType.Angle && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Degree)
+                if (this.GeographicSetting.AngleType == AngleType.Radian && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Degree)
                 {
                     this.Transform(Vectors, TransformOption.AngleToDegree);
                     return;
@@ -504,12 +515,12 @@ namespace TALDANEX.CoordSystem
             if (this.CoordSystemType == CoordSystemType.Geographic && TargetCoordSystem.CoordSystemType == CoordSystemType.Geographic)
             {
                 //如果同为经纬度坐标系
-                if (this.GeographicSetting.AngleType == AngleType.Degree && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Angle)
+                if (this.GeographicSetting.AngleType == AngleType.Degree && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Radian)
                 {
                     this.Transform(geometry, TransformOption.DegreeToAngle);
                     return;
                 }
-                if (this.GeographicSetting.AngleType == AngleType.Angle && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Degree)
+                if (this.GeographicSetting.AngleType == AngleType.Radian && TargetCoordSystem.GeographicSetting.AngleType == AngleType.Degree)
                 {
                     this.Transform(geometry, TransformOption.AngleToDegree);
                     return;

@@ -14,6 +14,14 @@ namespace TALDANEX.CoordSystem
         /// <summary>
         /// 投影坐标系
         /// </summary>
-        Projection
+        Projection,
+        /// <summary>
+        /// 屏幕坐标系
+        /// </summary>
+        Screen,
+        /// <summary>
+        /// 复合坐标系
+        /// </summary>
+        Compound
     }
 }

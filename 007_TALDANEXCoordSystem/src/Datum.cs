@@ -37,7 +37,7 @@ namespace TALDANEX.CoordSystem
         private DatumType m_DatumType = DatumType.Beijing1954;
 
         //定义的椭圆参考类型的Enum
-        private SpheroidType m_SpheroidType = SpheroidType.Beijing1954;
+        private SpheroidType m_SpheroidType = SpheroidType.Krassovsky;
 
         //大地参考系更改事件
         public DatumChangedHandle DatumChanged;

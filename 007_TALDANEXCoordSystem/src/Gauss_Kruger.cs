@@ -140,14 +140,14 @@ namespace TALDANEX.CoordSystem
                         Q2 = this.a * (Q3 - Q4 + Q5 - Q1);
 
                         A = this.a / Math.Sqrt(1.0 - Math.Pow(this.e1, 2.0) * Math.Pow(Math.Sin(B), 2.0));
-                        // X is the northing: the meridian arc Q2 plus a tan(B) series in even
+                        // Y is the northing: the meridian arc Q2 plus a tan(B) series in even
                         // powers of DegreesL, scaled by K0 and offset by FN. On the central
-                        // meridian DegreesL is 0, so X = FN + K0 * Q2.
-                        X = this.FN + this.K0 * (Q2 + A * Math.Tan(B) * (Math.Pow(DegreesL, 2.0) / 2.0 + (5.0 - P + 9.0 * R + 4.0 * Math.Pow(R, 2.0)) * Math.Pow(DegreesL, 4.0) / 24.0) + (61.0 - 58.0 * P + Math.Pow(P, 2.0) + 270.0 * R - 330.0 * P * R) * Math.Pow(DegreesL, 6.0) / 720);
-                        // Y is the easting: an odd-power series in DegreesL, scaled by K0 and
+                        // meridian DegreesL is 0, so Y = FN + K0 * Q2.
+                        Y = this.FN + this.K0 * (Q2 + A * Math.Tan(B) * (Math.Pow(DegreesL, 2.0) / 2.0 + (5.0 - P + 9.0 * R + 4.0 * Math.Pow(R, 2.0)) * Math.Pow(DegreesL, 4.0) / 24.0) + (61.0 - 58.0 * P + Math.Pow(P, 2.0) + 270.0 * R - 330.0 * P * R) * Math.Pow(DegreesL, 6.0) / 720);
+                        // X is the easting: an odd-power series in DegreesL, scaled by K0 and
                         // offset by FE. With the default FE of 500e3, a point on the central
-                        // meridian gets Y = 500000 exactly.
-                        Y = FE + this.K0 * A * (DegreesL + (1 - P + R) * (Math.Pow(DegreesL, 3.0) / 6.0) + (5.0 - 18.0 * P + Math.Pow(P, 2.0) + 14.0 * R - 58.0 * P * R) * (Math.Pow(DegreesL, 5.0) / 120.0));
+                        // meridian gets X = 500000 exactly.
+                        X = FE + this.K0 * A * (DegreesL + (1 - P + R) * (Math.Pow(DegreesL, 3.0) / 6.0) + (5.0 - 18.0 * P + Math.Pow(P, 2.0) + 14.0 * R - 58.0 * P * R) * (Math.Pow(DegreesL, 5.0) / 120.0));
                         Z = 0.0;
                         break;
                     }
@@ -158,7 +158,7 @@ namespace TALDANEX.CoordSystem
                         double fN = (1.0 - this.b / this.a) / (1.0 + b / a);
                         // K0 divides here and in r. A scale factor of 0 gives infinities or NaN in
                         // both results.
-                        double M = (X - this.FN) / this.K0;
+                        double M = (Y - this.FN) / this.K0;
                         // First estimate of the latitude from the meridian distance M, using the
                         // same e1 factor as Q3 in the forward case. V1 to V3 then refine it into
                         // the footpoint latitude FB in radians.
@@ -176,21 +176,19 @@ namespace TALDANEX.CoordSystem
                         double t = Math.Pow(Math.Tan(FB), 2.0);
                         double n = Math.Pow(e2, 2.0) * Math.Pow(Math.Cos(FB), 2.0);
                         // r is the easting offset from FE, in units of the scaled prime vertical
-                        // radius. With Y == FE, r is 0, so B = FB and L = L0.
-                        double r = (Y - this.FE) / (this.K0 * V);
+                        // radius. With X == FE, r is 0, so B = FB and L = L0.
+                        double r = (X - this.FE) / (this.K0 * V);
                         V1 = Math.Pow(r, 2.0) / 2.0;
                         V2 = (5.0 + 3.0 * t + n - 9.0 * t * n) * Math.Pow(r, 4.0) / 24.0;
                         V3 = (61.0 + 90.0 * t + 45.0 * Math.Pow(t, 2.0)) * Math.Pow(r, 6.0) / 720.0;
                         B = FB - V * Math.Tan(FB) / Rb * (V1 - V2 + V3);
                         // FB is in radians, so B is taken back to the caller's units here. L0 is
-                        // added after the series is converted with m_ProjectionToGeographicConst.
-                        // The output longitude only agrees with L0 when that constant converts
-                        // radians to degrees.
+                        // added in radians before the longitude is converted the same way.
                         B *= m_ProjectionToGeographicConst;
 
                         // 1 / cos(FB) grows without bound as FB nears ±90°, so points near the
                         // poles give very large or infinite longitudes.
-                        L = L0 + 1 / Math.Cos(FB) * (r - (1 + 2 * t + n) * Math.Pow(r, 3.0) / 6 + (5 + 28 * t + 6 * n + 8 * t * n + 24 * Math.Pow(t, 2.0)) * Math.Pow(r, 5.0) / 120.0) * m_ProjectionToGeographicConst;
+                        L = (L0 * Math.PI / 180.0 + 1 / Math.Cos(FB) * (r - (1 + 2 * t + n) * Math.Pow(r, 3.0) / 6 + (5 + 28 * t + 6 * n + 8 * t * n + 24 * Math.Pow(t, 2.0)) * Math.Pow(r, 5.0) / 120.0)) * m_ProjectionToGeographicConst;
                         // On output X holds longitude and Y holds latitude, the same order the
                         // forward case reads. Z is always set to 0, so any height in the input is
                         // lost.
@@ -239,15 +237,15 @@ namespace TALDANEX.CoordSystem
                             Q2 = this.a * (Q3 - Q4 + Q5 - Q1);
 
                             A = this.a / Math.Sqrt(1.0 - Math.Pow(this.e1, 2.0) * Math.Pow(Math.Sin(B), 2.0));
-                            X = this.FN + this.K0 * (Q2 + A * Math.Tan(B) * (Math.Pow(DegreesL, 2.0) / 2.0 + (5.0 - P + 9.0 * R + 4.0 * Math.Pow(R, 2.0)) * Math.Pow(DegreesL, 4.0) / 24.0) + (61.0 - 58.0 * P + Math.Pow(P, 2.0) + 270.0 * R - 330.0 * P * R) * Math.Pow(DegreesL, 6.0) / 720);
-                            Y = FE + this.K0 * A * (DegreesL + (1 - P + R) * (Math.Pow(DegreesL, 3.0) / 6.0) + (5.0 - 18.0 * P + Math.Pow(P, 2.0) + 14.0 * R - 58.0 * P * R) * (Math.Pow(DegreesL, 5.0) / 120.0));
+                            Y = this.FN + this.K0 * (Q2 + A * Math.Tan(B) * (Math.Pow(DegreesL, 2.0) / 2.0 + (5.0 - P + 9.0 * R + 4.0 * Math.Pow(R, 2.0)) * Math.Pow(DegreesL, 4.0) / 24.0) + (61.0 - 58.0 * P + Math.Pow(P, 2.0) + 270.0 * R - 330.0 * P * R) * Math.Pow(DegreesL, 6.0) / 720);
+                            X = FE + this.K0 * A * (DegreesL + (1 - P + R) * (Math.Pow(DegreesL, 3.0) / 6.0) + (5.0 - 18.0 * P + Math.Pow(P, 2.0) + 14.0 * R - 58.0 * P * R) * (Math.Pow(DegreesL, 5.0) / 120.0));
                             Z = 0.0;
                             break;
                         }
                     case TransformOption.ProjectionToGeographic:
                         {
                             double fN = (1.0 - this.b / this.a) / (1.0 + b / a);
-                            double M = (X - this.FN) / this.K0;
+                            double M = (Y - this.FN) / this.K0;
                             DegreesB = M / (a * (1.0 - Math.Pow(e1, 2.0) / 4.0 - 3.0 * Math.Pow(e1, 4.0) / 64.0 - 5.0 * Math.Pow(e1, 6.0) / 256.0));
                             double V1 = (3.0 * fN / 2.0 - 27.0 * Math.Pow(fN, 3.0) / 32.0) * Math.Sin(2.0 * DegreesB);
                             double V2 = (21.0 * Math.Pow(fN, 2.0) / 16.0 - 55.0 * Math.Pow(fN, 4.0) / 32.0) * Math.Sin(4.0 * DegreesB);
@@ -259,14 +257,14 @@ namespace TALDANEX.CoordSystem
                             double Rb = q1 / q2;
                             double t = Math.Pow(Math.Tan(FB), 2.0);
                             double n = Math.Pow(e2, 2.0) * Math.Pow(Math.Cos(FB), 2.0);
-                            double r = (Y - this.FE) / (this.K0 * V);
+                            double r = (X - this.FE) / (this.K0 * V);
                             V1 = Math.Pow(r, 2.0) / 2.0;
                             V2 = (5.0 + 3.0 * t + n - 9.0 * t * n) * Math.Pow(r, 4.0) / 24.0;
                             V3 = (61.0 + 90.0 * t + 45.0 * Math.Pow(t, 2.0)) * Math.Pow(r, 6.0) / 720.0;
                             B = FB - V * Math.Tan(FB) / Rb * (V1 - V2 + V3);
                             B *= m_ProjectionToGeographicConst;
 
-                            L = L0 + 1 / Math.Cos(FB) * (r - (1 + 2 * t + n) * Math.Pow(r, 3.0) / 6 + (5 + 28 * t + 6 * n + 8 * t * n + 24 * Math.Pow(t, 2.0)) * Math.Pow(r, 5.0) / 120.0) * m_ProjectionToGeographicConst;
+                            L = (L0 * Math.PI / 180.0 + 1 / Math.Cos(FB) * (r - (1 + 2 * t + n) * Math.Pow(r, 3.0) / 6 + (5 + 28 * t + 6 * n + 8 * t * n + 24 * Math.Pow(t, 2.0)) * Math.Pow(r, 5.0) / 120.0)) * m_ProjectionToGeographicConst;
                             X = L;
                             Y = B;
                             Z = 0.0;
@@ -314,15 +312,15 @@ namespace TALDANEX.CoordSystem
                             Q2 = this.a * (Q3 - Q4 + Q5 - Q1);
 
                             A = this.a / Math.Sqrt(1.0 - Math.Pow(this.e1, 2.0) * Math.Pow(Math.Sin(B), 2.0));
-                            X = this.FN + this.K0 * (Q2 + A * Math.Tan(B) * (Math.Pow(DegreesL, 2.0) / 2.0 + (5.0 - P + 9.0 * R + 4.0 * Math.Pow(R, 2.0)) * Math.Pow(DegreesL, 4.0) / 24.0) + (61.0 - 58.0 * P + Math.Pow(P, 2.0) + 270.0 * R - 330.0 * P * R) * Math.Pow(DegreesL, 6.0) / 720);
-                            Y = FE + this.K0 * A * (DegreesL + (1 - P + R) * (Math.Pow(DegreesL, 3.0) / 6.0) + (5.0 - 18.0 * P + Math.Pow(P, 2.0) + 14.0 * R - 58.0 * P * R) * (Math.Pow(DegreesL, 5.0) / 120.0));
+                            Y = this.FN + this.K0 * (Q2 + A * Math.Tan(B) * (Math.Pow(DegreesL, 2.0) / 2.0 + (5.0 - P + 9.0 * R + 4.0 * Math.Pow(R, 2.0)) * Math.Pow(DegreesL, 4.0) / 24.0) + (61.0 - 58.0 * P + Math.Pow(P, 2.0) + 270.0 * R - 330.0 * P * R) * Math.Pow(DegreesL, 6.0) / 720);
+                            X = FE + this.K0 * A * (DegreesL + (1 - P + R) * (Math.Pow(DegreesL, 3.0) / 6.0) + (5.0 - 18.0 * P + Math.Pow(P, 2.0) + 14.0 * R - 58.0 * P * R) * (Math.Pow(DegreesL, 5.0) / 120.0));
                             Z = 0.0;
                             break;
                         }
                     case TransformOption.ProjectionToGeographic:
                         {
                             double fN = (1.0 - this.b / this.a) / (1.0 + b / a);
-                            double M = (X - this.FN) / this.K0;
+                            double M = (Y - this.FN) / this.K0;
                             DegreesB = M / (a * (1.0 - Math.Pow(e1, 2.0) / 4.0 - 3.0 * Math.Pow(e1, 4.0) / 64.0 - 5.0 * Math.Pow(e1, 6.0) / 256.0));
                             double V1 = (3.0 * fN / 2.0 - 27.0 * Math.Pow(fN, 3.0) / 32.0) * Math.Sin(2.0 * DegreesB);
                             double V2 = (21.0 * Math.Pow(fN, 2.0) / 16.0 - 55.0 * Math.Pow(fN, 4.0) / 32.0) * Math.Sin(4.0 * DegreesB);
@@ -334,14 +332,14 @@ namespace TALDANEX.CoordSystem
                             double Rb = q1 / q2;
                             double t = Math.Pow(Math.Tan(FB), 2.0);
                             double n = Math.Pow(e2, 2.0) * Math.Pow(Math.Cos(FB), 2.0);
-                            double r = (Y - this.FE) / (this.K0 * V);
+                            double r = (X - this.FE) / (this.K0 * V);
                             V1 = Math.Pow(r, 2.0) / 2.0;
                             V2 = (5.0 + 3.0 * t + n - 9.0 * t * n) * Math.Pow(r, 4.0) / 24.0;
                             V3 = (61.0 + 90.0 * t + 45.0 * Math.Pow(t, 2.0)) * Math.Pow(r, 6.0) / 720.0;
                             B = FB - V * Math.Tan(FB) / Rb * (V1 - V2 + V3);
                             B *= m_ProjectionToGeographicConst;
 
-                            L = L0 + 1 / Math.Cos(FB) * (r - (1 + 2 * t + n) * Math.Pow(r, 3.0) / 6 + (5 + 28 * t + 6 * n + 8 * t * n + 24 * Math.Pow(t, 2.0)) * Math.Pow(r, 5.0) / 120.0) * m_ProjectionToGeographicConst;
+                            L = (L0 * Math.PI / 180.0 + 1 / Math.Cos(FB) * (r - (1 + 2 * t + n) * Math.Pow(r, 3.0) / 6 + (5 + 28 * t + 6 * n + 8 * t * n + 24 * Math.Pow(t, 2.0)) * Math.Pow(r, 5.0) / 120.0)) * m_ProjectionToGeographicConst;
                             X = L;
                             Y = B;
                             Z = 0.0;

@@ -19,12 +19,10 @@ namespace TALDANEX.CoordSystem
                 case TransformOption.DegreeToAngle:
                     X = X  * (Math.PI / 180);
                     Y = Y  * (Math.PI / 180);
-                    Z = Z  * (Math.PI / 180);
                     break;
                 case TransformOption.AngleToDegree:
                     X = X * (180 / Math.PI);
                     Y = Y * (180 / Math.PI);
-                    Z = Z * (180 / Math.PI);
                     break;
             }
         }
@@ -45,12 +43,10 @@ namespace TALDANEX.CoordSystem
                     case TransformOption.DegreeToAngle:
                         X = X  * (Math.PI / 180);
                         Y = Y  * (Math.PI / 180);
-                        Z = Z  * (Math.PI / 180);
                         break;
                     case TransformOption.AngleToDegree:
                         X = X * (180 / Math.PI);
                         Y = Y * (180 / Math.PI);
-                        Z = Z * (180 / Math.PI);
                         break;
                 }
                 Points[i].X = X;
@@ -77,12 +73,10 @@ namespace TALDANEX.CoordSystem
                     case TransformOption.DegreeToAngle:
                         X = X  * (Math.PI / 180);
                         Y = Y  * (Math.PI / 180);
-                        Z = Z  * (Math.PI / 180);
                         break;
                     case TransformOption.AngleToDegree:
                         X = X * (180 / Math.PI);
                         Y = Y * (180 / Math.PI);
-                        Z = Z * (180 / Math.PI);
                         break;
                 }
                 Vectors[i, 0] = X;

@@ -1,4 +1,4 @@
-using TALDANEX.Types.Angle;
+using AngleType = TALDANEX.Types.Angle.AngleType;
 using System;
 
 namespace TALDANEX.CoordSystem

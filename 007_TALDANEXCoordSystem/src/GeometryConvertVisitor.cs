@@ -223,6 +223,10 @@ namespace TALDANEX.CoordSystem
 
         public override void VisitLineGeometries(LineGeometries Value)
         {
+            for (int i = 0; i < Value.Count; i++)
+            {
+                Value[i].Accept(this);
+            }
         }
 
         public override void VisitOtherGeometry(Geometry Value)
@@ -231,6 +235,10 @@ namespace TALDANEX.CoordSystem
 
         public override void VisitPointGeometries(PointGeometries Value)
         {
+            for (int i = 0; i < Value.Count; i++)
+            {
+                Value[i].Accept(this);
+            }
         }
 
         public override void VisitRegionGeometry(RegionGeometry Value)

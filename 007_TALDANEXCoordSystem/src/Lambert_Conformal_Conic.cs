@@ -8,8 +8,8 @@ namespace TALDANEX.CoordSystem
 {
     /// <summary>
     /// Lambert conformal conic projection using two standard parallels. X carries longitude and Y
-    /// latitude on the geographic side; on the projected side X is the northing-like term and Y the
-    /// easting-like term.
+    /// latitude on the geographic side; on the projected side X is the easting-like term and Y the
+    /// northing-like term.
     /// </summary>
     [Serializable]
     internal class Lambert_Conformal_Conic:ProjectionArithmetic
@@ -37,7 +37,7 @@ namespace TALDANEX.CoordSystem
 
         /// <summary>
         /// Working latitude and longitude in radians. They are fields, not locals, so each
-        /// Transform call overwrites them, and they take part in Equals.
+        /// Transform call overwrites them.
         /// </summary>
         private double B;
         private double L;
@@ -240,7 +240,7 @@ namespace TALDANEX.CoordSystem
 
                     p = a*m*Math.Pow(tB, n);
 
-                    // N is the radius of the origin latitude B0. Subtracting p·cos from it makes X
+                    // N is the radius of the origin latitude B0. Subtracting p·cos from it makes Y
                     // = 0 at (B0, L0).
                     N = a*m*Math.Pow(tB0, n);
                     
@@ -248,10 +248,10 @@ namespace TALDANEX.CoordSystem
                     // cone apex. L0 is converted from degrees here.
                     double det_n = (L - (L0*Math.PI/180))*n;
 
-                    X = N - p*Math.Cos(det_n);
+                    Y = N - p*Math.Cos(det_n);
 
 
-                    Y = p*Math.Sin(det_n);
+                    X = p*Math.Sin(det_n);
 
                     Z = 0;
 
@@ -290,13 +290,13 @@ namespace TALDANEX.CoordSystem
 
                     // The radius carries the sign of n, so for a negative cone constant r has the
                     // same sign as a·m·tⁿ and the fractional power stays real.
-                    double r = Math.Sqrt(Math.Pow(Y, 2) + Math.Pow(N - X, 2))*Math.Sign(n);
+                    double r = Math.Sqrt(Math.Pow(X, 2) + Math.Pow(N - Y, 2))*Math.Sign(n);
                     double tB4 = Math.Pow(r/(a*m), 1/n);
 
 
                     // Atan of a quotient only covers −90° to 90°, so points whose longitude angle
                     // lies beyond that range relative to the apex do not round-trip.
-                    double v = Math.Atan(Y/(N - X));
+                    double v = Math.Atan(X/(N - Y));
 
 
                     L = v/n + L0*Math.PI/180;
@@ -413,11 +413,11 @@ namespace TALDANEX.CoordSystem
                             (L -
                              (L0*Math.PI/180))*n;
 
-                        X =
+                        Y =
                             N - p*Math.Cos(det_L);
 
 
-                        Y =
+                        X =
                             p*
                             Math.Sin(det_L);
 
@@ -475,7 +475,7 @@ namespace TALDANEX.CoordSystem
 
 
                         double r =
-                            Math.Sqrt(Math.Pow(Y, 2) + Math.Pow(N - X, 2))*
+                            Math.Sqrt(Math.Pow(X, 2) + Math.Pow(N - Y, 2))*
                             Math.Sign(n);
 
                         double tB4 = Math.Pow(r/(a*m), 1/n);
@@ -483,7 +483,7 @@ namespace TALDANEX.CoordSystem
 
                         double v =
                             Math.Atan(
-                                Y/(N - X));
+                                X/(N - Y));
 
                         L =
                             v/n + L0*Math.PI/180;
@@ -598,11 +598,11 @@ namespace TALDANEX.CoordSystem
                             (L -
                              (L0*Math.PI/180))*n;
 
-                        X =
+                        Y =
                             N - p*Math.Cos(det_L);
 
 
-                        Y =
+                        X =
                             p*
                             Math.Sin(det_L);
 
@@ -660,7 +660,7 @@ namespace TALDANEX.CoordSystem
 
 
                         double r =
-                            Math.Sqrt(Math.Pow(Y, 2) + Math.Pow(N - X, 2))*
+                            Math.Sqrt(Math.Pow(X, 2) + Math.Pow(N - Y, 2))*
                             Math.Sign(n);
 
                         double tB4 = Math.Pow(r/(a*m), 1/n);
@@ -668,7 +668,7 @@ namespace TALDANEX.CoordSystem
 
                         double v =
                             Math.Atan(
-                                Y/(N - X));
+                                X/(N - Y));
 
                         L =
                             v/n + L0*Math.PI/180;
@@ -699,7 +699,7 @@ namespace TALDANEX.CoordSystem
 
         /// <summary>
         /// Two instances are equal when they share the projection type, have parameter arrays of
-        /// the same length, and hold identical cached B, L, B0, B1, B2 and L0. The offsets and
+        /// the same length, and hold identical cached B0, B1, B2 and L0. The offsets and
         /// parameter values themselves are not compared.
         /// </summary>
         public override bool Equals(object obj)
@@ -717,9 +717,7 @@ namespace TALDANEX.CoordSystem
             {
                
 
-                if ((this.L == Right.L) &&
-                    (this.L0 == Right.L0) &&
-                    (this.B == Right.B) &&
+                if ((this.L0 == Right.L0) &&
                     (this.B0 == Right.B0) &&
                     (this.B1 == Right.B1) &&
                     (this.B2 == Right.B2))

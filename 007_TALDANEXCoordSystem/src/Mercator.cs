@@ -123,7 +123,7 @@ namespace TALDANEX.CoordSystem
         #region 对接口函数的实现
         /// <summary>
         /// X carries longitude and Y carries latitude on input. On forward output, X holds the
-        /// north value and Y the east value. Z is always set to 0.
+        /// east value and Y the north value. Z is always set to 0.
         /// </summary>
         public override void Transform(ref double X, ref double Y, ref double Z, TransformOption Option)
         {
@@ -146,11 +146,11 @@ namespace TALDANEX.CoordSystem
                     // This is the ellipsoid correction ((1 - e sinB)/(1 + e sinB))^(e/2). Near B =
                     // +/-90 degrees, tan(PI/4 + B/2) diverges and the log goes to infinity.
                     double a2 = Math.Pow((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B)), e1 / 2);
-                    X = N * Math.Log(a1 * a2);
-                    Y = N * (L - L0);
+                    Y = N * Math.Log(a1 * a2);
+                    X = N * (L - L0);
                     Z = 0;
                     break;
-                // On inverse input, X holds the north value and Y the east value; on output, X is
+                // On inverse input, X holds the east value and Y the north value; on output, X is
                 // longitude and Y is latitude.
                 case TransformOption.ProjectionToGeographic:
                     double gama2 = Math.Pow(a, 2) / b;
@@ -164,7 +164,7 @@ namespace TALDANEX.CoordSystem
                         double temp = 0;
                         do
                         {
-                            double a11 = Math.Exp(-1 * (X / N));
+                            double a11 = Math.Exp(-1 * (Y / N));
                             double a22 = Math.Exp(e1 / 2 * Math.Log((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B))));
                             temp = B;
                             B = Math.PI / 2 - 2 * Math.Atan(a11 * a22);
@@ -174,7 +174,7 @@ namespace TALDANEX.CoordSystem
                     B = B * m_ProjectionToGeographicConst;
                     // Longitude depends only on Y/N, because meridians are evenly spaced lines in
                     // this projection.
-                    L = Y / N + L0;
+                    L = X / N + L0;
                     L = L * m_ProjectionToGeographicConst;
                     X = L;
                     Y = B;
@@ -208,8 +208,8 @@ namespace TALDANEX.CoordSystem
                         double N = gama / c_N * m_N;
                         double a1 = Math.Tan(Math.PI / 4 + B / 2);
                         double a2 = Math.Pow((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B)), e1 / 2);
-                        X = N * Math.Log(a1 * a2);
-                        Y = N * (L - L0);
+                        Y = N * Math.Log(a1 * a2);
+                        X = N * (L - L0);
                         Z = 0;
                         break;
                     case TransformOption.ProjectionToGeographic:
@@ -221,7 +221,7 @@ namespace TALDANEX.CoordSystem
                             double temp = 0;
                             do
                             {
-                                double a11 = Math.Exp(-1 * (X / N2));
+                                double a11 = Math.Exp(-1 * (Y / N2));
                                 double a22 = Math.Exp(e1 / 2 * Math.Log((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B))));
                                 temp = B;
                                 B = ((Math.PI) / 2 - 2 * Math.Atan(a11 * a22));
@@ -229,7 +229,7 @@ namespace TALDANEX.CoordSystem
                             while (Math.Abs(B - temp) > Math.Pow(10, -15));
                         }
                         B = B * m_ProjectionToGeographicConst;
-                        L = Y / N2 + L0;
+                        L = X / N2 + L0;
                         L = L * m_ProjectionToGeographicConst;
                         X = L;
                         Y = B;
@@ -267,8 +267,8 @@ namespace TALDANEX.CoordSystem
                         double N = gama / c_N * m_N;
                         double a1 = Math.Tan(Math.PI / 4 + B / 2);
                         double a2 = Math.Pow((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B)), e1 / 2);
-                        X = N * Math.Log(a1 * a2);
-                        Y = N * (L - L0);
+                        Y = N * Math.Log(a1 * a2);
+                        X = N * (L - L0);
                         Z = 0;
                         #endregion
                         break;
@@ -282,7 +282,7 @@ namespace TALDANEX.CoordSystem
                             double temp = 0;
                             do
                             {
-                                double a11 = Math.Exp(-1 * (X / N2));
+                                double a11 = Math.Exp(-1 * (Y / N2));
                                 double a22 = Math.Exp(e1 / 2 * Math.Log((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B))));
                                 temp = B;
                                 B = ((Math.PI) / 2 - 2 * Math.Atan(a11 * a22));
@@ -291,7 +291,7 @@ namespace TALDANEX.CoordSystem
                             #endregion
                         }
                         B = B * m_ProjectionToGeographicConst;
-                        L = Y / N2 + L0;
+                        L = X / N2 + L0;
                         L = L * m_ProjectionToGeographicConst;
                         X = L;
                         Y = B;
@@ -304,9 +304,7 @@ namespace TALDANEX.CoordSystem
             }
         }
         /// <summary>
-        /// Equal only when B0 and L0 match, along with the working fields B and L, which hold the
-        /// state of the last transform. The parameter arrays are compared by length only. Two
-        /// projections with the same parameters can differ after different transforms.
+        /// Equal only when B0 and L0 match. The parameter arrays are compared by length only.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -318,9 +316,7 @@ namespace TALDANEX.CoordSystem
             if (this.m_ParamDatas != null && project.m_ParamDatas != null && this.m_ParamDatas.Length == project.m_ParamDatas.Length)
             {
                 if (
-                    this.B == project.B &&
                     this.B0 == project.B0 &&
-                    this.L == project.L &&
                     this.L0 == project.L0)
                     return true;
                 return false;

@@ -31,19 +31,19 @@ namespace TALDANEX.CoordSystem
             {
                 switch (value)
                 {
-                    case CoordSystem.ProjectionType.Gauss_Kruger:
+                    case ProjectionType.Gauss_Kruger:
                         Arithmetic = new Gauss_Kruger(m_Datum);
                         break;
-                    case CoordSystem.ProjectionType.Mercator:
+                    case ProjectionType.Mercator:
                         Arithmetic = new Mercator(m_Datum);
                         break;
-                    case CoordSystem.ProjectionType.Lambert_Conformal_Conic:
+                    case ProjectionType.Lambert_Conformal_Conic:
                         Arithmetic = new Lambert_Conformal_Conic(m_Datum);
                         break;
-                    case CoordSystem.ProjectionType.UTM:
+                    case ProjectionType.UTM:
                         Arithmetic = new UTM(m_Datum);
                         break;
-                    case CoordSystem.ProjectionType.TransverseMercator:
+                    case ProjectionType.TransverseMercator:
                         Arithmetic = new TransverseMercator(m_Datum);
                         break;
                     default:

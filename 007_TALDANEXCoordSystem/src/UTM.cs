@@ -14,11 +14,8 @@ namespace TALDANEX.CoordSystem
             int iLevel = (int)this.m_ParamDatas[6].Value;
             FE = (double)this.m_ParamDatas[3].Value;
             FN = (double)this.m_ParamDatas[2].Value;
-            // When the parameters change, the central meridian in 6-degree bands is 6 * zone with
-            // no half-band offset. CreateProjectParamDatas subtracts 3 instead, so the two methods
-            // give different LO values for the same zone.
             if (this.d == 6)
-                LO = 6 * iLevel;
+                LO = 6 * iLevel - 3;
             else
                 LO = 3 * iLevel;
             this.m_ParamDatas[0].Value = LO;
@@ -144,22 +141,21 @@ namespace TALDANEX.CoordSystem
                 case TransformOption.GeographicToProjection:
                     // Both branches convert X to degrees the same way before computing the zone,
                     // so the angle type setting does not change the result here.
-                    if (this.m_GeodeticSetting.AngleType == Types.Angle.AngleType.Radian)
+                    if (this.m_GeodeticSetting.AngleType == TALDANEX.Types.Angle.AngleType.Radian)
                     {
                         X = X * m_GeographicToProjectionConst * (180 / Math.PI);
                         // Zone numbers count from longitude 0 in steps of d degrees, and the
                         // central meridian is the middle of that band. For 88.5 degrees in
                         // 6-degree bands, the zone is 88.5/6 + 1 = 15 and LO = 90 - 3 = 87.
-                        Zone = (int)(X / (this.d))+1;
-                        // d / 2 is integer division, so in 3-degree bands the value subtracted is
-                        // 1 degree rather than 1.5.
-                        LO = Zone * this.d - this.d / 2;
+                        // 3-degree bands are centred on multiples of 3: 88.5 is zone 30, LO = 90.
+                        Zone = this.d == 6 ? (int)(X / 6) + 1 : (int)(X / 3 + 0.5);
+                        LO = this.d == 6 ? Zone * 6 - 3 : Zone * 3;
                     }
                     else
                     {
                         X = X * m_GeographicToProjectionConst * (180 / Math.PI);
-                        Zone = (int)(X / (this.d))+1;
-                        LO = Zone * this.d - this.d / 2;
+                        Zone = this.d == 6 ? (int)(X / 6) + 1 : (int)(X / 3 + 0.5);
+                        LO = this.d == 6 ? Zone * 6 - 3 : Zone * 3;
                     }
                     break;
                 case TransformOption.ProjectionToGeographic:
@@ -167,7 +163,7 @@ namespace TALDANEX.CoordSystem
                     // the forward transform stores it. For an easting of 15500000 the zone is 15
                     // and the central meridian LO is 15*6 - 3 = 87.
                     Zone = (int)(X / 1000000);
-                    LO = Zone * this.d - this.d / 2;
+                    LO = this.d == 6 ? Zone * 6 - 3 : Zone * 3;
                     break;
             }
         }
@@ -228,7 +224,7 @@ namespace TALDANEX.CoordSystem
                     // The zone offset is removed only when the easting exceeds 1000000. Smaller
                     // eastings are taken to carry no zone prefix, and only 500000 is subtracted
                     // from them.
-                    if (Y - 1000000 > 0)
+                    if (X - 1000000 > 0)
                         FE = 500000 + Zone * 1000000;
                     else
                         FE = 500000;
@@ -321,7 +317,7 @@ namespace TALDANEX.CoordSystem
                         break;
                     case TransformOption.ProjectionToGeographic:
                         CalcZoneAndLO(X, Y, Z, Option, out Zone, out LO);
-                        if (Y - 1000000 > 0)
+                        if (X - 1000000 > 0)
                             FE = 500000 + Zone * 1000000;
                         else
                             FE = 500000;
@@ -413,7 +409,7 @@ namespace TALDANEX.CoordSystem
                         break;
                     case TransformOption.ProjectionToGeographic:
                         CalcZoneAndLO(X, Y, Z, Option, out Zone, out LO);
-                        if (Y - 1000000 > 0)
+                        if (X - 1000000 > 0)
                             FE = 500000 + Zone * 1000000;
                         else
                             FE = 500000;
@@ -457,7 +453,7 @@ namespace TALDANEX.CoordSystem
 
         /// <summary>
         /// Two UTM objects count as equal when they have the same projection type, the same
-        /// parameter count and the same K0, FE and FN. Zone and central meridian are not compared.
+        /// parameter count and the same K0 and FN. Zone and central meridian are not compared.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -472,9 +468,7 @@ namespace TALDANEX.CoordSystem
                 {
                     if (this.m_ParamDatas != null && ut.m_ParamDatas != null && this.m_ParamDatas.Length == ut.m_ParamDatas.Length)
                     {
-                        // FE changes with every forward or inverse transform, so two otherwise
-                        // equal objects can compare unequal after use.
-                        if (this.K0 == ut.K0 && this.FE == ut.FE && this.FN == ut.FN)
+                        if (this.K0 == ut.K0 && this.FN == ut.FN)
                             return true;
                         else
                             return false;

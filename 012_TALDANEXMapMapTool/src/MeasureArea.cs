@@ -714,7 +714,7 @@ namespace TALDANEX.Map.MapTool
             // In a projected display system, the points are transformed into the fixed coordinate
             // system given in the embedded XML before the area is computed. The float fields lose
             // precision compared with the double results.
-            if (m_Application.Map.ActivedMapview.DisplayCoordSystem.CoordSystemType==CoordSystemType.Projcs)
+            if (m_Application.Map.ActivedMapview.DisplayCoordSystem.CoordSystemType==CoordSystemType.Projection)
             {
                 mapCoordSys=new TALDANEX.CoordSystem.CoordSystem();
                 mapCoordSys.Data = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<CoordSystem Type=\"Projection\" Name=\"北京54\" Description=\"默认状态\" GUID=\"{905CB317-FB47-4961-BA1E-ED1DBB996978}_{{8443F93F-A309-49E3-9CC7-4AB35976D8CC}}\">\r\n  <Projection Name=\"TransverseMercator\">\r\n    <CenterLongitute>87</CenterLongitute>\r\n    <CenterLatitute>0</CenterLatitute>\r\n    <NorthDistance>0</NorthDistance>\r\n    <EastDistance>500000</EastDistance>\r\n    <Scale>0.9996</Scale>\r\n  </Projection>\r\n  <Datum Name=\"Beijing1954\">\r\n    <Spheroid Name=\"Krassovsky\">\r\n      <Semimajor>6378245</Semimajor>\r\n      <Semiminor>6356863.01877305</Semiminor>\r\n    </Spheroid>\r\n  </Datum>\r\n  <GeographicSetting>\r\n    <AngleType>Radian</AngleType>\r\n  </GeographicSetting>\r\n</CoordSystem>\r\n";

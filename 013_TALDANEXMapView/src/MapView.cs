@@ -1047,7 +1047,7 @@ namespace TALDANEX.Map.View
                 // A projected system checks the scale last computed by GetMapViewScale, in world
                 // units per pixel. Other systems convert the angular width to ground size using
                 // the datum's Equatorial value.
-                if (DisplayCoordSystem.CoordSystemType == CoordSystemType.PROJCOORDSYSTEM)
+                if (DisplayCoordSystem.CoordSystemType == CoordSystemType.Projection)
                 {
                     if (displayScale < m_MinDisplayScale)
                     {
@@ -1095,7 +1095,7 @@ namespace TALDANEX.Map.View
             }
             else
             {
-                if (DisplayCoordSystem.CoordSystemType == CoordSystemType.PROJCOORDSYSTEM)
+                if (DisplayCoordSystem.CoordSystemType == CoordSystemType.Projection)
                 {
                     if (displayScale > m_MaxDisplayScale)
                     {
@@ -1887,7 +1887,7 @@ namespace TALDANEX.Map.View
             ((DrawArgs2D)drawargs).Application = m_Application;
             if (((DrawArgs2D)drawargs).DisplayCoordSystem != null)
             {
-                if (((DrawArgs2D)drawargs).DisplayCoordSystem.CoordSystemType == CoordSystemType.GEOCOORDSYSTEM)
+                if (((DrawArgs2D)drawargs).DisplayCoordSystem.CoordSystemType == CoordSystemType.Geographic)
                 {
 
                     double worldWidth = ((DrawArgs2D)drawargs).ViewRange.WorldWidth;
@@ -1898,7 +1898,7 @@ namespace TALDANEX.Map.View
 
                     ((DrawArgs2D)drawargs).DisplayScale = new Proportion().GetGeographicProportion(worldWidth, ((DrawArgs2D)drawargs).ViewRange.ViewWidth);
                 }
-                if (((DrawArgs2D)drawargs).DisplayCoordSystem.CoordSystemType == CoordSystemType.PROJCOORDSYSTEM)
+                if (((DrawArgs2D)drawargs).DisplayCoordSystem.CoordSystemType == CoordSystemType.Projection)
                 {
                     ((DrawArgs2D)drawargs).DisplayScale = new Proportion().GetProjectProportion(((DrawArgs2D)drawargs).ViewRange.WorldWidth, ((DrawArgs2D)drawargs).ViewRange.ViewWidth);
                 }

@@ -121,7 +121,7 @@ namespace TALDANEX.Plugin.Standard
                         s += " Y: " + SpaceCount(y.ToString("##.000"));
                         //地理坐标
 
-                        coordSystem.Transform(ref x, ref y, ref z, TALDANEX.CoordSystem.TransformOption.ToGeographic);
+                        coordSystem.Transform(ref x, ref y, ref z, TALDANEX.CoordSystem.TransformOption.ProjectionToGeographic);
                         double m_x = x;
                         double m_y = y;
                         if (x > 180 || x < -180)
