@@ -49,7 +49,7 @@ namespace TALDANEX.Server.Service
                 dbs.dBSource = m_DataBase;
                 dbs.UserName = dr["USERNAME"].ToString();
                 dbs.UserPWD = dr["USERPWD"].ToString();
-                m_DBSources.Append(dbs);
+                m_DBSources.Add(dbs);
                 if (Convert.ToInt32(dr["ISDEFAULT"]) == 1)
                     m_DefaultSysID = dbs.ObjectID;
             }
@@ -147,10 +147,10 @@ namespace TALDANEX.Server.Service
                     mc = gc;
                 }
                 mc.ObjectID = dr["OBJECTID"].ToString();
-                mc.Name = dr["NAME"].ToString();
+                mc.MetaClassName = dr["NAME"].ToString();
                 mc.ClassType = (ClassTypeEnum)Enum.Parse(typeof(ClassTypeEnum), dr["CLASSTYPE"].ToString());
                 byID[mc.ObjectID] = mc;
-                metaClasses.Append(mc);
+                metaClasses.Add(mc);
             }
             foreach (DataRow dr in Query("select d.* from TALDANEX_CLASSDEF d, TALDANEX_METACLASS c where d.CLASSID=c.OBJECTID and c.SYSID=:SYSID order by d.CLASSID, d.XSSX", SysID).Rows)
             {
@@ -161,7 +161,7 @@ namespace TALDANEX.Server.Service
                 def.RefClassType = (RefClassTypeEnum)Enum.Parse(typeof(RefClassTypeEnum), dr["REFCLASSTYPE"].ToString());
                 def.RefClass = (MetaClass)byID[dr["REFCLASSID"].ToString()];
                 def.IsCustom = Convert.ToInt32(dr["ISCUSTOM"]) == 1;
-                ((GeneralClass)byID[dr["CLASSID"].ToString()]).classDefs.Append(def);
+                ((MetaClass)byID[dr["CLASSID"].ToString()]).classDefs.Add(def);
             }
             return metaClasses;
         }

@@ -148,9 +148,10 @@ insert into taldanex_metaalias values ('OVERLAP', 'OVERLAP');
 insert into taldanex_metaalias values ('NetWorkTrace', 'NETWORKTRACE');
 insert into taldanex_metaalias values ('NETWORKTEMP', 'NETWORKTEMP');
 insert into taldanex_metaalias values ('NetWork', 'NETWORK');
-create table SDPGWAPP (ID integer primary key, PARENTID integer, CAPTION text, DEPTH integer);
+create table SDPGWAPP (ID integer primary key, PARENTID integer, CAPTION text, CONDITION text);
 create table SDPGWSTATICMAP (APPID integer, MAPID text, DATASOURCEID text);
-create table SDPGWDYNAMICMAP (APPID integer, DATASOURCEID text, QUERYSQL text, FEATURECLASS text, NAME text, STYLEID text, MINSCALE real, MAXSCALE real, VISIBLE integer, LOCATABLE integer, LABELEXPRESSION text, ENTRYLABELID text, TOOLTIPID text, ORDERNO integer);
+-- 动态地图按列的位置读取：NAME 为“层名/层项名”
+create table SDPGWDYNAMICMAP (ID text, APPID integer, FEATURECLASS text, COORDINATESYSID text, QUERYSQL text, STYLEID text, ENTRYLABELID text, TOOLTIPID text, MINSCALE real, MAXSCALE real, VISIBLE integer, DATASOURCEID integer, NAME text);
 create table SDPGWDATASOURCE (ID integer primary key, SERVERIP text, SERVERPORT text, USERNAME text, PASSWORD text, DATASOURCE text, SYSTEMID text);
 create table SDPGWSTYLE (ID text primary key, NAME text, STYLETYPE integer, COLOR text, FILLCOLOR text, LINEWIDTH integer, LINESTYLENAME text, SYMBOLNAME text, SYMBOLSIZE real, XOFFSET real, YOFFSET real, LABELFONT text, LABELWIDTH real, LABELHEIGHT real);
 create table COORDDATA (APPID integer, DATASOURCEID text, FEATURECLASS text, X real, Y real);
@@ -159,8 +160,10 @@ create table NETWORKTRACE (APPID integer, DATASOURCEID text, QUERYSQL text, FEAT
 create table NETWORK (APPID integer, DATASOURCEID text, OBJECTID text, FEATURECLASS text);
 create table NETWORKTEMP (OBJECTID text, KEY text, FEATURECLASS text, DATA text);
 create table SDPGWREPORT (APPID text, NAME text, URL text);
-insert into SDPGWAPP values (1, -1, '地图浏览', 0);
-insert into SDPGWAPP values (2, 1, '基础地图', 1);
+insert into SDPGWAPP values (1, -1, '地图浏览', '');
+insert into SDPGWAPP values (2, 1, '基础地图', '');
+insert into SDPGWAPP values (3, 1, '道路专题', 'DLDJ=1');
+insert into SDPGWDYNAMICMAP values ('{E0000000-0000-0000-0000-000000000002}', 3, 'ROAD', '', 'select TID from sjzz_t00', '1', '{D0000000-0000-0000-0000-000000000001}', '', 0, 100000, 1, 1, '道路/道路中线');
 -- DATASOURCE 是数据库文件（相对路径相对于服务器程序目录）
 insert into SDPGWDATASOURCE values (1, '127.0.0.1', '', 'gisuser', '', 'taldanex-server.db', '1');
 -- MAPID 列是在数据源上执行、返回图ID的SQL
@@ -182,6 +185,7 @@ create table yygl_ts01 (TSXID text primary key, GJTSID text, SXM text, QZ text);
 insert into sdpgwgroupuser values ('G1', 'admin');
 insert into RIGHT_PURVIEW values ('G1', '1');
 insert into RIGHT_PURVIEW values ('G1', '2');
+insert into RIGHT_PURVIEW values ('G1', '3');
 insert into ENVIRONMENTINFO values ('admin', '<Environment/>');
 insert into TALDANEX_METACLASS values ('156', '1', '专业叠加', 'zygl_dj00', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('156', 1, 'OBJECTID', 'DJID', 'String', 'ctLink', null, 0);

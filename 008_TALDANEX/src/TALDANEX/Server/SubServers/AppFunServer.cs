@@ -940,8 +940,6 @@ namespace TALDANEX.Server.SubServers
                             cmd.Parameters.Add(CreateOraParam(":OBJECTID", objID));
                             cmd.Parameters.Add(CreateOraParam(":KEY", KeyValue));
                             cmd.Parameters.Add(CreateOraParam(":FEATURECLASS", FeasureClassName));
-                            OracleDataReader rd = cmd.ExecuteReader();
-                            rd.Read();
                             cmd.ExecuteNonQuery();
                         }
                     }
@@ -1245,7 +1243,7 @@ namespace TALDANEX.Server.SubServers
             string KeyValue = g1.ToString();
             Key = KeyValue;
             OracleConnection conn = new OracleConnection();
-            conn.ConnectionString = "Data Source=gisdb;User ID=gisuser;Password=YOUR_PASSWORD";
+            conn.ConnectionString = ConnDb(SystemID);
             string TempTable = GetAppFunTable("NETWORKTEMP");
             string TempConnect = "";
 
@@ -1289,7 +1287,6 @@ namespace TALDANEX.Server.SubServers
                             cmd.Parameters.Add(CreateOraParam(":OBJECTID", a0));
                             cmd.Parameters.Add(CreateOraParam(":KEY", KeyValue));
                             cmd.Parameters.Add(CreateOraParam(":FEATURECLASS", fc));
-                            OracleDataReader rd = cmd.ExecuteReader();
                             cmd.ExecuteNonQuery();
                         }
                         catch
@@ -1342,6 +1339,110 @@ namespace TALDANEX.Server.SubServers
                 conn.Close();
             }
             return null;
+        }
+
+        /// <summary>
+        /// 执行一条带参数的查询
+        /// </summary>
+        private DataTable Query(string sql, string ParamName, object ParamValue, string SysID)
+        {
+            OracleConnection conn = new OracleConnection(ConnDb(SysID));
+            OracleCommand cmd = new OracleCommand(sql, conn);
+            cmd.Parameters.Add(CreateOraParam(ParamName, ParamValue));
+            OracleDataAdapter oda = new OracleDataAdapter(cmd);
+            DataTable dt = new DataTable();
+            oda.Fill(dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 获取应用的条件
+        /// </summary>
+        public string GetConditionByAppID(string AppID, string SysID)
+        {
+            DataTable dt = Query("select CONDITION from " + GetAppFunTable("SDPGWAPP") + " where ID = :ID", ":ID", AppID, SysID);
+            return dt.Rows.Count > 0 ? dt.Rows[0][0].ToString() : string.Empty;
+        }
+
+        /// <summary>
+        /// 获取应用下的功能
+        /// </summary>
+        public DataTable GetFunctionByAppid(int Appid, string SystemID)
+        {
+            return Query("select * from " + GetAppFunTable("SDPGWAPP") + " where PARENTID = :APPID", ":APPID", Appid, SystemID);
+        }
+
+        /// <summary>
+        /// 获取动态地图和专题图
+        /// </summary>
+        public void GetDynamicMap(string AppID, string ParamStr, string SysID, out Map map, out ThemeMaps ThemeMaps)
+        {
+            GetDynamicMap(AppID, ParamStr, SysID, out map);
+            ThemeMaps = new ThemeMaps();
+        }
+
+        /// <summary>
+        /// 获取应用的动态地图中的层项
+        /// </summary>
+        public SheetEntry[] GetSheetEntriesByAppID(string AppID, string SysID)
+        {
+            Map map;
+            GetDynamicMap(AppID, "", SysID, out map);
+            List<SheetEntry> entries = new List<SheetEntry>();
+            if (map != null)
+            {
+                for (int i = 0; i < map.Sheets.Count; i++)
+                {
+                    SpatialSheet sheet = (SpatialSheet)map.Sheets[i];
+                    for (int j = 0; j < sheet.SheetEntries.Count; j++)
+                        entries.Add((SheetEntry)sheet.SheetEntries[j]);
+                }
+            }
+            return entries.ToArray();
+        }
+
+        /// <summary>
+        /// 获取静态地图和专题图
+        /// </summary>
+        public void GetStaticMap(string AppID, string ParamStr, string SysID, out string MapID, out string MapSysID, out ThemeMaps ThemeMaps)
+        {
+            GetStaticMap(AppID, ParamStr, SysID, out MapID, out MapSysID);
+            ThemeMaps = new ThemeMaps();
+        }
+
+        /// <summary>
+        /// 获取静态地图（MapInfo每行为图ID和图的系统ID）
+        /// </summary>
+        public void GetStaticMap(string AppID, string ParamStr, string SysID, out string[] MapID, out string[] MapSysID, out string[,] MapInfo)
+        {
+            string StaticMapID, StaticMapSysID;
+            GetStaticMap(AppID, ParamStr, SysID, out StaticMapID, out StaticMapSysID);
+            MapID = new string[] { StaticMapID };
+            MapSysID = new string[] { StaticMapSysID };
+            MapInfo = new string[,] { { StaticMapID, StaticMapSysID } };
+        }
+
+        /// <summary>
+        /// 通过样式名获得样式
+        /// </summary>
+        public TALDANEX.Entities.Styles.Style GetStyleByStyleName(string StyleName, string SystemID)
+        {
+            DataTable dt = Query("select ID from " + GetAppFunTable("SDPGWSTYLE") + " where NAME = :NAME", ":NAME", StyleName, SystemID);
+            return dt.Rows.Count > 0 ? GetStyleByStyleID(dt.Rows[0][0].ToString(), SystemID) : null;
+        }
+
+        /// <summary>
+        /// 通过样式名获得样式，通过特征类的动态地图层项获得层项标签
+        /// </summary>
+        public void GetStyleAndEntryLabelByMetaClassNameAndStyleName(string MetaClassName, string StyleName, string SystemID, out TALDANEX.Entities.Styles.Style m_Style, out EntryLabel m_EntryLabel)
+        {
+            m_Style = GetStyleByStyleName(StyleName, SystemID);
+            m_EntryLabel = null;
+            DataTable dt = Query("select ENTRYLABELID from " + GetAppFunTable("SDPGWDYNAMICMAP") + " where FEATURECLASS = :FC", ":FC", MetaClassName, SystemID);
+            if (dt.Rows.Count > 0)
+            {
+                m_EntryLabel = new WebExServer().GetEntryLabelByEntryID(dt.Rows[0][0].ToString(), SystemID);
+            }
         }
         #endregion
     }

@@ -2606,5 +2606,167 @@ namespace TALDANEX.Server.SubServers
             oraConnection.Close();
             return CoordSystemID;
         }
+
+        /// <summary>
+        /// 执行一条带参数的SQL语句，返回影响的行数
+        /// </summary>
+        private int ExecuteSql(string SysID, string strSql, string[] ParamNames, object[] ParamValues)
+        {
+            OracleConnection oraConnection = new OracleConnection();
+            oraConnection.ConnectionString = ServiceEnvironment.Environment.GetConnectionString(SysID);
+            oraConnection.Open();
+            try
+            {
+                OracleCommand oraCommand = new OracleCommand(strSql, oraConnection);
+                for (int i = 0; i < ParamNames.Length; i++)
+                {
+                    oraCommand.Parameters.Add(CreateOraParam(ParamNames[i], ParamValues[i]));
+                }
+                return oraCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                oraConnection.Close();
+            }
+        }
+
+        /// <summary>
+        /// 删除地图
+        /// </summary>
+        public void DeleteMap(Map map, string SystemID)
+        {
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_MAP];
+            if (ExecuteSql(SystemID, "Delete from " + FGeneralClass.TableName + " where TID = :TID", new string[] { "TID" }, new object[] { map.ObjectID }) == 0)
+            {
+                throw new Exception("要删除的数据信息不存在！");
+            }
+        }
+
+        /// <summary>
+        /// 建立图与光栅层的关系
+        /// </summary>
+        public void UpdateMapAndRasterSheetRelation(Map map, RasterSheet rasterSheet, string SystemID)
+        {
+            DeleteMapAndRasterSheetRelation(map, rasterSheet, SystemID);
+            ExecuteSql(SystemID, "insert into sjzz_gx00 (TID,GSCID) values (:TID,:GSCID)", new string[] { "TID", "GSCID" }, new object[] { map.ObjectID, rasterSheet.ObjectID });
+        }
+
+        /// <summary>
+        /// 删除图与光栅层的关系
+        /// </summary>
+        public void DeleteMapAndRasterSheetRelation(Map map, RasterSheet rasterSheet, string SystemID)
+        {
+            ExecuteSql(SystemID, "Delete from sjzz_gx00 where TID = :TID and GSCID = :GSCID", new string[] { "TID", "GSCID" }, new object[] { map.ObjectID, rasterSheet.ObjectID });
+        }
+
+        /// <summary>
+        /// 建立图与矢量层的关系
+        /// </summary>
+        public void UpdateMapAndSpatialSheetRelation(Map map, SpatialSheet spatialSheet, string SystemID)
+        {
+            DeleteMapAndSpatialSheetRelation(map, spatialSheet, SystemID);
+            ExecuteSql(SystemID, "insert into sjzz_gx01 (TID,SLCID) values (:TID,:SLCID)", new string[] { "TID", "SLCID" }, new object[] { map.ObjectID, spatialSheet.ObjectID });
+        }
+
+        /// <summary>
+        /// 删除图与矢量层的关系
+        /// </summary>
+        public void DeleteMapAndSpatialSheetRelation(Map map, SpatialSheet spatialSheet, string SystemID)
+        {
+            ExecuteSql(SystemID, "Delete from sjzz_gx01 where TID = :TID and SLCID = :SLCID", new string[] { "TID", "SLCID" }, new object[] { map.ObjectID, spatialSheet.ObjectID });
+        }
+
+        /// <summary>
+        /// 设置层项的标签
+        /// </summary>
+        public void UpdateSheetEntryAndEntryLabelRelation(SheetEntry sheetEntry, EntryLabel entryLabel, string SystemID)
+        {
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_SheetEntry];
+            ExecuteSql(SystemID, "update " + FGeneralClass.TableName + " set ENTRYLABELID = :BQID where SLCXID = :SLCXID", new string[] { "BQID", "SLCXID" }, new object[] { entryLabel.ObjectID, sheetEntry.ObjectID });
+        }
+
+        /// <summary>
+        /// 删除层项与标签的关系
+        /// </summary>
+        public void DeleteSheetEntryAndEntryLabelRelation(SheetEntry sheetEntry, EntryLabel entryLabel, string SystemID)
+        {
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_SheetEntry];
+            ExecuteSql(SystemID, "update " + FGeneralClass.TableName + " set ENTRYLABELID = null where SLCXID = :SLCXID and ENTRYLABELID = :BQID", new string[] { "BQID", "SLCXID" }, new object[] { entryLabel.ObjectID, sheetEntry.ObjectID });
+        }
+
+        /// <summary>
+        /// 设置层项的成图规则组
+        /// </summary>
+        public void UpdateSheetEntryAndMapRuleGroupRelation(SheetEntry sheetEntry, MapRuleGroup mapRuleGroup, string SystemID)
+        {
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_SheetEntry];
+            ExecuteSql(SystemID, "update " + FGeneralClass.TableName + " set CTGZZID = :CXID where SLCXID = :SLCXID", new string[] { "CXID", "SLCXID" }, new object[] { mapRuleGroup.ObjectID, sheetEntry.ObjectID });
+        }
+
+        /// <summary>
+        /// 删除层项与成图规则组的关系
+        /// </summary>
+        public void DeleteSheetEntryAndMapRuleGroupRelation(SheetEntry sheetEntry, MapRuleGroup mapRuleGroup, string SystemID)
+        {
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_SheetEntry];
+            ExecuteSql(SystemID, "update " + FGeneralClass.TableName + " set CTGZZID = null where SLCXID = :SLCXID and CTGZZID = :CXID", new string[] { "CXID", "SLCXID" }, new object[] { mapRuleGroup.ObjectID, sheetEntry.ObjectID });
+        }
+
+        /// <summary>
+        /// 获取根图册下的图册
+        /// </summary>
+        public MapCatalogs GetMapCatalogs(string UserID, string SysID, bool DifferentRight, out int IsOnlyRead)
+        {
+            IsOnlyRead = 0;
+            MapCatalog tmpMapCatalog = GetMapCatalog(SysID);
+            return tmpMapCatalog == null ? new MapCatalogs() : tmpMapCatalog.MapCatalogs;
+        }
+
+        /// <summary>
+        /// 根据图ID获取图表中的行
+        /// </summary>
+        public DataTable GetMapFullByMapID(string MapID, string SysID, string Version)
+        {
+            DataTable dt = GetMapServerInfo(SysID);
+            DataTable dtMap = dt.Clone();
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["TID"].ToString() == MapID)
+                {
+                    dtMap.ImportRow(dr);
+                }
+            }
+            return dtMap;
+        }
+
+        /// <summary>
+        /// 根据层ID获取光栅层或矢量层（从与层相关联的图中查找）
+        /// </summary>
+        public Sheet GetSheetBySheetID(string SheetID, string SysID)
+        {
+            OracleConnection oraConnection = new OracleConnection();
+            oraConnection.ConnectionString = ServiceEnvironment.Environment.GetConnectionString(SysID);
+            OracleCommand oraCommand = new OracleCommand("select TID from sjzz_gx00 where GSCID = :ID union select TID from sjzz_gx01 where SLCID = :ID", oraConnection);
+            oraCommand.Parameters.Add(CreateOraParam("ID", SheetID));
+            DataTable dt = new DataTable();
+            new OracleDataAdapter(oraCommand).Fill(dt);
+            foreach (DataRow dr in dt.Rows)
+            {
+                Sheets tmpSheets = GetRasterSheetsByMapID(dr["TID"].ToString(), SysID);
+                Sheets tmpVectorSheets = GetVectorSheetsByMapID(dr["TID"].ToString(), SysID);
+                for (int i = 0; i < tmpVectorSheets.Count; i++)
+                {
+                    tmpSheets.Append(tmpVectorSheets[i]);
+                }
+                for (int i = 0; i < tmpSheets.Count; i++)
+                {
+                    if (tmpSheets[i].ObjectID == SheetID)
+                    {
+                        return tmpSheets[i];
+                    }
+                }
+            }
+            return null;
+        }
     }
 }

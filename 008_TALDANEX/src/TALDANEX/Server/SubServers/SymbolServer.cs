@@ -74,7 +74,7 @@ namespace TALDANEX.Server.SubServers
         public string[] GetSymbolNames(string SysID)
         {
             MetaClasses ObjMetaClasses = this.GetMetaClassesBySysID(SysID);
-            FGeneralClass = ObjMetaClasses[SMCN_Symbol];
+            FGeneralClass = (GeneralClass)ObjMetaClasses[SMCN_Symbol];
             OracleConnection OraCon = new OracleConnection();
             OraCon.ConnectionString = Service.ServiceEnvironment.Environment.GetConnectionString(SysID);
             string strSql = string.Empty;
@@ -115,7 +115,7 @@ namespace TALDANEX.Server.SubServers
         public Symbols GetSymbols(string SysID)
         {
             MetaClasses ObjMetaClasses = this.GetMetaClassesBySysID(SysID);
-            FGeneralClass = ObjMetaClasses[SMCN_Symbol];
+            FGeneralClass = (GeneralClass)ObjMetaClasses[SMCN_Symbol];
             OracleConnection OraCon = new OracleConnection();
             OraCon.ConnectionString = Service.ServiceEnvironment.Environment.GetConnectionString(SysID);
             string strSql = "Select ";
@@ -195,7 +195,7 @@ namespace TALDANEX.Server.SubServers
             if (Name != "")
             {
                 MetaClasses ObjMetaClasses = this.GetMetaClassesBySysID(SysID);
-                FGeneralClass = ObjMetaClasses[SMCN_Symbol];
+                FGeneralClass = (GeneralClass)ObjMetaClasses[SMCN_Symbol];
                 OracleConnection OraCon = new OracleConnection();
                 OraCon.ConnectionString = Service.ServiceEnvironment.Environment.GetConnectionString(SysID);
                 string strSql = string.Empty;
@@ -266,12 +266,12 @@ namespace TALDANEX.Server.SubServers
 
         /// <summary>
         /// Inserts one symbol using only definitions of Relation or Complex reference type.
-        /// Metadata comes from the default environment, not a SysID.
+        /// Metadata comes from the system the caller names.
         /// </summary>
-        public void AddSymbol(Symbol symbol)
+        public void AddSymbol(Symbol symbol, string SystemID)
         {
             // Must run before ConnectionDataBase, which reads FGeneralClass.
-            FGeneralClass = DataMetaClasses[SMCN_Symbol];
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_Symbol];
             OracleConnection OraCon = new OracleConnection();
             OraCon.ConnectionString = this.ConnectionDataBase();
             OracleCommand OraCom = new OracleCommand();
@@ -354,9 +354,9 @@ namespace TALDANEX.Server.SubServers
         /// Updates the row whose FHID equals symbol.ObjectID. It uses the same Relation/Complex
         /// field selection and value encoding as AddSymbol.
         /// </summary>
-        public void UpdateSymbol(Symbol symbol)
+        public void UpdateSymbol(Symbol symbol, string SystemID)
         {
-            FGeneralClass = DataMetaClasses[SMCN_Symbol];
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_Symbol];
             OracleConnection OraCon = new OracleConnection();
             OraCon.ConnectionString = this.ConnectionDataBase();
             OracleCommand OraCom = new OracleCommand();
@@ -437,9 +437,9 @@ namespace TALDANEX.Server.SubServers
         /// <summary>
         /// Deletes by FHID and throws when no row matched.
         /// </summary>
-        public void DeleteSymbol(string SymbolID)
+        public void DeleteSymbol(string SymbolID, string SystemID)
         {
-            FGeneralClass = DataMetaClasses[SMCN_Symbol];
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_Symbol];
             OracleConnection OraCon = new OracleConnection();
             OraCon.ConnectionString = this.ConnectionDataBase();
             OraCon.Open();
@@ -454,5 +454,14 @@ namespace TALDANEX.Server.SubServers
             }
             OraCon.Close();
         }      
+
+        /// <summary>
+        /// 根据名称获取符号，没有时返回null
+        /// </summary>
+        public Symbol GetSymbolByName(string Name, string SystemID)
+        {
+            Symbols symbols = GetSymbolsByName(Name, SystemID);
+            return symbols == null ? null : (Symbol)symbols[0];
+        }
     }
 }
