@@ -3,17 +3,7 @@ using System.Net.Sockets;
 using System.Net;
 using System.Collections;
 
-using TALDANEX.Server.ResourceServerInterface;
 using TALDANEX.Server.GPSAutosInterface;
-using TALDANEX.Server.MetaClassServerInterface;
-using TALDANEX.Server.FeatureClassServerInterface;
-using TALDANEX.Server.RasterizeServerInterface;
-using TALDANEX.Server.NetworkServerInterface;
-using TALDANEX.Server.SpatialDataStorageInterface;
-using TALDANEX.Server.YCPJServerInterface;
-using TALDANEX.Server.SpatialDataServerInterface;
-using TALDANEX.Server.D3DServerInterface;
-using TALDANEX.Data.SDBLoadData;
 using Microsoft.Win32;
 
 namespace TALDANEX.Server.Agent

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Data.OracleClient;
+using System.IO;
+using TALDANEX.Entities.GeoIssueEntity;
 using TALDANEX.Entities.DataClass;
 
 namespace TALDANEX.Server.Service
@@ -164,6 +166,42 @@ namespace TALDANEX.Server.Service
                 ((MetaClass)byID[dr["CLASSID"].ToString()]).classDefs.Add(def);
             }
             return metaClasses;
+        }
+
+        /// <summary>
+        /// 特征类的功能查询（COM形式），由功能查询表中该类的各行保存的功能查询读出
+        /// </summary>
+        public object GetData(string ClassObjectID, string SysID)
+        {
+            GeneralClass funQueryClass = (GeneralClass)GetMetaClasses(SysID)["功能查询"];
+            OracleConnection conn = new OracleConnection(GetConnectionString(SysID));
+            OracleCommand cmd = new OracleCommand("select DATA from " + funQueryClass.TableName + " where CLASS_ID=:SYSID", conn);
+            OracleParameter param = new OracleParameter();
+            param.ParameterName = "SYSID";
+            param.Value = ClassObjectID;
+            cmd.Parameters.Add(param);
+            DataTable dt = new DataTable();
+            new OracleDataAdapter(cmd).Fill(dt);
+            FunQueries funQueries = new FunQueries();
+            foreach (DataRow dr in dt.Rows)
+            {
+                FunQuery funQuery = new FunQuery();
+                funQuery.LoadFromStream(new MemoryStream((byte[])dr["DATA"]));
+                funQueries.Append(funQuery);
+            }
+            return new GeoIssueEntity.FunQueriesClass(funQueries);
+        }
+
+        /// <summary>
+        /// 扩展服务器使用的数据服务
+        /// </summary>
+        public WebAppTypes.IWebDataServer GetWebDataServer(string SysID)
+        {
+            return new WebDataServer();
+        }
+
+        private class WebDataServer : WebAppTypes.IWebDataServer
+        {
         }
 
         /// <summary>

@@ -14,7 +14,6 @@ using TALDANEX.Entities.LineStyleEntity;
 using TALDANEX.Entities.SymbolEntity;
 using TALDANEX.Server.Service;
 using TALDANEXDataAccess;
-using TALDANEX.Server.Account;
 using TALDANEX.Entities.ConditionEntity;
 using System.Runtime.InteropServices;
 namespace TALDANEX.Server.SubServers

@@ -7,10 +7,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 
 using TALDANEX.Types;
-using TALDANEX.Tools;
 using TALDANEX.Server.Service;
-using TALDANEX.Server.SpatialDataServerInterface;
-using TALDANEX.Geodatabase;
 
 using TALDANEX.Entities.DataClass;
 using TALDANEX.Entities.MapEntities;
@@ -18,8 +15,8 @@ using TALDANEX.Entities.Geometries;
 using TALDANEX.Entities.Styles;
 using TALDANEX.Entities.ConditionEntity;
 using TALDANEX.Entities.SymbolEntity;
-using Servers.ResourceServerInterface;
 using TALDANEX.Entities.BaseEntityClass;
+using CSPointConstants = TALDANEX.Entities.Geometries.CSPointConstants;
 
 namespace TALDANEX.Server.SubServers
 {
@@ -1751,17 +1748,17 @@ namespace TALDANEX.Server.SubServers
                     }
                     else if (myArray[i].GetType() == typeof(RasterEntryTypeEnum))
                     {
-                        if ((RasterEntryTypeEnum)myArray[i] == RasterEntryTypeEnum.IMG)
+                        if ((RasterEntryTypeEnum)myArray[i] == RasterEntryTypeEnum.retBitMap)
                         {
-                            // Raster formats are stored as integer codes IMG=0, JPG=1 and TIF=2;
+                            // Raster formats are stored as integer codes retBitMap=0, retJPG=1 and retGif=2;
                             // UpdateRasterSheet writes the same codes, and both must stay in step.
                             strValue = strValue + "0" + ",";
                         }
-                        else if ((RasterEntryTypeEnum)myArray[i] == RasterEntryTypeEnum.TIF)
+                        else if ((RasterEntryTypeEnum)myArray[i] == RasterEntryTypeEnum.retGif)
                         {
                             strValue = strValue + "2" + ",";
                         }
-                        else if ((RasterEntryTypeEnum)myArray[i] == RasterEntryTypeEnum.JPG)
+                        else if ((RasterEntryTypeEnum)myArray[i] == RasterEntryTypeEnum.retJPG)
                         {
                             strValue = strValue + "1" + ",";
                         }
@@ -1899,15 +1896,15 @@ namespace TALDANEX.Server.SubServers
                     }
                     else if (arrayValue[i].GetType() == typeof(RasterEntryTypeEnum))
                     {
-                        if ((RasterEntryTypeEnum)arrayValue[i] == RasterEntryTypeEnum.IMG)
+                        if ((RasterEntryTypeEnum)arrayValue[i] == RasterEntryTypeEnum.retBitMap)
                         {
                             strValue = strValue + listAttrName[i] + "=" + 0 + ",";
                         }
-                        else if ((RasterEntryTypeEnum)arrayValue[i] == RasterEntryTypeEnum.TIF)
+                        else if ((RasterEntryTypeEnum)arrayValue[i] == RasterEntryTypeEnum.retGif)
                         {
                             strValue = strValue + listAttrName[i] + "=" + 2 + ",";
                         }
-                        else if ((RasterEntryTypeEnum)arrayValue[i] == RasterEntryTypeEnum.JPG)
+                        else if ((RasterEntryTypeEnum)arrayValue[i] == RasterEntryTypeEnum.retJPG)
                         {
                             strValue = strValue + listAttrName[i] + "=" + 1 + ",";
                         }
@@ -2762,7 +2759,7 @@ namespace TALDANEX.Server.SubServers
                 {
                     if (tmpSheets[i].ObjectID == SheetID)
                     {
-                        return tmpSheets[i];
+                        return (Sheet)tmpSheets[i];
                     }
                 }
             }

@@ -548,12 +548,12 @@ namespace TALDANEX.Server.SubServers
             MemoryStream MS = new MemoryStream();
             Value.SaveToStream(MS);
             int len = (int)MS.Length;
-            byte[] ba = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_UI1, new int[] { 0, len });
+            byte[] ba = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varByte, new int[] { 0, len });
             Array.Copy(MS.GetBuffer(), ba, ba.Length);
             RDataStreamAdapter.RDataStreamReaderClass rs = new RDataStreamAdapter.RDataStreamReaderClass();
             System.Runtime.InteropServices.ComTypes.IStream istm = (System.Runtime.InteropServices.ComTypes.IStream)rs;
             TALDANEXWebExt.IWebExtServer mWebExtServer = GetWebExtServer(SystemID);
-            object[] oParam = (object[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_VARIANT, new int[] { 0, 1 });
+            object[] oParam = (object[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varVariant, new int[] { 0, 1 });
             oParam[0] = ba;
             mWebExtServer.CallGeneralFunction(Func_GetFeatureInfo, oParam, istm);
             RDataStreamAdapter.ResultDataTypeEnum OutType = rs.ReadType();
@@ -680,14 +680,14 @@ namespace TALDANEX.Server.SubServers
             MemoryStream MS = new MemoryStream();
             Value.SaveToStream(MS);
             int len = (int)MS.Length;
-            byte[] ba = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_UI1, new int[] { 0, len });
+            byte[] ba = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varByte, new int[] { 0, len });
             // Copies only the length reported by the stream. GetBuffer can be longer than the
             // data.
             Array.Copy(MS.GetBuffer(), ba, ba.Length);
             RDataStreamAdapter.RDataStreamReaderClass rs = new RDataStreamAdapter.RDataStreamReaderClass();
             System.Runtime.InteropServices.ComTypes.IStream istm = (System.Runtime.InteropServices.ComTypes.IStream)rs;
             TALDANEXWebExt.IWebExtServer mWebExtServer = GetWebExtServer(SystemID);
-            object[] oParam = (object[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_VARIANT, new int[] { 0, 1 });
+            object[] oParam = (object[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varVariant, new int[] { 0, 1 });
             oParam[0] = ba;
 			mWebExtServer.CallGeneralFunction(Feature_PickInfoTooltip, oParam, istm);
 			RDataStreamAdapter.ResultDataTypeEnum OutType = rs.ReadType();
@@ -720,7 +720,7 @@ namespace TALDANEX.Server.SubServers
             istm.Seek(0, 0, pPosition);
             // The buffer is one byte longer than the stream, and Read is asked for length + 1
             // bytes. A 100-byte entity gives a 101-byte safe array.
-            byte[] baBuf = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_UI1, new int[] { 0, length + 1 });
+            byte[] baBuf = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varByte, new int[] { 0, length + 1 });
             istm.Read(baBuf, length + 1, pPosition);
             return baBuf;
         }
@@ -777,7 +777,7 @@ namespace TALDANEX.Server.SubServers
 		    // GetBuffer returns the whole internal buffer, which can be longer than the written
 		    // data, so unused trailing bytes are passed to the COM reader as well.
 		    byte[] msbytes = ms.GetBuffer();
-            byte[] baBuf = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_UI1, new int[] { 0, msbytes.Length });
+            byte[] baBuf = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varByte, new int[] { 0, msbytes.Length });
             Array.Copy(msbytes, baBuf, msbytes.Length);
 
             RDataStreamAdapter.RDataStreamReader reader = new RDataStreamReaderClass();
@@ -1043,7 +1043,7 @@ namespace TALDANEX.Server.SubServers
             System.IO.MemoryStream ms = new System.IO.MemoryStream();
             funQuery.SaveToStream(ms);
             byte[] msbytes = ms.GetBuffer();
-            byte[] baBuf = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_UI1, new int[] { 0, msbytes.Length });
+            byte[] baBuf = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varByte, new int[] { 0, msbytes.Length });
             Array.Copy(msbytes, baBuf, msbytes.Length);
 
             RDataStreamAdapter.RDataStreamReader reader = new RDataStreamReaderClass();
@@ -1169,7 +1169,7 @@ namespace TALDANEX.Server.SubServers
             MemoryStream MS = new MemoryStream();
             value.SaveToStream(MS);
             int len = (int)MS.Length;
-            byte[] ba = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_UI1, new int[] { 0, len });
+            byte[] ba = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varByte, new int[] { 0, len });
             Array.Copy(MS.GetBuffer(), ba, ba.Length);
             RDataStreamAdapter.RDataStreamReaderClass rs = new RDataStreamAdapter.RDataStreamReaderClass();
             System.Runtime.InteropServices.ComTypes.IStream istm = (System.Runtime.InteropServices.ComTypes.IStream)rs;
@@ -1179,7 +1179,7 @@ namespace TALDANEX.Server.SubServers
 
             // The data source id and the serialized feature are passed as two variants in this
             // order.
-            object[] oParam = (object[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_VARIANT, new int[] { 0, 2 });
+            object[] oParam = (object[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varVariant, new int[] { 0, 2 });
             oParam[0] = DSID;
             oParam[1] = ba;
 
@@ -1199,13 +1199,13 @@ namespace TALDANEX.Server.SubServers
             MemoryStream MS = new MemoryStream();
             value.SaveToStream(MS);
             int len = (int)MS.Length;
-            byte[] ba = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_UI1, new int[] { 0, len });
+            byte[] ba = (byte[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varByte, new int[] { 0, len });
             Array.Copy(MS.GetBuffer(), ba, ba.Length);
             RDataStreamAdapter.RDataStreamReaderClass rs = new RDataStreamAdapter.RDataStreamReaderClass();
             System.Runtime.InteropServices.ComTypes.IStream istm = (System.Runtime.InteropServices.ComTypes.IStream)rs;
             TALDANEXWebExt.IWebExtServer mWebExtServer = GetWebExtServer(SystemID);
 
-            object[] oParam = (object[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_VARIANT, new int[] { 0, 2 });
+            object[] oParam = (object[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varVariant, new int[] { 0, 2 });
             oParam[0] = DSID;
             oParam[1] = ba;
 
@@ -1273,7 +1273,7 @@ namespace TALDANEX.Server.SubServers
         {
             TALDANEXWebExt.IWebExtServer mWebExtServer = GetWebExtServer(SystemID);
 
-            object[] oParam = (object[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.VT_VARIANT, new int[] { 0, 1 });
+            object[] oParam = (object[])OLEInterop.OleVariantUtils.CreateSafeArray(OLEInterop.OleVarType.varVariant, new int[] { 0, 1 });
             oParam[0] = DSKeyID;
             RDataStreamAdapter.RDataStreamReaderClass rs = new RDataStreamAdapter.RDataStreamReaderClass();
             System.Runtime.InteropServices.ComTypes.IStream istm = (System.Runtime.InteropServices.ComTypes.IStream)rs;
@@ -1970,6 +1970,161 @@ namespace TALDANEX.Server.SubServers
                 cnn.Close();
                 return null;
             }
+        }
+
+        /// <summary>
+        /// 在系统数据库上执行SQL查询
+        /// </summary>
+        public DataTable ExcuteSQL(string sql, string SystemID)
+        {
+            OracleConnection cnn = new OracleConnection(ServiceEnvironment.Environment.GetConnectionString(SystemID));
+            OracleDataAdapter oraAdp = new OracleDataAdapter(new OracleCommand(sql, cnn));
+            DataTable DT = new DataTable();
+            oraAdp.Fill(DT);
+            return DT;
+        }
+
+        /// <summary>
+        /// 要素信息，以表的形式返回（一行，每个字段一列）
+        /// </summary>
+        public DataTable GetFeatureInfo(TALDANEX.Entities.FeatureEntity.Feature Value, string SystemID, string empt)
+        {
+            DataTable DT = new DataTable();
+            string str = GetFeatureInfo(Value, SystemID);
+            if (str == string.Empty)
+                return DT;
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.LoadXml(str);
+            DataRow dr = DT.NewRow();
+            foreach (XmlNode xmlNode in xmlDoc.DocumentElement.ChildNodes)
+            {
+                DT.Columns.Add(xmlNode.Name);
+                dr[xmlNode.Name] = xmlNode.InnerText;
+            }
+            DT.Rows.Add(dr);
+            return DT;
+        }
+
+        /// <summary>
+        /// 自动关联的右键菜单项：返回功能查询的URL
+        /// </summary>
+        public object GetAutiomaticRealatedContextMenu(TALDANEX.Entities.FeatureEntity.Feature Value, string FunID, string SessionID, string UserName, string Password, string WLDZ, string SystemID, string csid, int cstype, string picOPtype)
+        {
+            return MakeURL(Value, FunID, SessionID, UserName, Password, WLDZ, SystemID, csid, cstype);
+        }
+
+        /// <summary>
+        /// 要素的工具提示
+        /// </summary>
+        public string GetFeatureToolTip(TALDANEX.Entities.FeatureEntity.Feature feature, string sysid)
+        {
+            return PickInfoTooltip(feature, sysid);
+        }
+
+        /// <summary>
+        /// 系统的全部功能查询（树形）
+        /// </summary>
+        public TALDANEX.Entities.GeoIssueEntity.FunQueries GetFunQueriesBySysID(string SysID)
+        {
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SysID)[SMCN_FunQuery];
+            string SQLselectString = string.Empty;
+            for (int i = 0; i < FGeneralClass.classDefs.Count; i++)
+            {
+                SQLselectString = SQLselectString + FGeneralClass.classDefs[i].ColumnName + " " + FGeneralClass.classDefs[i].AttrName + ",";
+            }
+            DataTable DT = ExcuteSQL("select " + SQLselectString.Substring(0, SQLselectString.Length - 1) + " from " + FGeneralClass.TableName, SysID);
+            TALDANEX.Entities.GeoIssueEntity.FunQueries funQueries = new TALDANEX.Entities.GeoIssueEntity.FunQueries();
+            foreach (DataRow dr in DT.Rows)
+            {
+                TALDANEX.Entities.GeoIssueEntity.FunQuery funQuery = new TALDANEX.Entities.GeoIssueEntity.FunQuery();
+                foreach (DataColumn dc in DT.Columns)
+                {
+                    funQuery.SetAttrByName(dc.ColumnName, TALDANEX.Entities.BaseEntityClass.VarDataReader.ToAttrValue(dr[dc.ColumnName], FGeneralClass.classDefs[dc.ColumnName].AttrType));
+                }
+                funQueries.Append(funQuery);
+            }
+            return FunQueryRelative(funQueries);
+        }
+
+        /// <summary>
+        /// 执行一条带参数的SQL语句，返回影响的行数
+        /// </summary>
+        private int ExecuteSql(string SystemID, string sql, string[] ParamNames, object[] ParamValues)
+        {
+            OracleConnection cnn = new OracleConnection(ServiceEnvironment.Environment.GetConnectionString(SystemID));
+            cnn.Open();
+            try
+            {
+                OracleCommand oraCmd = new OracleCommand(sql, cnn);
+                for (int i = 0; i < ParamNames.Length; i++)
+                {
+                    oraCmd.Parameters.Add(CreateOraParam(ParamNames[i], ParamValues[i]));
+                }
+                return oraCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                cnn.Close();
+            }
+        }
+
+        /// <summary>
+        /// 保存功能项（功能查询及其图片、资料）到系统数据库
+        /// </summary>
+        public bool AddFunObjToSys(TALDANEX.Entities.GeoIssueEntity.FunQuery FunQuery, string SystemID, string TYMC, string WJBH, string GXDWMC, string CFLJ, byte[] CFDZ, string CFBM, string CFSJ, string YHM, string LRYY)
+        {
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_FunQuery];
+            MemoryStream ms = new MemoryStream();
+            FunQuery.SaveToStream(ms);
+            ExecuteSql(SystemID, "insert into " + FGeneralClass.TableName + " (CXID,CLASS_ID,FUNTITLE,OWNERID,DATA) values (:CXID,:CLASS_ID,:FUNTITLE,:OWNERID,:DATA)",
+                new string[] { "CXID", "CLASS_ID", "FUNTITLE", "OWNERID", "DATA" },
+                new object[] { FunQuery.ObjectID, FunQuery.ParamFeatureClassID, FunQuery.FunTitle, FunQuery.OwnerID, ms.ToArray() });
+            return ExecuteSql(SystemID, "insert into yygl_gn01 (CXID,TYMC,WJBH,GXDWMC,CFLJ,CFDZ,CFBM,CFSJ,YHM,LRYY) values (:CXID,:TYMC,:WJBH,:GXDWMC,:CFLJ,:CFDZ,:CFBM,:CFSJ,:YHM,:LRYY)",
+                new string[] { "CXID", "TYMC", "WJBH", "GXDWMC", "CFLJ", "CFDZ", "CFBM", "CFSJ", "YHM", "LRYY" },
+                new object[] { FunQuery.ObjectID, TYMC, WJBH, GXDWMC, CFLJ, CFDZ, CFBM, CFSJ, YHM, LRYY }) > 0;
+        }
+
+        /// <summary>
+        /// 更新系统数据库中的功能项
+        /// </summary>
+        public bool UpdateFunObjAtSys(TALDANEX.Entities.GeoIssueEntity.FunQuery FunQuery, string SystemID, string TYMC, string WJBH, string GXDWMC, string CFLJ, byte[] CFDZ, string CFBM, string CFSJ, string YHM, string LRYY)
+        {
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_FunQuery];
+            MemoryStream ms = new MemoryStream();
+            FunQuery.SaveToStream(ms);
+            if (ExecuteSql(SystemID, "update " + FGeneralClass.TableName + " set CLASS_ID = :CLASS_ID, FUNTITLE = :FUNTITLE, OWNERID = :OWNERID, DATA = :DATA where CXID = :CXID",
+                new string[] { "CXID", "CLASS_ID", "FUNTITLE", "OWNERID", "DATA" },
+                new object[] { FunQuery.ObjectID, FunQuery.ParamFeatureClassID, FunQuery.FunTitle, FunQuery.OwnerID, ms.ToArray() }) == 0)
+                return false;
+            ExecuteSql(SystemID, "update yygl_gn01 set TYMC = :TYMC, WJBH = :WJBH, GXDWMC = :GXDWMC, CFLJ = :CFLJ, CFDZ = :CFDZ, CFBM = :CFBM, CFSJ = :CFSJ, YHM = :YHM, LRYY = :LRYY where CXID = :CXID",
+                new string[] { "CXID", "TYMC", "WJBH", "GXDWMC", "CFLJ", "CFDZ", "CFBM", "CFSJ", "YHM", "LRYY" },
+                new object[] { FunQuery.ObjectID, TYMC, WJBH, GXDWMC, CFLJ, CFDZ, CFBM, CFSJ, YHM, LRYY });
+            return true;
+        }
+
+        /// <summary>
+        /// 删除特征类的功能项，IsDeletePicAndSoc为true时同时删除其图片和资料
+        /// </summary>
+        public bool DelectFunObjAtSys(string SystemID, string FunQueryID, string FeatureClassID, bool IsDeletePicAndSoc, string TYMC)
+        {
+            FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_FunQuery];
+            int count = ExecuteSql(SystemID, "Delete from " + FGeneralClass.TableName + " where CXID = :CXID and CLASS_ID = :CLASS_ID",
+                new string[] { "CXID", "CLASS_ID" }, new object[] { FunQueryID, FeatureClassID });
+            if (IsDeletePicAndSoc)
+            {
+                ExecuteSql(SystemID, "Delete from yygl_gn01 where CXID = :CXID and TYMC = :TYMC", new string[] { "CXID", "TYMC" }, new object[] { FunQueryID, TYMC });
+            }
+            return count > 0;
+        }
+
+        public object[] SpecialtyStat(TALDANEX.Entities.FeatureEntity.Feature feature, TALDANEX.Entities.GeoIssueEntity.SpecialtyStat SpecialtyStat, string CoordSystemData, string SystemID)
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public void SaveAreaAndContainsInfo(string ProjectName, string AreaName, TALDANEX.Types.PointD[] AreaGeometry, DataTable ContionsFeatures, string sjkID, string SystemID)
+        {
+            throw new Exception("The method or operation is not implemented.");
         }
     }
 }
