@@ -197,11 +197,7 @@ namespace TALDANEX.Server.Service
         /// </summary>
         public WebAppTypes.IWebDataServer GetWebDataServer(string SysID)
         {
-            return new WebDataServer();
-        }
-
-        private class WebDataServer : WebAppTypes.IWebDataServer
-        {
+            return new WebAppTypes.WebDataServerClass(GetConnectionString(SysID), GetMetaClasses(SysID));
         }
 
         /// <summary>

@@ -154,12 +154,11 @@ namespace TALDANEX.Server.SubServers
             FSplices = root;
         }
 
-        [DllImport("DataEncrypt.dll")]
-        public extern static string DESEncrypt(string Value, string Key);
+        // DataEncrypt.dll 的替身是托管类 DataEncrypt（stubs/DataEncrypt）
+        public static string DESEncrypt(string Value, string Key) { return DataEncrypt.DESEncrypt(Value, Key); }
 
         // 将密码解密
-        [DllImport("DataEncrypt.dll")]
-        public extern static string DESUnEncrypt(string Value, string Key);
+        public static string DESUnEncrypt(string Value, string Key) { return DataEncrypt.DESUnEncrypt(Value, Key); }
         private const string DBKEYENCRYPTKEY = "<DB-KEY-ENCRYPT-KEY>";
 
         private const string SMCN_InfoGain = "信息拾取";        
