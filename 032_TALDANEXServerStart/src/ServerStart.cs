@@ -54,6 +54,7 @@ namespace TALDANEX.Server.Start
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(LineStyleServer), "LineStyleServer", WellKnownObjectMode.SingleCall);
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(SymbolServer), "SymbolServer", WellKnownObjectMode.SingleCall);
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(WebExServer), "WebExServer", WellKnownObjectMode.SingleCall);
+            StandInStore.Register();
         }
 
         /// <summary>
