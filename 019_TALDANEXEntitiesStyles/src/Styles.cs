@@ -237,7 +237,7 @@ namespace TALDANEX.Entities.Styles
             set { m_Version = value; }
         }
 
-        public abstract StyleType StyleType { get; }
+        internal abstract StyleType StyleType { get; }
 
         /// <summary>
         /// 深拷贝：经由 StyleFactory 的字节形式复制
@@ -273,7 +273,7 @@ namespace TALDANEX.Entities.Styles
             get { return m_PointStyleProperties; }
         }
 
-        public override StyleType StyleType
+        internal override StyleType StyleType
         {
             get { return StyleType.PointStyle; }
         }
@@ -294,7 +294,7 @@ namespace TALDANEX.Entities.Styles
     [Serializable]
     public class LinearStyle : Style
     {
-        public override StyleType StyleType
+        internal override StyleType StyleType
         {
             get { return StyleType.LinearStyle; }
         }
@@ -303,7 +303,7 @@ namespace TALDANEX.Entities.Styles
     [Serializable]
     public class AreaStyle : Style
     {
-        public override StyleType StyleType
+        internal override StyleType StyleType
         {
             get { return StyleType.AreaStyle; }
         }
@@ -319,7 +319,7 @@ namespace TALDANEX.Entities.Styles
             get { return m_TextStyleProperties; }
         }
 
-        public override StyleType StyleType
+        internal override StyleType StyleType
         {
             get { return StyleType.TextStyle; }
         }
@@ -350,7 +350,7 @@ namespace TALDANEX.Entities.Styles
             get { return m_PointStyleProperties; }
         }
 
-        public override StyleType StyleType
+        internal override StyleType StyleType
         {
             get { return StyleType.CompositeStyle; }
         }
@@ -377,7 +377,7 @@ namespace TALDANEX.Entities.Styles
         {
         }
 
-        public static Style CreateStyle(StyleType aType)
+        private static Style CreateStyle(StyleType aType)
         {
             switch (aType)
             {
