@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using TALDANEX.Types;
 
 namespace TALDANEX.Entities.Geometries
 {
@@ -100,7 +101,7 @@ namespace TALDANEX.Entities.Geometries
         public Geometry Exterior { get { return m_Exterior; } set { m_Exterior = value; } }
         public Geometries Holes { get { return m_Holes; } }
 
-        internal override void AddVectors(List<PointF> list)
+        internal override void AddVectors(List<PointD> list)
         {
             if (m_Exterior != null)
                 m_Exterior.AddVectors(list);
@@ -131,7 +132,7 @@ namespace TALDANEX.Entities.Geometries
         public override GeometryType GType { get { return GeometryType.GeoStyle; } }
         public override void Accept(GeometryVisitor visitor) { visitor.VisitStyleGeometry(this); }
 
-        internal override void AddVectors(List<PointF> list)
+        internal override void AddVectors(List<PointD> list)
         {
             if (geometry != null)
                 geometry.AddVectors(list);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using TALDANEX.Types;
 
 namespace TALDANEX.Entities.Geometries
 {
@@ -43,12 +44,33 @@ namespace TALDANEX.Entities.Geometries
         /// </summary>
         public PointF[] GetVectors()
         {
-            List<PointF> list = new List<PointF>();
+            List<PointD> list = new List<PointD>();
             AddVectors(list);
-            return list.ToArray();
+            return list.ConvertAll(p => p.PointF).ToArray();
         }
 
-        internal abstract void AddVectors(List<PointF> list);
+        /// <summary>
+        /// 最小外接矩形的左下角与右上角
+        /// </summary>
+        public void GetMBR(out Point min, out Point max)
+        {
+            List<PointD> list = new List<PointD>();
+            AddBounds(list);
+            min = new Point(double.MaxValue, double.MaxValue, double.MaxValue);
+            max = new Point(double.MinValue, double.MinValue, double.MinValue);
+            foreach (PointD p in list)
+            {
+                min.X = System.Math.Min(min.X, p.X); min.Y = System.Math.Min(min.Y, p.Y); min.Z = System.Math.Min(min.Z, p.Z);
+                max.X = System.Math.Max(max.X, p.X); max.Y = System.Math.Max(max.Y, p.Y); max.Z = System.Math.Max(max.Z, p.Z);
+            }
+        }
+
+        internal abstract void AddVectors(List<PointD> list);
+
+        internal virtual void AddBounds(List<PointD> list)
+        {
+            AddVectors(list);
+        }
 
         internal abstract void Write(BinaryWriter writer);
 
@@ -96,18 +118,19 @@ namespace TALDANEX.Entities.Geometries
         /// <summary>
         /// 第i行的绝对坐标
         /// </summary>
-        internal PointF Absolute(int i)
+        internal PointD Absolute(int i)
         {
-            double x = m_Vectors[i, 0], y = m_Vectors[i, 1];
+            PointD p = new PointD(m_Vectors[i, 0], m_Vectors[i, 1], m_Vectors[i, 2]);
             if (m_Relatived && i > 0)
             {
-                x += m_Vectors[0, 0];
-                y += m_Vectors[0, 1];
+                p.X += m_Vectors[0, 0];
+                p.Y += m_Vectors[0, 1];
+                p.Z += m_Vectors[0, 2];
             }
-            return new PointF((float)x, (float)y);
+            return p;
         }
 
-        internal override void AddVectors(List<PointF> list)
+        internal override void AddVectors(List<PointD> list)
         {
             for (int i = 0; i < m_Vectors.GetLength(0); i++)
                 list.Add(Absolute(i));
@@ -158,7 +181,7 @@ namespace TALDANEX.Entities.Geometries
             m_Items.Clear();
         }
 
-        internal override void AddVectors(List<PointF> list)
+        internal override void AddVectors(List<PointD> list)
         {
             foreach (Geometry g in m_Items)
                 g.AddVectors(list);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using TALDANEX.Types;
 
 namespace TALDANEX.Entities.Geometries
 {
@@ -109,11 +110,11 @@ namespace TALDANEX.Entities.Geometries
             return corners;
         }
 
-        internal override void AddVectors(List<PointF> list)
+        internal override void AddVectors(List<PointD> list)
         {
             double[,] corners = GetVectors();
             for (int i = 0; i < 4; i++)
-                list.Add(new PointF((float)corners[i, 0], (float)corners[i, 1]));
+                list.Add(new PointD(corners[i, 0], corners[i, 1], corners[i, 2]));
         }
     }
 
@@ -131,6 +132,13 @@ namespace TALDANEX.Entities.Geometries
 
         public Point Center { get { return Row(0); } set { SetRow(0, value); } }
         public double Radius { get { return m_Radius; } set { m_Radius = value; } }
+
+        internal override void AddBounds(List<PointD> list)
+        {
+            PointD c = Absolute(0);
+            list.Add(new PointD(c.X - m_Radius, c.Y - m_Radius, c.Z));
+            list.Add(new PointD(c.X + m_Radius, c.Y + m_Radius, c.Z));
+        }
 
         internal override void Write(BinaryWriter writer)
         {
