@@ -10,7 +10,7 @@ namespace TALDANEX.Math
     /// <summary>
     /// 一些图形算法库
     /// </summary>
-    public class GraphMath
+    public partial class GraphMath
     {
         /// <summary>
         /// Set to true for the duration of the single-array GetIntersectPoints call and reset to

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using TALDANEX.Geometries;
 using TALDANEX.Types;
 namespace TALDANEX.Math
 {
