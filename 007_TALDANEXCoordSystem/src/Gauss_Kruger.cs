@@ -79,8 +79,7 @@ namespace TALDANEX.CoordSystem
 
         double FE = 500.0E3;
         /// <summary>
-        /// Reads the axes and both eccentricities once from the datum. Changing the datum later
-        /// does not update a, b, e1 or e2.
+        /// Reads the axes and both eccentricities from the datum; DatumChanged refreshes them later.
         /// </summary>
         public Gauss_Kruger(Datum Datum):
             base(Datum)
