@@ -1,5 +1,5 @@
 using System;
-using TALDANEX.Geometries;
+using TALDANEX.Entities.Geometries;
 
 namespace TALDANEX.Entities.GeoIssueEntity //专题表分类对象
 {
