@@ -4,6 +4,7 @@ using TALDANEX.Types;
 
 namespace TALDANEX.CoordSystem
 {
+    using Math = System.Math;
     /// <summary>
     /// 大地参考系类
     /// 

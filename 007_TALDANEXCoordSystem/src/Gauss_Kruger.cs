@@ -4,6 +4,7 @@ using TALDANEX.Entities;
 
 namespace TALDANEX.CoordSystem
 {
+    using Math = System.Math;
     [Serializable]
 	internal class Gauss_Kruger: ProjectionArithmetic
     {

@@ -2,6 +2,7 @@ using System;
 using TALDANEX.Entities.Geometries;
 namespace TALDANEX.CoordSystem
 {
+    using Math = System.Math;
     [Serializable]
     class Geographic
     {

@@ -6,6 +6,7 @@ using TALDANEX.Types;
 
 namespace TALDANEX.CoordSystem
 {
+    using Math = System.Math;
     /// <summary>
     /// Lambert conformal conic projection using two standard parallels. X carries longitude and Y
     /// latitude on the geographic side; on the projected side X is the easting-like term and Y the

@@ -3,6 +3,7 @@ using TALDANEX.Entities.Geometries;
 
 namespace TALDANEX.CoordSystem
 {
+    using Math = System.Math;
     /// <summary>
     /// 墨卡托投影算法类
     /// </summary>

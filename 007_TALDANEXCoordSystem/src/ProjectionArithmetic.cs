@@ -3,6 +3,7 @@ using TALDANEX.Entities.Geometries;
 
 namespace TALDANEX.CoordSystem
 {
+    using Math = System.Math;
     [Serializable]
     public abstract class ProjectionArithmetic : IProjectionParameters
     {

@@ -3,6 +3,7 @@ using System;
 
 namespace TALDANEX.CoordSystem
 {
+    using Math = System.Math;
     /// <summary>
     /// 横轴墨卡托投影
     /// </summary>

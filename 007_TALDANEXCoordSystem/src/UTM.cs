@@ -3,6 +3,7 @@ using System.Xml.Linq;
 using TALDANEX.Entities.Geometries;
 namespace TALDANEX.CoordSystem
 {
+    using Math = System.Math;
     [Serializable]
     class UTM:ProjectionArithmetic
     {

@@ -3,6 +3,7 @@ using Xunit;
 
 namespace TALDANEX.Tests
 {
+    using Math = System.Math;
     using TALDANEX.CoordSystem;
     using TALDANEX.Entities.Geometries;
     using AngleType = TALDANEX.Types.Angle.AngleType;
