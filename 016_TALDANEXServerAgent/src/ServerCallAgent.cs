@@ -2817,7 +2817,6 @@ namespace TALDANEX.Server.Agent
             {
                 blnResult = false;
             }
-            blnResult = true;
             return blnResult;
         }
 

@@ -99,9 +99,10 @@ insert into TALDANEX_CLASSDEF values ('MC_RULEGROUP', 2, 'CONDITION', 'TJ', 'atB
 insert into TALDANEX_CLASSDEF values ('MC_RULEGROUP', 3, 'STYLE', 'YS', 'atBlob', 'Association', 'STYLE', 0);
 insert into TALDANEX_CLASSDEF values ('MC_RULEGROUP', 4, 'HIGHLIGHTSTYLE', 'GLYS', 'atBlob', 'Association', 'STYLE', 0);
 
-insert into sjzz_tc00 values ('{00000000-0000-0000-0000-000000000000}', '地图', '');
-insert into sjzz_tc00 values ('{C0000000-0000-0000-0000-000000000001}', '基础图册', '{00000000-0000-0000-0000-000000000000}');
-insert into sjzz_t00 values ('{A0000000-0000-0000-0000-000000000001}', '{C0000000-0000-0000-0000-000000000001}', '基础地图', 0, 0, 1000, 800, 10000, '', 0, null);
+-- 根图册的 OWNERID 是全零GUID
+insert into sjzz_tc00 values ('{C0000000-0000-0000-0000-000000000001}', '地图', '{00000000-0000-0000-0000-000000000000}');
+insert into sjzz_tc00 values ('{C0000000-0000-0000-0000-000000000002}', '基础图册', '{C0000000-0000-0000-0000-000000000001}');
+insert into sjzz_t00 values ('{A0000000-0000-0000-0000-000000000001}', '{C0000000-0000-0000-0000-000000000002}', '基础地图', 0, 0, 1000, 800, 10000, '', 0, null);
 insert into sjzz_sl00 values ('{B0000000-0000-0000-0000-000000000001}', '道路', 1, 1, 1, '');
 insert into sjzz_gx01 values ('{A0000000-0000-0000-0000-000000000001}', '{B0000000-0000-0000-0000-000000000001}');
 insert into sjzz_bq00 values ('{D0000000-0000-0000-0000-000000000001}', 'NAME', 1, 0, 0, 100000, null);
@@ -175,11 +176,13 @@ insert into OVERLAP values (2, 1, 'ROAD', '');
 create table sdpgwgroupuser (GROUPID text, USERNAME text);
 create table RIGHT_PURVIEW (GROUPID text, FUNCTIONID text);
 create table ENVIRONMENTINFO (USERNAME text primary key, ENVIRONMENTINFO text);
-create table YYGL_SQ00 (CLASS_ID text, XXID text, XXMC text, SJY_ID text);
-create table yygl_gn00 (CXID text primary key, CLASS_ID text, GNMC text, GNSJ blob);
+create table YYGL_SQ00 (OBJECTID text, CLASS_ID text, CURFEATURE text);
+-- 功能查询：DATA 保存功能查询（含下级）；yygl_gn01 保存功能项的图片和资料
+create table yygl_gn00 (CXID text primary key, CLASS_ID text, FUNTITLE text, OWNERID text, DATA blob);
+create table yygl_gn01 (CXID text, TYMC text, WJBH text, GXDWMC text, CFLJ text, CFDZ blob, CFBM text, CFSJ text, YHM text, LRYY text);
 create table sjgl_sp02 (SJY_ID text, CSMC text, CSZ text);
-create table zygl_dj00 (DJID text primary key, OWNERID text, DJMC text, TZLID text);
-create table yygl_sj00 (SJID text primary key, CLASS_ID text, SJMC text, DZ text);
+create table zygl_dj00 (DJID text primary key, SJDJID text, DJMC text, XSSX integer, ENTRYLABELID text);
+create table yygl_sj00 (SJID text primary key, YSID text, CLASS_ID text, DZ text);
 create table yygl_ts00 (GJTSID text primary key, BT text);
 create table yygl_ts01 (TSXID text primary key, GJTSID text, SXM text, QZ text);
 insert into sdpgwgroupuser values ('G1', 'admin');
@@ -189,10 +192,10 @@ insert into RIGHT_PURVIEW values ('G1', '3');
 insert into ENVIRONMENTINFO values ('admin', '<Environment/>');
 insert into TALDANEX_METACLASS values ('156', '1', '专业叠加', 'zygl_dj00', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('156', 1, 'OBJECTID', 'DJID', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('156', 2, 'OWNERID', 'OWNERID', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('156', 3, 'NAME', 'DJMC', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('156', 4, 'FEATURECLASSID', 'TZLID', 'String', 'ctLink', null, 0);
-insert into zygl_dj00 values ('{90000000-0000-0000-0000-000000000001}', '{00000000-0000-0000-0000-000000000000}', '道路叠加', 'ROAD');
+insert into TALDANEX_CLASSDEF values ('156', 2, 'OWNERID', 'SJDJID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('156', 3, 'SPLICETITLE', 'DJMC', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('156', 4, 'ENTRYLABELID', 'ENTRYLABELID', 'String', 'ctLink', null, 0);
+insert into zygl_dj00 values ('{90000000-0000-0000-0000-000000000001}', '{00000000-0000-0000-0000-000000000000}', '道路叠加', 1, '');
 insert into TALDANEX_METACLASS values ('MC_TOOLTIP', '1', '工具提示', 'yygl_ts00', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('MC_TOOLTIP', 1, 'OBJECTID', 'GJTSID', 'String', 'ctLink', null, 0);
 insert into TALDANEX_CLASSDEF values ('MC_TOOLTIP', 2, 'TITLE', 'BT', 'String', 'ctLink', null, 0);
@@ -205,12 +208,19 @@ insert into yygl_ts00 values ('{80000000-0000-0000-0000-000000000001}', '道路'
 insert into yygl_ts01 values ('{80000000-0000-0000-0000-000000000002}', '{80000000-0000-0000-0000-000000000001}', 'NAME', '名称：');
 insert into TALDANEX_METACLASS values ('MC_ACTION', '1', '特征元素的双击事件', 'yygl_sj00', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('MC_ACTION', 1, 'OBJECTID', 'SJID', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_ACTION', 2, 'NAME', 'SJMC', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_ACTION', 3, 'URL', 'DZ', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_ACTION', 2, 'ELEMENTID', 'YSID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_ACTION', 3, 'FEATURECLASSID', 'CLASS_ID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_ACTION', 4, 'ACTION', 'DZ', 'String', 'ctLink', null, 0);
+insert into yygl_sj00 values ('{70000000-0000-0000-0000-000000000001}', 'R1', 'FC_ROAD', 'http://127.0.0.1/road?id=R1');
 insert into TALDANEX_METACLASS values ('MC_FUNQUERY', '1', '功能查询', 'yygl_gn00', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('MC_FUNQUERY', 1, 'OBJECTID', 'CXID', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_FUNQUERY', 2, 'FUNTITLE', 'GNMC', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_FUNQUERY', 3, 'DATA', 'GNSJ', 'atBlob', 'ctLink', null, 0);
-insert into TALDANEX_METACLASS values ('MC_INFOGAIN', '1', '信息拾取', 'YYGL_SQ00', 'CommonClass', 'None');
-insert into TALDANEX_CLASSDEF values ('MC_INFOGAIN', 1, 'OBJECTID', 'XXID', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_INFOGAIN', 2, 'NAME', 'XXMC', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_FUNQUERY', 2, 'FUNTITLE', 'FUNTITLE', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_FUNQUERY', 3, 'OWNERID', 'OWNERID', 'String', 'ctLink', null, 0);
+insert into YYGL_SQ00 values ('{60000000-0000-0000-0000-000000000001}', 'FC_ROAD', 'R1');
+
+-- 特征类
+create table ROAD (OBJECTID text primary key, NAME text, DLDJ integer);
+insert into TALDANEX_METACLASS values ('FC_ROAD', '1', 'ROAD', 'ROAD', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('FC_ROAD', 1, 'OBJECTID', 'OBJECTID', 'String', 'Normal', null, 0);
+insert into TALDANEX_CLASSDEF values ('FC_ROAD', 2, 'NAME', 'NAME', 'String', 'Normal', null, 1);
+insert into ROAD values ('R1', '中山路', 1);

@@ -101,19 +101,15 @@ namespace OLEInterop
                 tagSA[i].lLbound = dim[i * 2];
                 tagSA[i].cElements = (uint)(dim[i * 2 + 1] - dim[i * 2]);
             }
-            IntPtr pArrayA = SafeArrayCreate(varType, cDims, tagSA);
-            OleVariant ov = new OleVariant();
-            // The array flag is ORed in, e.g. varInteger (3) becomes 0x2003.
-            ov.varType = (OleVarType)(((ushort)varType) | (ushort)OleVarType.varArray);
-            ov.VarArrayRef = pArrayA;
-            IntPtr pOv;
-            // The address of a stack local is used only for the call below, while ov is still in
-            // scope.
-            pOv=(IntPtr)(&ov);
+            // Mono has no OLE Automation SAFEARRAY, so the managed array that the VARIANT would
+            // convert to is created directly: bytes for varByte, objects for variants.
+            int[] lengths = new int[cDims];
+            for (int i = 0; i < cDims; ++i)
+            {
+                lengths[i] = (int)tagSA[i].cElements;
+            }
             Object obj;
-            // Converts the native VARIANT to a managed object, so the caller receives a managed
-            // array, not the pointer.
-            obj = Marshal.GetObjectForNativeVariant(pOv);
+            obj = Array.CreateInstance(varType == OleVarType.varByte ? typeof(byte) : typeof(object), lengths);
             return obj;
         }
 

@@ -1377,7 +1377,7 @@ namespace TALDANEX.Server.SubServers
         public void GetDynamicMap(string AppID, string ParamStr, string SysID, out Map map, out ThemeMaps ThemeMaps)
         {
             GetDynamicMap(AppID, ParamStr, SysID, out map);
-            ThemeMaps = new ThemeMaps();
+            ThemeMaps = null;
         }
 
         /// <summary>
@@ -1406,7 +1406,7 @@ namespace TALDANEX.Server.SubServers
         public void GetStaticMap(string AppID, string ParamStr, string SysID, out string MapID, out string MapSysID, out ThemeMaps ThemeMaps)
         {
             GetStaticMap(AppID, ParamStr, SysID, out MapID, out MapSysID);
-            ThemeMaps = new ThemeMaps();
+            ThemeMaps = null;
         }
 
         /// <summary>

@@ -2529,11 +2529,12 @@ namespace TALDANEX.Server.SubServers
 
                 Range range = new Range();
 
-                if (dt.Rows.Count == 0)
+                // The aggregate gives one row of nulls for a catalog without maps.
+                if (dt.Rows.Count == 0 || dt.Rows[0]["XLOW"] == DBNull.Value)
                 {
                     range = null;
                 }
-                if (dt.Rows.Count >= 1)
+                else
                 {
                     // The values are read by column name, so the AttrName aliases of these columns
                     // must be XLOW, YLOW, XHIGH and YHIGH.

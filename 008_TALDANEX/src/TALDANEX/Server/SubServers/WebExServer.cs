@@ -33,7 +33,7 @@ namespace TALDANEX.Server.SubServers
             MetaClasses DataMetaClasses = GetMetaClassesBySysID(SysID);
             // Overwrites the shared FGeneralClass field, which later calls on the same instance
             // also read.
-            FGeneralClass = (GeneralClass)DataMetaClasses[MCID_SpecialtySplice];
+            FGeneralClass = (GeneralClass)DataMetaClasses[SMCN_Overlap];
 
             OracleConnection cnn = new OracleConnection();
 			DBSources dbss = ServiceEnvironment.Environment.GetDBSources();
@@ -1349,10 +1349,9 @@ namespace TALDANEX.Server.SubServers
                 }
                 SQLselectString = SQLselectString.Substring(0, SQLselectString.Length - 1);
                 OracleCommand oraCmd = new OracleCommand();
-                // CLASS_ID is bound to the event class's own ObjectID, not to the feature's class.
                 oraCmd.CommandText = "Select " + SQLselectString + " from " + FGeneralClass.TableName + " where YSID=:Name and CLASS_ID=:Feture";
                 oraCmd.Parameters.Add(CreateOraParam("Name", Value.ObjectID));
-                oraCmd.Parameters.Add(CreateOraParam("Feture", FGeneralClass.ObjectID));
+                oraCmd.Parameters.Add(CreateOraParam("Feture", mClasses[Value.MetaClassName].ObjectID));
                 oraCmd.Connection = cnn;
                 OracleDataAdapter oraAdp = new OracleDataAdapter();
                 DataTable DT = new DataTable();
