@@ -179,7 +179,7 @@ namespace TALDANEX.Server.SubServers
                         row = new string[] { (string)names[j], "0", values[j] == null ? "String" : values[j].GetType().Name };
                         rows.Add(row);
                     }
-                    row[1] = Math.Max(int.Parse(row[1]), Convert.ToString(values[j]).Length).ToString();
+                    row[1] = System.Math.Max(int.Parse(row[1]), Convert.ToString(values[j]).Length).ToString();
                 }
             }
             return ToArray(rows, 3);

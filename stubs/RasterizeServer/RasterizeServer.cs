@@ -87,7 +87,7 @@ namespace TALDANEX.Server.SubServers
         {
             DateTime after = string.IsNullOrEmpty(NewTime) ? DateTime.MinValue : DateTime.Parse(NewTime);
             List<RasterizeLog> logs = StandInStore.List<RasterizeLog>(KIND_LOG, "OWNERID", ModelID).FindAll(delegate(RasterizeLog log) { return log.Time > after; });
-            return logs.GetRange(0, Math.Min(Count, logs.Count)).ToArray();
+            return logs.GetRange(0, System.Math.Min(Count, logs.Count)).ToArray();
         }
 
         public RasterizeTask QueryRasterizeTask(string taskID)

@@ -30,10 +30,10 @@ namespace TALDANEX.Server.SubServers
             double[] e = { double.MaxValue, double.MaxValue, double.MinValue, double.MinValue };
             foreach (PointF p in geometry.GetVectors())
             {
-                e[0] = Math.Min(e[0], p.X);
-                e[1] = Math.Min(e[1], p.Y);
-                e[2] = Math.Max(e[2], p.X);
-                e[3] = Math.Max(e[3], p.Y);
+                e[0] = System.Math.Min(e[0], p.X);
+                e[1] = System.Math.Min(e[1], p.Y);
+                e[2] = System.Math.Max(e[2], p.X);
+                e[3] = System.Math.Max(e[3], p.Y);
             }
             return e;
         }
@@ -56,10 +56,10 @@ namespace TALDANEX.Server.SubServers
         {
             double[] a = Extent(g1), b = Extent(g2);
             if (Operator != 0)
-                return Polygon(Math.Min(a[0], b[0]), Math.Min(a[1], b[1]), Math.Max(a[2], b[2]), Math.Max(a[3], b[3]));
+                return Polygon(System.Math.Min(a[0], b[0]), System.Math.Min(a[1], b[1]), System.Math.Max(a[2], b[2]), System.Math.Max(a[3], b[3]));
             if (!Intersects(a, b))
                 return new PolygonGeometry();
-            return Polygon(Math.Max(a[0], b[0]), Math.Max(a[1], b[1]), Math.Min(a[2], b[2]), Math.Min(a[3], b[3]));
+            return Polygon(System.Math.Max(a[0], b[0]), System.Math.Max(a[1], b[1]), System.Math.Min(a[2], b[2]), System.Math.Min(a[3], b[3]));
         }
 
         private static Geometry Polygon(double xLow, double yLow, double xHigh, double yHigh)

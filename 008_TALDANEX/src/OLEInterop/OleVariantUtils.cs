@@ -101,16 +101,15 @@ namespace OLEInterop
                 tagSA[i].lLbound = dim[i * 2];
                 tagSA[i].cElements = (uint)(dim[i * 2 + 1] - dim[i * 2]);
             }
-            // Mono 不能把 SAFEARRAY 变体转换为托管数组（GetObjectForNativeVariant 得 null），oleaut32 也没有：
-            // 直接创建同样维数与下限的托管数组
+            // Mono has no OLE Automation SAFEARRAY, so the managed array that the VARIANT would
+            // convert to is created directly: bytes for varByte, objects for variants.
             int[] lengths = new int[cDims];
-            int[] lowerBounds = new int[cDims];
             for (int i = 0; i < cDims; ++i)
             {
                 lengths[i] = (int)tagSA[i].cElements;
-                lowerBounds[i] = tagSA[i].lLbound;
             }
-            Object obj = Array.CreateInstance(varType == OleVarType.varByte ? typeof(byte) : typeof(object), lengths, lowerBounds);
+            Object obj;
+            obj = Array.CreateInstance(varType == OleVarType.varByte ? typeof(byte) : typeof(object), lengths);
             return obj;
         }
 
