@@ -4,6 +4,7 @@ namespace TALDANEX.CoordSystem
     /// Value is boxed and its runtime type has to match what the owning projection unboxes, such as
     /// double for TransverseMercator.
     /// </summary>
+    [System.Serializable]
     public struct ParamData
     {
         public ProjectionParameterItem ParamItem;

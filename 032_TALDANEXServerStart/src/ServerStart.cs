@@ -47,7 +47,10 @@ namespace TALDANEX.Server.Start
             props["port"] = port;
             props["bindTo"] = "127.0.0.1";
             props["name"] = "tcp" + port;
-            ChannelServices.RegisterChannel(new TcpChannel(props, null, null), false);
+            // 坐标系统等实体带着委托，服务端须能反序列化它们
+            BinaryServerFormatterSinkProvider provider = new BinaryServerFormatterSinkProvider();
+            provider.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
+            ChannelServices.RegisterChannel(new TcpChannel(props, null, provider), false);
 
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(AppFunServer), "AppFunServer", WellKnownObjectMode.SingleCall);
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(MapServer), "MapServer", WellKnownObjectMode.SingleCall);

@@ -1,7 +1,7 @@
 // Stand-in for the COM type library TALDANEXWebExt (the web extension server that WebExServer calls for feature
 // info, pick tool tips, data-source queries, function-query URLs and specialty stats), which can't be had here:
-// no COM under Mono. Plain classes with the called members. Features are answered from the ones the stand-in
-// servers keep (table STANDIN_FEATURE), data sources from the metadata class "SQL型数据源描述", specialty stats from
+// no COM under Mono. Plain classes with the called members. A feature is answered from its row in its feature
+// class's table (by the metadata), data sources from the metadata class "SQL型数据源描述", specialty stats from
 // "专业统计"; the results go into the data stream as variants (names 1×n, values n×rows) or as an entity.
 using System;
 using System.Collections.Generic;
@@ -113,38 +113,24 @@ namespace TALDANEXWebExt
         }
 
         /// <summary>
-        /// 服务器所存的同一要素（元类名与对象ID相同），没有时为 null
+        /// 要素在其特征类表中的一行（按元数据，列名为属性名），没有时为空表
         /// </summary>
-        private Feature GetStoredFeature(Feature Value)
+        private DataTable GetFeatureRow(Feature Value)
         {
-            using (OracleConnection cnn = new OracleConnection(m_DataServer.ConnectionString))
-            {
-                cnn.Open();
-                OracleCommand cmd = new OracleCommand("select DATA from STANDIN_FEATURE where METACLASSNAME = :MC and OBJECTID = :ID", cnn);
-                cmd.Parameters.Add(CreateParam("MC", Value.MetaClassName));
-                cmd.Parameters.Add(CreateParam("ID", Value.ObjectID));
-                OracleDataReader dr = cmd.ExecuteReader();
-                Feature stored = dr.Read() ? LoadFeature((byte[])dr[0]) : null;
-                dr.Close();
-                return stored;
-            }
+            return SelectByMetaClass(Value.MetaClassName, "OBJECTID", Value.ObjectID);
         }
 
         private object GetFeatureInfo(Feature Value)
         {
-            Feature stored = GetStoredFeature(Value);
-            if (stored == null)
+            DataTable DT = GetFeatureRow(Value);
+            if (DT.Rows.Count == 0)
                 return DBNull.Value;
-            object[] names = null, values = null;
-            stored.GetValues(GetValuesModeEnum.GetAllAttr, ref names, ref values);
-            object[,] fieldNames = new object[1, names.Length + 1];
-            object[,] fieldValues = new object[names.Length + 1, 1];
-            fieldNames[0, 0] = "OBJECTID";
-            fieldValues[0, 0] = stored.ObjectID;
-            for (int i = 0; i < names.Length; i++)
+            object[,] fieldNames = new object[1, DT.Columns.Count];
+            object[,] fieldValues = new object[DT.Columns.Count, 1];
+            for (int i = 0; i < DT.Columns.Count; i++)
             {
-                fieldNames[0, i + 1] = names[i];
-                fieldValues[i + 1, 0] = values[i] == null ? DBNull.Value : values[i];
+                fieldNames[0, i] = DT.Columns[i].ColumnName;
+                fieldValues[i, 0] = DT.Rows[0][i];
             }
             return new object[] { fieldNames, fieldValues };
         }
@@ -154,14 +140,12 @@ namespace TALDANEXWebExt
         /// </summary>
         private object PickInfoTooltip(Feature Value)
         {
-            Feature stored = GetStoredFeature(Value);
-            if (stored == null)
+            DataTable DT = GetFeatureRow(Value);
+            if (DT.Rows.Count == 0)
                 return DBNull.Value;
-            object[] names = null, values = null;
-            stored.GetValues(GetValuesModeEnum.GetAllAttr, ref names, ref values);
             List<string> lines = new List<string>();
-            for (int i = 0; i < names.Length; i++)
-                lines.Add(names[i] + "：" + values[i]);
+            foreach (DataColumn dc in DT.Columns)
+                lines.Add(dc.ColumnName + "：" + DT.Rows[0][dc]);
             return string.Join("\n", lines.ToArray());
         }
 

@@ -1250,7 +1250,7 @@ namespace TALDANEX.Server.SubServers
                 // The result is column-major: row 0 of fieldnames holds the names, and
                 // fileldvalues is indexed [field, row]. Each column's type comes from the first
                 // row's value, so later rows must be of that type or DBNull.
-                DT.Columns.Add(new DataColumn(fieldnames[0, i].ToString(), fileldvalues[0, i].GetType()));
+                DT.Columns.Add(new DataColumn(fieldnames[0, i].ToString(), fileldvalues[i, 0].GetType()));
             }
 
             // GetLength(1) of fileldvalues is the row count. With 3 fields and 5 rows, fieldnames
@@ -1296,7 +1296,7 @@ namespace TALDANEX.Server.SubServers
             {
                 // Same layout as in OpenDSKeyParam: names in row 0 of fieldnames, values indexed
                 // [field, row], and the column type taken from the first row.
-                DT.Columns.Add(new DataColumn(fieldnames[0, i].ToString(), fileldvalues[0, i].GetType()));
+                DT.Columns.Add(new DataColumn(fieldnames[0, i].ToString(), fileldvalues[i, 0].GetType()));
             }
 
             // GetLength(1) is the row count. Each row is gathered by walking the field dimension.
