@@ -28,6 +28,7 @@ namespace TALDANEX.Server.Start
             int port = int.Parse(ConfigurationManager.AppSettings["Port"]);
             string database = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Database"]);
             Start(port, database);
+            GPSWebServiceImpl.Start(ConfigurationManager.AppSettings["GPSService"]);
             Console.WriteLine("TALDANEX server on tcp://127.0.0.1:" + port + "/");
             Thread.Sleep(Timeout.Infinite);
         }

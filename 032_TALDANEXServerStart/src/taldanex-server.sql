@@ -224,16 +224,16 @@ insert into TALDANEX_METACLASS values ('FC_ROAD', '1', 'ROAD', 'ROAD', 'CommonCl
 insert into TALDANEX_CLASSDEF values ('FC_ROAD', 1, 'OBJECTID', 'OBJECTID', 'String', 'Normal', null, 0);
 insert into TALDANEX_CLASSDEF values ('FC_ROAD', 2, 'NAME', 'NAME', 'String', 'Normal', null, 1);
 insert into ROAD values ('R1', '中山路', 1);
--- SQL型数据源：各段拼成查询语句，[属性名] 取参数对象的属性值（扩展服务器的打开查询）
-create table sjgl_sql00 (SJYID text primary key, MC text, SELECTSECT text, FROMSECT text, WHERESECT text, GROUPBYSECT text, HAVINGSECT text, ORDERBYSECT text);
+-- SQL型数据源：各段拼成查询语句（列名同 WebExServer.OpenSqlDS），[属性名] 取参数对象的属性值（扩展服务器的打开查询）
+create table sjgl_sql00 (SJY_ID text primary key, MC text, SQL_SELECT text, SQL_FROM text, SQL_WHERE text, SQL_GROUP text, SQL_HAVING text, SQL_ORDERBY text);
 insert into TALDANEX_METACLASS values ('MC_SQLDS', '1', 'SQL型数据源描述', 'sjgl_sql00', 'CommonClass', 'None');
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 1, 'OBJECTID', 'SJYID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 1, 'OBJECTID', 'SJY_ID', 'String', 'ctLink', null, 0);
 insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 2, 'DSNAME', 'MC', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 3, 'SELECTSECT', 'SELECTSECT', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 4, 'FROMSECT', 'FROMSECT', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 5, 'WHERESECT', 'WHERESECT', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 6, 'GROUPBYSECT', 'GROUPBYSECT', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 7, 'HAVINGSECT', 'HAVINGSECT', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 8, 'ORDERBYSECT', 'ORDERBYSECT', 'String', 'ctLink', null, 0);
-insert into sjgl_sql00 values ('DS_ROADS', '道路表', 'OBJECTID, NAME', 'ROAD', '', '', '', 'OBJECTID');
-insert into sjgl_sql00 values ('DS_ROAD', '一条道路', 'NAME', 'ROAD', 'OBJECTID = [OBJECTID]', '', '', '');
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 3, 'SELECTSECT', 'SQL_SELECT', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 4, 'FROMSECT', 'SQL_FROM', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 5, 'WHERESECT', 'SQL_WHERE', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 6, 'GROUPBYSECT', 'SQL_GROUP', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 7, 'HAVINGSECT', 'SQL_HAVING', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 8, 'ORDERBYSECT', 'SQL_ORDERBY', 'String', 'ctLink', null, 0);
+insert into sjgl_sql00 values ('DS_ROADS', '道路表', 'OBJECTID, NAME', 'ROAD', null, null, null, 'OBJECTID');
+insert into sjgl_sql00 values ('DS_ROAD', '一条道路', 'NAME', 'ROAD', 'OBJECTID = [OBJECTID]', null, null, null);

@@ -8,7 +8,7 @@ namespace TALDANEX.Server.Agent.GPSTracking
     /// <summary>
     /// GPS web service proxy (the wsdl.exe-generated class that Reference.cs belongs to; only the called method).
     /// </summary>
-    [WebServiceBinding(Name = "GPSWebServiceImplSoapBinding")]
+    [WebServiceBinding(Name = "GPSWebServiceImplSoapBinding", Namespace = "http://tempuri.org/")]
     public class GPSWebServiceImplService : SoapHttpClientProtocol
     {
         public GPSWebServiceImplService()
