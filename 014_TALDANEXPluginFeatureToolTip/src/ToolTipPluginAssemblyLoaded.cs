@@ -3,6 +3,8 @@ using System.Windows.Forms;
 using TALDANEX.Frame;
 using TALDANEX.Types;
 
+[assembly: TALDANEX.Plugin.FeatureToolTip.ToolTipPluginAssemblyLoaded]
+
 namespace TALDANEX.Plugin.FeatureToolTip
 {
     /// <summary>

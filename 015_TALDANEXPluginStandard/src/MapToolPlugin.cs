@@ -270,7 +270,7 @@ namespace TALDANEX.Plugin.Standard
                         return;
                     }
                 }
-                else if (m_Application.Map.MapToolCtrl.MapTool.GetType().IsSubclassOf(typeof(MapTool)))
+                else if (m_Application.Map.MapToolCtrl.MapTool.GetType().IsSubclassOf(typeof(TALDANEX.Map.MapTool.MapTool)))
                 {
                     if (m_Application.Map.MapToolCtrl.MapTool is DigitizePoint)
                     {
@@ -302,7 +302,7 @@ namespace TALDANEX.Plugin.Standard
                         return;
                     }
                 }
-                else if (m_Application.Map.MapToolCtrl.MapTool.GetType().IsSubclassOf(typeof(MapTool)))
+                else if (m_Application.Map.MapToolCtrl.MapTool.GetType().IsSubclassOf(typeof(TALDANEX.Map.MapTool.MapTool)))
                 {
                     if (m_Application.Map.MapToolCtrl.MapTool is PlotPolyline)
                     {

@@ -46,6 +46,11 @@ namespace TALDANEX.Plugin.Standard
         /// <summary>实现类的加载方法。
         public void Load(Application TALDANEXApplication)
         {
+            m_Application = TALDANEXApplication;
+            m_Application.UI.StatusBar.Items.Add(m_ToolProgreBar);
+            timer.Tick += new EventHandler(timer_Tick);
+            timer.Enabled = true;
+            m_IsLoaded = true;
         }
 
         /// <summary>实现类的注销方法。

@@ -12,8 +12,8 @@ using TALDANEX.Frame;
 using TALDANEX.Entities.Styles;
 using TALDANEX.Frame.Commands;
 using TALDANEX.CoordSystem;
-using TALDANEX.Map.MapView;
-using TALDANEX.Map.MapTools;
+using TALDANEX.Map.View;
+using TALDANEX.Map.MapTool;
 using TALDANEX.Map.SelectObject;
 
 using TALDANEX.Frame.Form;
@@ -65,7 +65,9 @@ namespace TALDANEX.Plugin.Standard
 
         private void button2_Click(object sender, EventArgs e)
         {
-            ExcuteStructureNet();
+            // 只有通过了用户等级判断才构网
+            if (UserLevel != "")
+                ExcuteStructureNet();
             Close();
         }
 
@@ -142,10 +144,12 @@ namespace TALDANEX.Plugin.Standard
         /// <param name="e"></param>
         private void comboBox2_TextChanged(object sender, EventArgs e)
         {
+            UserLevel = "";
             this.JudgeUserLevel();
-            if ((comboBox1.Text == "管理用户" && UserLevel == "NumberThree") || (comboBox1.Text == "构网" && (UserLevel == "NumberOne" || UserLevel == "NumberTwo")))
+            if ((comboBox2.Text == "管理用户" && UserLevel == "NumberThree") || (comboBox2.Text == "构网" && (UserLevel == "NumberOne" || UserLevel == "NumberTwo")))
             {
                 MessageBox.Show("您无权执行该操作！");
+                UserLevel = "";
             }
         }
 
@@ -446,6 +450,7 @@ namespace TALDANEX.Plugin.Standard
             this.comboBox2.Name = "comboBox2";
             this.comboBox2.Size = new System.Drawing.Size(112, 20);
             this.comboBox2.TabIndex = 13;
+            this.comboBox2.TextChanged += new System.EventHandler(this.comboBox2_TextChanged);
             // 
             // label3
             // 

@@ -17,8 +17,8 @@ using TALDANEX.Controls;
 namespace TALDANEX.Plugin.Standard
 {
     /// <summary>
-    /// Toolbar action that calls Redo on the application's command history, although its title
-    /// reads as a step back. It starts disabled and follows the history's CanRedo state.
+    /// Toolbar action that calls Redo on the active view's history. It starts disabled and follows
+    /// the history's CanRedo state.
     /// </summary>
     class ZoomActionFore : IAction
     {
@@ -32,14 +32,14 @@ namespace TALDANEX.Plugin.Standard
             this.m_Application = Application;
             // The handler is attached for the life of the application and is never removed, so
             // this action stays referenced by CommandCtrl.
-            this.m_Application.CommandCtrl.DoClick += new EventHandler(CommandCtrl_DoClick);       
+            this.m_Application.Map.ActivedMapview.CommandCtrl.DoClick += new EventHandler(CommandCtrl_DoClick);       
         }
         
         void CommandCtrl_DoClick(object sender, EventArgs e)
         {
-            // Only a CommandCtrlIXMERIO sender updates the state. Any other sender leaves Enabled
+            // Only a CommandCtrl sender updates the state. Any other sender leaves Enabled
             // as it was.
-            TALDANEX.Frame.Commands.CommandCtrlIXMERIO ctrl = sender as TALDANEX.Frame.Commands.CommandCtrlIXMERIO;
+            TALDANEX.Frame.Commands.CommandCtrl ctrl = sender as TALDANEX.Frame.Commands.CommandCtrl;
             if (ctrl != null)
             {
                 this.Enabled = ctrl.CanRedo;
@@ -47,7 +47,7 @@ namespace TALDANEX.Plugin.Standard
         }
         public void Execute(object sender, EventArgs e)
         {
-            m_Application.CommandCtrl.Redo();
+            m_Application.Map.ActivedMapview.CommandCtrl.Redo();
         }
         public string Group
         {
@@ -56,7 +56,7 @@ namespace TALDANEX.Plugin.Standard
 
         public string Hint
         {
-            get { return "后退"; }
+            get { return "前进"; }
         }
 
         public string ID
@@ -71,7 +71,7 @@ namespace TALDANEX.Plugin.Standard
 
         public string Title
         {
-            get { return "后退"; }
+            get { return "前进"; }
         }
 
         public string Type
@@ -223,7 +223,7 @@ namespace TALDANEX.Plugin.Standard
             MeasureReMove();
             // The angle is set to a fixed value on each call rather than added to the current one,
             // so repeated clicks give the same orientation.
-            m_Application.Map.ActivedMapview.Angle = Angle.FromRadians(90);
+            m_Application.Map.ActivedMapview.Angle = Angle.FromRadians(System.Math.PI / 2);
             // The rotation is recorded as a view command so the view history can step through it.
             // The redraw flag is set only after that.
             m_Application.Map.ActivedMapview.AddViewCommand();

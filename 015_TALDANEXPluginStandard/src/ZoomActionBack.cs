@@ -18,13 +18,13 @@ namespace TALDANEX.Plugin.Standard
         {
             m_Application = Application;
 
-            m_Application.CommandCtrl.DoClick += new EventHandler(CommandCtrl_DoClick);
+            m_Application.Map.ActivedMapview.CommandCtrl.DoClick += new EventHandler(CommandCtrl_DoClick);
         }
 
         private void CommandCtrl_DoClick(object sender, EventArgs e)
         {
-            CommandCtrlYQKT cmd = sender as CommandCtrlYQKT;
-            if (cmd is CommandCtrlYQKT)
+            CommandCtrl cmd = sender as CommandCtrl;
+            if (cmd is CommandCtrl)
             {
                 Enabled = cmd.CanUndo;
             }
@@ -32,7 +32,7 @@ namespace TALDANEX.Plugin.Standard
         public void Execute(object sender, EventArgs e)
         {
             // 上一视图
-            m_Application.CommandCtrl.Undo();
+            m_Application.Map.ActivedMapview.CommandCtrl.Undo();
 
         }
 
@@ -42,7 +42,7 @@ namespace TALDANEX.Plugin.Standard
         }
         public string Hint
         {
-            get { return "前进"; }
+            get { return "后退"; }
         }
         public string ID
         {
@@ -54,7 +54,7 @@ namespace TALDANEX.Plugin.Standard
         }
         public string Title
         {
-            get { return "前进"; }
+            get { return "后退"; }
         }
         public string Type
         {

@@ -103,7 +103,7 @@ namespace TALDANEX.Plugin.Standard
                 m_Enabled = value;
                 // The group and item names must match the toolbar entry exactly, or the button's
                 // enabled state is not updated.
-                m_Application.UI.ToolBars.ChangeToolBarItemStat("常用工具", "前一视图", m_Enabled);
+                m_Application.UI.ToolBars.ChangeToolBarItemStat("视口工具", "前一视图", m_Enabled);
             }
         }
     }

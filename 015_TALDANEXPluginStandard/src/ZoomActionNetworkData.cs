@@ -51,9 +51,7 @@ namespace TALDANEX.Plugin.Standard
         {
             get
             {
-                // Reading Type or Group always throws, so any host code that reads them for this
-                // action must not be reached.
-                throw new Exception("The method or operation is not implemented.");
+                return "ToolStripButton";
             }
         }
 
@@ -61,7 +59,7 @@ namespace TALDANEX.Plugin.Standard
         {
             get
             {
-                throw new Exception("The method or operation is not implemented.");
+                return "视口工具";
             }
         }
 

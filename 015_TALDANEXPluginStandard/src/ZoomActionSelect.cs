@@ -31,8 +31,7 @@ namespace TALDANEX.Plugin.Standard
 
         public void Execute(object sender, EventArgs e)
         {
-            // Invoking this action throws, so it must not be wired to a live command yet.
-            throw new Exception("The method or operation is not implemented.");
+            m_Application.Map.MapToolCtrl.MapTool = new Selected();
         }
 
         public string Group

@@ -57,7 +57,7 @@ namespace TALDANEX.Plugin.Standard
             // The measurement has to be removed first, because the last step below replaces the
             // map tool.
             MeasureReMove();
-            m_Application.Map.ActivedMapview.Angle = Angle.FromRadians(180);
+            m_Application.Map.ActivedMapview.Angle = Angle.FromRadians(System.Math.PI);
             // Records the new view on the command stack, so 前一视图 can undo this turn.
             m_Application.Map.ActivedMapview.AddViewCommand();
             // Sets the render flag so the view is redrawn with the new angle.
