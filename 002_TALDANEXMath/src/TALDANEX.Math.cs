@@ -238,7 +238,9 @@ namespace TALDANEX.Math
 		public enum QuadRangeType
 		{
 			Project,
-			Geographic
+			Geographic,
+			ChinaPlanet,
+			WebMercator
 		}
 
 		/// <summary>
@@ -267,6 +269,13 @@ namespace TALDANEX.Math
                     qr2.GXHigh= 33554432 ;
                     qr2.GYHigh = 33554432;
                     return qr2;
+
+				case QuadRangeType.ChinaPlanet:
+					// 全球大地坐标范围
+					return Custom(-180, -90, 180, 90);
+
+				case QuadRangeType.WebMercator:
+					return Custom(-20037508.342789244, -20037508.342789244, 20037508.342789244, 20037508.342789244);
 
 				default:
 					throw new System.Exception("Invalid RangeType of Gloab in TALDANEXQuadtree.");
