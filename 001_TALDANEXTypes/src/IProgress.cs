@@ -8,7 +8,7 @@ namespace TALDANEX.Types
         /// <summary>
         /// 完成比例，大于等于1表示已完成
         /// </summary>
-        double Percent { get; }
+        double Percent { get; set; }
         string Name { get; }
     }
 }

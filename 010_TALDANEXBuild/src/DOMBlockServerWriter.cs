@@ -23,6 +23,13 @@ namespace TALDANEX.Build
 
         private ServerCallAgent serverCallAgent;
 
+        /// <summary>
+        /// Row and column offsets of the next cell, set by TiffBlockReader when it reads that cell.
+        /// </summary>
+        internal float RowOffset = 0;
+
+        internal float ColOffset = 0;
+
         public DOMBlockServerWriter(Connection connection, string modelID, int cellSize)
         {
             serverCallAgent = new ServerCallAgent(connection);
@@ -37,11 +44,13 @@ namespace TALDANEX.Build
             {
                 // A repeat of the last buffered cell's level, row and column is taken as the end
                 // signal: the buffer is flushed and the repeated data is not stored.
-                if (index != 0 && tmpCells[index - 1].Level == level && tmpCells[index - 1].Row == row && tmpCells[index - 1].Col == col)
+                if (domCell != null && domCell.Level == level && domCell.Row == row && domCell.Col == col)
                 {
-                    // The whole 100-slot array is sent, so after a partial batch the slots past
-                    // index still hold cells from the previous batch.
-                    serverCallAgent.DOMUpdateCells(m_ModelID, tmpCells);
+                    // Only the cells stored since the last send go out.
+                    DOMCell[] cells = new DOMCell[index];
+                    Array.Copy(tmpCells, cells, index);
+                    if (index != 0)
+                        serverCallAgent.DOMUpdateCells(m_ModelID, cells);
                     index = 0;
                     return true;
                 }
@@ -52,8 +61,8 @@ namespace TALDANEX.Build
                 domCell.Col = col;
                 domCell.ModelID = m_ModelID;
                 domCell.Range = range;
-                domCell.RowOffset = 0;
-                domCell.ColOffset = 0;
+                domCell.RowOffset = RowOffset;
+                domCell.ColOffset = ColOffset;
                 domCell.Data = data;
                 domCell.DataHeight = m_CellSize;
                 domCell.DataWidth = m_CellSize;

@@ -30,6 +30,14 @@ namespace TALDANEX.Build
         private Connection m_Connection;
 
         /// <summary>
+        /// 本读取者给出格子偏移的写入者
+        /// </summary>
+        internal DOMBlockServerWriter Writer
+        {
+            get { return m_DOMBlockServerWriter; }
+        }
+
+        /// <summary>
         /// Opens the raster as a side effect, so the file name must be set before this is called.
         /// </summary>
         private TALDANEXQuadtree InitTALDANEXQuadtree()
@@ -112,16 +120,18 @@ namespace TALDANEX.Build
             scale = this.m_TALDANEXQuadtree.CalcScale(level);
 
             int cellbeginx = 0, cellendx = 0, cellbeginy = 0, cellendy = 0;
-            this.m_TALDANEXQuadtree.CalcRasterCoordByCell(level, row, col, ref x_size, ref y_size,
-                 ref cellbeginx, ref cellbeginy, ref cellendx, ref cellendy);
+            this.m_TALDANEXQuadtree.CalcRasterCoordByCell(level, row, col, out x_size, out y_size,
+                 out cellbeginx, out cellbeginy, out cellendx, out cellendy);
 
             int beginx = 0, beginy = 0, datawidth = 0, dataheight = 0;
-             this.m_TALDANEXQuadtree.CalcRasterCoordByCell(level, row, col, ref beginx, ref beginy,
-                 ref datawidth,  ref dataheight);
+             this.m_TALDANEXQuadtree.CalcRasterCoordByCell(level, row, col, out beginx, out beginy,
+                 out datawidth,  out dataheight);
 
             TALDANEX.Entities.DataModel.DOMCell domcell = new DOMCell();
             domcell.RowOffset = (float)(x_size * scale);
             domcell.ColOffset = (float)(y_size * scale);
+            m_DOMBlockServerWriter.RowOffset = domcell.RowOffset;
+            m_DOMBlockServerWriter.ColOffset = domcell.ColOffset;
 
             int pixelw = 0;
             int pixelh = 0;

@@ -62,13 +62,14 @@ namespace TALDANEX.Build
         #region 公共方法
 
         /// <summary>
-        /// Pairs the raster reader with the batching server writer and hands the tile loop to
-        /// ModelBuilder; the model must be a DOMModel because the reader casts it.
+        /// Pairs the raster reader with its batching server writer (which takes each cell's offsets
+        /// from the reader) and hands the tile loop to ModelBuilder; the model must be a DOMModel
+        /// because the reader casts it.
         /// </summary>
         public void Excute()
         {
-            IBlockReader reader = new TiffBlockReader(m_DGModel, this.m_tifFileName, m_Connection, m_Geometry);
-            IBlockWriter writer = new DOMBlockServerWriter(this.m_Connection, m_DGModel.ID, m_DGModel.CellSize);
+            TiffBlockReader reader = new TiffBlockReader(m_DGModel, this.m_tifFileName, m_Connection, m_Geometry);
+            IBlockWriter writer = reader.Writer;
 
             ModelBuilder builder = new ModelBuilder(m_DGModel, reader, writer, m_Range, m_IProgress);
 
