@@ -4,6 +4,7 @@ using TALDANEX.Types;
 
 namespace TALDANEX.CoordSystem
 {
+    using Math = System.Math;
     /// <summary>
     /// 大地参考系类
     /// 
@@ -37,7 +38,7 @@ namespace TALDANEX.CoordSystem
         private DatumType m_DatumType = DatumType.Beijing1954;
 
         //定义的椭圆参考类型的Enum
-        private SpheroidType m_SpheroidType = SpheroidType.Beijing1954;
+        private SpheroidType m_SpheroidType = SpheroidType.Krassovsky;
 
         //大地参考系更改事件
         public DatumChangedHandle DatumChanged;

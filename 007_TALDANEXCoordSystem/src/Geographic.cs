@@ -2,6 +2,7 @@ using System;
 using TALDANEX.Entities.Geometries;
 namespace TALDANEX.CoordSystem
 {
+    using Math = System.Math;
     [Serializable]
     class Geographic
     {
@@ -19,12 +20,10 @@ namespace TALDANEX.CoordSystem
                 case TransformOption.DegreeToAngle:
                     X = X  * (Math.PI / 180);
                     Y = Y  * (Math.PI / 180);
-                    Z = Z  * (Math.PI / 180);
                     break;
                 case TransformOption.AngleToDegree:
                     X = X * (180 / Math.PI);
                     Y = Y * (180 / Math.PI);
-                    Z = Z * (180 / Math.PI);
                     break;
             }
         }
@@ -45,12 +44,10 @@ namespace TALDANEX.CoordSystem
                     case TransformOption.DegreeToAngle:
                         X = X  * (Math.PI / 180);
                         Y = Y  * (Math.PI / 180);
-                        Z = Z  * (Math.PI / 180);
                         break;
                     case TransformOption.AngleToDegree:
                         X = X * (180 / Math.PI);
                         Y = Y * (180 / Math.PI);
-                        Z = Z * (180 / Math.PI);
                         break;
                 }
                 Points[i].X = X;
@@ -77,12 +74,10 @@ namespace TALDANEX.CoordSystem
                     case TransformOption.DegreeToAngle:
                         X = X  * (Math.PI / 180);
                         Y = Y  * (Math.PI / 180);
-                        Z = Z  * (Math.PI / 180);
                         break;
                     case TransformOption.AngleToDegree:
                         X = X * (180 / Math.PI);
                         Y = Y * (180 / Math.PI);
-                        Z = Z * (180 / Math.PI);
                         break;
                 }
                 Vectors[i, 0] = X;
