@@ -20,7 +20,7 @@ namespace TALDANEX.Tests
         private static ServerCallAgent m_Agent;
 
         // 服务器在本进程中启动一次（新建数据库），客户端经 127.0.0.1 上的 TCP 通道调用
-        private static ServerCallAgent Agent()
+        internal static ServerCallAgent Agent()
         {
             lock (typeof(ServerTests))
             {
