@@ -42,8 +42,9 @@ namespace TALDANEX.Build
         {
             try
             {
-                // A repeat of the last buffered cell's level, row and column is taken as the end
-                // signal: the buffer is flushed and the repeated data is not stored.
+                // A repeat of the last stored cell's level, row and column (also right after a full
+                // batch was sent) is taken as the end signal: the buffer is flushed and the repeated
+                // data is not stored.
                 if (domCell != null && domCell.Level == level && domCell.Row == row && domCell.Col == col)
                 {
                     // Only the cells stored since the last send go out.
