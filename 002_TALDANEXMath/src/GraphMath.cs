@@ -1185,8 +1185,9 @@ namespace TALDANEX.Math
                         continue;
                     double K = (pointDs[i].Y - pointDs[i + 1].Y) / (pointDs[i].X - pointDs[i + 1].X);
                     double B = pointDs[i].Y - K * pointDs[i].X;
-                    double x = (tempPoint.Y * (pointDs[i].Y - pointDs[i + 1].Y) - tempPoint.X * (pointDs[i].X - pointDs[i + 1].X)) / (K * (pointDs[i].Y - pointDs[i + 1].Y) - (pointDs[i].X - pointDs[i + 1].X));
-                    double y = K * x + B;
+                    double t = ((tempPoint.X - pointDs[i].X) * (pointDs[i + 1].X - pointDs[i].X) + (tempPoint.Y - pointDs[i].Y) * (pointDs[i + 1].Y - pointDs[i].Y)) / ((pointDs[i + 1].X - pointDs[i].X) * (pointDs[i + 1].X - pointDs[i].X) + (pointDs[i + 1].Y - pointDs[i].Y) * (pointDs[i + 1].Y - pointDs[i].Y));
+                    double x = pointDs[i].X + t * (pointDs[i + 1].X - pointDs[i].X);
+                    double y = pointDs[i].Y + t * (pointDs[i + 1].Y - pointDs[i].Y);
 
                     // If the computed foot lies outside the segment's box, the nearer endpoint
                     // stands in for it.
@@ -1234,22 +1235,9 @@ namespace TALDANEX.Math
                     // and point (1,3) give |0 + 2·3| / 2 = 3.
                     double distanceNext = System.Math.Abs((pointDs[i].Y - pointDs[i + 1].Y) * point.X - (pointDs[i].X - pointDs[i + 1].X) * point.Y + (pointDs[i].X - pointDs[i + 1].X) * pointDs[i + 1].Y - (pointDs[i].Y - pointDs[i + 1].Y) * pointDs[i + 1].X) / System.Math.Sqrt((pointDs[i].Y - pointDs[i + 1].Y) * (pointDs[i].Y - pointDs[i + 1].Y) + (pointDs[i].X - pointDs[i + 1].X) * (pointDs[i].X - pointDs[i + 1].X));
 
-                    double tempPointx = ((pointDs[i].X - pointDs[i + 1].X) * (pointDs[i].Y - pointDs[i + 1].Y) * point.Y -
-                                        (pointDs[i].X - pointDs[i + 1].X) * (pointDs[i].X - pointDs[i + 1].X) * point.X -
-                                        (pointDs[i].X - pointDs[i + 1].X) * (pointDs[i].Y - pointDs[i + 1].Y) * pointDs[i + 1].Y +
-                                        (pointDs[i].Y - pointDs[i + 1].Y) * (pointDs[i].Y - pointDs[i + 1].Y) * pointDs[i + 1].X) /
-                                        ((pointDs[i].Y - pointDs[i + 1].Y) * (pointDs[i].Y - pointDs[i + 1].Y) - (pointDs[i].X - pointDs[i + 1].X) * (pointDs[i].X - pointDs[i + 1].X));
-                    double tempPointy;
-                    // For a vertical segment the X-based form would divide by zero, so Y is solved
-                    // from the Y difference instead.
-                    if (pointDs[i].X == pointDs[i + 1].X)
-                    {
-                        tempPointy = ((pointDs[i].Y - pointDs[i + 1].Y) * point.Y + (pointDs[i].X - pointDs[i + 1].X) * point.X - (pointDs[i].X - pointDs[i + 1].X) * tempPointx) / (pointDs[i].Y - pointDs[i + 1].Y);
-                    }
-                    else
-                    {
-                        tempPointy = ((pointDs[i].Y - pointDs[i + 1].Y) * tempPointx + (pointDs[i].X - pointDs[i + 1].X) * pointDs[i + 1].Y - (pointDs[i].Y - pointDs[i + 1].Y) * pointDs[i + 1].X) / (pointDs[i].X - pointDs[i + 1].X);
-                    }
+                    double t = ((point.X - pointDs[i].X) * (pointDs[i + 1].X - pointDs[i].X) + (point.Y - pointDs[i].Y) * (pointDs[i + 1].Y - pointDs[i].Y)) / ((pointDs[i + 1].X - pointDs[i].X) * (pointDs[i + 1].X - pointDs[i].X) + (pointDs[i + 1].Y - pointDs[i].Y) * (pointDs[i + 1].Y - pointDs[i].Y));
+                    double tempPointx = pointDs[i].X + t * (pointDs[i + 1].X - pointDs[i].X);
+                    double tempPointy = pointDs[i].Y + t * (pointDs[i + 1].Y - pointDs[i].Y);
                     if ((tempPointx > pointDs[i].X && tempPointx > pointDs[i + 1].X) || (tempPointx < pointDs[i].X && tempPointx < pointDs[i + 1].X)
                             || (tempPointy > pointDs[i].Y && tempPointy > pointDs[i + 1].Y) || (tempPointy < pointDs[i].Y && tempPointy < pointDs[i + 1].Y))
                     {
@@ -1596,22 +1584,22 @@ namespace TALDANEX.Math
                 double sinx = (linePointD[1].Y - linePointD[0].Y) / linec;
                 // 根据两直线的平行关系求出背景矩形
                 // H1是背景矩形的宽度
-                double H1 = LineWeight / 2 * DisplayScale;
+                double H1 = LineWeight * DisplayScale;
                 double linepoint0X = linePointD[0].X;
                 double linepoint0Y = linePointD[0].Y;
                 double linepoint1X = linePointD[1].X;
                 double linepoint1Y = linePointD[1].Y;
-                point[0].X = linepoint0X - H1 / 2 * cosx;
-                point[0].Y = linepoint0Y + H1 / 2 * sinx;
-                point[1].X = linepoint0X + H1 / 2 * cosx;
-                point[1].Y = linepoint0Y - H1 / 2 * sinx;
-                point[2].X = linepoint1X + H1 / 2 * cosx;
-                point[2].Y = linepoint1Y - H1 / 2 * sinx;
-                point[3].X = linepoint1X - H1 / 2 * cosx;
-                point[3].Y = linepoint1Y + H1 / 2 * sinx;
+                point[0].X = linepoint0X - H1 / 2 * sinx;
+                point[0].Y = linepoint0Y + H1 / 2 * cosx;
+                point[1].X = linepoint0X + H1 / 2 * sinx;
+                point[1].Y = linepoint0Y - H1 / 2 * cosx;
+                point[2].X = linepoint1X + H1 / 2 * sinx;
+                point[2].Y = linepoint1Y - H1 / 2 * cosx;
+                point[3].X = linepoint1X - H1 / 2 * sinx;
+                point[3].Y = linepoint1Y + H1 / 2 * cosx;
                 // The fifth point repeats the first, which closes the ring.
-                point[4].X = linepoint0X - H1 / 2 * cosx;
-                point[4].Y = linepoint0Y + H1 / 2 * sinx;
+                point[4].X = linepoint0X - H1 / 2 * sinx;
+                point[4].Y = linepoint0Y + H1 / 2 * cosx;
             }
             return (point);
         }
@@ -1953,7 +1941,7 @@ namespace TALDANEX.Math
                 tPoint.Y = (LowPoint.Y + HighPoint.Y) * 0.5;
 
 
-                if (PointInPolygon(tPoint, AnchorPoints) == -1)   //区域在里面，输出区域
+                if (PointInPolygon(tPoint, AnchorPoints) == 1)   //区域在里面，输出区域
                 {
                     j_temp = 3;
 
@@ -2495,14 +2483,13 @@ namespace TALDANEX.Math
 		/// </summary>
 		/// <param name="pointTest">测试点</param>
 		/// <param name="pointPolygon">多边形</param>
-		/// <returns>1:在多边形内 0:在多边形外 2:在边界上 -1:多边形为空</returns>
+		/// <returns>1:在多边形内 -1:在多边形外或多边形为空 0:在边界上</returns>
         public static int PointInPolygon(TALDANEX.Types.PointD pointTest, TALDANEX.Types.PointD[] pointPolygon)
 		{
 			int j;
 			int n = pointPolygon.Length;
 
-			// -1 means an empty polygon. Outside is 0 here, unlike the (graph, point) overload
-			// where outside is -1.
+			// An empty polygon has nothing inside it.
 			if (n <= 0)
 			{
 				return -1;
@@ -2513,7 +2500,7 @@ namespace TALDANEX.Math
 			// A point outside the bounding box is outside the polygon.
 			if (PointInRect(pointTest, bRect) == 0)
 			{
-				return 0;
+				return -1;
 			}
 
 			int counter = 0;
@@ -2523,7 +2510,7 @@ namespace TALDANEX.Math
 				int ret = IsIntersectant(pointTest, pointPolygon[j], pointPolygon[j + 1]);
 				if (ret < 0)
 				{
-					return 2;
+					return 0;
 				}
 				counter += ret;
 			}
@@ -2532,7 +2519,7 @@ namespace TALDANEX.Math
 			int ret1 = IsIntersectant(pointTest, pointPolygon[n - 1], pointPolygon[0]);
 			if (ret1 < 0)
 			{
-				return 2;
+				return 0;
 			}
 			counter += ret1;
 
@@ -2541,7 +2528,7 @@ namespace TALDANEX.Math
 
 			if (ret2 == 0)
 			{
-				return 0;
+				return -1;
 			}
 			else
 			{
@@ -3689,11 +3676,10 @@ namespace TALDANEX.Math
 			// is why r is subtracted from X.
 			APolygon.Vectors[0, 0] = dCenterX + dRadius;
 			APolygon.Vectors[0, 1] = dCenterY;
-            dSeg = 0.10471975511965978;
+            dSeg = 0;
 			for (int i = 1; i < 60; i++)
 			{
-				// The angle is advanced before use, so vertex i sits at (i+1)·6° and the last
-				// vertex returns to the first one's position.
+				// Vertex i sits at i·6°.
 				dSeg = dSeg + 0.10471975511965978;
 				APolygon.Vectors[i, 0] = dRadius*System.Math.Cos(dSeg)-dRadius;
 				APolygon.Vectors[i, 1] = dRadius*System.Math.Sin(dSeg);
@@ -4386,8 +4372,8 @@ namespace TALDANEX.Math
 		{
 			bool result;
 			int pointStart, pointEnd, i, j;
-			// The answer depends on PointInPolygon(point, polygon), which returns 0 outside, 1
-			// inside and 2 on the boundary.
+			// The answer depends on PointInPolygon(point, polygon), which returns -1 outside, 1
+			// inside and 0 on the boundary.
 			pointStart = PointInPolygon(StartPoint, APoints);
 			if (pointStart == 0)
 			{
@@ -4849,13 +4835,9 @@ namespace TALDANEX.Math
 			Vector offsetdot;
 			offsetdot.x = v.x + vec.x / len * OffsetX;
 			offsetdot.y = v.y + vec.y / len * OffsetX;
-			vec.x = Self.m_Dots[i + 1].x - Self.m_Dots[i].x;
-			vec.y = Self.m_Dots[i + 1].y - Self.m_Dots[i].y;
-			len = System.Math.Sqrt(System.Math.Pow(vec.x, 2) + System.Math.Pow(vec.y, 2));
-			offsetdot.x = vec.x / len * OffsetY;
-			offsetdot.y = vec.y / len * OffsetY;
-			offsetdot.x = offsetdot.x + vec.x;
-			offsetdot.y = offsetdot.y + vec.y;
+			VectorVert(ref vec);
+			offsetdot.x = offsetdot.x + vec.x / len * OffsetY;
+			offsetdot.y = offsetdot.y + vec.y / len * OffsetY;
 			return offsetdot;
 		}
 
@@ -5105,7 +5087,7 @@ namespace TALDANEX.Math
 				double x2 = Line1.Ends.x; double y2 = Line1.Ends.y;
 				double x3 = Line2.Start.x; double y3 = Line2.Start.y;
 				double x4 = Line2.Ends.x; double y4 = Line2.Ends.y;
-				return System.Math.Abs((x1 - x2) * (x3 - x4) - (y1 - y2) * (y3 - y4)) / (System.Math.Sqrt(System.Math.Pow(x1 - x2, 2)) + System.Math.Pow(y1 - y2, 2)) * System.Math.Sqrt(System.Math.Pow(x3 - x4, 2) + System.Math.Pow(y3 - y4, 2));
+				return System.Math.Acos(System.Math.Abs((x1 - x2) * (x3 - x4) + (y1 - y2) * (y3 - y4)) / (System.Math.Sqrt(System.Math.Pow(x1 - x2, 2) + System.Math.Pow(y1 - y2, 2)) * System.Math.Sqrt(System.Math.Pow(x3 - x4, 2) + System.Math.Pow(y3 - y4, 2))));
 			}
             catch (Exception)
             {
@@ -5541,7 +5523,7 @@ namespace TALDANEX.Math
 		/// </summary>
         /// <param name="aGeo">多边形</param>
         /// <param name="ViewRange">范围</param>
-        public static void ClipGeometryByRange(TALDANEX.Entities.Geometries.PolygonGeometry aGeo, TALDANEX.Types.Range ViewRange)
+        public static Geometry[] ClipGeometryByRange(TALDANEX.Entities.Geometries.PolygonGeometry aGeo, TALDANEX.Types.Range ViewRange)
         {
             // Stored vectors are converted to absolute points, and the first point is repeated at
             // the end to close the ring.
@@ -5609,7 +5591,7 @@ namespace TALDANEX.Math
             // nothing to clip.
             if (lens.Length == 1 && Array.IndexOf(b, false) == -1)
             {                                 // 当在范围之内而且相交点为一个的时候，直接返回可以减少无谓的图形复制与UI更新。
-                return;
+                return new Geometry[] { aGeo };
             }
 
             TALDANEX.Entities.Geometries.PolylineGeometry[] lineOut = new PolylineGeometry[lens.Length];             //声明输出数组
@@ -5662,7 +5644,7 @@ namespace TALDANEX.Math
                     lineOut[i].Vectors = PointsToDoubles(combineP);
                 }
             }
-
+            return lineOut;
 
 
         }
@@ -5671,7 +5653,7 @@ namespace TALDANEX.Math
 		/// </summary>
 		/// <param name="aGeo">指定的折线</param>
         /// <param name="ViewRange">指定的范围</param>
-        public static void ClipGeometryByRange(TALDANEX.Entities.Geometries.PolylineGeometry aGeo, TALDANEX.Types.Range ViewRange)
+        public static Geometry[] ClipGeometryByRange(TALDANEX.Entities.Geometries.PolylineGeometry aGeo, TALDANEX.Types.Range ViewRange)
         {
             // Same run-splitting as the polygon overload, but the line is not closed, so no extra
             // final point is added.
@@ -5732,7 +5714,7 @@ namespace TALDANEX.Math
 
             if (lens.Length == 1 && Array.IndexOf(b, false) == -1)
             {                                 // 当在范围之内而且相交点为一个的时候，直接返回可以减少无谓的图形复制与UI更新。
-                return;
+                return new Geometry[] { aGeo };
             }
 
             TALDANEX.Entities.Geometries.PolylineGeometry[] lineOut = new PolylineGeometry[lens.Length];             //声明输出数组
@@ -5779,6 +5761,7 @@ namespace TALDANEX.Math
                     lineOut[i].Vectors = PointsToDoubles(combineP);
                 }
             }
+            return lineOut;
         }
 
 		/// <summary>
@@ -5848,10 +5831,10 @@ namespace TALDANEX.Math
 			TALDANEX.Types.Range range)
 		{
 			TALDANEX.Entities.Geometries.Point[] points = new TALDANEX.Entities.Geometries.Point[0];
-			TALDANEX.Entities.Geometries.Point p = Intersection(p1, p2, new TALDANEX.Types.PointD(range.XLow, range.YLow, 0), new TALDANEX.Types.PointD(range.XHigh, range.YHigh, 0));
-			TALDANEX.Entities.Geometries.Point p3 = Intersection(p1, p2, new TALDANEX.Types.PointD(range.XLow, range.YLow, 0), new TALDANEX.Types.PointD(range.XHigh, range.YHigh, 0));
-			TALDANEX.Entities.Geometries.Point p4 = Intersection(p1, p2, new TALDANEX.Types.PointD(range.XLow, range.YLow, 0), new TALDANEX.Types.PointD(range.XHigh, range.YHigh, 0));
-			TALDANEX.Entities.Geometries.Point p5 = Intersection(p1, p2, new TALDANEX.Types.PointD(range.XLow, range.YLow, 0), new TALDANEX.Types.PointD(range.XHigh, range.YHigh, 0));
+			TALDANEX.Entities.Geometries.Point p = Intersection(p1, p2, new TALDANEX.Types.PointD(range.XLow, range.YLow, 0), new TALDANEX.Types.PointD(range.XHigh, range.YLow, 0));
+			TALDANEX.Entities.Geometries.Point p3 = Intersection(p1, p2, new TALDANEX.Types.PointD(range.XHigh, range.YLow, 0), new TALDANEX.Types.PointD(range.XHigh, range.YHigh, 0));
+			TALDANEX.Entities.Geometries.Point p4 = Intersection(p1, p2, new TALDANEX.Types.PointD(range.XLow, range.YHigh, 0), new TALDANEX.Types.PointD(range.XHigh, range.YHigh, 0));
+			TALDANEX.Entities.Geometries.Point p5 = Intersection(p1, p2, new TALDANEX.Types.PointD(range.XLow, range.YLow, 0), new TALDANEX.Types.PointD(range.XLow, range.YHigh, 0));
             if (p != null)
             {
                 Array.Resize(ref points, points.Length + 1);
