@@ -128,8 +128,8 @@ namespace TALDANEX.Math
             double DataRangeSize;
 
             temp = new TGridCell();
-            // ARange is a copy here if Range is a struct; the clipping then stays local to this
-            // call.
+            // Range is a class, so a copy is clipped and the caller's range stays as it was.
+            ARange = new Range(ARange.XLow, ARange.YLow, ARange.XHigh, ARange.YHigh);
             ARange.XLow = System.Math.Max(ARange.XLow, FDataRange.XLow);
             ARange.YLow = System.Math.Max(ARange.YLow, FDataRange.YLow);
             ARange.XHigh = System.Math.Min(ARange.XHigh, FDataRange.XHigh);
@@ -213,6 +213,7 @@ namespace TALDANEX.Math
 		public TGridCell[] GetGridByRange(Range ARange)
 		{
 			    TGridCell[] result;
+            ARange = new Range(ARange.XLow, ARange.YLow, ARange.XHigh, ARange.YHigh);
             ARange.XLow = System.Math.Max(ARange.XLow, FDataRange.XLow);
             ARange.YLow = System.Math.Max(ARange.YLow, FDataRange.YLow);
             ARange.XHigh = System.Math.Min(ARange.XHigh, FDataRange.XHigh);

@@ -356,7 +356,7 @@ namespace TALDANEX.Math
 		/// <param name="Points"></param>
         public void TransPoints(int Points)
         {
-            double[,] PointArray = new double[0, 3];
+            double[,] PointArray = new double[System.Math.Max(Points, 1) + 1, 3];
             int d;
             int h;
             int n = Points;
@@ -373,7 +373,7 @@ namespace TALDANEX.Math
 		/// <param name="Vector"></param>
 		public void TransVector(int Vector)
         {
-            double[,] VectorArray = new double[0, 3];
+            double[,] VectorArray = new double[System.Math.Max(Vector, 1) + 1, 3];
             int d;
             int h;
 
@@ -1634,8 +1634,7 @@ namespace TALDANEX.Math
         /// <returns></returns>
         public TALDANEXQuadtree Clone()
         {
-            // Only the fields listed below are copied. The Global reference is shared, not
-            // duplicated.
+            // The Global reference is shared, not duplicated.
             TALDANEXQuadtree Dest = new TALDANEXQuadtree(Global);
             Dest.Global = Global;
             Dest.FGCellSize = this.FGCellSize;
@@ -1649,6 +1648,10 @@ namespace TALDANEX.Math
             Dest.FRPHeight = this.FRPHeight;
             Dest.FBeginLevel = FBeginLevel;
             Dest.FEndLevel = FEndLevel;
+            Dest.FTopSizeZeroLevel = FTopSizeZeroLevel;
+            Dest.FRasterScale = FRasterScale;
+            Dest.m_RasterXScale = m_RasterXScale;
+            Dest.m_RasterYScale = m_RasterYScale;
             return Dest;
         }
         /// <summary>
