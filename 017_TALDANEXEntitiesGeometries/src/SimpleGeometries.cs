@@ -97,16 +97,18 @@ namespace TALDANEX.Entities.Geometries
         public Point SecondaryPoint { get { return Row(2); } set { SetRow(2, value); } }
 
         /// <summary>
-        /// 四个角点的绝对坐标: O+P+S, O-P+S, O-P-S, O+P-S(第0与第2角相对)
+        /// 四个角点的绝对坐标: O+P+S, O-P+S, O-P-S, O+P-S(第0与第2角相对)。
+        /// Relatived 为假时第1、2行是半轴端点的绝对坐标。
         /// </summary>
         public new double[,] GetVectors()
         {
             double[,] v = Vectors;
+            double d = Relatived ? 0 : 1;
             double[,] corners = new double[4, 3];
             int[,] signs = { { 1, 1 }, { -1, 1 }, { -1, -1 }, { 1, -1 } };
             for (int i = 0; i < 4; i++)
                 for (int j = 0; j < 3; j++)
-                    corners[i, j] = v[0, j] + signs[i, 0] * v[1, j] + signs[i, 1] * v[2, j];
+                    corners[i, j] = v[0, j] + signs[i, 0] * (v[1, j] - d * v[0, j]) + signs[i, 1] * (v[2, j] - d * v[0, j]);
             return corners;
         }
 

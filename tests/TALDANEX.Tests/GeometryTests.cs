@@ -74,6 +74,10 @@ namespace TALDANEX.Tests
             r.SecondaryPoint.Y = 1;
             double[,] c = r.GetVectors();
             Assert.Equal(new double[] { 12, 11, 8, 9 }, new[] { c[0, 0], c[0, 1], c[2, 0], c[2, 1] });
+            r.Relatived = false;
+            r.PrimaryPoint = new Point(12, 10, 0);
+            r.SecondaryPoint = new Point(10, 11, 0);
+            Assert.Equal(c, r.GetVectors());
             Point min, max;
             r.GetMBR(out min, out max);
             Assert.Equal(new double[] { 8, 9, 12, 11 }, new[] { min.X, min.Y, max.X, max.Y });
