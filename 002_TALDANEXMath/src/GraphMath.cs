@@ -745,7 +745,7 @@ namespace TALDANEX.Math
         /// b = y1·x2 - x1·y2. For example, (0,0)-(2,2) gives k=2, j=-2, b=0. onLine then reports
         /// whether that point falls on both segments.
         /// </summary>
-        public Vector LineIntersect(Line l1, Line l2, ref bool onLine)
+        public Vector LineIntersect(Line l1, Line l2, out bool onLine)
         {
             //点不可以过分接近，否则算法不稳定
             Vector tpoint1 = l1.Start, tpoint2 = l1.Ends, tpoint3 = l2.Start, tpoint4 = l2.Ends;
@@ -854,7 +854,7 @@ namespace TALDANEX.Math
                     //如果有交点就加入交点数组中
                     bool onLine = false;
                     //先判断两组线是否一交点
-                    Vector intersectPoint = LineIntersect(l1, l2, ref onLine);
+                    Vector intersectPoint = LineIntersect(l1, l2, out onLine);
                     if (onLine)
                     {
                         TALDANEX.Types.PointD tempPoint = new TALDANEX.Types.PointD(intersectPoint.x, intersectPoint.y, 0.0);
@@ -997,7 +997,7 @@ namespace TALDANEX.Math
                     //如果有交点就加入PointF数组中
                     bool onLine = false;
                     //先判断两组线是否一交点
-                    Vector intersectPoint = LineIntersect(l1, l2, ref onLine);//两个直线对象
+                    Vector intersectPoint = LineIntersect(l1, l2, out onLine);//两个直线对象
                     if (onLine)
                     {
                         System.Drawing.PointF tempPoint = new System.Drawing.PointF((float)intersectPoint.x, (float)intersectPoint.y);
@@ -4553,7 +4553,7 @@ namespace TALDANEX.Math
 					bIntersect = false;
 					// Neighbouring shifted segments are joined at their intersection. If they do
 					// not meet, both inner endpoints are kept, which adds an extra dot.
-					Vector intersectPoint = LineIntersect(lines[i], lines[i + 1], ref bIntersect);
+					Vector intersectPoint = LineIntersect(lines[i], lines[i + 1], out bIntersect);
 					if (bIntersect)
 					{
 						IntersectPoints[i] = intersectPoint;

@@ -63,6 +63,10 @@ namespace TALDANEX.Tests
             Assert.False(gm.Geo_PolygonInsectPolyline(Square(0, 10), new[] { P(-5, 5), P(-1, 20) }));
             PointD[] hits = gm.GetIntersectPoints(new[] { P(0, 0), P(10, 10) }, new[] { P(0, 10), P(10, 0) });
             Assert.Equal(5, hits.Single().X, 9);
+            bool onLine;
+            Vector v = gm.LineIntersect(new Line { Start = new Vector { x = 0, y = 0 }, Ends = new Vector { x = 4, y = 4 } }, new Line { Start = new Vector { x = 0, y = 4 }, Ends = new Vector { x = 4, y = 0 } }, out onLine);
+            Assert.Equal(new[] { 2.0, 2.0 }, new[] { v.x, v.y });
+            Assert.True(onLine);
             // A rectangle whose corners all lie outside and whose edges miss the polygon does not touch it.
             Assert.False(GraphMath.RectInsectPolygon(P(20, 20), P(30, 30), Square(0, 10)));
             Assert.True(GraphMath.RectInsectPolygon(P(5, 5), P(30, 30), Square(0, 10)));
