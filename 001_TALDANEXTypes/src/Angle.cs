@@ -9,13 +9,12 @@ namespace TALDANEX.Types
     public struct Angle
     {
         /// <summary>
-        /// 地理坐标下角度的表现形式: Degree 度，Radian 弧度(Angle、RADIAN 为其别名)
+        /// 地理坐标下角度的表现形式: Degree 度，Radian 弧度(RADIAN 为其别名)
         /// </summary>
         public enum AngleType
         {
             Degree,
             Radian,
-            Angle = Radian,
             RADIAN = Radian
         }
 
