@@ -15,7 +15,7 @@ using TALDANEX.Types;
 using IProgress = TALDANEX.Types.IProgress;
 using Feature = TALDANEX.Entities.FeatureEntity.Feature;
 using Range = TALDANEX.Types.Range;
-using Rectangle = TALDANEX.Entities.Geometries.Rectangle;
+using Rectangle = TALDANEX.Entities.Geometries.RectangleGeometry;
 using Style = TALDANEX.Entities.Styles.Style;
 
 namespace TALDANEX.Map.Rendering {
@@ -622,7 +622,7 @@ namespace TALDANEX.Map.Rendering {
             // The world-per-pixel ratio, taken on whichever axis gives the smaller value, doubled.
             // For example, 1000x500 world units on an 800x400 view gives min(1.25, 1.25)*2 = 2.5.
             // A zero view size gives infinity or NaN.
-            get { return Math.Min(m_ViewRange.WorldHeight / m_ViewRange.ViewHeight, m_ViewRange.WorldWidth / m_ViewRange.ViewWidth) * 2; }
+            get { return System.Math.Min(m_ViewRange.WorldHeight / m_ViewRange.ViewHeight, m_ViewRange.WorldWidth / m_ViewRange.ViewWidth) * 2; }
         }
 
         /// <summary>

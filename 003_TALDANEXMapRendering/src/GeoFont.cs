@@ -779,10 +779,10 @@ namespace TALDANEX.Map.Rendering
 			PointF Result;
 			Result = new PointF();
 			PolarLen = (double)System.Math.Sqrt((System.Math.Pow(Self.X, 2) + System.Math.Pow(Self.Y, 2)));
-			PolarAngle = (double)Math.Atan2(Self.Y, Self.X);
+			PolarAngle = (double)System.Math.Atan2(Self.Y, Self.X);
 			PolarAngle += Angle;
-			Result.X = (float)(PolarLen * Math.Cos(PolarAngle));
-			Result.Y = (float)(PolarLen * Math.Sin(PolarAngle));
+			Result.X = (float)(PolarLen * System.Math.Cos(PolarAngle));
+			Result.Y = (float)(PolarLen * System.Math.Sin(PolarAngle));
 			return Result;
 		}
 
@@ -795,8 +795,8 @@ namespace TALDANEX.Map.Rendering
 		{
 			PointF newPoint = new System.Drawing.PointF(0,0);
 			float a = Angle;
-			newPoint.X = (float)((oldPoint.X - Center.X) * Math.Cos(a) - (oldPoint.Y - Center.Y) * Math.Sin(a) + Center.X);
-			newPoint.Y = (float)((oldPoint.X - Center.X) * Math.Sin(a) + (oldPoint.Y - Center.Y) * Math.Cos(a) + Center.Y);
+			newPoint.X = (float)((oldPoint.X - Center.X) * System.Math.Cos(a) - (oldPoint.Y - Center.Y) * System.Math.Sin(a) + Center.X);
+			newPoint.Y = (float)((oldPoint.X - Center.X) * System.Math.Sin(a) + (oldPoint.Y - Center.Y) * System.Math.Cos(a) + Center.Y);
 			return newPoint;
 		}
 		#region 实际应用中未考虑的地方

@@ -25,7 +25,8 @@ namespace TALDANEX.Map.Rendering
     public enum RenderableFlag
     {
         Synchronization, //同步绘制
-        Asynchronism     //异步绘制
+        Asynchronism,    //异步绘制
+        RenderableRenderAlways //总是绘制
     }
 
     /// <summary>

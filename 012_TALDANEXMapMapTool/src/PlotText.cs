@@ -545,14 +545,14 @@ namespace TALDANEX.Map.MapTool
                             double outx;
                             double outy;
                             //将鼠标点转化成屏幕点
-                            m_Application.Map.ActivedMapview.MapToWinodws(mouse_down.X, mouse_down.Y, out outx,out outy);
+                            m_Application.Map.ActivedMapview.TransitionToWindow(mouse_down.X, mouse_down.Y, out outx,out outy);
                             mousedown.X =(float) outx;
                             mousedown.Y = (float)outy;
 
                             double outmovex;
                             double outmovey;
                             //将鼠标点转化成屏幕点
-                            m_Application.Map.ActivedMapview.MapToWinodws(mouse_move.X, mouse_move.Y, out outmovex,out outmovey);
+                            m_Application.Map.ActivedMapview.TransitionToWindow(mouse_move.X, mouse_move.Y, out outmovex,out outmovey);
                             mousemove.X = (float)outmovex;
                             mousemove.Y =(float) outmovey;
 

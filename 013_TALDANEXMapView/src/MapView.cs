@@ -24,6 +24,7 @@ using TALDANEX.Math;
 using TALDANEX.Map.RenderGeometry;
 using TALDANEX.Utilities;
 using TALDANEX.Map.Store;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace TALDANEX.Map.View
 {
@@ -702,7 +703,7 @@ namespace TALDANEX.Map.View
         {
             get
             {
-                return m_MapViewID;
+                return m_ViewID;
             }
         }
 
@@ -1404,12 +1405,15 @@ namespace TALDANEX.Map.View
         /// </summary>
         public void Fit()
         {
+            // The whole map is the control range; without one there is nothing to fit.
+            if (ControlRange == null || ControlRange.Width <= 0 || ControlRange.Height <= 0)
+                return;
             double xlow, xhigh, ylow, yhigh;
-            xlow = Double.MaxValue;
-            ylow = Double.MaxValue;
-            xhigh = Double.MinValue;
-            yhigh = Double.MinValue;
-            SetView((xhigh - xlow) / 2, (yhigh - ylow) / 2, 0, (int)(xhigh - xlow), (int)(yhigh - ylow), m_Angle);
+            xlow = ControlRange.XLow;
+            ylow = ControlRange.YLow;
+            xhigh = ControlRange.XHigh;
+            yhigh = ControlRange.YHigh;
+            SetView((xhigh + xlow) / 2, (yhigh + ylow) / 2, 0, xhigh - xlow, yhigh - ylow, m_Angle);
             AddViewCommand();
         }
         /// <summary>
@@ -1782,13 +1786,13 @@ namespace TALDANEX.Map.View
                             ((IRenderable2D)UpdateObj).Update(drawargs);
                         }
 
-                        // Sleep for 100ms.
-                        System.Threading.Thread.Sleep(100);
                     }
                 }
                 catch
                 {
                 }
+                // Sleep for 100ms, also after a layer threw.
+                System.Threading.Thread.Sleep(100);
             }
         }
 
@@ -1855,6 +1859,9 @@ namespace TALDANEX.Map.View
             ((DrawArgs2D)drawargs).MapviewID = m_ViewID;
             ((DrawArgs2D)drawargs).GeoViewAttribues = tmpGeoViewAttribues;
             ((DrawArgs2D)drawargs).Renderable = Renderable;
+            // The handlers are removed first, so each Renderable holds them once however often this runs.
+            ((DrawArgs2D)drawargs).Renderable.UpdateState -= new Renderable.ChangeState(ChangeRenderThreadState);
+            ((DrawArgs2D)drawargs).Renderable.UpdateDynamicState -= new Renderable.ChangeDynamicState(ChangeDynamicRenderThreadState);
             ((DrawArgs2D)drawargs).Renderable.UpdateState += new Renderable.ChangeState(ChangeRenderThreadState);
             ((DrawArgs2D)drawargs).Renderable.UpdateDynamicState += new Renderable.ChangeDynamicState(ChangeDynamicRenderThreadState);
             ((DrawArgs2D)drawargs).renderableFlag = RenderableFlag.RenderableRenderAlways;
@@ -2134,7 +2141,7 @@ namespace TALDANEX.Map.View
 
                         lock (m_CacheBuffer)
                         {
-                            this.CreateGraphics().DrawImage(m_CacheBuffer, 0, 0);
+                            this.Invalidate();
 
                         }
 
@@ -2567,6 +2574,53 @@ namespace TALDANEX.Map.View
             return new Range(XLow, YLow, XHigh, YHigh);
         }
 
+        /// <summary>
+        /// 定位:找出几何所在处的图层对象,按距离由近到远排列。点按 LocateTolerance(像素)的容差,
+        /// 线取它经过的对象,面(矩形等)取与它的范围相交的对象
+        /// </summary>
+        public object[] Locate(Geometry geometry)
+        {
+            PointD[] points;
+            if (geometry is PointGeometry)
+            {
+                TALDANEX.Entities.Geometries.Point origin = ((PointGeometry)geometry).Origin;
+                points = new PointD[] { new PointD(origin.X, origin.Y, origin.Z) };
+            }
+            else
+                points = GetPointsFromDoubles(((SimpleGeometry)geometry).Vectors);
+            LocateArgs locateArgs = new LocateArgs();
+            locateArgs.PointD = points;
+            locateArgs.FitterRang = GetRangFromPoints(points);
+            if (geometry is PointGeometry)
+                locateArgs.LocateMethod = LocateMethod.Point;
+            else if (geometry is PolylineGeometry)
+                locateArgs.LocateMethod = LocateMethod.Line;
+            else
+                locateArgs.LocateMethod = LocateMethod.Polygon;
+
+            DrawArgs2D drawargs = CreateDrawArgs();
+            // The tolerance in pixels becomes world units at the current scale.
+            double worldTolerance = this.Width == 0 ? 0 : m_LocateTolerance * m_Width / this.Width;
+            drawargs.Tolerance = worldTolerance;
+
+            ArrayList located = new ArrayList();
+            for (int i = 0; i < Count; i++)
+            {
+                BaseExtension layer = objects[i] as BaseExtension;
+                ILocate2D locate = layer == null ? null : layer.GetExtension(typeof(ILocate2D)) as ILocate2D;
+                if (locate == null || !locate.Locateable)
+                    continue;
+                foreach (LocateInfo info in locate.Locate(drawargs, locateArgs))
+                    located.Add(info);
+            }
+            if (located.Count > 0)
+                Sort(ref located, worldTolerance);
+            object[] result = new object[located.Count];
+            for (int i = 0; i < located.Count; i++)
+                result[i] = ((LocateInfo)located[i]).Located;
+            return result;
+        }
+
 
         #region 打印
         /// <summary>
@@ -2663,8 +2717,8 @@ namespace TALDANEX.Map.View
                 printArgs.ViewRange.Center = viewPoint2D.Center;
                 printArgs.ViewRange.WorldHeight = viewPoint2D.WorldHeight;
                 printArgs.ViewRange.WorldWidth = viewPoint2D.WorldWidth;
-                printArgs.ViewRange.ViewHeight = (int)printArgs.PageScaleWidth;
-                printArgs.ViewRange.ViewWidth = (int)printArgs.PageScaleHeight;
+                printArgs.ViewRange.ViewHeight = (int)printArgs.PageScaleHeight;
+                printArgs.ViewRange.ViewWidth = (int)printArgs.PageScaleWidth;
                 printArgs.ViewRange.Angle = m_Angle;
                 printArgs.renderableFlag = RenderableFlag.RenderableRenderAlways;
 
@@ -2902,6 +2956,9 @@ namespace TALDANEX.Map.View
 
             // Each edge outside ControlRange pushes the center back inside by that edge's
             // overshoot. When the box is larger than the range, opposite shifts can both apply.
+            // As in SetView, the range applies only when all four bounds are non-zero.
+            if (ControlRange != null && ControlRange.XHigh != 0 && ControlRange.YHigh != 0 && ControlRange.XLow != 0 && ControlRange.YLow != 0)
+            {
             if (xLow < ControlRange.XLow)
             {
                 centerX += System.Math.Abs(ControlRange.XLow - xLow);
@@ -2917,6 +2974,7 @@ namespace TALDANEX.Map.View
             if (yHigh > ControlRange.YHigh)
             {
                 centerY -= System.Math.Abs(ControlRange.YHigh - yHigh);
+            }
             }
 
 

@@ -25,6 +25,8 @@ using TALDANEX.Server.Agent.GPSTracking;
 
 namespace TALDANEX.Server.Agent
 {
+    // TALDANEX.Map (the map view namespaces) hides the entity Map from TALDANEX.* code
+    using Map = TALDANEX.Entities.MapEntities.Map;
     /// <summary>
     /// Facade to all the services.
     /// </summary>

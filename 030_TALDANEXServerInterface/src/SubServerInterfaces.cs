@@ -20,6 +20,8 @@ using TALDANEX.Data.Spatial;
 
 namespace TALDANEX.Server.SubServers
 {
+    // TALDANEX.Map (the map view namespaces) hides the entity Map from TALDANEX.* code
+    using Map = TALDANEX.Entities.MapEntities.Map;
     /// <summary>
     /// 应用功能服务接口
     /// </summary>

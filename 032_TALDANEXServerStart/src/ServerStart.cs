@@ -29,7 +29,7 @@ namespace TALDANEX.Server.Start
             string database = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Database"]);
             Start(port, database);
             Console.WriteLine("TALDANEX server on tcp://127.0.0.1:" + port + "/");
-            Thread.Sleep(Timeout.Infinite);
+            System.Threading.Thread.Sleep(Timeout.Infinite);
         }
 
         /// <summary>

@@ -14,6 +14,8 @@ using Xunit;
 
 namespace TALDANEX.Tests
 {
+    // TALDANEX.Map (the map view namespaces) hides the entity Map from TALDANEX.* code
+    using Map = TALDANEX.Entities.MapEntities.Map;
     public class ServerTests
     {
         private const string Sys = "1";

@@ -18,6 +18,8 @@ using TALDANEX.Entities.ConditionEntity;
 using System.Runtime.InteropServices;
 namespace TALDANEX.Server.SubServers
 {
+    // TALDANEX.Map (the map view namespaces) hides the entity Map from TALDANEX.* code
+    using Map = TALDANEX.Entities.MapEntities.Map;
     public class AppFunServer : SubServer, IAppFunServer
     {
        private string M_SysID;

@@ -20,6 +20,8 @@ using CSPointConstants = TALDANEX.Entities.Geometries.CSPointConstants;
 
 namespace TALDANEX.Server.SubServers
 {
+    // TALDANEX.Map (the map view namespaces) hides the entity Map from TALDANEX.* code
+    using Map = TALDANEX.Entities.MapEntities.Map;
     /// <summary>
     /// 地图服务器类。
     /// </summary>

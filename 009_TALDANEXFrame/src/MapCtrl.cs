@@ -1,0 +1,238 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using TALDANEX.Types;
+using TALDANEX.Map.View;
+using TALDANEX.Map.Elements;
+
+namespace TALDANEX.Frame
+{
+    /// <summary>
+    /// 应用程序的地图部分:当前地图视图、地图工具、客户事件、选择集和高亮集、打开的地图
+    /// </summary>
+    public class MapCtrl
+    {
+        private Application m_Application;
+        private MapView m_ActivedMapview;
+        private MapToolCtrl m_MapToolCtrl;
+        private ClientEvents m_ClientEvents;
+        private SelectedObjects m_SelectedObjects = new SelectedObjects();
+        private HighlightObjects m_HighlightObjects = new HighlightObjects();
+        private ArrayList m_AllOpenMap = new ArrayList();
+        private ArrayList m_RasterMap = new ArrayList();
+        private ArrayList m_DrawingLayer = new ArrayList();
+
+        public MapCtrl(Application application)
+        {
+            m_Application = application;
+            m_MapToolCtrl = new MapToolCtrl(this);
+            m_ClientEvents = new ClientEvents(this);
+        }
+
+        public Application Application
+        {
+            get { return m_Application; }
+        }
+
+        /// <summary>
+        /// 当前地图视图。设置时把地图工具、客户事件、选择集和高亮集挂到新视图上
+        /// </summary>
+        public MapView ActivedMapview
+        {
+            get { return m_ActivedMapview; }
+            set
+            {
+                if (m_ActivedMapview != null)
+                {
+                    m_MapToolCtrl.Detach(m_ActivedMapview);
+                    m_ClientEvents.Detach(m_ActivedMapview);
+                    m_ActivedMapview.TemList.Remove(m_SelectedObjects);
+                    m_ActivedMapview.TemList.Remove(m_HighlightObjects);
+                }
+                m_ActivedMapview = value;
+                if (value == null)
+                    return;
+                value.Application = m_Application;
+                value.TemList.Add(m_SelectedObjects);
+                value.TemList.Add(m_HighlightObjects);
+                m_MapToolCtrl.Attach(value);
+                m_ClientEvents.Attach(value);
+            }
+        }
+
+        public MapToolCtrl MapToolCtrl
+        {
+            get { return m_MapToolCtrl; }
+        }
+
+        public ClientEvents ClientEvents
+        {
+            get { return m_ClientEvents; }
+        }
+
+        public SelectedObjects SelectedObjects
+        {
+            get { return m_SelectedObjects; }
+        }
+
+        public HighlightObjects HighlightObjects
+        {
+            get { return m_HighlightObjects; }
+        }
+
+        /// <summary>
+        /// 打开的矢量地图
+        /// </summary>
+        public ArrayList AllOpenMap
+        {
+            get { return m_AllOpenMap; }
+        }
+
+        /// <summary>
+        /// 打开的影像地图
+        /// </summary>
+        public ArrayList RasterMap
+        {
+            get { return m_RasterMap; }
+        }
+
+        /// <summary>
+        /// 标绘图层
+        /// </summary>
+        public ArrayList DrawingLayer
+        {
+            get { return m_DrawingLayer; }
+        }
+
+        /// <summary>
+        /// 当前视图中的图层
+        /// </summary>
+        public ArrayList MapObjects
+        {
+            get { return m_ActivedMapview == null ? new ArrayList() : m_ActivedMapview.objects; }
+        }
+
+        public IAppFunctionCtrl AppFunCtrl
+        {
+            get { return m_Application.AppFunCtrl; }
+        }
+    }
+
+    /// <summary>
+    /// 地图工具控制:当前工具接收视图的鼠标事件,是 IRenderable2D 时随视图绘制
+    /// </summary>
+    public class MapToolCtrl
+    {
+        private MapCtrl m_Map;
+        private object m_MapTool;
+
+        public MapToolCtrl(MapCtrl map)
+        {
+            m_Map = map;
+        }
+
+        /// <summary>
+        /// 当前地图工具:工具对象,或工具的类名
+        /// </summary>
+        public object MapTool
+        {
+            get { return m_MapTool; }
+            set
+            {
+                object tool = value;
+                if (value is string)
+                    tool = CreateTool((string)value);
+                MapView view = m_Map.ActivedMapview;
+                if (view != null)
+                    Detach(view);
+                m_MapTool = tool;
+                if (tool == null)
+                    return;
+                // 工具的 Initialize(object) 取得应用程序
+                MethodInfo init = tool.GetType().GetMethod("Initialize", new Type[] { typeof(object) });
+                if (init != null)
+                    init.Invoke(tool, new object[] { m_Map.Application });
+                if (view != null)
+                    Attach(view);
+            }
+        }
+
+        /// <summary>
+        /// 在已加载的程序集中按类名建立工具
+        /// </summary>
+        private object CreateTool(string name)
+        {
+            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = asm.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
+                foreach (Type type in types)
+                    if (type != null && (type.Name == name || type.FullName == name) && type.GetConstructor(Type.EmptyTypes) != null)
+                        return Activator.CreateInstance(type);
+            }
+            return null;
+        }
+
+        internal void Attach(MapView view)
+        {
+            if (m_MapTool == null)
+                return;
+            view.AddEvent(m_MapTool);
+            if (m_MapTool is BaseExtension && ((BaseExtension)m_MapTool).GetExtension(typeof(TALDANEX.Map.Rendering.IRenderable2D)) != null)
+                view.TemList.Add(m_MapTool);
+            // 客户事件排在工具之后,工具先处理鼠标事件
+            m_Map.ClientEvents.Detach(view);
+            m_Map.ClientEvents.Attach(view);
+            view.ChangeRenderState();
+        }
+
+        internal void Detach(MapView view)
+        {
+            if (m_MapTool == null)
+                return;
+            view.RemoveEvent(m_MapTool);
+            view.TemList.Remove(m_MapTool);
+        }
+    }
+
+    /// <summary>
+    /// 客户事件:插件的 IMapEvents,在当前地图工具之后接收视图的鼠标事件
+    /// </summary>
+    public class ClientEvents
+    {
+        private MapCtrl m_Map;
+        private List<object> m_Events = new List<object>();
+
+        public ClientEvents(MapCtrl map)
+        {
+            m_Map = map;
+        }
+
+        public void AddEvents(object events)
+        {
+            m_Events.Add(events);
+            if (m_Map.ActivedMapview != null)
+                m_Map.ActivedMapview.AddEvent(events);
+        }
+
+        internal void Attach(MapView view)
+        {
+            foreach (object events in m_Events)
+                view.AddEvent(events);
+        }
+
+        internal void Detach(MapView view)
+        {
+            foreach (object events in m_Events)
+                view.RemoveEvent(events);
+        }
+    }
+}

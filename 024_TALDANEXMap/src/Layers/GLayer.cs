@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using TALDANEX.Frame;
+using TALDANEX.Types;
+using TALDANEX.Map.Elements;
+using TALDANEX.Map.Rendering;
+using Range = TALDANEX.Types.Range;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
+
+namespace TALDANEX.Map.Layers
+{
+    /// <summary>
+    /// 图层:按次序绘制它的图元,并找出某点、某线或某范围上的图元
+    /// </summary>
+    public class GLayer : BaseExtension, IRenderable2D, ILocate2D
+    {
+        protected List<GeoElement> m_Elements = new List<GeoElement>();
+        private string m_Name;
+        private string m_ID;
+        private bool m_Visible = true;
+        private bool m_Locateable = true;
+        private RenderStyle m_RenderStyle = RenderStyle.General;
+        private bool m_IsInitialized;
+
+        public string Name
+        {
+            get { return m_Name; }
+            set { m_Name = value; }
+        }
+
+        public string ID
+        {
+            get { return m_ID; }
+            set { m_ID = value; }
+        }
+
+        public bool Visible
+        {
+            get { return m_Visible; }
+            set { m_Visible = value; }
+        }
+
+        public bool Locateable
+        {
+            get { return m_Locateable; }
+            set { m_Locateable = value; }
+        }
+
+        public RenderStyle RenderStyle
+        {
+            get { return m_RenderStyle; }
+            set { m_RenderStyle = value; }
+        }
+
+        public bool IsInitialized
+        {
+            get { return m_IsInitialized; }
+            set { m_IsInitialized = value; }
+        }
+
+        public void Initialize(DrawArgs2D drawArgs)
+        {
+            m_IsInitialized = true;
+        }
+
+        public void Update(DrawArgs2D drawArgs)
+        {
+        }
+
+        public void Render(DrawArgs2D drawArgs)
+        {
+            if (!m_Visible)
+                return;
+            foreach (GeoElement element in m_Elements.ToArray())
+            {
+                IRenderable2D renderable = element.GetExtension(typeof(IRenderable2D)) as IRenderable2D;
+                if (renderable != null)
+                    renderable.Render(drawArgs);
+            }
+        }
+
+        /// <summary>
+        /// 点:离点不超过 drawArgs.Tolerance 的图元;线:离线不超过容差的图元;面:外接矩形与 FitterRang 相交的图元
+        /// </summary>
+        public List<LocateInfo> Locate(DrawArgs2D drawArgs, LocateArgs locateArgs)
+        {
+            List<LocateInfo> ret = new List<LocateInfo>();
+            if (!m_Visible)
+                return ret;
+            foreach (GeoElement geoElement in m_Elements.ToArray())
+            {
+                GeometryElement element = geoElement as GeometryElement;
+                if (element == null || !element.Visible || element.Geometry == null)
+                    continue;
+                double distance = double.MaxValue;
+                if (locateArgs.LocateMethod == LocateMethod.Polygon)
+                {
+                    Range r = element.GetRange(), f = locateArgs.FitterRang;
+                    if (r.XLow <= f.XHigh && r.XHigh >= f.XLow && r.YLow <= f.YHigh && r.YHigh >= f.YLow)
+                        distance = 0;
+                }
+                else
+                {
+                    PointD[] points = locateArgs.PointD;
+                    distance = element.Distance(points[0]);
+                    // 线按每段 64 个取样点计算
+                    for (int i = 1; i < points.Length; i++)
+                        for (int k = 1; k <= 64; k++)
+                        {
+                            double t = k / 64.0;
+                            distance = System.Math.Min(distance, element.Distance(new PointD(
+                                points[i - 1].X + t * (points[i].X - points[i - 1].X),
+                                points[i - 1].Y + t * (points[i].Y - points[i - 1].Y), 0)));
+                        }
+                }
+                if (distance <= drawArgs.Tolerance)
+                {
+                    LocateInfo info = new LocateInfo();
+                    info.Located = element;
+                    info.Distance = distance;
+                    ret.Add(info);
+                }
+            }
+            return ret;
+        }
+    }
+
+    /// <summary>
+    /// 要素图层
+    /// </summary>
+    public class FeatureLayer : GLayer
+    {
+        public List<GeoElement> GeometryElements
+        {
+            get { return m_Elements; }
+        }
+    }
+
+    /// <summary>
+    /// 标绘图层
+    /// </summary>
+    public class GraphLayer : GLayer
+    {
+        public List<GeoElement> GeoElements
+        {
+            get { return m_Elements; }
+        }
+    }
+}
