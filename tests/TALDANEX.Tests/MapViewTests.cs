@@ -139,6 +139,33 @@ namespace MapViewTestPlugin
         }
 
         [Fact]
+        public void SelectedElementsAreDrawnInTheSelectionColour()
+        {
+            FeatureLayer layer;
+            MapClient client = Show(out layer);
+            CenterPixel(client.MapView, -client.MapView.Width / 8);
+            Func<bool> cyan = delegate
+            {
+                Bitmap image = (Bitmap)client.MapView.CaptureImage();
+                for (int x = 0; x < image.Width; x++)
+                    for (int y = 0; y < image.Height; y++)
+                        if (image.GetPixel(x, y).ToArgb() == Color.Cyan.ToArgb())
+                            return true;
+                return false;
+            };
+            Assert.False(cyan());
+            client.Application.Map.SelectedObjects.Add(layer.GeometryElements[1]);
+            client.MapView.Renderable.IsRender = true;
+            for (int i = 0; i < 50 && !cyan(); i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            Assert.True(cyan());
+            client.FindForm().Close();
+        }
+
+        [Fact]
         public void LocateReturnsTheElementUnderAPoint()
         {
             FeatureLayer layer;

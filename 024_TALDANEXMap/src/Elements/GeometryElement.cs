@@ -131,11 +131,12 @@ namespace TALDANEX.Map.Elements
                 lineWidth = m_Style.GeneralStyleProperties.LineWeight;
                 lineStyle = m_Style.GeneralStyleProperties.LineStyle;
             }
+            // 视图没有给出选择色或高亮色时,选中的用青色,高亮的用黄色
             if (renderStyle == RenderStyle.Selected)
-                color = drawArgs.SelectedColor;
+                color = drawArgs.SelectedColor.IsEmpty ? Color.Cyan : drawArgs.SelectedColor;
             else if (renderStyle == RenderStyle.HighBright)
             {
-                color = drawArgs.HighlightColor;
+                color = drawArgs.HighlightColor.IsEmpty ? Color.Yellow : drawArgs.HighlightColor;
                 fillColor = drawArgs.HighlightFillColor;
             }
             PointF[] points = ToViewPoints(GetPoints(m_Geometry), drawArgs);
