@@ -23,7 +23,7 @@ create table sjzz_t00 (TID text primary key, TCID text, MC text, XLOW real, YLOW
 create table sjzz_gs00 (GSCID text primary key, MC text, SJLX integer, GUID text, KDW integer, KSJ integer);
 create table sjzz_gx00 (TID text, GSCID text);
 create table sjzz_gs01 (GSCXID text primary key, GSCID text, MC text, HS integer, LS integer, ZK integer, ZG integer, KK integer, KG integer, ZXBLC real, ZDBLC real, KDW integer);
-create table sjzz_sl00 (SLCID text primary key, SLCMC text, TSLX integer, KDW integer, KSJ integer, TSID text);
+create table sjzz_sl00 (SLCID text primary key, SLCMC text, KDW integer, KSJ integer, TSID text);
 create table sjzz_gx01 (TID text, SLCID text);
 create table sjzz_sl01 (SLCXID text primary key, SLCID text, MC text, TSID text, ZXBLC real, ZDBLC real, KSJ integer, ASBLXS integer, KDW integer, TZLID text, TJ blob, CTGZZID text, ENTRYLABELID text, TOOLTIPID text);
 create table sjzz_bq00 (BQID text primary key, BDS text, KSJ integer, ASBLXS integer, ZXBLC real, ZDBLC real, STATICLABEL blob);
@@ -67,7 +67,6 @@ insert into TALDANEX_METACLASS values ('MC_RENTRIES', '1', '光栅层项集合',
 insert into TALDANEX_METACLASS values ('MC_VSHEET', '1', '矢量层', 'sjzz_sl00', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 1, 'OBJECTID', 'SLCID', 'String', 'Normal', null, 0);
 insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 2, 'NAME', 'SLCMC', 'String', 'Normal', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 3, 'ISENTIRETY', 'TSLX', 'atInteger', 'Normal', null, 0);
 insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 4, 'LOCATABLE', 'KDW', 'atBoolean', 'Normal', null, 0);
 insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 5, 'VISIBLE', 'KSJ', 'atBoolean', 'Normal', null, 0);
 insert into TALDANEX_CLASSDEF values ('MC_VSHEET', 6, 'FEATURECLASSID', 'TSID', 'String', 'Normal', null, 0);
@@ -103,19 +102,18 @@ insert into TALDANEX_CLASSDEF values ('MC_RULEGROUP', 4, 'HIGHLIGHTSTYLE', 'GLYS
 insert into sjzz_tc00 values ('{C0000000-0000-0000-0000-000000000001}', '地图', '{00000000-0000-0000-0000-000000000000}');
 insert into sjzz_tc00 values ('{C0000000-0000-0000-0000-000000000002}', '基础图册', '{C0000000-0000-0000-0000-000000000001}');
 insert into sjzz_t00 values ('{A0000000-0000-0000-0000-000000000001}', '{C0000000-0000-0000-0000-000000000002}', '基础地图', 0, 0, 1000, 800, 10000, '', 0, null);
-insert into sjzz_sl00 values ('{B0000000-0000-0000-0000-000000000001}', '道路', 1, 1, 1, '');
+insert into sjzz_sl00 values ('{B0000000-0000-0000-0000-000000000001}', '道路', 1, 1, '');
 insert into sjzz_gx01 values ('{A0000000-0000-0000-0000-000000000001}', '{B0000000-0000-0000-0000-000000000001}');
 insert into sjzz_bq00 values ('{D0000000-0000-0000-0000-000000000001}', 'NAME', 1, 0, 0, 100000, null);
 insert into sjzz_sl01 values ('{E0000000-0000-0000-0000-000000000001}', '{B0000000-0000-0000-0000-000000000001}', '道路中线', '', 0, 100000, 1, 0, 1, 'ROAD', null, '', '{D0000000-0000-0000-0000-000000000001}', '');
 
 -- 线型、划、划信息
-create table xxgl_xx00 (XXID text primary key, XXMC text, XXLX integer);
+create table xxgl_xx00 (XXID text primary key, XXMC text);
 create table xxgl_xh00 (XHID text primary key, XHMC text, XHSJ blob);
 create table xxgl_xx01 (XXID text, XHID text, PYL real);
 insert into TALDANEX_METACLASS values ('MC_LINESTYLE', '1', '线型', 'xxgl_xx00', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('MC_LINESTYLE', 1, 'OBJECTID', 'XXID', 'String', 'PropertyClass', null, 0);
 insert into TALDANEX_CLASSDEF values ('MC_LINESTYLE', 2, 'NAME', 'XXMC', 'String', 'PropertyClass', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_LINESTYLE', 3, 'ISENTIRETY', 'XXLX', 'atInteger', 'PropertyClass', null, 0);
 insert into TALDANEX_METACLASS values ('MC_LINESTYLES', '1', '线型集合', 'xxgl_xx00', 'CommonClass', 'None');
 insert into TALDANEX_METACLASS values ('MC_STROKE', '1', '划', 'xxgl_xh00', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('MC_STROKE', 1, 'OBJECTID', 'XHID', 'String', 'PropertyClass', null, 0);
@@ -125,7 +123,7 @@ insert into TALDANEX_METACLASS values ('MC_STROKEINFO', '1', '划信息', 'xxgl_
 insert into TALDANEX_CLASSDEF values ('MC_STROKEINFO', 1, 'OWNERID', 'XXID', 'String', 'PropertyClass', null, 0);
 insert into TALDANEX_CLASSDEF values ('MC_STROKEINFO', 2, 'STROKEID', 'XHID', 'String', 'PropertyClass', null, 0);
 insert into TALDANEX_CLASSDEF values ('MC_STROKEINFO', 3, 'OFFSET', 'PYL', 'atDouble', 'PropertyClass', null, 0);
-insert into xxgl_xx00 values ('{F0000000-0000-0000-0000-000000000001}', '实线', 2);
+insert into xxgl_xx00 values ('{F0000000-0000-0000-0000-000000000001}', '实线');
 
 -- 符号
 create table fhgl_fh00 (FHID text primary key, FHMC text, FHLX integer, FHSJ blob);

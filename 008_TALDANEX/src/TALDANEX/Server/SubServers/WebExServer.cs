@@ -1284,7 +1284,7 @@ namespace TALDANEX.Server.SubServers
             rs.ReadVariant(out vValue);
 
             // A DBNull name or value part means an empty result, and null is returned.
-            if (((object[])vValue)[0] == System.DBNull.Value || ((object[])vValue)[1] == System.DBNull.Value)
+            if (vValue == System.DBNull.Value || ((object[])vValue)[0] == System.DBNull.Value || ((object[])vValue)[1] == System.DBNull.Value)
             {
                 return null;
             }
