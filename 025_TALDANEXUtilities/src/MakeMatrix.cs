@@ -10,6 +10,14 @@ namespace TALDANEX.Utilities
     public static class MakeMatrix
     {
         /// <summary>
+        /// 世界中心 Center 对应窗口中心
+        /// </summary>
+        public static Matrix CreateMartix(float ViewWidth, float ViewHeight, float WorldWidth, float WorldHeight, Angle Angle, PointF Center)
+        {
+            return CreateMartix(ViewWidth, ViewHeight, WorldWidth, WorldHeight, Angle, Center, new PointF(ViewWidth / 2, ViewHeight / 2));
+        }
+
+        /// <summary>
         /// 世界点 WorldPoint 对应窗口点 WindowPoint
         /// </summary>
         public static Matrix CreateMartix(float ViewWidth, float ViewHeight, float WorldWidth, float WorldHeight, Angle Angle, PointF WorldPoint, PointF WindowPoint)
@@ -20,6 +28,16 @@ namespace TALDANEX.Utilities
             matrix.Scale(ViewWidth / WorldWidth, -ViewHeight / WorldHeight, MatrixOrder.Append);
             matrix.Translate(WindowPoint.X, WindowPoint.Y, MatrixOrder.Append);
             return matrix;
+        }
+
+        /// <summary>
+        /// 窗口四边留出 Left、Right、Top、Bottom(设备单位),世界中心 Center 对应余下区域的中心
+        /// </summary>
+        public static Matrix CreateMartix(float ViewWidth, float ViewHeight, float WorldWidth, float WorldHeight, Angle Angle, PointF Center, float Left, float Right, float Top, float Bottom)
+        {
+            float width = ViewWidth - Left - Right;
+            float height = ViewHeight - Top - Bottom;
+            return CreateMartix(width, height, WorldWidth, WorldHeight, Angle, Center, new PointF(Left + width / 2, Top + height / 2));
         }
     }
 }
