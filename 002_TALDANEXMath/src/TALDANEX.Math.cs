@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using TALDANEX.Geometries;
 using TALDANEX.Types;
 namespace TALDANEX.Math
 {
@@ -239,7 +238,9 @@ namespace TALDANEX.Math
 		public enum QuadRangeType
 		{
 			Project,
-			Geographic
+			Geographic,
+			ChinaPlanet,
+			WebMercator
 		}
 
 		/// <summary>
@@ -268,6 +269,13 @@ namespace TALDANEX.Math
                     qr2.GXHigh= 33554432 ;
                     qr2.GYHigh = 33554432;
                     return qr2;
+
+				case QuadRangeType.ChinaPlanet:
+					// 全球大地坐标范围
+					return Custom(-180, -90, 180, 90);
+
+				case QuadRangeType.WebMercator:
+					return Custom(-20037508.342789244, -20037508.342789244, 20037508.342789244, 20037508.342789244);
 
 				default:
 					throw new System.Exception("Invalid RangeType of Gloab in TALDANEXQuadtree.");
@@ -357,7 +365,7 @@ namespace TALDANEX.Math
 		/// <param name="Points"></param>
         public void TransPoints(int Points)
         {
-            double[,] PointArray = new double[0, 3];
+            double[,] PointArray = new double[System.Math.Max(Points, 1) + 1, 3];
             int d;
             int h;
             int n = Points;
@@ -374,7 +382,7 @@ namespace TALDANEX.Math
 		/// <param name="Vector"></param>
 		public void TransVector(int Vector)
         {
-            double[,] VectorArray = new double[0, 3];
+            double[,] VectorArray = new double[System.Math.Max(Vector, 1) + 1, 3];
             int d;
             int h;
 
@@ -1635,8 +1643,7 @@ namespace TALDANEX.Math
         /// <returns></returns>
         public TALDANEXQuadtree Clone()
         {
-            // Only the fields listed below are copied. The Global reference is shared, not
-            // duplicated.
+            // The Global reference is shared, not duplicated.
             TALDANEXQuadtree Dest = new TALDANEXQuadtree(Global);
             Dest.Global = Global;
             Dest.FGCellSize = this.FGCellSize;
@@ -1650,6 +1657,10 @@ namespace TALDANEX.Math
             Dest.FRPHeight = this.FRPHeight;
             Dest.FBeginLevel = FBeginLevel;
             Dest.FEndLevel = FEndLevel;
+            Dest.FTopSizeZeroLevel = FTopSizeZeroLevel;
+            Dest.FRasterScale = FRasterScale;
+            Dest.m_RasterXScale = m_RasterXScale;
+            Dest.m_RasterYScale = m_RasterYScale;
             return Dest;
         }
         /// <summary>
