@@ -1,12 +1,11 @@
 using TALDANEX.Frame;
 using TALDANEX.Types;
-using TALDANEX.Map.MapView;
+using TALDANEX.Map.View;
 using TALDANEX.Server;
 using TALDANEX.Server.Agent;
 using TALDANEX.Map.Elements;
 using TALDANEX.Entities.MapEntities;
 using TALDANEX.Entities.FeatureEntity;
-using TALDANEX.Map.SelectObject;
 
 namespace TALDANEX.Plugin.FeatureToolTip
 {
