@@ -30,7 +30,7 @@ namespace TALDANEX.Server.Start
             Start(port, database);
             GPSWebServiceImpl.Start(ConfigurationManager.AppSettings["GPSService"]);
             Console.WriteLine("TALDANEX server on tcp://127.0.0.1:" + port + "/");
-            Thread.Sleep(Timeout.Infinite);
+            System.Threading.Thread.Sleep(Timeout.Infinite);
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace TALDANEX.Server.Start
         /// </summary>
         public static void Start(int port, string database)
         {
-            if (!File.Exists(database))
+            if (!System.IO.File.Exists(database))
             {
                 CreateDatabase(database);
             }
@@ -72,7 +72,7 @@ namespace TALDANEX.Server.Start
                 conn.Open();
                 using (SqliteCommand cmd = conn.CreateCommand())
                 {
-                    cmd.CommandText = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SqlFileName));
+                    cmd.CommandText = System.IO.File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SqlFileName));
                     cmd.ExecuteNonQuery();
                 }
             }

@@ -14,6 +14,8 @@ using Xunit;
 
 namespace TALDANEX.Tests
 {
+    // TALDANEX.Map (the map view namespaces) hides the entity Map from TALDANEX.* code
+    using Map = TALDANEX.Entities.MapEntities.Map;
     public class ServerTests
     {
         private const string Sys = "1";
@@ -31,7 +33,7 @@ namespace TALDANEX.Tests
                     int port = ((IPEndPoint)listener.LocalEndpoint).Port;
                     listener.Stop();
                     string db = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "taldanex-server.db");
-                    File.Delete(db);
+                    System.IO.File.Delete(db);
                     ServerStart.Start(port, db);
                     m_Agent = new ServerCallAgent(new Connection("tcp://127.0.0.1:" + port + "/"));
                 }
