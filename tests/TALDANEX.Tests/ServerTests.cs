@@ -67,8 +67,31 @@ namespace TALDANEX.Tests
             map.Name = "改名";
             agent.UpdateMap(map);
             Assert.Equal("改名", agent.GetMapByMapID(map.ObjectID, Sys).Name);
+            SpatialSheet sheet = new SpatialSheet();
+            sheet.ObjectID = "{B0000000-0000-0000-0000-0000000000AA}";
+            sheet.SetAttrByName("NAME", "管线");
+            agent.AddVectorSheet(sheet);
+            agent.UpdateMapAndSpatialSheetRelation(map, sheet, Sys);
+            Assert.Equal(sheet.ObjectID, agent.GetVectorSheetsByMapID(map.ObjectID, Sys)[0].ObjectID);
+            agent.DeleteMapAndSpatialSheetRelation(map, sheet, Sys);
+            Assert.Null(agent.GetVectorSheetsByMapID(map.ObjectID, Sys));
+            agent.DeleteVectorSheet("管线");
             agent.DeleteMap(map.ObjectID);
             Assert.Null(agent.GetMapByMapID(map.ObjectID, Sys));
+        }
+
+        [Fact]
+        public void SheetEntryLabelRelation()
+        {
+            ServerCallAgent agent = Agent();
+            SheetEntry entry = new SheetEntry();
+            entry.ObjectID = "{E0000000-0000-0000-0000-000000000001}";
+            EntryLabel label = agent.GetEntryLabelByEntryID(entry.ObjectID, Sys);
+            Assert.Equal("NAME", label.GetAttrByName("EXPRESSION"));
+            agent.DeleteSheetEntryAndEntryLabelRelation(entry, label, Sys);
+            Assert.Null(agent.GetEntryLabelByEntryID(entry.ObjectID, Sys));
+            agent.UpdateSheetEntryAndEntryLabelRelation(entry, label, Sys);
+            Assert.NotNull(agent.GetEntryLabelByEntryID(entry.ObjectID, Sys));
         }
 
         [Fact]
@@ -81,6 +104,9 @@ namespace TALDANEX.Tests
             agent.GetStaticMap("2", "", Sys, out mapID, out mapSysID);
             Assert.Equal("{A0000000-0000-0000-0000-000000000001}", mapID);
             Assert.NotNull(agent.GetStyleByStyleID("1", Sys));
+            Map map;
+            agent.GetDynamicMap("3", "", Sys, out map);
+            Assert.Equal("道路中线", ((SpatialSheet)map.Sheets[0]).SheetEntries[0].GetAttrByName("NAME"));
 
             // 每个ID只插入一行
             string key = "", conn = "";
@@ -98,6 +124,11 @@ namespace TALDANEX.Tests
             agent.AddLineStyle(lineStyle);
             Assert.Contains("虚线", agent.GetLineStyleNames(Sys));
             Assert.Equal(lineStyle.ObjectID, agent.GetLineStylesByName("虚线", Sys)[0].ObjectID);
+            Stroke stroke = new Stroke();
+            stroke.ObjectID = "{K0000000-0000-0000-0000-0000000000AA}";
+            stroke.Name = "点划";
+            agent.AddStroke(stroke);
+            Assert.Contains("点划", agent.GetStrokeNames(Sys));
             agent.DeleteLineStyle(lineStyle.ObjectID);
             Assert.Equal(0, agent.GetLineStylesByName("虚线", Sys).Count);
         }
