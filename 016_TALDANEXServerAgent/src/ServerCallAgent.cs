@@ -2970,6 +2970,7 @@ namespace TALDANEX.Server.Agent
         /// <param name="EnviInfo">应用信息的Xml文档</param>
         public void SaveEvirInfo(string UserName, string EnviInfo)
         {
+            GetWebExServer().SaveEnvironmentInfo(UserName, EnviInfo);
         }
 
         /// <summary>

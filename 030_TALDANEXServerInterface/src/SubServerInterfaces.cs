@@ -349,6 +349,7 @@ namespace TALDANEX.Server.SubServers
         object[] SpecialtyStat(Feature feature, SpecialtyStat SpecialtyStat, string CoordSystemData, string SystemID);
         ToolTip GetToolTipInfo(string ToolTipID, string SysID);
         string LoadEnvironmentInfo(string UserName);
+        void SaveEnvironmentInfo(string UserName, string EnvironmentInfo);
         string MakeURL(Feature Value, string FunID, string SessionID, string UserName, string Password, string WLDZ, string SystemID, string csid, int cstype);
         DataSet OpenDS(string DSID, Feature value, string SystemID);
         DataTable OpenDSKeyParam(string DSID, GeneralObject value, string SystemID);
