@@ -29,7 +29,7 @@ namespace TALDANEX.Server.Start
             string database = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Database"]);
             Start(port, database);
             Console.WriteLine("TALDANEX server on tcp://127.0.0.1:" + port + "/");
-            Thread.Sleep(Timeout.Infinite);
+            System.Threading.Thread.Sleep(Timeout.Infinite);
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace TALDANEX.Server.Start
         /// </summary>
         public static void Start(int port, string database)
         {
-            if (!File.Exists(database))
+            if (!System.IO.File.Exists(database))
             {
                 CreateDatabase(database);
             }
@@ -54,6 +54,7 @@ namespace TALDANEX.Server.Start
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(LineStyleServer), "LineStyleServer", WellKnownObjectMode.SingleCall);
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(SymbolServer), "SymbolServer", WellKnownObjectMode.SingleCall);
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(WebExServer), "WebExServer", WellKnownObjectMode.SingleCall);
+            StandInStore.Register();
         }
 
         /// <summary>
@@ -67,7 +68,7 @@ namespace TALDANEX.Server.Start
                 conn.Open();
                 using (SqliteCommand cmd = conn.CreateCommand())
                 {
-                    cmd.CommandText = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SqlFileName));
+                    cmd.CommandText = System.IO.File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SqlFileName));
                     cmd.ExecuteNonQuery();
                 }
             }

@@ -14,13 +14,15 @@ using Xunit;
 
 namespace TALDANEX.Tests
 {
+    // TALDANEX.Map (the map view namespaces) hides the entity Map from TALDANEX.* code
+    using Map = TALDANEX.Entities.MapEntities.Map;
     public class ServerTests
     {
         private const string Sys = "1";
         private static ServerCallAgent m_Agent;
 
         // 服务器在本进程中启动一次（新建数据库），客户端经 127.0.0.1 上的 TCP 通道调用
-        private static ServerCallAgent Agent()
+        internal static ServerCallAgent Agent()
         {
             lock (typeof(ServerTests))
             {
@@ -31,7 +33,7 @@ namespace TALDANEX.Tests
                     int port = ((IPEndPoint)listener.LocalEndpoint).Port;
                     listener.Stop();
                     string db = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "taldanex-server.db");
-                    File.Delete(db);
+                    System.IO.File.Delete(db);
                     ServerStart.Start(port, db);
                     m_Agent = new ServerCallAgent(new Connection("tcp://127.0.0.1:" + port + "/"));
                 }
