@@ -6,7 +6,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Text;
-using System.Threading;
 using System.Xml;
 using TALDANEX.Entities.FeatureEntity;
 
@@ -24,7 +23,7 @@ namespace TALDANEX.Server.SubServers
             m_Listener = new HttpListener();
             m_Listener.Prefixes.Add(Url.TrimEnd('/') + "/");
             m_Listener.Start();
-            Thread thread = new Thread(Serve);
+            System.Threading.Thread thread = new System.Threading.Thread(Serve);
             thread.IsBackground = true;
             thread.Start();
         }
