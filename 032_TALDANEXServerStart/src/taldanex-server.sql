@@ -101,7 +101,7 @@ insert into TALDANEX_CLASSDEF values ('MC_RULEGROUP', 4, 'HIGHLIGHTSTYLE', 'GLYS
 -- 根图册的 OWNERID 是全零GUID
 insert into sjzz_tc00 values ('{C0000000-0000-0000-0000-000000000001}', '地图', '{00000000-0000-0000-0000-000000000000}');
 insert into sjzz_tc00 values ('{C0000000-0000-0000-0000-000000000002}', '基础图册', '{C0000000-0000-0000-0000-000000000001}');
-insert into sjzz_t00 values ('{A0000000-0000-0000-0000-000000000001}', '{C0000000-0000-0000-0000-000000000002}', '基础地图', 0, 0, 1000, 800, 10000, '', 0, null);
+insert into sjzz_t00 values ('{A0000000-0000-0000-0000-000000000001}', '{C0000000-0000-0000-0000-000000000002}', '基础地图', 0, 0, 1000, 800, 10000, '{CA000000-0000-0000-0000-000000000001}', 0, null);
 insert into sjzz_sl00 values ('{B0000000-0000-0000-0000-000000000001}', '道路', 1, 1, '');
 insert into sjzz_gx01 values ('{A0000000-0000-0000-0000-000000000001}', '{B0000000-0000-0000-0000-000000000001}');
 insert into sjzz_bq00 values ('{D0000000-0000-0000-0000-000000000001}', 'NAME', 1, 0, 0, 100000, null);
@@ -235,3 +235,8 @@ insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 7, 'HAVINGSECT', 'SQL_HAVING',
 insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 8, 'ORDERBYSECT', 'SQL_ORDERBY', 'String', 'ctLink', null, 0);
 insert into sjgl_sql00 values ('DS_ROADS', '道路表', 'OBJECTID, NAME', 'ROAD', null, null, null, 'OBJECTID');
 insert into sjgl_sql00 values ('DS_ROAD', '一条道路', 'NAME', 'ROAD', 'OBJECTID = [OBJECTID]', null, null, null);
+-- 坐标系统（坐标系统服务）：ID、名称、XML 数据；各系统的坐标系统
+create table TALDANEX_COORDSYSTEM (ID text primary key, NAME text, DATA text);
+create table TALDANEX_SYSCOORDSYSTEM (SYSTEMID text primary key, COORDSYSTEMID text);
+insert into TALDANEX_COORDSYSTEM values ('{CA000000-0000-0000-0000-000000000001}', '平面坐标', '<?xml version="1.0" encoding="utf-8"?><CoordSystem Type="Projection" Name="平面坐标" Description="默认状态" GUID="{CA000000-0000-0000-0000-000000000001}"><Projection Name="UTM"><CenterLongitute>87</CenterLongitute><CenterLatitute>0</CenterLatitute><NorthDistance>0</NorthDistance><EastDistance>500000</EastDistance><Scale>1</Scale><ZoneAngle>6</ZoneAngle><Zone>15</Zone></Projection><Datum Name="Beijing1954"><Spheroid Name="Krassovsky"><Semimajor>6378245</Semimajor><Semiminor>6356863.01877305</Semiminor></Spheroid></Datum><GeographicSetting><AngleType>Degree</AngleType></GeographicSetting></CoordSystem>');
+insert into TALDANEX_SYSCOORDSYSTEM values ('1', '{CA000000-0000-0000-0000-000000000001}');

@@ -1,6 +1,7 @@
 // Stand-in for the missing remote CoordSystemServer (endpoint "CoordSystemServer"): only the members that
-// ServerCallAgent calls. Coordinate systems are kept by ID in the server's database (StandInStore); a system's
-// coordinate system (UpdateCoordSystemData) is also the one of every feature class in that system.
+// ServerCallAgent calls. Coordinate systems are kept as their XML data (CoordSystem.Data) by ID in the server's
+// database (table TALDANEX_COORDSYSTEM of the SQL file); a system's coordinate system (UpdateCoordSystemData,
+// table TALDANEX_SYSCOORDSYSTEM) is also the one of every feature class in that system.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -9,9 +10,6 @@ namespace TALDANEX.Server.SubServers
 {
     public class CoordSystemServer : SubServer, ICoordSystemServer
     {
-        private const string KIND = "CoordSystem";
-        private const string KIND_SYSTEM = "SystemCoordSystem";
-
         /// <summary>
         /// 由坐标系统数据建立并保存；数据中没有ID时给一个新ID
         /// </summary>
@@ -21,7 +19,7 @@ namespace TALDANEX.Server.SubServers
             cs.Data = coordSystemData;
             if (string.IsNullOrEmpty(cs.ID))
                 cs.ID = Guid.NewGuid().ToString("B");
-            StandInStore.Put(KIND, cs.ID, null, cs.Name, cs);
+            Save(cs);
             return cs;
         }
 
@@ -30,25 +28,22 @@ namespace TALDANEX.Server.SubServers
         /// </summary>
         public DataTable GetSpatialCoordSystemID(string CSGUID)
         {
-            DataTable DT = new DataTable();
-            DT.Columns.Add("ID");
-            DT.Columns.Add("NAME");
-            DT.Columns.Add("DATA");
-            CoordSystem.CoordSystem cs = StandInStore.Get<CoordSystem.CoordSystem>(KIND, CSGUID);
-            if (cs != null)
-                DT.Rows.Add(cs.ID, cs.Name, cs.Data);
-            return DT;
+            return StandInStore.Select("select ID, NAME, DATA from TALDANEX_COORDSYSTEM where ID = :ID", "ID", CSGUID);
         }
 
+        /// <summary>
+        /// 没有时为 null
+        /// </summary>
         public string QueryCoordSysData(string CoordSysID)
         {
-            CoordSystem.CoordSystem cs = StandInStore.Get<CoordSystem.CoordSystem>(KIND, CoordSysID);
-            return cs == null ? null : cs.Data;
+            DataTable DT = GetSpatialCoordSystemID(CoordSysID);
+            return DT.Rows.Count == 0 ? null : (string)DT.Rows[0]["DATA"];
         }
 
         public string QueryCoordSystemIdByFeatureClassName(string FeatureClassName, string SystemID)
         {
-            return StandInStore.Get<string>(KIND_SYSTEM, SystemID);
+            DataTable DT = StandInStore.Select("select COORDSYSTEMID from TALDANEX_SYSCOORDSYSTEM where SYSTEMID = :SYSID", "SYSID", SystemID);
+            return DT.Rows.Count == 0 ? null : (string)DT.Rows[0][0];
         }
 
         public string QueryCoordSystemByFeatureClassName(string FeatureClassName, string SystemID)
@@ -58,27 +53,39 @@ namespace TALDANEX.Server.SubServers
 
         public CoordSystem.CoordSystem[] ReadAllCoordSystem()
         {
-            return StandInStore.List<CoordSystem.CoordSystem>(KIND, null, null).ToArray();
+            List<CoordSystem.CoordSystem> list = new List<CoordSystem.CoordSystem>();
+            foreach (DataRow dr in StandInStore.Select("select DATA from TALDANEX_COORDSYSTEM order by rowid").Rows)
+            {
+                CoordSystem.CoordSystem cs = new CoordSystem.CoordSystem();
+                cs.Data = (string)dr[0];
+                list.Add(cs);
+            }
+            return list.ToArray();
         }
 
         public bool RemoveCoordSystem(string id)
         {
-            return StandInStore.Remove(KIND, "ID", id);
+            return StandInStore.Execute("delete from TALDANEX_COORDSYSTEM where ID = :ID", "ID", id) > 0;
         }
 
         public bool UpdateCoordSystem(CoordSystem.CoordSystem coordSystem)
         {
-            if (!StandInStore.Exists(KIND, coordSystem.ID))
+            if (QueryCoordSysData(coordSystem.ID) == null)
                 return false;
-            StandInStore.Put(KIND, coordSystem.ID, null, coordSystem.Name, coordSystem);
+            Save(coordSystem);
             return true;
         }
 
         public bool UpdateCoordSystemData(string SystemID, string coordSystemData)
         {
             CoordSystem.CoordSystem cs = CreateCoordSystem(coordSystemData);
-            StandInStore.Put(KIND_SYSTEM, SystemID, null, null, cs.ID);
+            StandInStore.Execute("insert or replace into TALDANEX_SYSCOORDSYSTEM values (:SYSID, :ID)", "SYSID", SystemID, "ID", cs.ID);
             return true;
+        }
+
+        private void Save(CoordSystem.CoordSystem cs)
+        {
+            StandInStore.Execute("insert or replace into TALDANEX_COORDSYSTEM values (:ID, :NAME, :DATA)", "ID", cs.ID, "NAME", cs.Name, "DATA", cs.Data);
         }
     }
 }

@@ -69,6 +69,7 @@ namespace TALDANEX.Tests
             child.OwnerID = rootID;
             string childID = agent.DOMCreatModel(child);
             Assert.False(agent.DOMIsLeafNode(rootID));
+            Assert.True(agent.DOMUpdateModel(agent.DOMGetModelInfo(rootID)));
             Assert.Equal(childID, agent.DOMQueryModelByOwnerID(rootID)[0].ID);
             agent.DOMUpdateCell(childID, new byte[] { 7 }, 1, 0, 1, 256, 256, 0, 0);
             agent.DOMUpdateCell(childID, new byte[] { 8 }, 1, 5, 5, 256, 256, 0, 0);
@@ -113,6 +114,8 @@ namespace TALDANEX.Tests
             Assert.True(agent.InitializeDatabase());
             Assert.True(agent.InsertIntoUsermanage(new string[,] { { "MZ", "pw", "一厂", "一矿", "一队", "", "" } }));
             Assert.Equal("pw", agent.GetQueryUser("MZ")[1]);
+            Assert.NotEqual("", agent.Connect("MZ", "pw", "", "127.0.0.1", Sys));
+            Assert.Equal("", agent.Connect("MZ", "wrong", "", "127.0.0.1", Sys));
             Assert.False(agent.UpdateUsermanage(new string[,] { { "NOBODY", "", "", "", "", "", "" } }));
             Assert.Equal("一矿", agent.QuerySecondInfo()[0, 1]);
             Feature well = NewFeature("井", "J1", 3, 4);
