@@ -240,3 +240,6 @@ create table TALDANEX_COORDSYSTEM (ID text primary key, NAME text, DATA text);
 create table TALDANEX_SYSCOORDSYSTEM (SYSTEMID text primary key, COORDSYSTEMID text);
 insert into TALDANEX_COORDSYSTEM values ('{CA000000-0000-0000-0000-000000000001}', '平面坐标', '<?xml version="1.0" encoding="utf-8"?><CoordSystem Type="Projection" Name="平面坐标" Description="默认状态" GUID="{CA000000-0000-0000-0000-000000000001}"><Projection Name="UTM"><CenterLongitute>87</CenterLongitute><CenterLatitute>0</CenterLatitute><NorthDistance>0</NorthDistance><EastDistance>500000</EastDistance><Scale>1</Scale><ZoneAngle>6</ZoneAngle><Zone>15</Zone></Projection><Datum Name="Beijing1954"><Spheroid Name="Krassovsky"><Semimajor>6378245</Semimajor><Semiminor>6356863.01877305</Semiminor></Spheroid></Datum><GeographicSetting><AngleType>Degree</AngleType></GeographicSetting></CoordSystem>');
 insert into TALDANEX_SYSCOORDSYSTEM values ('1', '{CA000000-0000-0000-0000-000000000001}');
+-- 用户（网络数据服务、登录服务）：用户名、口令、厂、二级单位、三级单位与另两项；“构网”用户作网络构建
+create table TALDANEX_USER (YHM text primary key, MM text, CM text, EJDW text, SJDW text, ZD5 text, ZD6 text);
+insert into TALDANEX_USER values ('构网', 'gw', '一厂', '一矿', '一队', '', '');

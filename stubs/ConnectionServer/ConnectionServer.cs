@@ -1,6 +1,6 @@
 // Stand-in for the missing remote ConnectionServer (endpoint "ConnectionServer"): only the members that
-// ServerCallAgent calls. Users are the ones NetworkDataServer keeps (user name, password, ...); a login with the
-// right password gets a new session ID, which is kept with the user name, MAC and IP address.
+// ServerCallAgent calls. Users are the ones NetworkDataServer keeps (table TALDANEX_USER); a login with the right
+// password gets a new session ID, which is kept with the user name, MAC and IP address (StandInStore).
 using System;
 
 namespace TALDANEX.Server.SubServers
@@ -12,7 +12,7 @@ namespace TALDANEX.Server.SubServers
         /// </summary>
         public string Connect(string UserName, string Password, string MACAddress, string IpAddress, string SystemID)
         {
-            string[] user = StandInStore.Get<string[]>(NetworkDataServer.KIND_USER, UserName);
+            string[] user = new NetworkDataServer().QueryUser(UserName);
             if (user == null || user[1] != Password)
                 return string.Empty;
             string sessionID = Guid.NewGuid().ToString("B");
@@ -25,11 +25,8 @@ namespace TALDANEX.Server.SubServers
         /// </summary>
         public string UpdatePELVENIXUserPassword(string PELVENIXUserName, string NewPassword, string SystemID)
         {
-            string[] user = StandInStore.Get<string[]>(NetworkDataServer.KIND_USER, PELVENIXUserName);
-            if (user == null)
+            if (StandInStore.Execute("update TALDANEX_USER set MM = :MM where YHM = :YHM", "MM", NewPassword, "YHM", PELVENIXUserName) == 0)
                 return string.Empty;
-            user[1] = NewPassword;
-            StandInStore.Put(NetworkDataServer.KIND_USER, PELVENIXUserName, null, PELVENIXUserName, user);
             return PELVENIXUserName;
         }
     }

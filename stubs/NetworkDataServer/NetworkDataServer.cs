@@ -1,8 +1,8 @@
 // Stand-in for the missing remote NetworkDataServer (network data, temp tables, user administration, feature
-// edits by table, endpoint "NetworkDataServer"): only the members that ServerCallAgent calls. Users (rows of user
-// name, password, factory, second and third level unit, ...), the temp-table list, the "Xjytgszgs" lists and
-// the tables' systems are kept in the server's database (StandInStore); a table's features are kept like every
-// feature class's. A temp table is named <user>_<network system>_<feature class> and starts as a copy of the
+// edits by table, endpoint "NetworkDataServer"): only the members that ServerCallAgent calls. Users are rows of
+// TALDANEX_USER (SQL file: user name, password, factory, second and third level unit, two more fields); the
+// temp-table list, the "Xjytgszgs" lists and the tables' systems are kept in the server's database (StandInStore);
+// a table's features are kept like every feature class's. A temp table is named <user>_<network system>_<feature class> and starts as a copy of the
 // feature class, each feature carrying its table name in the attribute "表名".
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace TALDANEX.Server.SubServers
 {
     public class NetworkDataServer : SubServer, INetworkDataServer
     {
-        public const string KIND_USER = "User";
         private const string KIND_TEMPTABLE = "TempTable";
         private const string KIND_XJYTGSZGS = "Xjytgszgs";
         private const string KIND_TABLESYSTEM = "TableSystem";
@@ -30,9 +29,13 @@ namespace TALDANEX.Server.SubServers
         }
 
         #region 用户
+        /// <summary>
+        /// 用户的各字段，没有这个用户时为 null
+        /// </summary>
         public string[] QueryUser(string username)
         {
-            return StandInStore.Get<string[]>(KIND_USER, username);
+            List<string[]> users = Users("select * from TALDANEX_USER where YHM = :YHM", "YHM", username);
+            return users.Count == 0 ? null : users[0];
         }
 
         /// <summary>
@@ -42,10 +45,13 @@ namespace TALDANEX.Server.SubServers
         {
             for (int i = 0; i < UserInfo.GetLength(0); i++)
             {
-                string[] user = new string[UserInfo.GetLength(1)];
-                for (int j = 0; j < user.Length; j++)
-                    user[j] = UserInfo[i, j];
-                StandInStore.Put(KIND_USER, user[0], null, user[0], user);
+                object[] values = new object[14];
+                for (int j = 0; j < 7; j++)
+                {
+                    values[2 * j] = "F" + j;
+                    values[2 * j + 1] = j < UserInfo.GetLength(1) ? UserInfo[i, j] : null;
+                }
+                StandInStore.Execute("insert or replace into TALDANEX_USER values (:F0, :F1, :F2, :F3, :F4, :F5, :F6)", values);
             }
             return true;
         }
@@ -57,7 +63,7 @@ namespace TALDANEX.Server.SubServers
         {
             for (int i = 0; i < UserInfo.GetLength(0); i++)
             {
-                if (!StandInStore.Exists(KIND_USER, UserInfo[i, 0]))
+                if (QueryUser(UserInfo[i, 0]) == null)
                     return false;
             }
             return InsertIntoUsermanage(UserInfo);
@@ -68,7 +74,7 @@ namespace TALDANEX.Server.SubServers
         /// </summary>
         public string[,] QuerySecondInfo()
         {
-            return Distinct(StandInStore.List<string[]>(KIND_USER, null, null), null, 2, 3);
+            return Distinct(Users("select * from TALDANEX_USER order by rowid"), null, 2, 3);
         }
 
         /// <summary>
@@ -76,7 +82,15 @@ namespace TALDANEX.Server.SubServers
         /// </summary>
         public string[,] QueryThirdInfo(string FactoryName)
         {
-            return Distinct(StandInStore.List<string[]>(KIND_USER, null, null), FactoryName, 3, 4);
+            return Distinct(Users("select * from TALDANEX_USER order by rowid"), FactoryName, 3, 4);
+        }
+
+        private static List<string[]> Users(string SQL, params object[] Params)
+        {
+            List<string[]> users = new List<string[]>();
+            foreach (DataRow dr in StandInStore.Select(SQL, Params).Rows)
+                users.Add(Array.ConvertAll(dr.ItemArray, delegate(object v) { return v == DBNull.Value ? null : (string)v; }));
+            return users;
         }
 
         private static string[,] Distinct(List<string[]> users, string Owner, int OwnerColumn, int Column)
