@@ -200,11 +200,14 @@ namespace TALDANEX.Server.SubServers
         }
 
         /// <summary>
-        /// 表所在系统的坐标系统数据（CoordSystemServer）
+        /// 表所在系统（未记下时为默认系统）的坐标系统数据（CoordSystemServer）
         /// </summary>
         public string QueryTemDBGeometryPropertiesCoordSystem(string TableName)
         {
-            return new CoordSystemServer().QueryCoordSystemByFeatureClassName(TableName, StandInStore.Get<string>(KIND_TABLESYSTEM, TableName));
+            string systemID = StandInStore.Get<string>(KIND_TABLESYSTEM, TableName);
+            if (systemID == null)
+                systemID = (string)StandInStore.Select("select OBJECTID from TALDANEX_DBSOURCE where ISDEFAULT = 1").Rows[0][0];
+            return new CoordSystemServer().QueryCoordSystemByFeatureClassName(TableName, systemID);
         }
 
         public bool EditTableXjytgszgs(string zgsname, string zgszyqlist)

@@ -127,6 +127,7 @@ namespace TALDANEX.Tests
             Features temp = agent.GetQueryTempTable("MZ_油系统_井");
             Assert.Equal("MZ_油系统_井", temp[0].GetAttrByName("表名"));
             Assert.Equal("DEPTH", agent.QueryTemTableFields("MZ_油系统_井")[0, 0]);
+            Assert.Equal(agent.QueryCoordSystemByFeatureClassName("井", Sys), agent.QueryTemDBGeometryPropertiesCoordSystem("MZ_油系统_井"));
             Assert.True(agent.DeleteTempTables("MZ", "油系统", "井"));
             Assert.Equal(0, agent.GetQueryTempTable("MZ_油系统_井").Count);
         }
