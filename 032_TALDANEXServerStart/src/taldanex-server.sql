@@ -222,3 +222,30 @@ insert into TALDANEX_METACLASS values ('FC_ROAD', '1', 'ROAD', 'ROAD', 'CommonCl
 insert into TALDANEX_CLASSDEF values ('FC_ROAD', 1, 'OBJECTID', 'OBJECTID', 'String', 'Normal', null, 0);
 insert into TALDANEX_CLASSDEF values ('FC_ROAD', 2, 'NAME', 'NAME', 'String', 'Normal', null, 1);
 insert into ROAD values ('R1', '中山路', 1);
+
+-- 数据源：SQL型数据源描述（扩展服务器执行的数据源）、数据库描述、存储过程数据源及其参数、专业统计
+create table sjgl_sj01 (SJY_ID text primary key, SQL_SELECT text, SQL_FROM text, SQL_WHERE text, SQL_GROUP text, SQL_HAVING text, SQL_ORDERBY text);
+insert into TALDANEX_METACLASS values ('MC_SQLDS', '1', 'SQL型数据源描述', 'sjgl_sj01', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 1, 'OBJECTID', 'SJY_ID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 2, 'SELECTSECT', 'SQL_SELECT', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 3, 'FROMSECT', 'SQL_FROM', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 4, 'WHERESECT', 'SQL_WHERE', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 5, 'GROUPBYSECT', 'SQL_GROUP', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 6, 'HAVINGSECT', 'SQL_HAVING', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 7, 'ORDERBYSECT', 'SQL_ORDERBY', 'String', 'ctLink', null, 0);
+insert into sjgl_sj01 values ('1', 'NAME', 'ROAD', 'DLDJ = 1', null, null, 'NAME');
+create table sjgl_sjk00 (SJK_ID text primary key, SJKMC text, YHMC text, YHMM text);
+insert into TALDANEX_METACLASS values ('MC_DB', '1', '数据库描述', 'sjgl_sjk00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_DB', 1, 'OBJECTID', 'SJK_ID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_DB', 2, 'NAME', 'SJKMC', 'String', 'ctLink', null, 0);
+create table sjgl_sp01 (SJY_ID text primary key, GCMC text);
+insert into TALDANEX_METACLASS values ('MC_SPDS', '1', '存储过程数据源描述', 'sjgl_sp01', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_SPDS', 1, 'OBJECTID', 'SJY_ID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_METACLASS values ('MC_SPPARA', '1', '存储过程参数定义', 'sjgl_sp02', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_SPPARA', 1, 'OBJECTID', 'SJY_ID', 'String', 'ctLink', null, 0);
+create table zygl_tj00 (TJID text primary key, TJMC text, TZLID text);
+insert into TALDANEX_METACLASS values ('MC_STAT', '1', '专业统计', 'zygl_tj00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_STAT', 1, 'OBJECTID', 'TJID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_STAT', 2, 'STATNAME', 'TJMC', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_STAT', 3, 'STATFEATURE', 'TZLID', 'String', 'ctLink', null, 0);
+insert into zygl_tj00 values ('{50000000-0000-0000-0000-000000000001}', '道路长度', 'FC_ROAD');

@@ -172,6 +172,8 @@ namespace TALDANEX.Tests
             Assert.Equal("<Menu><Item Text=\"查询\" Info=\"Q1\"/></Menu>", agent.GetFunQuery(road, Sys));
             Assert.Equal("道路", agent.GetToolTipInfo("{80000000-0000-0000-0000-000000000001}", Sys).Title);
             Assert.Equal(1, agent.ExcuteSQL("select * from sjzz_t00", Sys).Rows.Count);
+            Assert.Equal("中山路", agent.ExecuteDSKey("1", Sys).Rows[0]["NAME"]);
+            Assert.Equal("道路长度", agent.GetSpecialtyStatByFeatureClass(road, Sys)[0].GetAttrByName("STATNAME"));
             // 没有删除任何功能项时报告失败
             Assert.False(agent.DelectFunObjAtSys(Sys, "NONE", "NONE", false, ""));
         }
