@@ -3267,7 +3267,6 @@ namespace TALDANEX.Server.Agent
             try
             {
                 GPSWebServiceImplService service = new GPSWebServiceImplService();
-                service.Url = "http://203.0.113.21:9080/GPSService/services/GPSWebServiceImpl";
                 byte[] bytes = service.getGpsTrackData(GpsID, StartTime, EndTime);
                 return bytes;
             }
