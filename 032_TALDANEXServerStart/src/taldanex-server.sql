@@ -222,19 +222,34 @@ insert into TALDANEX_METACLASS values ('FC_ROAD', '1', 'ROAD', 'ROAD', 'CommonCl
 insert into TALDANEX_CLASSDEF values ('FC_ROAD', 1, 'OBJECTID', 'OBJECTID', 'String', 'Normal', null, 0);
 insert into TALDANEX_CLASSDEF values ('FC_ROAD', 2, 'NAME', 'NAME', 'String', 'Normal', null, 1);
 insert into ROAD values ('R1', '中山路', 1);
--- SQL型数据源：各段拼成查询语句（列名同 WebExServer.OpenSqlDS），[属性名] 取参数对象的属性值（扩展服务器的打开查询）
-create table sjgl_sql00 (SJY_ID text primary key, MC text, SQL_SELECT text, SQL_FROM text, SQL_WHERE text, SQL_GROUP text, SQL_HAVING text, SQL_ORDERBY text);
-insert into TALDANEX_METACLASS values ('MC_SQLDS', '1', 'SQL型数据源描述', 'sjgl_sql00', 'CommonClass', 'None');
+
+-- 数据源：SQL型数据源描述（扩展服务器执行的数据源）、数据库描述、存储过程数据源及其参数、专业统计
+create table sjgl_sj01 (SJY_ID text primary key, SQL_SELECT text, SQL_FROM text, SQL_WHERE text, SQL_GROUP text, SQL_HAVING text, SQL_ORDERBY text);
+insert into TALDANEX_METACLASS values ('MC_SQLDS', '1', 'SQL型数据源描述', 'sjgl_sj01', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 1, 'OBJECTID', 'SJY_ID', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 2, 'DSNAME', 'MC', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 3, 'SELECTSECT', 'SQL_SELECT', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 4, 'FROMSECT', 'SQL_FROM', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 5, 'WHERESECT', 'SQL_WHERE', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 6, 'GROUPBYSECT', 'SQL_GROUP', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 7, 'HAVINGSECT', 'SQL_HAVING', 'String', 'ctLink', null, 0);
-insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 8, 'ORDERBYSECT', 'SQL_ORDERBY', 'String', 'ctLink', null, 0);
-insert into sjgl_sql00 values ('DS_ROADS', '道路表', 'OBJECTID, NAME', 'ROAD', null, null, null, 'OBJECTID');
-insert into sjgl_sql00 values ('DS_ROAD', '一条道路', 'NAME', 'ROAD', 'OBJECTID = [OBJECTID]', null, null, null);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 2, 'SELECTSECT', 'SQL_SELECT', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 3, 'FROMSECT', 'SQL_FROM', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 4, 'WHERESECT', 'SQL_WHERE', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 5, 'GROUPBYSECT', 'SQL_GROUP', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 6, 'HAVINGSECT', 'SQL_HAVING', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 7, 'ORDERBYSECT', 'SQL_ORDERBY', 'String', 'ctLink', null, 0);
+insert into sjgl_sj01 values ('1', 'NAME', 'ROAD', 'DLDJ = 1', null, null, 'NAME');
+insert into sjgl_sj01 values ('2', 'NAME', 'ROAD', 'OBJECTID = [OBJECTID]', null, null, null);
+create table sjgl_sjk00 (SJK_ID text primary key, SJKMC text, YHMC text, YHMM text);
+insert into TALDANEX_METACLASS values ('MC_DB', '1', '数据库描述', 'sjgl_sjk00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_DB', 1, 'OBJECTID', 'SJK_ID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_DB', 2, 'NAME', 'SJKMC', 'String', 'ctLink', null, 0);
+create table sjgl_sp01 (SJY_ID text primary key, GCMC text);
+insert into TALDANEX_METACLASS values ('MC_SPDS', '1', '存储过程数据源描述', 'sjgl_sp01', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_SPDS', 1, 'OBJECTID', 'SJY_ID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_METACLASS values ('MC_SPPARA', '1', '存储过程参数定义', 'sjgl_sp02', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_SPPARA', 1, 'OBJECTID', 'SJY_ID', 'String', 'ctLink', null, 0);
+create table zygl_tj00 (TJID text primary key, TJMC text, TZLID text);
+insert into TALDANEX_METACLASS values ('MC_STAT', '1', '专业统计', 'zygl_tj00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_STAT', 1, 'OBJECTID', 'TJID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_STAT', 2, 'STATNAME', 'TJMC', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_STAT', 3, 'STATFEATURE', 'TZLID', 'String', 'ctLink', null, 0);
+insert into zygl_tj00 values ('{50000000-0000-0000-0000-000000000001}', '道路长度', 'FC_ROAD');
 -- 坐标系统（坐标系统服务）：ID、名称、XML 数据；各系统的坐标系统
 create table TALDANEX_COORDSYSTEM (ID text primary key, NAME text, DATA text);
 create table TALDANEX_SYSCOORDSYSTEM (SYSTEMID text primary key, COORDSYSTEMID text);
