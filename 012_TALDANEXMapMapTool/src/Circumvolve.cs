@@ -6,10 +6,10 @@ using TALDANEX.Map.View;
 using TALDANEX.Types;
 using System.Drawing;
 using System.Windows.Forms;
-using TALDANEX.Map.MapView;
 
 namespace TALDANEX.Map.MapTool
 {
+    using Math = System.Math;
     /// <summary>
     ///This tool allows the user to Circumvolve the map while he press mouse down and move to any direction
     /// </summary>
@@ -121,12 +121,13 @@ namespace TALDANEX.Map.MapTool
         {
             if (isdown)
             {
-                // The map centre is mapped through the current world-to-device transform. Then the
+                // The map centre, the origin of the view's centre-relative world-to-device
+                // transform, is mapped through that transform. Then the
                 // transform is reset so the 16x16 marker is drawn in plain pixels, not scaled or
                 // rotated with the map, and centred by the 8-pixel offset. The saved transform is
                 // put back afterwards.
                 Matrix matr = drawArgs.Graphics.Transform.Clone();
-                PointF[] pf = new PointF[1] { new PointF((float)m_Application.Map.ActivedMapview.CenterX, (float)m_Application.Map.ActivedMapview.CenterY) };
+                PointF[] pf = new PointF[1] { new PointF(0, 0) };
                 matr.TransformPoints(pf);
                 drawArgs.Graphics.Transform = new Matrix();
                 drawArgs.Graphics.DrawImage(image, pf[0].X - 8, pf[0].Y - 8, 16, 16);

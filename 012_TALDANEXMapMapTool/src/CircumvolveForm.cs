@@ -36,7 +36,7 @@ namespace TALDANEX.Map.MapTool
                 }
                 else
                 {
-                    m_Application.Map.ActivedMapview.Angle = Angle.FromRadians(mm);
+                    m_Application.Map.ActivedMapview.Angle = Angle.FromRadians(mm * System.Math.PI / 180);
                     m_Application.Map.ActivedMapview.AddViewCommand();
                     // The view is flagged for rendering, and listeners are notified, only when
                     // something subscribes to angleChange.

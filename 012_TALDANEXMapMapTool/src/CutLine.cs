@@ -6,7 +6,6 @@ using TALDANEX.Map.View;
 using TALDANEX.Types;
 using TALDANEX.Map.Elements;
 using TALDANEX.Entities.Geometries;
-using TALDANEX.Map.MapView;
 using TALDANEX.Frame.Extension;
 
 namespace TALDANEX.Map.MapTool

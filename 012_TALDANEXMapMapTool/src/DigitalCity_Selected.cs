@@ -23,6 +23,7 @@ using TALDANEX.Map.Elements;
 using TALDANEX.Map.EnvironmentPath;
 using TALDANEX.Map.SelectObject;
 using TALDANEX.Utilities;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -280,7 +281,7 @@ namespace TALDANEX.Map.MapTool
                     obj = m_Application.Map.ActivedMapview.Locate(m_point);
                     // Only a single hit selects and zooms. When several objects overlap, no label
                     // is matched here.
-                    if (obj.Length > 0)
+                    if (obj != null && obj.Length > 0)
 
                         if (obj.Length == 1)//单个
                         {
@@ -635,19 +636,18 @@ namespace TALDANEX.Map.MapTool
                     {
                         m_Application.Map.SelectedObjects.Clear();
                     }
-                    if (locateObjs.Length > 0)
+                    if (locateObjs != null && locateObjs.Length > 0)
                     {
                         for (int i = 0; i < locateObjs.Length; i++)
                         {
                             TALDANEX.Frame.BaseExtension geoVisitor = locateObjs[i] as TALDANEX.Frame.BaseExtension;
                             if (geoVisitor == null) continue;
 
-                            // Labels are read from the objects already in SelectedObjects. This
-                            // check runs once for each located object, so the same zoom can be
-                            // applied several times.
-                            for (int j = 0; j < m_Application.Map.SelectedObjects.Count; j++)
+                            // Labels are read from the located objects. This check runs once for
+                            // each located object, so the same zoom can be applied several times.
+                            for (int j = 0; j < locateObjs.Length; j++)
                             {
-                                TALDANEX.Map.Elements.GeometryElement geoElement = m_Application.Map.SelectedObjects[j] as TALDANEX.Map.Elements.GeometryElement;
+                                TALDANEX.Map.Elements.GeometryElement geoElement = locateObjs[j] as TALDANEX.Map.Elements.GeometryElement;
                               
                                if (geoElement == null) continue;
                                     string s = "";

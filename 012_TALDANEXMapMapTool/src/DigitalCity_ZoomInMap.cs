@@ -130,7 +130,7 @@ namespace TALDANEX.Map.MapTool
 	        if(mapEventArgs.Button==MouseButtons.Left)//如果左键弹起
 	        {
                 double scale = mapControl.DisplayScale;
-                if (mapControl.DisplayCoordSystem.CoordSystemType == CoordSystemType.Compound)
+                if (mapControl.DisplayCoordSystem.CoordSystemType != CoordSystemType.Geographic)
 		        {
 			        // m_Ctrl marks that the current scale is already below the limit; each zoom
 			        // branch below consumes it, resets it and returns without zooming, recording a

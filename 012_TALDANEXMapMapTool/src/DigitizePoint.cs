@@ -10,6 +10,7 @@ using TALDANEX.Entities.BaseEntityClass;
 using TALDANEX.Map.Elements;
 using TALDANEX.Entities.Styles;
 using TALDANEX.Map.View;
+using Application = TALDANEX.Frame.Application;
 namespace TALDANEX.Map.MapTool
 {
 	/// <summary>

@@ -91,8 +91,10 @@ namespace TALDANEX.Map.MapTool
                                 // thin on screen as the view scale changes.
                                 Pen myPen = new Pen(drawArgs.SelectedColor, 1.0f / drawArgs.Graphics.Transform.Elements[0]);
                                 myPen.DashStyle = DashStyle.Solid;
-                                PointF PF1 = new PointF((float)worldX1, (float)worldY1);
-                                PointF PF3 = new PointF((float)worldX3, (float)worldY3);
+                                // The view's transform is relative to the view centre.
+                                double cx = drawArgs.ViewRange.Center.X, cy = drawArgs.ViewRange.Center.Y;
+                                PointF PF1 = new PointF((float)(worldX1 - cx), (float)(worldY1 - cy));
+                                PointF PF3 = new PointF((float)(worldX3 - cx), (float)(worldY3 - cy));
                                 // With no second point yet, the line follows the cursor (point 3).
                                 // Otherwise it is fixed between the two clicks.
                                 if (mouseClickX2 == -1 && mouseClickY2 == -1)
@@ -101,7 +103,7 @@ namespace TALDANEX.Map.MapTool
                                 }
                                 else
                                 {
-                                    PointF PF2 = new PointF((float)worldX2, (float)worldY2);
+                                    PointF PF2 = new PointF((float)(worldX2 - cx), (float)(worldY2 - cy));
                                     drawArgs.Graphics.DrawLine(myPen, PF1, PF2);
                                 }
                             }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Windows.Forms.Integration;
 using TALDANEX.Types;
 using TALDANEX.Entities;
 using TALDANEX.Entities.Serialize;
@@ -34,7 +33,6 @@ using TALDANEX.Map.GraphDrawEdit;
 using TALDANEX.Serialize.LocalDataSerialize;
 using TALDANEX.Map.UserManage;
 using TALDANEX.Math;
-using TALDANEX.Map.ToolTip;
 using SpatialAnalysis.LineProfile;
 using CommonFunction;
 using SpatialAnalysis.SpacialQuery;
@@ -47,6 +45,66 @@ using TALDANEX.CoordSystem;
 
 namespace TALDANEX.Map.MapTool
 {
+    /// <summary>
+    /// 绘制结束时交出所画的世界坐标点
+    /// </summary>
+    public delegate void OnAfterDrawEventHandler(PointD[] pts);
+
+    /// <summary>
+    /// 地图工具的基类:MapToolCtrl 设置工具时调用 Initialize,并置 Active;换下工具时置 Active 为 false 并调用 Dispose
+    /// </summary>
+    public class MapTool : BaseExtension, IDisposable
+    {
+        /// <summary>
+        /// 工具是否有要绘制的临时图形
+        /// </summary>
+        protected bool m_IsRender = false;
+
+        private bool m_Active = false;
+
+        /// <summary>
+        /// 绘制结束时发生
+        /// </summary>
+        public event OnAfterDrawEventHandler OnAfterDrawEvent;
+
+        /// <summary>
+        /// 初始化工具,参数为 TALDANEX.Frame.Application
+        /// </summary>
+        public virtual void Initialize(object TALDANEXApplication)
+        {
+        }
+
+        /// <summary>
+        /// 活动目标类返回true;反之false
+        /// </summary>
+        public virtual bool Active
+        {
+            get { return m_Active; }
+            set { m_Active = value; }
+        }
+
+        /// <summary>
+        /// 工具被换下时回收资源
+        /// </summary>
+        protected virtual void OnDispose()
+        {
+        }
+
+        public void Dispose()
+        {
+            OnDispose();
+        }
+
+        /// <summary>
+        /// 引发 OnAfterDrawEvent
+        /// </summary>
+        protected void AfterDrawing(PointD[] pts)
+        {
+            if (OnAfterDrawEvent != null)
+                OnAfterDrawEvent(pts);
+        }
+    }
+
     /// <summary>
     /// 缩小地图
     /// </summary>
@@ -149,7 +207,7 @@ namespace TALDANEX.Map.MapTool
 
                 dBili = mapView.DisplayScale;
 
-                if (mapView.DisplayCoordSystem.CoordSystemType == CoordSystemType.Geographic)//地理坐标系
+                if (mapView.DisplayCoordSystem.CoordSystemType != CoordSystemType.Geographic)
                 {
                     // m_Ctrl is set here only when the current scale already exceeds
                     // ZoomOutMapFactor. Each branch below that sees it clears it and returns
@@ -161,7 +219,7 @@ namespace TALDANEX.Map.MapTool
                 }
                 else
                 {
-                    //如果三调的地图坐标单位为米
+                    //地理坐标系
                     dBili = 2 * mapView.DisplayCoordSystem.Datum.Equatorial * mapView.WorldWidth / System.Math.PI / mapView.Width;
 
                     if (dBili > m_ZoomOutMapFactor)
@@ -212,9 +270,8 @@ namespace TALDANEX.Map.MapTool
                                 mapView.WorldWidth * (mapView.WorldWidth / xlength) * rate, mapView.Angle);
                     }
                 }
-                // This test is not chained to the one above, so a drag with xlength < ylength
-                // always reaches it. When one side is zero, the branches below still run.
-                if (xlength < ylength)
+                // A vertical-only drag is left to the fixed-factor branch below.
+                if (xlength != 0 && xlength < ylength)
                 {
 
                     //缩小的倍数已经超过限定比例 则不能使用鼠标左键来缩小
@@ -781,7 +838,7 @@ namespace TALDANEX.Map.MapTool
                     double dBili = 0;
                     dBili = mapView.DisplayScale;
 
-                    if (mapView.DisplayCoordSystem.CoordSystemType == CoordSystemType.Geographic)//地理坐标系
+                    if (mapView.DisplayCoordSystem.CoordSystemType != CoordSystemType.Geographic)
                     {
                         if (dBili > m_ZoomOutMapFactor)
                         {
@@ -790,7 +847,7 @@ namespace TALDANEX.Map.MapTool
                     }
                     else
                     {
-                        //如果三调的地图坐标单位为米
+                        //地理坐标系
                         dBili = 2 * mapView.DisplayCoordSystem.Datum.Equatorial * mapView.WorldWidth / System.Math.PI / mapView.Width;
 
                         if (dBili > m_ZoomOutMapFactor)

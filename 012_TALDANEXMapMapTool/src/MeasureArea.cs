@@ -674,16 +674,17 @@ namespace TALDANEX.Map.MapTool
                     else
                     {
                         // After the double click, the cursor slot is overwritten with the first
-                        // vertex and the array is trimmed. The pf values used here are those left
-                        // over from the array just allocated.
+                        // vertex and the array is trimmed. The ring is drawn in center-relative
+                        // map coordinates; the area uses the unshifted vertices.
+                        PointF[] tmpPointFs = new PointF[point.Length];
+                        for (int i = 0; i < point.Length; i++)
+                        {
+                            tmpPointFs[i] = point[i].PointF;
+                            pf[i] = new PointF((float)(point[i].X - m_Application.Map.ActivedMapview.CenterX), (float)(point[i].Y - m_Application.Map.ActivedMapview.CenterY));
+                        }
                         pf[pf.Length - 2] = pf[0];
                         Array.Resize(ref pf, pf.Length - 1);
                         drawArgs.Graphics.FillPolygon(new SolidBrush(c), pf);
-                        PointF[] tmpPointFs = new PointF[pf.Length-1];
-                        for (int i = 0; i < pf.Length-1; i++)
-                        {
-                            tmpPointFs[i] = pf[i];
-                        }
                         area = string.Format("{0:F" + m_DataJingDu + "}", CalculateArea(tmpPointFs));
                     }
                 }
@@ -711,10 +712,10 @@ namespace TALDANEX.Map.MapTool
             double area;
             double temp = 0;
             TALDANEX.CoordSystem.CoordSystem mapCoordSys;
-            // In a projected display system, the points are transformed into the fixed coordinate
+            // In a geographic display system, the points are transformed into the fixed coordinate
             // system given in the embedded XML before the area is computed. The float fields lose
             // precision compared with the double results.
-            if (m_Application.Map.ActivedMapview.DisplayCoordSystem.CoordSystemType==CoordSystemType.Projcs)
+            if (m_Application.Map.ActivedMapview.DisplayCoordSystem.CoordSystemType==CoordSystemType.Geographic)
             {
                 mapCoordSys=new TALDANEX.CoordSystem.CoordSystem();
                 mapCoordSys.Data = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<CoordSystem Type=\"Projection\" Name=\"北京54\" Description=\"默认状态\" GUID=\"{905CB317-FB47-4961-BA1E-ED1DBB996978}_{{8443F93F-A309-49E3-9CC7-4AB35976D8CC}}\">\r\n  <Projection Name=\"TransverseMercator\">\r\n    <CenterLongitute>87</CenterLongitute>\r\n    <CenterLatitute>0</CenterLatitute>\r\n    <NorthDistance>0</NorthDistance>\r\n    <EastDistance>500000</EastDistance>\r\n    <Scale>0.9996</Scale>\r\n  </Projection>\r\n  <Datum Name=\"Beijing1954\">\r\n    <Spheroid Name=\"Krassovsky\">\r\n      <Semimajor>6378245</Semimajor>\r\n      <Semiminor>6356863.01877305</Semiminor>\r\n    </Spheroid>\r\n  </Datum>\r\n  <GeographicSetting>\r\n    <AngleType>Radian</AngleType>\r\n  </GeographicSetting>\r\n</CoordSystem>\r\n";

@@ -15,6 +15,7 @@ using TALDANEX.Entities.BaseEntityClass;
 
 using Application = TALDANEX.Frame.Application;
 using TALDANEX.Map.Elements;
+using Point = System.Drawing.Point;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -988,12 +989,12 @@ namespace TALDANEX.Map.MapTool
         /// <returns></returns>
         private double CalculateLength(PointD[] pp)
         {
-            if (m_Application.Map.ActivedMapview.DisplayCoordSystem.CoordSystemType == CoordSystemType.Screen)
+            if (m_Application.Map.ActivedMapview.DisplayCoordSystem.CoordSystemType == CoordSystemType.Geographic)
             {
                 TALDANEX.CoordSystem.CoordSystem sys = new TALDANEX.CoordSystem.CoordSystem();
-                // When the view is in screen coordinates, the points are projected into this fixed
-                // coordinate system before measuring, so the result comes out in that system's
-                // units instead of screen units.
+                // When the view is in geographic coordinates, the points are projected into this
+                // fixed coordinate system before measuring, so the result comes out in metres
+                // instead of degrees.
                 sys.Data = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<CoordSystem Type=\"Projection\" Name=\"北京54\" Description=\"默认状态\" GUID=\"{905CB317-FB47-4961-BA1E-ED1DBB996978}_{{8443F93F-A309-49E3-9CC7-4AB35976D8CC}}\">\r\n  <Projection Name=\"TransverseMercator\">\r\n    <CenterLongitute>87</CenterLongitute>\r\n    <CenterLatitute>0</CenterLatitute>\r\n    <NorthDistance>0</NorthDistance>\r\n    <EastDistance>500000</EastDistance>\r\n    <Scale>0.9996</Scale>\r\n  </Projection>\r\n  <Datum Name=\"Beijing1954\">\r\n    <Spheroid Name=\"Krassovsky\">\r\n      <Semimajor>6378245</Semimajor>\r\n      <Semiminor>6356863.01877305</Semiminor>\r\n    </Spheroid>\r\n  </Datum>\r\n  <GeographicSetting>\r\n    <AngleType>Radian</AngleType>\r\n  </GeographicSetting>\r\n</CoordSystem>\r\n";
                 double[,] point = new double[pp.Length, 3];
                 for (int i = 0; i < pp.Length; i++)
@@ -1011,10 +1012,8 @@ namespace TALDANEX.Map.MapTool
 
                 for (int i = 0; i < pp.Length; i++)
                 {
-                    // The results are cast to float before being written back, so large projected
-                    // coordinates lose precision at this step.
-                    pp[i].X = (float)point[i, 0];
-                    pp[i].Y = (float)point[i, 1];
+                    pp[i].X = point[i, 0];
+                    pp[i].Y = point[i, 1];
                 }
             }
 

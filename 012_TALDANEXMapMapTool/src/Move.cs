@@ -16,6 +16,7 @@ using TALDANEX.Entities.Geometries;
 using TALDANEX.Types;
 using TALDANEX.Utilities;
 using TALDANEX.Map.View;
+using Application = TALDANEX.Frame.Application;
 namespace TALDANEX.Map.MapTool
 {
 	/// <summary>

@@ -10,6 +10,7 @@ namespace TALDANEX.Map.MapTool
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using System.Windows.Forms;
+    using Point = System.Drawing.Point;
 
     /// <summary>
     /// 绘制BS样条曲线：第一个点为基准点。

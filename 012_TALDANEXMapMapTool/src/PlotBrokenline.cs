@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using TALDANEX.Entities.BaseEntityClass;
 using TALDANEX.Map.Layers;
 using TALDANEX.Map.EnvironmentPath;
+using Point = System.Drawing.Point;
 
 namespace TALDANEX.Map.MapTool
 {

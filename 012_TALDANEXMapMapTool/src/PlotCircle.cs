@@ -10,6 +10,7 @@ using AppPoint = TALDANEX.Types.PointD;
 
 namespace TALDANEX.Map.MapTool
 {
+    using Math = System.Math;
     public class PlotCircle : DigitizeTool, IMapEvents
     {
         private float tmpWidth;

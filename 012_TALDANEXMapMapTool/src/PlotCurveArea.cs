@@ -7,6 +7,7 @@ using TALDANEX.Map.View;
 using System.Drawing.Drawing2D;
 using TALDANEX.Entities.Styles;
 using TALDANEX.Entities.Geometries;
+using Point = System.Drawing.Point;
 
 namespace TALDANEX.Map.MapTool
 {

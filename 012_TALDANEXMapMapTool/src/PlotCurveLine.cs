@@ -9,6 +9,8 @@ using TALDANEX.Entities.BaseEntityClass;
 using TALDANEX.Map.Elements;
 using TALDANEX.Entities.Styles;
 using TALDANEX.Map.View;
+using Point = System.Drawing.Point;
+using Application = TALDANEX.Frame.Application;
 namespace TALDANEX.Map.MapTool
 {
 	/// <summary>

@@ -15,6 +15,7 @@ using TALDANEX.Entities.BaseEntityClass;
 using TALDANEX.Entities.MapEntities;
 using TALDANEX.Entities.FeatureEntity;
 using TALDANEX.Entities.DataClass;
+using Point = System.Drawing.Point;
 
 namespace TALDANEX.Map.MapTool
 {

@@ -10,6 +10,7 @@ using TALDANEX.Entities.Styles;
 using TALDANEX.Map.Elements;
 using TALDANEX.Map.View;
 using TALDANEX.Types;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace TALDANEX.Map.MapTool
 {

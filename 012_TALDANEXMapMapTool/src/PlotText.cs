@@ -21,9 +21,11 @@ using TALDANEX.Frame.Extension.Tools;
 using System.Collections;
 using System.Drawing.Drawing2D;
 using System.Drawing;
+using Point = System.Drawing.Point;
 
 namespace TALDANEX.Map.MapTool
 {
+    using Math = System.Math;
     /// <summary>
     /// Map tool that places text. Method one (also used when the method box is empty) drops styled
     /// text where the user clicks. Method two takes a first click as the origin, sizes and rotates
@@ -205,7 +207,7 @@ namespace TALDANEX.Map.MapTool
                         double angle = degree * Math.PI / 180;
                         tmpTextStyle.textStyleProperties.Angle = angle;
 
-                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
                     }
                     catch
                     {
@@ -328,7 +330,7 @@ namespace TALDANEX.Map.MapTool
                                 tmpTextStyle.textStyleProperties.TextHeightg = width * 2;
                                 tmpTextStyle.textStyleProperties.TextWidth = width;
                                 tmpTextStyle.textStyleProperties.ViewDependable = m_frmSetText.M_yibili.Checked;
-                                tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                                tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
 
                                 
                             }
@@ -442,7 +444,7 @@ namespace TALDANEX.Map.MapTool
                         tmpTextStyle.textStyleProperties.TextWidth = Convert.ToSingle(m_frmSetText.M_TxtWidth.Text.Trim());
                         tmpTextStyle.textStyleProperties.ViewDependable = m_frmSetText.M_yibili.Checked;
                         tmpTextStyle.textStyleProperties.Angle = 0;
-                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
 
                     }
                     catch
@@ -606,7 +608,7 @@ namespace TALDANEX.Map.MapTool
                         tmpTextStyle.textStyleProperties.CharSpacing = Convert.ToSingle(m_frmSetText.M_Pitchtext.Text.Trim()) * width / 100;
                         tmpTextStyle.textStyleProperties.TextHeightg = width * 2;
                         tmpTextStyle.textStyleProperties.TextWidth = width;
-                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
 
 
                     }
@@ -616,7 +618,7 @@ namespace TALDANEX.Map.MapTool
                         tmpTextStyle.textStyleProperties.CharSpacing = 0;
                         tmpTextStyle.textStyleProperties.TextHeightg = 0;
                         tmpTextStyle.textStyleProperties.TextWidth = 0;
-                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
                     }
 
                     if (m_frmSetText.M_TxtContent.Text != "")
@@ -750,7 +752,7 @@ namespace TALDANEX.Map.MapTool
                         double angle = degree * Math.PI / 180;
                         tmpTextStyle.textStyleProperties.Angle = angle;
 
-                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
                     }
                     catch
                     {
@@ -810,7 +812,7 @@ namespace TALDANEX.Map.MapTool
                             tmpTextStyle.textStyleProperties.TextHeightg = width * 2;
                             tmpTextStyle.textStyleProperties.TextWidth = width;
                             tmpTextStyle.textStyleProperties.ViewDependable = m_frmSetText.M_yibili.Checked;
-                            tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                            tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
                             
                         }
                         catch

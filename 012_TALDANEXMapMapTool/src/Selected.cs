@@ -520,10 +520,8 @@ namespace TALDANEX.Map.MapTool
 
             PointGeometry rectg = new PointGeometry();
             rectg.Origin = new Point(MoveWorldX, MoveWorldY, 0);
-            // The hover locate reads Length without a null check. The click paths do check for
-            // null.
             object[] Result = m_Application.Map.ActivedMapview.Locate(rectg);
-            if (Result.Length >= 1 && Result[0] != null)
+            if (Result != null && Result.Length >= 1 && Result[0] != null)
             {
                 if (Result[0] != null)
                 {
@@ -644,9 +642,7 @@ namespace TALDANEX.Map.MapTool
                         m_Application.Map.SelectedObjects.OnMouseClick();
                     }
 
-                    // A null locate result passes the earlier check but throws here, because the
-                    // Length read is not guarded.
-                    if (obj.Length != 0)
+                    if (obj != null && obj.Length != 0)
                     {
                         for (int i = 0; i < obj.Length; i++)
                         {

@@ -96,7 +96,7 @@ namespace TALDANEX.Map.MapTool
 
                     double displayScale = mapView.DisplayScale;
                     //判断当前图层的显示范围
-                    if (mapView.DisplayCoordSystem.CoordSystemType == CoordSystemType.Plane)
+                    if (mapView.DisplayCoordSystem.CoordSystemType != CoordSystemType.Geographic)
                     {
                         //二维坐标当前的显示比例
                         if (displayScale < m_ZoomInMapFactor)

@@ -1,0 +1,11 @@
+using System;
+
+namespace TALDANEX.Map.MapTool
+{
+    /// <summary>
+    /// 视图工具的基类:选择、缩放、平移和旋转
+    /// </summary>
+    public class ViewTool : MapTool
+    {
+    }
+}
