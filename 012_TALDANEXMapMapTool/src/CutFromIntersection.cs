@@ -76,7 +76,7 @@ namespace TALDANEX.Map.MapTool
             //当前节点
             TransformToWindow();
             double tmpWorldX, tmpWorldY;
-            m_Application.Map.ActivedMapview.TransitionToWindow(u.X, u.Y, out tmpWorldX, out tmpWorldY);
+            m_Application.Map.ActivedMapview.TransitionToWindow(CatchPointFAtFeature.X, CatchPointFAtFeature.Y, out tmpWorldX, out tmpWorldY);
             this.GetNearest(new PointF((float)tmpWorldX, (float)tmpWorldY), out this.CurrPointIndex, out this.CurrSegmentIndex);
             this.SaveCurrentGeometryInfo();
             this.InsertPoint();
@@ -161,8 +161,8 @@ namespace TALDANEX.Map.MapTool
             }
             else
             {
-                mapEventArgs.WorldX = u.X;
-                mapEventArgs.WorldY = u.Y;
+                mapEventArgs.WorldX = CatchPointFAtFeature.X;
+                mapEventArgs.WorldY = CatchPointFAtFeature.Y;
             }
         }
         public void MouseLeave(object sender, MapEventArgs mapEventArgs)
@@ -214,7 +214,7 @@ namespace TALDANEX.Map.MapTool
                                 if (!result)///如果没选择过点那么先选择线
                                 {
                                     element = objs[i] as GeometryElement;
-                                    result = IntersectionCut(TableName, u, element, ref cancel);
+                                    result = IntersectionCut(TableName, CatchPointFAtFeature, element, ref cancel);
                                     // A cancel from DivideLine stops any remaining lines from
                                     // being cut.
                                     if (cancel)
@@ -224,7 +224,7 @@ namespace TALDANEX.Map.MapTool
                                 {
 
                                     element = objs[i] as GeometryElement;
-                                    IntersectionCut("", u, element, ref cancel);
+                                    IntersectionCut("", CatchPointFAtFeature, element, ref cancel);
                                     if (cancel)
                                         return;
                                 }
@@ -264,8 +264,8 @@ namespace TALDANEX.Map.MapTool
         /// </summary>
         public void Render(DrawArgs2D drawArgs)
         {
-            if (!EditingElement.Visible) return;
-            if (EditingElement.IsEdit)
+            if (!geometryElement.Visible) return;
+            if (geometryElement.IsEdit)
             {
                 this.Paint(drawArgs);
             }

@@ -79,8 +79,8 @@ namespace TALDANEX.Map.MapTool
             {
                 // The world position and the nearest vertex and segment are refreshed on every
                 // move, so a following click works on what the cursor last hovered.
-                currXY.X = (float)mapEventArgs.WorldX;
-                currXY.Y = (float)mapEventArgs.WorldY;
+                CatchPointFAtFeature.X = (float)mapEventArgs.WorldX;
+                CatchPointFAtFeature.Y = (float)mapEventArgs.WorldY;
                 // The nearest search takes window pixels, while CatchPoint below takes world
                 // coordinates.
                 GetNearest(new PointF(mapEventArgs.WindowX, mapEventArgs.WindowY), out CurrPointIndex, out  CurrSegmentIndex);
@@ -153,10 +153,10 @@ namespace TALDANEX.Map.MapTool
         public void Render(DrawArgs2D drawArgs)
         {
             // A hidden element is not drawn even while it is being edited.
-            if (!((GeoElement)EditElement).Visible)
+            if (!((GeoElement)geometryElement).Visible)
                 return;
              {
-                if (EditElement.IsEdit)
+                if (geometryElement.IsEdit)
                 {
                     Paint(drawArgs);
                 }
@@ -172,11 +172,11 @@ namespace TALDANEX.Map.MapTool
         {
             get
             {
-                return EditElement.RenderStyle;
+                return geometryElement.RenderStyle;
             }
             set
             {
-                EditElement.RenderStyle = value;
+                geometryElement.RenderStyle = value;
             }
         }
         #endregion

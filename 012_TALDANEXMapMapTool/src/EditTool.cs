@@ -465,8 +465,7 @@ namespace TALDANEX.Map.MapTool
 
         /// <summary>
         /// Returns the foot of the perpendicular from Origin onto the infinite line through P1 and
-        /// P2. The result is truncated to whole numbers through System.Drawing.Point. For example,
-        /// Origin (5,5) on the line from (0,0) to (10,0) gives (5,0).
+        /// P2. For example, Origin (5,5) on the line from (0,0) to (10,0) gives (5,0).
         /// </summary>
         private static PointF GetVertPointOfLine(PointF Origin, PointF P1, PointF P2)
         {
@@ -485,7 +484,7 @@ namespace TALDANEX.Map.MapTool
             // After normalising, the dot product is the signed distance along P1P2 from P1 to the
             // projection. It is negative when the projection falls before P1.
             Mod = OP.X * P1P2.X + OP.Y * P1P2.Y;
-            System.Drawing.Point Ret = new System.Drawing.Point { X = (int)(P1P2.X * Mod + P1.X), Y = (int)(P1P2.Y * Mod + P1.Y) };
+            PointF Ret = new PointF { X = P1P2.X * Mod + P1.X, Y = P1P2.Y * Mod + P1.Y };
             return Ret;
         }
 
@@ -1130,7 +1129,7 @@ namespace TALDANEX.Map.MapTool
                         {
                             featureP.CustomProperties.SetValueByName("SystemID", application.Connection.SystemID);
                             //把添加的属性和不完整的节点属性对应上
-                            pointgeometryelement.CustomProperties = featureA.CustomProperties;
+                            pointgeometryelement.CustomProperties = featureP.CustomProperties;
                             pointgeometryelement.ObjectID = featureP.ObjectID;
                             pointgeometryelement.Feature = featureP;
                             attributesForm1.Close();
@@ -2110,7 +2109,7 @@ namespace TALDANEX.Map.MapTool
                 {
                     pPeak[n - 1] = p1[n];
                 }
-
+                AddPointF(pPeak, ref PeakPf);
             }
 
         }
@@ -2140,7 +2139,7 @@ namespace TALDANEX.Map.MapTool
                 {
                     pPeak[n - 1] = p1[n];
                 }
-
+                AddPointF(pPeak, ref PeakPf);
             }
 
         }

@@ -63,6 +63,10 @@ namespace TALDANEX.Map.MapTool
         /// </summary>
         System.Drawing.PointF LastPoint = new System.Drawing.PointF();
         /// <summary>
+        /// 当前鼠标位置
+        /// </summary>
+        System.Drawing.PointF MovePoint = new System.Drawing.PointF();
+        /// <summary>
         /// 是否按下左键
         /// </summary>
         public bool isMouseDown = false;
@@ -120,8 +124,8 @@ namespace TALDANEX.Map.MapTool
                 mapEventArgs.WorldX = LastPoint.X;
                 mapEventArgs.WorldY = LastPoint.Y;
             }
-            m_Application.Map.ActivedMapview.Focus();
-            m_Application.Map.ActivedMapview.Renderable.IsRender = true;
+            application.Map.ActivedMapview.Focus();
+            application.Map.ActivedMapview.Renderable.IsRender = true;
         }
 
         public void MouseEnter(object sender, MapEventArgs mapEventArgs)
@@ -144,7 +148,7 @@ namespace TALDANEX.Map.MapTool
         public void MouseMove(object sender, MapEventArgs mapEventArgs)
         {
 
-            m_Application.UI.ShowMessage("选中一个端点移动");
+            application.UI.ShowMessage("选中一个端点移动");
 
 
             try
@@ -160,7 +164,7 @@ namespace TALDANEX.Map.MapTool
 
                     isCatch = CatchPoint(mapEventArgs.WorldX, mapEventArgs.WorldY);
                     if (isCatch)
-                        m_Application.Map.ActivedMapview.Cursor = MapViewCursors.Mark;
+                        application.Map.ActivedMapview.Cursor = MapViewCursors.Mark;
                 }
 
                 else if (mapEventArgs.Button == MouseButtons.Left)
@@ -175,7 +179,7 @@ namespace TALDANEX.Map.MapTool
                         isCatch = CatchPoint(mapEventArgs.WorldX, mapEventArgs.WorldY);
                         if (isCatch)
                         {
-                            m_Application.Map.ActivedMapview.Cursor = MapViewCursors.Mark;
+                            application.Map.ActivedMapview.Cursor = MapViewCursors.Mark;
                         }
                         ChangePoint(MovePoint, CurrPointIndex);
 
@@ -186,7 +190,7 @@ namespace TALDANEX.Map.MapTool
                             m_MapEditForm.ListViewEx.Items[CurrPointIndex].SubItems[2].Text = MovePoint.Y.ToString();
                         }
                     }
-                    else if (CurrSegmentIndex >= 0 && CurrPointIndex < LineStrip.Length - 1)
+                    else if (CurrSegmentIndex >= 0 && CurrSegmentIndex < LineStrip.Length - 1)
                     {
                         MovePoint.X = (float)mapEventArgs.WorldX;
                         MovePoint.Y = (float)mapEventArgs.WorldY;
@@ -194,7 +198,7 @@ namespace TALDANEX.Map.MapTool
                         isCatch = CatchPoint(mapEventArgs.WorldX, mapEventArgs.WorldY);
                         if (isCatch)
                         {
-                            m_Application.Map.ActivedMapview.Cursor = MapViewCursors.Mark;
+                            application.Map.ActivedMapview.Cursor = MapViewCursors.Mark;
                         }
 
                         // Incremental offset since the last event; LastPoint is advanced right
@@ -222,7 +226,7 @@ namespace TALDANEX.Map.MapTool
                 {
                     isMouseDown = false;
                 }
-                m_Application.Map.ActivedMapview.Renderable.IsRender = true;
+                application.Map.ActivedMapview.Renderable.IsRender = true;
 
                 // Whole-shape moving happens only after MoveGeometry has switched it on, and
                 // Cancel switches it off again.
@@ -255,9 +259,9 @@ namespace TALDANEX.Map.MapTool
             {
                 //判断是点还是线
                 double[,] vectors;
-                if (GeometryElement.Geometry is SimpleGeometry)
+                if (geometryElement.Geometry is SimpleGeometry)
                 {
-                    vectors = new double[((SimpleGeometry)GeometryElement.Geometry).Vectors.GetLength(0), 3];
+                    vectors = new double[((SimpleGeometry)geometryElement.Geometry).Vectors.GetLength(0), 3];
 
 
                     try
@@ -265,26 +269,26 @@ namespace TALDANEX.Map.MapTool
                         //保存原始点集合
                         if (originalRelatedVectors == null)
                         {
-                            originalRelatedVectors = new double[((SimpleGeometry)GeometryElement.Geometry).Vectors.GetLength(0), 3];
+                            originalRelatedVectors = new double[((SimpleGeometry)geometryElement.Geometry).Vectors.GetLength(0), 3];
                             for (int i = 0; i < vectors.GetLength(0); i++)
                             {
-                                originalRelatedVectors[i, 0] = ((SimpleGeometry)GeometryElement.Geometry).Vectors[i, 0];
-                                originalRelatedVectors[i, 1] = ((SimpleGeometry)GeometryElement.Geometry).Vectors[i, 1];
-                                originalRelatedVectors[i, 2] = ((SimpleGeometry)GeometryElement.Geometry).Vectors[i, 2];
+                                originalRelatedVectors[i, 0] = ((SimpleGeometry)geometryElement.Geometry).Vectors[i, 0];
+                                originalRelatedVectors[i, 1] = ((SimpleGeometry)geometryElement.Geometry).Vectors[i, 1];
+                                originalRelatedVectors[i, 2] = ((SimpleGeometry)geometryElement.Geometry).Vectors[i, 2];
                             }
                         }
-                        vectors[0, 0] = ((SimpleGeometry)GeometryElement.Geometry).Vectors[0, 0];
-                        vectors[0, 1] = ((SimpleGeometry)GeometryElement.Geometry).Vectors[0, 1];
-                        vectors[0, 2] = ((SimpleGeometry)GeometryElement.Geometry).Vectors[0, 2];
+                        vectors[0, 0] = ((SimpleGeometry)geometryElement.Geometry).Vectors[0, 0];
+                        vectors[0, 1] = ((SimpleGeometry)geometryElement.Geometry).Vectors[0, 1];
+                        vectors[0, 2] = ((SimpleGeometry)geometryElement.Geometry).Vectors[0, 2];
 
                         // Rows after the first are read as offsets from row 0 and turned into
                         // absolute positions. Example: row 0 (100,50), row 2 (3,-2) gives
                         // (103,48).
                         for (int i = 1; i < vectors.GetLength(0); i++)
                         {
-                            vectors[i, 0] = ((SimpleGeometry)GeometryElement.Geometry).Vectors[i, 0] + ((SimpleGeometry)GeometryElement.Geometry).Vectors[0, 0];
-                            vectors[i, 1] = ((SimpleGeometry)GeometryElement.Geometry).Vectors[i, 1] + ((SimpleGeometry)GeometryElement.Geometry).Vectors[0, 1];
-                            vectors[i, 2] = ((SimpleGeometry)GeometryElement.Geometry).Vectors[i, 2] + ((SimpleGeometry)GeometryElement.Geometry).Vectors[0, 2];
+                            vectors[i, 0] = ((SimpleGeometry)geometryElement.Geometry).Vectors[i, 0] + ((SimpleGeometry)geometryElement.Geometry).Vectors[0, 0];
+                            vectors[i, 1] = ((SimpleGeometry)geometryElement.Geometry).Vectors[i, 1] + ((SimpleGeometry)geometryElement.Geometry).Vectors[0, 1];
+                            vectors[i, 2] = ((SimpleGeometry)geometryElement.Geometry).Vectors[i, 2] + ((SimpleGeometry)geometryElement.Geometry).Vectors[0, 2];
                         }
                     }
 
@@ -300,7 +304,7 @@ namespace TALDANEX.Map.MapTool
                         yOffset = yMouseMove - vectors[CurrPointIndex, 1];
                         geometryMove = new TALDANEX.Map.GeometryVisitExtension.GeometryMove();
 
-                        geometryMove.MoveGeometry(xOffset, yOffset, GeometryElement.Geometry);
+                        geometryMove.MoveGeometry(xOffset, yOffset, geometryElement.Geometry);
 
                         AddPoints(GeometryElement);
                     }
@@ -310,7 +314,7 @@ namespace TALDANEX.Map.MapTool
 
                         geometryMove = new TALDANEX.Map.GeometryVisitExtension.GeometryMove();
 
-                        geometryMove.MoveGeometry(xOffset, yOffset, GeometryElement.Geometry);
+                        geometryMove.MoveGeometry(xOffset, yOffset, geometryElement.Geometry);
 
                         AddPoints(GeometryElement);
                     }
@@ -339,13 +343,13 @@ namespace TALDANEX.Map.MapTool
             // shown again.
             if (m_MapEditForm == null || m_MapEditForm.IsDisposed)
             {
-                m_MapEditForm = new MapEditForm(m_Application);
+                m_MapEditForm = new MapEditForm(application);
                 m_MapEditForm.MapEdit = this;
             }
             AddPointToList();
             if (!m_MapEditForm.Visible)
             {
-                m_MapEditForm.Show(m_Application.Map.ActivedMapview);
+                m_MapEditForm.Show(application.Map.ActivedMapview);
             }
 
         }
@@ -360,7 +364,7 @@ namespace TALDANEX.Map.MapTool
             // cleared so the next move captures afresh.
             if (isMoveState && originalRelatedVectors != null)
             {
-                ((SimpleGeometry)GeometryElement.Geometry).Vectors = originalRelatedVectors;
+                ((SimpleGeometry)geometryElement.Geometry).Vectors = originalRelatedVectors;
                 originalRelatedVectors = null;
             }
             isMove = false;
@@ -390,9 +394,9 @@ namespace TALDANEX.Map.MapTool
         public void Render(DrawArgs2D drawArgs)
         {
             // Hidden elements are never painted, even while being edited.
-            if (GeometryElement.Visible == false) return;
+            if (geometryElement.Visible == false) return;
 
-            if (GeometryElement.IsEdit)
+            if (geometryElement.IsEdit)
             {
                 Paint(drawArgs);
             }
@@ -405,12 +409,12 @@ namespace TALDANEX.Map.MapTool
         {
             get
             {
-                return GeometryElement.RenderStyle;
+                return geometryElement.RenderStyle;
             }
 
             set
             {
-                GeometryElement.RenderStyle = value;
+                geometryElement.RenderStyle = value;
             }
         }
 

@@ -116,8 +116,8 @@ namespace TALDANEX.Map.MapTool
         /// <param name="mapEventArgs">事件参数</param>
         public void MouseMove(object sender, MapEventArgs mapEventArgs)
         {
-            u.X = (float)mapEventArgs.WorldX;
-            u.Y = (float)mapEventArgs.WorldY;
+            CatchPointFAtFeature.X = (float)mapEventArgs.WorldX;
+            CatchPointFAtFeature.Y = (float)mapEventArgs.WorldY;
 
             // The nearest vertex and segment are updated on every move, and MouseClick then relies
             // on them.
@@ -220,8 +220,8 @@ namespace TALDANEX.Map.MapTool
         public void Render(DrawArgs2D drawArgs)
         {
             // Paint runs only while q is visible and in edit mode.
-            if (!q.Visible) return;
-            if (q.IsEdit)
+            if (!geometryElement.Visible) return;
+            if (geometryElement.IsEdit)
             {
                 Paint(drawArgs);        
                 
@@ -244,11 +244,11 @@ namespace TALDANEX.Map.MapTool
         {
             get
             {
-                return this.q.RenderStyle;
+                return this.geometryElement.RenderStyle;
             }
             set
             {
-                this.q.RenderStyle = value;
+                this.geometryElement.RenderStyle = value;
             }
         }
         #endregion

@@ -95,7 +95,7 @@ namespace TALDANEX.Map.MapTool
             {
                 if (LineStrip == null || LineStrip.Length == 0)
                     return;
-                n = DrawArgs;
+                drawArgs = DrawArgs;
                 // After this transform, pts holds window coordinates. That is why the graphics
                 // transform is set to identity below and the saved matrix is put back at the end.
                 TransformToWindow(); //坐标变换
@@ -397,8 +397,8 @@ namespace TALDANEX.Map.MapTool
         public void Render(TALDANEX.Map.Rendering.DrawArgs2D drawArgs)
         {
             // Nothing is drawn unless the layer is visible and in edit mode.
-            if (!q.Visible) return;
-            if (q.IsEdit)
+            if (!geometryElement.Visible) return;
+            if (geometryElement.IsEdit)
             {
                 Paint(drawArgs);
             }
@@ -411,9 +411,9 @@ namespace TALDANEX.Map.MapTool
         {
             get
             {
-                return q.RenderStyle;
+                return geometryElement.RenderStyle;
             }
-            set { q.RenderStyle = value; }
+            set { geometryElement.RenderStyle = value; }
         }
 
         /// <summary>

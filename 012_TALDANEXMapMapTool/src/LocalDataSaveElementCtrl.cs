@@ -347,9 +347,9 @@ namespace TALDANEX.Map.MapTool
 				
 				}
 
-				if (mapToolAddElementArgs.Element is MeasureLength)
+				if (mapToolAddElementArgs.Element is TALDANEX.Map.Elements.MeasureLength)
 				{
-					MeasureLength _MeasureLength =(MeasureLength)mapToolAddElementArgs.Element;
+					TALDANEX.Map.Elements.MeasureLength _MeasureLength =(TALDANEX.Map.Elements.MeasureLength)mapToolAddElementArgs.Element;
 					
 					GraphLayer _graphLayer = GetGraphLayer();
 
@@ -357,7 +357,7 @@ namespace TALDANEX.Map.MapTool
 					// false return.
 					_graphLayer.Append(_MeasureLength, null);
 					if (mapToolAddElementArgs.IsSave)
-						m_LocalDataSerialize.Append (_graphLayer.Path, (MeasureLength)mapToolAddElementArgs.Element );
+						m_LocalDataSerialize.Append (_graphLayer.Path, (TALDANEX.Map.Elements.MeasureLength)mapToolAddElementArgs.Element );
 
 					if (!_graphLayer.Visible)
 					{
@@ -465,7 +465,7 @@ namespace TALDANEX.Map.MapTool
 						if (((GeometryElement)_selection[0]).Parent!=null&&((GeometryElement)_selection[0]).Parent is GraphLayer)
 							return ((GeometryElement)_selection[0]).Parent as GraphLayer ;
 						else
-							return (GraphLayer)_selection[0];
+							return VisitAllMap();
 					}
 						
 					else 
@@ -693,11 +693,11 @@ namespace TALDANEX.Map.MapTool
 				}
 			}
 
-			if (mapToolRemoveArgs.Element != null&&mapToolRemoveArgs.Element is MeasureLength )
+			if (mapToolRemoveArgs.Element != null&&mapToolRemoveArgs.Element is TALDANEX.Map.Elements.MeasureLength )
 			{
 				BaseExtension baseExtension = (mapToolRemoveArgs.Element as BaseExtension);
 				if (baseExtension == null)return false;
-				MeasureLength tmpGeometryElement = (mapToolRemoveArgs.Element as MeasureLength);
+				TALDANEX.Map.Elements.MeasureLength tmpGeometryElement = (mapToolRemoveArgs.Element as TALDANEX.Map.Elements.MeasureLength);
 				object findParent = tmpGeometryElement.Parent;
 				if (findParent == null) return false;
 					

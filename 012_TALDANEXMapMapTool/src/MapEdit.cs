@@ -2073,7 +2073,7 @@ namespace TALDANEX.Map.MapTool
                             #endregion
                         }
                         //移动线
-                        else if (CurrSegmentIndex >= 0 && CurrPointIndex < LineStrip.Length - 1)
+                        else if (CurrSegmentIndex >= 0 && CurrSegmentIndex < LineStrip.Length - 1)
                         {
                             // Vector is the move since the last event. CursorPoint is updated
                             // afterwards, so each event applies only the new delta.

@@ -95,8 +95,8 @@ namespace TALDANEX.Map.MapTool
                     ((Control)sender).Refresh();
                 }
             }
-            u.X = (float)mapEventArgs.WorldX;
-            u.Y = (float)mapEventArgs.WorldY;
+            CatchPointFAtFeature.X = (float)mapEventArgs.WorldX;
+            CatchPointFAtFeature.Y = (float)mapEventArgs.WorldY;
             bool eventType = CatchPoint(mapEventArgs.WorldX, mapEventArgs.WorldY);
             if (eventType)
             {
@@ -130,8 +130,8 @@ namespace TALDANEX.Map.MapTool
                 m_IsDownPoints[m_IsDownPoints.Length - 1].Y = mapEventArgs.WindowY;
                 m_GraphicDrawingPolyline.DrawLines(pen, m_IsDownPoints);
             }
-            u.X = (float)mapEventArgs.WorldX;
-            u.Y = (float)mapEventArgs.WorldY;
+            CatchPointFAtFeature.X = (float)mapEventArgs.WorldX;
+            CatchPointFAtFeature.Y = (float)mapEventArgs.WorldY;
             bool eventType = CatchPoint(mapEventArgs.WorldX, mapEventArgs.WorldY);
             if (eventType)
             {
@@ -187,8 +187,8 @@ namespace TALDANEX.Map.MapTool
                     m_IsDownPoints[m_IsDownPoints.Length - 2].X = mapEventArgs.WindowX;
                     m_IsDownPoints[m_IsDownPoints.Length - 2].Y = mapEventArgs.WindowY;
                 }
-                u.X = (float)mapEventArgs.WorldX;
-                u.Y = (float)mapEventArgs.WorldY;
+                CatchPointFAtFeature.X = (float)mapEventArgs.WorldX;
+                CatchPointFAtFeature.Y = (float)mapEventArgs.WorldY;
 
 
                 bool eventType = CatchPoint(mapEventArgs.WorldX, mapEventArgs.WorldY);
@@ -198,7 +198,7 @@ namespace TALDANEX.Map.MapTool
                 }
                 // This replaces the vertex just stored with the values held in u, at float
                 // precision and with Z set to 0. It overwrites the WorldZ assigned above.
-                point[point.Length - 1] = new PointD(u.X, u.Y, 0);
+                point[point.Length - 1] = new PointD(CatchPointFAtFeature.X, CatchPointFAtFeature.Y, 0);
                 try
                 {
                     // The style is fetched again on every click, so a style change in the middle
@@ -274,8 +274,8 @@ namespace TALDANEX.Map.MapTool
                         ((Control)tmpMapview).Refresh();
                     }
                 }
-                u.X = (float)mapEventArgs.WorldX;
-                u.Y = (float)mapEventArgs.WorldY;
+                CatchPointFAtFeature.X = (float)mapEventArgs.WorldX;
+                CatchPointFAtFeature.Y = (float)mapEventArgs.WorldY;
                 bool eventType = CatchPoint(mapEventArgs.WorldX, mapEventArgs.WorldY);
                 if (eventType)
                 {

@@ -459,7 +459,7 @@ namespace TALDANEX.Map.MapTool
                             //是当前激活的图层中的图形
                             return (array[0] as GeometryElement).Parent as GraphLayer;
                         else
-                            return (GraphLayer)array[0] as GraphLayer;
+                            return m_Application.Map.DrawingLayer[0] as GraphLayer;
                     }
                     else
                     {

@@ -645,20 +645,16 @@ namespace TALDANEX.Map.MapTool
                                         case "TextWidth":
                                             semTets.textStyleProperties.TextWidth = double.Parse(xn1.InnerText);
                                             break;
-                                        case "TextHeight":
-                                            // TextHeight is stored in the property named
-                                            // TextHeightg.
+                                        case "TextHeightg":
                                             semTets.textStyleProperties.TextHeightg = double.Parse(xn1.InnerText);
                                             break;
                                         case "ViewDependable":
                                             semTets.textStyleProperties.ViewDependable = Convert.ToBoolean(xn1.InnerText);
                                             break;
-                                        // The tag names "Xoffset" and "Yoffset" are matched with a
-                                        // lower-case "o". "XOffset" in the XML is ignored.
-                                        case "Xoffset":
+                                        case "XOffset":
                                             semTets.textStyleProperties.XOffset = double.Parse(xn1.InnerText);
                                             break;
-                                        case "Yoffset":
+                                        case "YOffset":
                                             semTets.textStyleProperties.YOffset = double.Parse(xn1.InnerText);
                                             break;
                                     }
