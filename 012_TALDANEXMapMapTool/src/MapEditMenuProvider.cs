@@ -9,8 +9,7 @@ using TALDANEX.Map.Elements;
 namespace TALDANEX.Map.MapTool
 {
     /// <summary>
-    /// Context-menu provider that switches a map element into vertex edit mode; it adds no menu
-    /// items of its own.
+    /// Context-menu provider that switches a map element into vertex edit mode.
     /// </summary>
     public class MapEditMenuProvider : IContextMenuProvider
     {
@@ -25,7 +24,10 @@ namespace TALDANEX.Map.MapTool
 
         public ToolStripItem[] GetMenus(object obj)
         {
-            return null;
+            m_GeometryElement = obj as GeometryElement;
+            if (m_GeometryElement == null)
+                return null;
+            return new ToolStripItem[] { new ToolStripMenuItem("编辑", null, MapEditMenuProvider_Click) };
         }
 
         public void CheckMenus(ContextMenuStrip ContextMenu)
@@ -43,9 +45,6 @@ namespace TALDANEX.Map.MapTool
             {
                 m_Application.Map.ActivedMapview.IsEdit = true;
                 NewMapEdit = new MapEdit(m_Application);
-                // m_GeometryElement is never assigned in this class, so unless it is set elsewhere
-                // it is null; the resulting exception is swallowed by the catch and edit mode
-                // stays set on the view.
                 NewMapEdit.AddPoints(this.m_GeometryElement);//获取坐标所在的图元
 
                 m_GeometryElement.MapEdit = NewMapEdit;
