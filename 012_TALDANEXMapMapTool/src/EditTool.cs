@@ -1600,7 +1600,7 @@ namespace TALDANEX.Map.MapTool
                         // (130,210) give an offset of (20,5).
                         xOffset = xMouseMove - v[CurrPointIndex, 0];//移动前的位置
                         yOffset = yMouseMove - v[CurrPointIndex, 1];
-                        geometryMove = new GeometryMove();
+                        geometryMove = new TALDANEX.Map.GeometryVisitExtension.GeometryMove();
                         geometryMove.MoveGeometry(xOffset, yOffset, geometryElement.Geometry);
                         AddPoints(geometryElement);
                     }
