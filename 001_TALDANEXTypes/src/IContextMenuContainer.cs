@@ -31,5 +31,10 @@ namespace TALDANEX.Types
         {
             m_Providers.Add(provider);
         }
+
+        public List<IContextMenuProvider> Providers
+        {
+            get { return m_Providers; }
+        }
     }
 }

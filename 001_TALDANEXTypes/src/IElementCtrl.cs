@@ -16,6 +16,15 @@ namespace TALDANEX.Types
     /// <summary>
     /// 编辑方式
     /// </summary>
+    /// <summary>
+    /// 绘制工具的样式来源:按样式 XML 给出各类样式
+    /// </summary>
+    public interface IStyleProvider
+    {
+        string StyleXml { get; set; }
+        Style GetStyle(StyleType styleType);
+    }
+
     public enum EditType
     {
     }

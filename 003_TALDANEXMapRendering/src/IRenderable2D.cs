@@ -18,7 +18,8 @@ namespace TALDANEX.Map.Rendering
         Area,               //面
         Image,              //图片
         Raster,             //栅格影像
-        Spatial             //空间对象集合
+        Spatial,            //空间对象集合
+        MapObjects          //视图中的临时对象
     }
 
     [Serializable]

@@ -28,6 +28,9 @@ namespace TALDANEX.Frame
         private AppEnvironment m_Environment = new AppEnvironment();
         private MetaClassMGR m_MetaClassMGR;
         private BaseExtension m_AppExtension = new BaseExtension();
+        private TALDANEX.Frame.Log.AppLog m_Log = new TALDANEX.Frame.Log.AppLog();
+        private EditTableName m_EditTableName = new EditTableName();
+        private LineSymbolMGR m_LineSymbolMGR = new LineSymbolMGR();
 
         public Application(UI ui)
         {
@@ -115,6 +118,30 @@ namespace TALDANEX.Frame
         public MetaClassMGR MetaClassMGR
         {
             get { return m_MetaClassMGR; }
+        }
+
+        /// <summary>
+        /// 特征类名到服务器表名的对照
+        /// </summary>
+        public EditTableName EditTableName
+        {
+            get { return m_EditTableName; }
+        }
+
+        /// <summary>
+        /// 各系统的符号库
+        /// </summary>
+        public LineSymbolMGR LineSymbolMGR
+        {
+            get { return m_LineSymbolMGR; }
+        }
+
+        /// <summary>
+        /// 操作日志
+        /// </summary>
+        public TALDANEX.Frame.Log.AppLog Log
+        {
+            get { return m_Log; }
         }
 
         public BaseExtension AppExtension

@@ -126,10 +126,30 @@ namespace TALDANEX.Frame
     {
         private MapCtrl m_Map;
         private object m_MapTool;
+        private IElementCtrl m_ElementCtrl;
+        private IStyleProvider m_StyleProvider;
 
         public MapToolCtrl(MapCtrl map)
         {
             m_Map = map;
+        }
+
+        /// <summary>
+        /// 绘制工具把所画的图形交给它保存
+        /// </summary>
+        public IElementCtrl ElementCtrl
+        {
+            get { return m_ElementCtrl; }
+            set { m_ElementCtrl = value; }
+        }
+
+        /// <summary>
+        /// 绘制工具从它取得样式
+        /// </summary>
+        public IStyleProvider StyleProvider
+        {
+            get { return m_StyleProvider; }
+            set { m_StyleProvider = value; }
         }
 
         /// <summary>
@@ -146,6 +166,13 @@ namespace TALDANEX.Frame
                 MapView view = m_Map.ActivedMapview;
                 if (view != null)
                     Detach(view);
+                // 换下的工具失去活动并回收资源
+                if (m_MapTool != null && m_MapTool != tool)
+                {
+                    SetActive(m_MapTool, false);
+                    if (m_MapTool is IDisposable)
+                        ((IDisposable)m_MapTool).Dispose();
+                }
                 m_MapTool = tool;
                 if (tool == null)
                     return;
@@ -153,9 +180,17 @@ namespace TALDANEX.Frame
                 MethodInfo init = tool.GetType().GetMethod("Initialize", new Type[] { typeof(object) });
                 if (init != null)
                     init.Invoke(tool, new object[] { m_Map.Application });
+                SetActive(tool, true);
                 if (view != null)
                     Attach(view);
             }
+        }
+
+        private static void SetActive(object tool, bool active)
+        {
+            PropertyInfo property = tool.GetType().GetProperty("Active", typeof(bool));
+            if (property != null && property.CanWrite)
+                property.SetValue(tool, active, null);
         }
 
         /// <summary>

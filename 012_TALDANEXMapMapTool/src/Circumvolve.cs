@@ -6,6 +6,7 @@ using TALDANEX.Map.View;
 using TALDANEX.Types;
 using System.Drawing;
 using System.Windows.Forms;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {

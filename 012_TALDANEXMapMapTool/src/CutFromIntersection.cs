@@ -58,7 +58,7 @@ namespace TALDANEX.Map.MapTool
                     if (tmpGeometryElement.NormalGraphs[j] is GraphArea)
                     {
                         GraphArea tmpGeo = tmpGeometryElement.NormalGraphs[j] as GraphArea;
-                        lstPointFs = tmpGeo.GetInsidepointsfromGraphArea();
+                        lstPointFs = GetInsidepointsfromGraphArea(tmpGeo);
                     }
                     for (int n = 0; n < lstPointFs.Count; n++)
                     {
@@ -273,12 +273,12 @@ namespace TALDANEX.Map.MapTool
         public void Initialize(DrawArgs2D drawArgs)
         {
         }
-        public TALDANEX.Types.RenderStyle RenderStyle
+        public TALDANEX.Map.Rendering.RenderStyle RenderStyle
         {
             get
             {
                 // No style is kept for this tool; the setter discards the value.
-                return default(TALDANEX.Types.RenderStyle);
+                return default(TALDANEX.Map.Rendering.RenderStyle);
             }
             set
             {

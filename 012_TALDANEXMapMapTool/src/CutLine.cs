@@ -7,6 +7,7 @@ using TALDANEX.Types;
 using TALDANEX.Map.Elements;
 using TALDANEX.Entities.Geometries;
 using TALDANEX.Frame.Extension;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -153,7 +154,7 @@ namespace TALDANEX.Map.MapTool
         public void Render(DrawArgs2D drawArgs)
         {
             // A hidden element is not drawn even while it is being edited.
-            if (!((GeoElement)geometryElement).Visible)
+            if (!geometryElement.Visible)
                 return;
              {
                 if (geometryElement.IsEdit)

@@ -24,6 +24,7 @@ using TALDANEX.Map.EnvironmentPath;
 using TALDANEX.Map.SelectObject;
 using TALDANEX.Utilities;
 using Rectangle = System.Drawing.Rectangle;
+using ToolTip = System.Windows.Forms.ToolTip;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -220,7 +221,7 @@ namespace TALDANEX.Map.MapTool
         {
         }
 
-        TALDANEX.Types.RenderStyle TALDANEX.Map.Rendering.IRenderable2D.RenderStyle
+        TALDANEX.Map.Rendering.RenderStyle TALDANEX.Map.Rendering.IRenderable2D.RenderStyle
         {
             get
             {

@@ -10,6 +10,7 @@ using TALDANEX.Map.View;
 using TALDANEX.Map.Layers;
 using TALDANEX.Frame;
 using TALDANEX.Map.SelectObject;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -361,7 +362,7 @@ namespace TALDANEX.Map.MapTool
             get
             {
                 // Always reports in-memory rendering; the setter ignores assigned values.
-                return RenderStyle.InMemory;
+                return RenderStyle.General;
             }
             set
             {

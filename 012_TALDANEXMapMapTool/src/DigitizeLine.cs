@@ -6,6 +6,7 @@ using TALDANEX.Map.Rendering;
 using System.Collections.Generic;
 using System.Drawing;
 using TALDANEX.Map.View;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -36,7 +37,7 @@ namespace TALDANEX.Map.MapTool
         {
             get
             {
-                return RenderStyle.ImageLayer;
+                return RenderStyle.General;
             }
             set
             {

@@ -1177,7 +1177,6 @@ namespace TALDANEX.Map.MapTool
                         geometryElementA.ObjectID = featureA.ObjectID;
                         geometryElementA.Feature = featureA;
 
-                        (application.Map.MapObjects as List<object>).Add(m_SummitLayer);
 
                         this.CurrSegmentIndex = -1;
                         attributesForm2.Close();

@@ -12,6 +12,7 @@ using System.Drawing;
 using TALDANEX.Map.Legend;
 using TALDANEX.Utilities;
 using TALDANEX.Map.Layers;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -306,7 +307,7 @@ namespace TALDANEX.Map.MapTool
 
                         geometryMove.MoveGeometry(xOffset, yOffset, geometryElement.Geometry);
 
-                        AddPoints(GeometryElement);
+                        AddPoints(geometryElement);
                     }
 
                     else if (CurrSegmentIndex != -1)//线
@@ -316,7 +317,7 @@ namespace TALDANEX.Map.MapTool
 
                         geometryMove.MoveGeometry(xOffset, yOffset, geometryElement.Geometry);
 
-                        AddPoints(GeometryElement);
+                        AddPoints(geometryElement);
                     }
                 }
             }

@@ -240,7 +240,7 @@ namespace TALDANEX.Map.MapTool
         /// <summary>
         /// 地图标绘渲染样式
         /// </summary>
-        public TALDANEX.Types.RenderStyle RenderStyle
+        public TALDANEX.Map.Rendering.RenderStyle RenderStyle
         {
             get
             {

@@ -407,7 +407,7 @@ namespace TALDANEX.Map.MapTool
         /// <summary>
         /// 获取或设置呈现器风格。
         /// </summary>
-        public TALDANEX.Types.RenderStyle RenderStyle
+        public TALDANEX.Map.Rendering.RenderStyle RenderStyle
         {
             get
             {

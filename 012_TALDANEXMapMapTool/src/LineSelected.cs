@@ -9,6 +9,7 @@ using System.Drawing.Drawing2D;
 using TALDANEX.Map.Rendering;
 using TALDANEX.Frame;
 using TALDANEX.Utilities;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 namespace TALDANEX.Map.MapTool
 {
     /// <summary>

@@ -18,6 +18,7 @@ using TALDANEX.Entities.BaseEntityClass;
 using TALDANEX.Map.MapToolBase;
 using TALDANEX.Map.GeometryVisitExtension;
 using TALDANEX.Math;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {

@@ -15,7 +15,6 @@ using TALDANEX.Entities.FeatureEntity;
 using TALDANEX.Frame;
 using TALDANEX.Controls.ElementInfo;
 using TALDANEX.Controls.ElementLocate;
-using TALDANEX.Controls.Mapsheet;
 using TALDANEX.Controls;
 using TALDANEX.Server.Agent;
 using TALDANEX.Map.Rendering;
@@ -450,7 +449,7 @@ namespace TALDANEX.Map.MapTool
         /// <summary>
         /// 渲染样式。
         /// </summary>
-        public TALDANEX.Types.RenderStyle RenderStyle
+        public TALDANEX.Map.Rendering.RenderStyle RenderStyle
         {
             set
             {
@@ -458,7 +457,7 @@ namespace TALDANEX.Map.MapTool
             get
             {
                 // The outline is drawn only in 2D plane-map rendering.
-                return TALDANEX.Types.RenderStyle.PlaneMap;
+                return TALDANEX.Map.Rendering.RenderStyle.General;
             }
         }
 

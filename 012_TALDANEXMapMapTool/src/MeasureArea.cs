@@ -15,6 +15,7 @@ using TALDANEX.Entities.BaseEntityClass;
 using TALDANEX.Entities.FeatureEntity;
 using TALDANEX.Map.Layers;
 using TALDANEX.CoordSystem;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 
 namespace TALDANEX.Map.MapTool
@@ -591,7 +592,7 @@ namespace TALDANEX.Map.MapTool
         {
             get
             {
-                return RenderStyle.ImageLayer;
+                return RenderStyle.General;
             }
             set
             {

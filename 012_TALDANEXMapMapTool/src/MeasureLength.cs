@@ -16,6 +16,7 @@ using TALDANEX.Entities.BaseEntityClass;
 using Application = TALDANEX.Frame.Application;
 using TALDANEX.Map.Elements;
 using Point = System.Drawing.Point;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {

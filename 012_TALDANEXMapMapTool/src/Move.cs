@@ -142,7 +142,7 @@ namespace TALDANEX.Map.MapTool
                 UpWindowY = mapEventArgs.WindowLocation.Y;
                 // This matrix maps world to window, with the world point under the press placed at
                 // the release pixel, so the grabbed spot follows the cursor.
-                Matrix m = MakeMatrix.CreateMartix((float)mapEventArgs.ViewPoint2D.ViewWidth, (float)mapEventArgs.ViewPoint2D.ViewHeight, (float)mapEventArgs.ViewPoint2D.WorldWidth, (float)mapEventArgs.ViewPoint2D.WorldHeight, (float)mapEventArgs.ViewPoint2D.Angle, new PointF((float)DownWorldX, (float)DownWorldY), new PointF((float)UpWindowX, (float)UpWindowY));
+                Matrix m = MakeMatrix.CreateMartix((float)mapEventArgs.ViewPoint2D.ViewWidth, (float)mapEventArgs.ViewPoint2D.ViewHeight, (float)mapEventArgs.ViewPoint2D.WorldWidth, (float)mapEventArgs.ViewPoint2D.WorldHeight, mapEventArgs.ViewPoint2D.Angle, new PointF((float)DownWorldX, (float)DownWorldY), new PointF((float)UpWindowX, (float)UpWindowY));
                 PointF[] tmpPoint = new PointF[1];
                 tmpPoint[0] = new PointF(this.m_Application.Map.ActivedMapview.Width / 2, this.m_Application.Map.ActivedMapview.Height / 2);
                 // The inverse takes the window centre back to world coordinates; that point

@@ -8,6 +8,7 @@ using TALDANEX.Entities.Geometries;
 using TALDANEX.Entities.FeatureEntity;
 using TALDANEX.Map.Layers;
 using TALDANEX.Entities.Styles;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {

@@ -1,3 +1,5 @@
+using TALDANEX.Types;
+
 namespace TALDANEX.Map.MapTool
 {
     #region 正多边形

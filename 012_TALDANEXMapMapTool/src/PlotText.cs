@@ -22,6 +22,7 @@ using System.Collections;
 using System.Drawing.Drawing2D;
 using System.Drawing;
 using Point = System.Drawing.Point;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -765,7 +766,7 @@ namespace TALDANEX.Map.MapTool
                     }
                     element.Style = tmpTextStyle;
                     element.UserCustomStyle = true;
-                    drawArgs.RenderStyle = TALDANEX.Types.RenderStyle.Normal;
+                    drawArgs.RenderStyle = RenderStyle.General;
                     // The element draws itself through its IRenderable2D extension. Without one,
                     // nothing is drawn.
                     object obj = element.GetExtension(typeof(IRenderable2D));
@@ -835,7 +836,7 @@ namespace TALDANEX.Map.MapTool
 
                         element.Style = tmpTextStyle;
                         element.UserCustomStyle = true;
-                        drawArgs.RenderStyle = TALDANEX.Types.RenderStyle.Normal;
+                        drawArgs.RenderStyle = RenderStyle.General;
                         object obj = element.GetExtension(typeof(IRenderable2D));
                         if (obj == null)
                             return;

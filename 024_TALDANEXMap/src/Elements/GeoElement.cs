@@ -13,7 +13,7 @@ namespace TALDANEX.Map.Elements
     /// <summary>
     /// 文字图形
     /// </summary>
-    public class GraphText
+    public class GraphText : Graph
     {
         private Range m_TextRegion = new Range();
         private string m_TextLabel;

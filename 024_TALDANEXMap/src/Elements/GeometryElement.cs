@@ -27,6 +27,16 @@ namespace TALDANEX.Map.Elements
         private bool m_Visible = true;
         private RenderStyle m_RenderStyle = RenderStyle.General;
         private bool m_IsInitialized;
+        private Graph[] m_NormalGraphs;
+        private Range m_GraphRange;
+        private bool m_IsEdit;
+        private bool m_UserCustomStyle;
+        private object m_MapEdit;
+        private string m_SystemID;
+        private object m_EntryLabel;
+        private double m_angle;
+        private string m_LayerID;
+        private bool m_Flags;
 
         public GeometryElement()
         {
@@ -35,7 +45,106 @@ namespace TALDANEX.Map.Elements
         public Geometry Geometry
         {
             get { return m_Geometry; }
-            set { m_Geometry = value; }
+            set { m_Geometry = value; m_NormalGraphs = null; m_GraphRange = null; }
+        }
+
+        /// <summary>
+        /// 几何转成的图形,几何改变后重新生成
+        /// </summary>
+        public Graph[] NormalGraphs
+        {
+            get
+            {
+                if (m_NormalGraphs == null && m_Geometry != null)
+                    m_NormalGraphs = new GeometrytoGraphVisitor().VisitGeometry(m_Geometry);
+                return m_NormalGraphs;
+            }
+            set { m_NormalGraphs = value; }
+        }
+
+        /// <summary>
+        /// 图形的外接矩形
+        /// </summary>
+        public Range GraphRange
+        {
+            get
+            {
+                if (m_GraphRange == null && m_Geometry != null)
+                    CalcRange();
+                return m_GraphRange;
+            }
+            set { m_GraphRange = value; }
+        }
+
+        /// <summary>
+        /// 图元的角度(弧度)
+        /// </summary>
+        public double angle
+        {
+            get { return m_angle; }
+            set { m_angle = value; }
+        }
+
+        /// <summary>
+        /// 图元所在图层的 ID
+        /// </summary>
+        public string LayerID
+        {
+            get { return m_LayerID; }
+            set { m_LayerID = value; }
+        }
+
+        /// <summary>
+        /// 图元是否为新建的(尚未提交)
+        /// </summary>
+        public bool Flags
+        {
+            get { return m_Flags; }
+            set { m_Flags = value; }
+        }
+
+        public void CalcRange()
+        {
+            m_GraphRange = GetRange();
+        }
+
+        /// <summary>
+        /// 是否处于节点编辑状态
+        /// </summary>
+        public bool IsEdit
+        {
+            get { return m_IsEdit; }
+            set { m_IsEdit = value; }
+        }
+
+        /// <summary>
+        /// 是否使用图元自己的样式
+        /// </summary>
+        public bool UserCustomStyle
+        {
+            get { return m_UserCustomStyle; }
+            set { m_UserCustomStyle = value; }
+        }
+
+        /// <summary>
+        /// 编辑本图元的节点编辑工具
+        /// </summary>
+        public object MapEdit
+        {
+            get { return m_MapEdit; }
+            set { m_MapEdit = value; }
+        }
+
+        public string SystemID
+        {
+            get { return m_SystemID; }
+            set { m_SystemID = value; }
+        }
+
+        public object EntryLabel
+        {
+            get { return m_EntryLabel; }
+            set { m_EntryLabel = value; }
         }
 
         public Style Style

@@ -133,6 +133,11 @@ namespace TALDANEX.Map.Layers
         {
             get { return m_Elements; }
         }
+
+        public void Clear()
+        {
+            m_Elements.Clear();
+        }
     }
 
     /// <summary>
@@ -140,9 +145,81 @@ namespace TALDANEX.Map.Layers
     /// </summary>
     public class GraphLayer : GLayer
     {
+        private string m_Path;
+        private bool m_ByScale;
+        private bool m_ClipEnable;
+        private bool m_CanRemove = true;
+        private object m_EntryLabel;
+
         public List<GeoElement> GeoElements
         {
             get { return m_Elements; }
+        }
+
+        /// <summary>
+        /// 图层在本地缓存中的目录
+        /// </summary>
+        public string Path
+        {
+            get { return m_Path; }
+            set { m_Path = value; }
+        }
+
+        public bool ByScale
+        {
+            get { return m_ByScale; }
+            set { m_ByScale = value; }
+        }
+
+        public bool ClipEnable
+        {
+            get { return m_ClipEnable; }
+            set { m_ClipEnable = value; }
+        }
+
+        public bool Locatable
+        {
+            get { return Locateable; }
+            set { Locateable = value; }
+        }
+
+        public bool CanRemove
+        {
+            get { return m_CanRemove; }
+            set { m_CanRemove = value; }
+        }
+
+        public object EntryLabel
+        {
+            get { return m_EntryLabel; }
+            set { m_EntryLabel = value; }
+        }
+
+        /// <summary>
+        /// 加入图元;加入要素时按样式为它建立图元
+        /// </summary>
+        public GeoElement Append(object element, TALDANEX.Entities.Styles.Style style)
+        {
+            GeoElement geoElement = element as GeoElement;
+            TALDANEX.Entities.FeatureEntity.Feature feature = element as TALDANEX.Entities.FeatureEntity.Feature;
+            if (feature != null)
+            {
+                GeometryElement ge = new GeometryElement();
+                ge.Geometry = feature.Geometry;
+                ge.Feature = feature;
+                ge.CustomProperties = feature.CustomProperties;
+                ge.ObjectID = feature.ObjectID;
+                ge.MetaClassName = feature.MetaClassName;
+                ge.Style = style;
+                ge.UserCustomStyle = true;
+                geoElement = ge;
+            }
+            if (geoElement == null)
+                return null;
+            if (geoElement is GeometryElement)
+                ((GeometryElement)geoElement).Parent = this;
+            m_Elements.Add(geoElement);
+            return geoElement;
         }
     }
 }

@@ -9,5 +9,10 @@ namespace TALDANEX.Map.Legend
         /// 当前的显示比例,每帧由地图视图设置
         /// </summary>
         double DataScale { get; set; }
+
+        /// <summary>
+        /// 点符号库
+        /// </summary>
+        SymbolLibrary Symbollibrary { get; }
     }
 }

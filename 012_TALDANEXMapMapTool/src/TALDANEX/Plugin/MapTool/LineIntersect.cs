@@ -10,6 +10,7 @@ using TALDANEX.Frame;
 using TALDANEX.Entities.Geometries;
 using TALDANEX.Utilities;
 using TALDANEX.Math;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Plugin.MapTool
 {
@@ -368,7 +369,7 @@ namespace TALDANEX.Plugin.MapTool
             if (mapEventArgs.Button == System.Windows.Forms.MouseButtons.Left && LineStrip != null && LineStrip.Length != 0)
             {
                 worldLocation = new PointF((float)mapEventArgs.WorldX, (float)mapEventArgs.WorldY);
-                u = worldLocation;
+                CatchPointFAtFeature = worldLocation;
 
                 // A closed line has no free end to extend, so it is left unchanged.
                 if (LineStrip[0] != LineStrip[LineStrip.Length - 1])
