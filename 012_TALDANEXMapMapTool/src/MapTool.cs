@@ -1054,7 +1054,7 @@ namespace TALDANEX.Map.MapTool
             if (!dirInfo.Exists == true)
             {
                 dirInfo.Create();
-                Directory.CreateDirectory(path + @"\绘制层");
+                Directory.CreateDirectory(Path.Combine(path, "绘制层"));
                 m_GraphLayer = new GraphLayer();
                 m_GraphLayer.ID = m_AppID;
                 m_GraphLayer.Visible = false;
@@ -1064,7 +1064,7 @@ namespace TALDANEX.Map.MapTool
                 m_GraphLayer.EntryLabel = null;
                 m_GraphLayer.CanRemove = false;
                 m_GraphLayer.Name = "绘制层";
-                m_GraphLayer.Path = path + @"\绘制层";
+                m_GraphLayer.Path = Path.Combine(path, "绘制层");
             }
             else
             {
@@ -1079,7 +1079,7 @@ namespace TALDANEX.Map.MapTool
                 }
                 else
                 {
-                    Directory.CreateDirectory(path + @"\绘制层");
+                    Directory.CreateDirectory(Path.Combine(path, "绘制层"));
                     m_GraphLayer = new GraphLayer();
                     m_GraphLayer.ID = m_AppID;
                     m_GraphLayer.Visible = false;
@@ -1089,9 +1089,14 @@ namespace TALDANEX.Map.MapTool
                     m_GraphLayer.EntryLabel = null;
                     m_GraphLayer.CanRemove = false;
                     m_GraphLayer.Name = "绘制层";
-                    m_GraphLayer.Path = path + @"\绘制层";
+                    m_GraphLayer.Path = Path.Combine(path, "绘制层");
                 }
             }
+            // 绘制层交给地图:标绘工具从 DrawingLayer 取得它,视图中的“绘制层”列表绘制它
+            m_TALDANEXApplication.Map.DrawingLayer.Insert(0, m_GraphLayer);
+            RenderableObjectList list = new RenderableObjectList("绘制层");
+            list.ObjectList.Add(m_GraphLayer);
+            m_TALDANEXApplication.Map.ActivedMapview.AddObject(list);
         }
 
         /// <summary>

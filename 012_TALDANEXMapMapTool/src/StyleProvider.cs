@@ -9,8 +9,27 @@ namespace TALDANEX.Map.MapTool
     /// root named "Style" are read. Elements with unknown names are skipped, and a later duplicate
     /// element overwrites an earlier one.
     /// </summary>
-    public class StyleProvider
+    public class StyleProvider : TALDANEX.Types.IStyleProvider
     {
+        private string m_StyleXml;
+
+        /// <summary>
+        /// 地图工具所用的样式 XML
+        /// </summary>
+        public string StyleXml
+        {
+            get { return m_StyleXml; }
+            set { m_StyleXml = value; }
+        }
+
+        /// <summary>
+        /// 按 StyleXml 生成样式
+        /// </summary>
+        public TALDANEX.Entities.Styles.Style GetStyle(TALDANEX.Entities.Styles.StyleType stype)
+        {
+            return GetStyle(m_StyleXml, stype);
+        }
+
         /// <summary>
         /// Holds no state, so one instance can be reused for any number of styles.
         /// </summary>

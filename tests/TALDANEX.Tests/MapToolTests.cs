@@ -1,0 +1,146 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using TALDANEX.Controls.MapClient;
+using TALDANEX.Entities.Geometries;
+using TALDANEX.Entities.Styles;
+using TALDANEX.Map.Elements;
+using TALDANEX.Map.Layers;
+using TALDANEX.Map.MapTool;
+using TALDANEX.Map.View;
+using TALDANEX.Types;
+using Xunit;
+
+namespace TALDANEX.Tests
+{
+    // 窗口中的地图客户端,图层上有两个相邻的 10x10 正方形 (0,0)-(10,10) 与 (10,0)-(20,10);鼠标事件送给视图
+    public class MapToolTests : IDisposable
+    {
+        readonly MapClient m_Client;
+        readonly FeatureLayer m_Layer = new FeatureLayer();
+        MapView View { get { return m_Client.MapView; } }
+        TALDANEX.Frame.Application App { get { return m_Client.Application; } }
+
+        public MapToolTests()
+        {
+            Form form = new Form();
+            form.ClientSize = new Size(400, 300);
+            m_Client = new MapClient();
+            m_Client.Dock = DockStyle.Fill;
+            form.Controls.Add(m_Client);
+            form.Show();
+            // 服务器与 ServerTests 共用一个(本进程中,127.0.0.1)
+            App.Connection = ((TALDANEX.Server.Agent.ServerCallAgent)typeof(ServerTests).GetMethod("Agent", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null)).Connection;
+            App.Connection.SystemID = "1";
+            foreach (string[] s in new string[][] { new[] { @"General\LocateTolerance", "3" }, new[] { @"General\DataJingdu", "2" }, new[] { @"Catch\AffirmRefer", "false" } })
+                App.Environment.Setting[s[0]].Value = s[1];
+            m_Layer.GeometryElements.Add(Square(0));
+            m_Layer.GeometryElements.Add(Square(10));
+            View.AddObject(m_Layer);
+            View.SetView(10, 5, 0, 40, 30, Angle.Zero);
+        }
+
+        public void Dispose()
+        {
+            m_Client.FindForm().Close();
+        }
+
+        static GeometryElement Square(double x)
+        {
+            GeometryElement element = new GeometryElement();
+            element.Style = new AreaStyle();
+            element.Geometry = new PolygonGeometry { Vectors = new double[,] { { x, 0, 0 }, { 10, 0, 0 }, { 10, 10, 0 }, { 0, 10, 0 } } };
+            return element;
+        }
+
+        object Tool { set { App.Map.MapToolCtrl.MapTool = value; } }
+
+        // 视图中世界坐标点的窗口位置
+        System.Drawing.Point At(double x, double y)
+        {
+            double wx, wy;
+            View.TransitionToWindow(x, y, out wx, out wy);
+            return new System.Drawing.Point((int)System.Math.Round(wx), (int)System.Math.Round(wy));
+        }
+
+        void Send(string name, EventArgs e)
+        {
+            typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(View, new object[] { e });
+        }
+
+        void Mouse(string name, double x, double y, MouseButtons button = MouseButtons.Left, int clicks = 1)
+        {
+            System.Drawing.Point p = At(x, y);
+            Send(name, new MouseEventArgs(button, clicks, p.X, p.Y, 0));
+        }
+
+        // 按下、移动、抬起、单击,与窗口系统给出的次序相同
+        void Click(double x, double y, MouseButtons button = MouseButtons.Left)
+        {
+            Mouse("OnMouseMove", x, y, MouseButtons.None);
+            Mouse("OnMouseDown", x, y, button);
+            Mouse("OnMouseUp", x, y, button);
+            Mouse("OnMouseClick", x, y, button);
+        }
+
+        void Drag(double x1, double y1, double x2, double y2, MouseButtons button = MouseButtons.Left)
+        {
+            Mouse("OnMouseMove", x1, y1, MouseButtons.None);
+            Mouse("OnMouseDown", x1, y1, button);
+            Mouse("OnMouseMove", (x1 + x2) / 2, (y1 + y2) / 2, button);
+            Mouse("OnMouseMove", x2, y2, button);
+            Mouse("OnMouseUp", x2, y2, button);
+        }
+
+        void DoubleClick(double x, double y)
+        {
+            Click(x, y);
+            Mouse("OnMouseDown", x, y, MouseButtons.Left, 2);
+            Mouse("OnMouseDoubleClick", x, y, MouseButtons.Left, 2);
+            Mouse("OnMouseUp", x, y, MouseButtons.Left, 2);
+        }
+
+        void Ctrl(bool down)
+        {
+            Send(down ? "OnKeyDown" : "OnKeyUp", new KeyEventArgs(down ? Keys.ControlKey | Keys.Control : Keys.ControlKey));
+        }
+
+        object[] Selection()
+        {
+            object[] ret = new object[App.Map.SelectedObjects.Count];
+            for (int i = 0; i < ret.Length; i++)
+                ret[i] = App.Map.SelectedObjects[i];
+            return ret;
+        }
+
+        [Fact]
+        public void SelectedPicksByClickAddsWithCtrlAndSelectsByBox()
+        {
+            Tool = new Selected();
+            Click(5, 5);
+            Assert.Equal(new object[] { m_Layer.GeometryElements[0] }, Selection());
+            Ctrl(true);
+            Click(15, 5);
+            Ctrl(false);
+            Assert.Equal(new object[] { m_Layer.GeometryElements[0], m_Layer.GeometryElements[1] }, Selection());
+            Click(-10, -10);
+            Assert.Empty(Selection());
+            Drag(-2, -2, 22, 12);
+            Assert.Equal(2, Selection().Length);
+        }
+    }
+}
+namespace TALDANEX.Tests
+{
+    public class MapToolDebug
+    {
+        [Xunit.Fact]
+        public void Dbg()
+        {
+            var t = new MapToolTests();
+            var app = (TALDANEX.Frame.Application)typeof(MapToolTests).GetProperty("App", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(t);
+            try { var m = app.MetaClassMGR.GetMetaClasses("1"); System.Console.WriteLine("MC ok " + m); } catch (System.Exception e) { System.Console.WriteLine("MC fail " + e); }
+        }
+    }
+}
