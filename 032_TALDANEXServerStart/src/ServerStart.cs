@@ -37,7 +37,7 @@ namespace TALDANEX.Server.Start
         /// </summary>
         public static void Start(int port, string database)
         {
-            if (!File.Exists(database))
+            if (!System.IO.File.Exists(database))
             {
                 CreateDatabase(database);
             }
@@ -54,6 +54,7 @@ namespace TALDANEX.Server.Start
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(LineStyleServer), "LineStyleServer", WellKnownObjectMode.SingleCall);
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(SymbolServer), "SymbolServer", WellKnownObjectMode.SingleCall);
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(WebExServer), "WebExServer", WellKnownObjectMode.SingleCall);
+            StandInStore.Register();
         }
 
         /// <summary>
@@ -67,7 +68,7 @@ namespace TALDANEX.Server.Start
                 conn.Open();
                 using (SqliteCommand cmd = conn.CreateCommand())
                 {
-                    cmd.CommandText = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SqlFileName));
+                    cmd.CommandText = System.IO.File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SqlFileName));
                     cmd.ExecuteNonQuery();
                 }
             }
