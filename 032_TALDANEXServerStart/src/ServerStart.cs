@@ -28,6 +28,7 @@ namespace TALDANEX.Server.Start
             int port = int.Parse(ConfigurationManager.AppSettings["Port"]);
             string database = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Database"]);
             Start(port, database);
+            GPSWebServiceImpl.Start(ConfigurationManager.AppSettings["GPSService"]);
             Console.WriteLine("TALDANEX server on tcp://127.0.0.1:" + port + "/");
             System.Threading.Thread.Sleep(Timeout.Infinite);
         }
@@ -47,7 +48,10 @@ namespace TALDANEX.Server.Start
             props["port"] = port;
             props["bindTo"] = "127.0.0.1";
             props["name"] = "tcp" + port;
-            ChannelServices.RegisterChannel(new TcpChannel(props, null, null), false);
+            // 坐标系统等实体带着委托，服务端须能反序列化它们
+            BinaryServerFormatterSinkProvider provider = new BinaryServerFormatterSinkProvider();
+            provider.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
+            ChannelServices.RegisterChannel(new TcpChannel(props, null, provider), false);
 
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(AppFunServer), "AppFunServer", WellKnownObjectMode.SingleCall);
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(MapServer), "MapServer", WellKnownObjectMode.SingleCall);
