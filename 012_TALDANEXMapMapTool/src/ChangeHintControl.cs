@@ -11,6 +11,7 @@ using AxInterop.MyDataInPut;
 
 namespace TALDANEX.Map.MapTool
 {
+    using File = System.IO.File;
     /// <summary>
     /// 修改提示控制类
     /// </summary>

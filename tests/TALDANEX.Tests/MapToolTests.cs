@@ -131,16 +131,3 @@ namespace TALDANEX.Tests
         }
     }
 }
-namespace TALDANEX.Tests
-{
-    public class MapToolDebug
-    {
-        [Xunit.Fact]
-        public void Dbg()
-        {
-            var t = new MapToolTests();
-            var app = (TALDANEX.Frame.Application)typeof(MapToolTests).GetProperty("App", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(t);
-            try { var m = app.MetaClassMGR.GetMetaClasses("1"); System.Console.WriteLine("MC ok " + m); } catch (System.Exception e) { System.Console.WriteLine("MC fail " + e); }
-        }
-    }
-}

@@ -47,7 +47,7 @@ namespace TALDANEX.Plugin.MapTool
         //获取延长线与view的交点
         private Vector intersectionPj()
         {
-            // The ref flag from LineIntersect is never read, so a parallel edge is filtered only
+            // The out flag from LineIntersect is never read, so a parallel edge is filtered only
             // by the range tests below.
             bool bote = false;
             getHoldView();
@@ -60,7 +60,7 @@ namespace TALDANEX.Plugin.MapTool
             // tried only when the line has some vertical run.
             if (V1.y != V2.y)
             {
-                Vector lineaIntersect = this.m_GraphMath.LineIntersect(lv, l, ref bote);
+                Vector lineaIntersect = this.m_GraphMath.LineIntersect(lv, l, out bote);
                 // Top edge runs left to right, so its x range is Start.x..Ends.x.
                 if (l.Start.x <= lineaIntersect.x && lineaIntersect.x <= l.Ends.x)
                 {
@@ -71,7 +71,7 @@ namespace TALDANEX.Plugin.MapTool
                         Vm = lineaIntersect;
                     }
                 }
-                Vector lineaIntersect1 = this.m_GraphMath.LineIntersect(lv, lc, ref bote);
+                Vector lineaIntersect1 = this.m_GraphMath.LineIntersect(lv, lc, out bote);
                 if (lc.Start.x <= lineaIntersect1.x && lineaIntersect1.x <= lc.Ends.x)
                 {
                     if (CalcLength(lineaIntersect1, V1) < CalcLength(lineaIntersect1, V2))
@@ -84,7 +84,7 @@ namespace TALDANEX.Plugin.MapTool
             // does not change.
             if (V1.x != V2.x)
             {
-                Vector lineaIntersect2 = this.m_GraphMath.LineIntersect(lv, la, ref bote);
+                Vector lineaIntersect2 = this.m_GraphMath.LineIntersect(lv, la, out bote);
                 // Left and right edges run top to bottom, so the y range is Ends.y..Start.y.
                 if (la.Ends.y <= lineaIntersect2.y && lineaIntersect2.y <= la.Start.y)
                 {
@@ -93,7 +93,7 @@ namespace TALDANEX.Plugin.MapTool
                         Vm = lineaIntersect2;
                     }
                 }
-                Vector lineaIntersect3 = this.m_GraphMath.LineIntersect(lv, lb, ref bote);
+                Vector lineaIntersect3 = this.m_GraphMath.LineIntersect(lv, lb, out bote);
                 if (lb.Ends.y <= lineaIntersect3.y && lineaIntersect3.y <= lb.Start.y)
                 {
                     if (CalcLength(lineaIntersect3, V1) < CalcLength(lineaIntersect3, V2))

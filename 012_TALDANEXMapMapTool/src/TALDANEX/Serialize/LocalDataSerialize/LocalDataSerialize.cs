@@ -81,12 +81,12 @@ namespace TALDANEX.Serialize.LocalDataSerialize
 
         public void ReMove(string path, Feature feature)
         {
-            File.Delete(FileName(path, feature.ObjectID));
+            System.IO.File.Delete(FileName(path, feature.ObjectID));
         }
 
         public void ReMove(string path, GeometryElement element)
         {
-            File.Delete(FileName(path, element.ObjectID));
+            System.IO.File.Delete(FileName(path, element.ObjectID));
         }
 
         public void ReMove(string path, TALDANEX.Map.Elements.MeasureLength element)
@@ -94,12 +94,12 @@ namespace TALDANEX.Serialize.LocalDataSerialize
             foreach (string file in Directory.GetFiles(path == null ? m_Path : path, "*.ele"))
             {
                 object[] item;
-                using (FileStream stream = File.OpenRead(file))
+                using (FileStream stream = System.IO.File.OpenRead(file))
                     item = (object[])new BinaryFormatter().Deserialize(stream);
                 TALDANEX.Map.Elements.MeasureLength stored = item[0] as TALDANEX.Map.Elements.MeasureLength;
                 if (stored != null && stored.M_Coord == element.M_Coord && stored.M_Geometry.Length == element.M_Geometry.Length)
                 {
-                    File.Delete(file);
+                    System.IO.File.Delete(file);
                     return;
                 }
             }
@@ -114,7 +114,7 @@ namespace TALDANEX.Serialize.LocalDataSerialize
         {
             string file = FileName(path, id);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            using (FileStream stream = File.Create(file))
+            using (FileStream stream = System.IO.File.Create(file))
                 new BinaryFormatter().Serialize(stream, item);
         }
     }
