@@ -6,8 +6,8 @@ using TALDANEX.Map.View;
 using TALDANEX.Types;
 using TALDANEX.Map.Elements;
 using TALDANEX.Entities.Geometries;
-using TALDANEX.Map.MapView;
 using TALDANEX.Frame.Extension;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -80,8 +80,8 @@ namespace TALDANEX.Map.MapTool
             {
                 // The world position and the nearest vertex and segment are refreshed on every
                 // move, so a following click works on what the cursor last hovered.
-                currXY.X = (float)mapEventArgs.WorldX;
-                currXY.Y = (float)mapEventArgs.WorldY;
+                CatchPointFAtFeature.X = (float)mapEventArgs.WorldX;
+                CatchPointFAtFeature.Y = (float)mapEventArgs.WorldY;
                 // The nearest search takes window pixels, while CatchPoint below takes world
                 // coordinates.
                 GetNearest(new PointF(mapEventArgs.WindowX, mapEventArgs.WindowY), out CurrPointIndex, out  CurrSegmentIndex);
@@ -154,10 +154,10 @@ namespace TALDANEX.Map.MapTool
         public void Render(DrawArgs2D drawArgs)
         {
             // A hidden element is not drawn even while it is being edited.
-            if (!((GeoElement)EditElement).Visible)
+            if (!geometryElement.Visible)
                 return;
              {
-                if (EditElement.IsEdit)
+                if (geometryElement.IsEdit)
                 {
                     Paint(drawArgs);
                 }
@@ -173,11 +173,11 @@ namespace TALDANEX.Map.MapTool
         {
             get
             {
-                return EditElement.RenderStyle;
+                return geometryElement.RenderStyle;
             }
             set
             {
-                EditElement.RenderStyle = value;
+                geometryElement.RenderStyle = value;
             }
         }
         #endregion

@@ -10,6 +10,7 @@ using TALDANEX.Map.View;
 using TALDANEX.Map.Layers;
 using TALDANEX.Frame;
 using TALDANEX.Map.SelectObject;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -130,7 +131,7 @@ namespace TALDANEX.Map.MapTool
 	        if(mapEventArgs.Button==MouseButtons.Left)//如果左键弹起
 	        {
                 double scale = mapControl.DisplayScale;
-                if (mapControl.DisplayCoordSystem.CoordSystemType == CoordSystemType.Compound)
+                if (mapControl.DisplayCoordSystem.CoordSystemType != CoordSystemType.Geographic)
 		        {
 			        // m_Ctrl marks that the current scale is already below the limit; each zoom
 			        // branch below consumes it, resets it and returns without zooming, recording a
@@ -361,7 +362,7 @@ namespace TALDANEX.Map.MapTool
             get
             {
                 // Always reports in-memory rendering; the setter ignores assigned values.
-                return RenderStyle.InMemory;
+                return RenderStyle.General;
             }
             set
             {

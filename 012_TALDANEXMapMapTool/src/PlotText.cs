@@ -21,9 +21,12 @@ using TALDANEX.Frame.Extension.Tools;
 using System.Collections;
 using System.Drawing.Drawing2D;
 using System.Drawing;
+using Point = System.Drawing.Point;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Map.MapTool
 {
+    using Math = System.Math;
     /// <summary>
     /// Map tool that places text. Method one (also used when the method box is empty) drops styled
     /// text where the user clicks. Method two takes a first click as the origin, sizes and rotates
@@ -205,7 +208,7 @@ namespace TALDANEX.Map.MapTool
                         double angle = degree * Math.PI / 180;
                         tmpTextStyle.textStyleProperties.Angle = angle;
 
-                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
                     }
                     catch
                     {
@@ -328,7 +331,7 @@ namespace TALDANEX.Map.MapTool
                                 tmpTextStyle.textStyleProperties.TextHeightg = width * 2;
                                 tmpTextStyle.textStyleProperties.TextWidth = width;
                                 tmpTextStyle.textStyleProperties.ViewDependable = m_frmSetText.M_yibili.Checked;
-                                tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                                tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
 
                                 
                             }
@@ -442,7 +445,7 @@ namespace TALDANEX.Map.MapTool
                         tmpTextStyle.textStyleProperties.TextWidth = Convert.ToSingle(m_frmSetText.M_TxtWidth.Text.Trim());
                         tmpTextStyle.textStyleProperties.ViewDependable = m_frmSetText.M_yibili.Checked;
                         tmpTextStyle.textStyleProperties.Angle = 0;
-                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
 
                     }
                     catch
@@ -606,7 +609,7 @@ namespace TALDANEX.Map.MapTool
                         tmpTextStyle.textStyleProperties.CharSpacing = Convert.ToSingle(m_frmSetText.M_Pitchtext.Text.Trim()) * width / 100;
                         tmpTextStyle.textStyleProperties.TextHeightg = width * 2;
                         tmpTextStyle.textStyleProperties.TextWidth = width;
-                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
 
 
                     }
@@ -616,7 +619,7 @@ namespace TALDANEX.Map.MapTool
                         tmpTextStyle.textStyleProperties.CharSpacing = 0;
                         tmpTextStyle.textStyleProperties.TextHeightg = 0;
                         tmpTextStyle.textStyleProperties.TextWidth = 0;
-                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
                     }
 
                     if (m_frmSetText.M_TxtContent.Text != "")
@@ -750,7 +753,7 @@ namespace TALDANEX.Map.MapTool
                         double angle = degree * Math.PI / 180;
                         tmpTextStyle.textStyleProperties.Angle = angle;
 
-                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                        tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
                     }
                     catch
                     {
@@ -763,7 +766,7 @@ namespace TALDANEX.Map.MapTool
                     }
                     element.Style = tmpTextStyle;
                     element.UserCustomStyle = true;
-                    drawArgs.RenderStyle = TALDANEX.Types.RenderStyle.Normal;
+                    drawArgs.RenderStyle = RenderStyle.General;
                     // The element draws itself through its IRenderable2D extension. Without one,
                     // nothing is drawn.
                     object obj = element.GetExtension(typeof(IRenderable2D));
@@ -810,7 +813,7 @@ namespace TALDANEX.Map.MapTool
                             tmpTextStyle.textStyleProperties.TextHeightg = width * 2;
                             tmpTextStyle.textStyleProperties.TextWidth = width;
                             tmpTextStyle.textStyleProperties.ViewDependable = m_frmSetText.M_yibili.Checked;
-                            tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font;
+                            tmpTextStyle.textStyleProperties.TextFont = m_frmSetText.Font.Name;
                             
                         }
                         catch
@@ -833,7 +836,7 @@ namespace TALDANEX.Map.MapTool
 
                         element.Style = tmpTextStyle;
                         element.UserCustomStyle = true;
-                        drawArgs.RenderStyle = TALDANEX.Types.RenderStyle.Normal;
+                        drawArgs.RenderStyle = RenderStyle.General;
                         object obj = element.GetExtension(typeof(IRenderable2D));
                         if (obj == null)
                             return;

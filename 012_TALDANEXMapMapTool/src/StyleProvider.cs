@@ -9,8 +9,27 @@ namespace TALDANEX.Map.MapTool
     /// root named "Style" are read. Elements with unknown names are skipped, and a later duplicate
     /// element overwrites an earlier one.
     /// </summary>
-    public class StyleProvider
+    public class StyleProvider : TALDANEX.Types.IStyleProvider
     {
+        private string m_StyleXml;
+
+        /// <summary>
+        /// 地图工具所用的样式 XML
+        /// </summary>
+        public string StyleXml
+        {
+            get { return m_StyleXml; }
+            set { m_StyleXml = value; }
+        }
+
+        /// <summary>
+        /// 按 StyleXml 生成样式
+        /// </summary>
+        public TALDANEX.Entities.Styles.Style GetStyle(TALDANEX.Entities.Styles.StyleType stype)
+        {
+            return GetStyle(m_StyleXml, stype);
+        }
+
         /// <summary>
         /// Holds no state, so one instance can be reused for any number of styles.
         /// </summary>
@@ -645,20 +664,16 @@ namespace TALDANEX.Map.MapTool
                                         case "TextWidth":
                                             semTets.textStyleProperties.TextWidth = double.Parse(xn1.InnerText);
                                             break;
-                                        case "TextHeight":
-                                            // TextHeight is stored in the property named
-                                            // TextHeightg.
+                                        case "TextHeightg":
                                             semTets.textStyleProperties.TextHeightg = double.Parse(xn1.InnerText);
                                             break;
                                         case "ViewDependable":
                                             semTets.textStyleProperties.ViewDependable = Convert.ToBoolean(xn1.InnerText);
                                             break;
-                                        // The tag names "Xoffset" and "Yoffset" are matched with a
-                                        // lower-case "o". "XOffset" in the XML is ignored.
-                                        case "Xoffset":
+                                        case "XOffset":
                                             semTets.textStyleProperties.XOffset = double.Parse(xn1.InnerText);
                                             break;
-                                        case "Yoffset":
+                                        case "YOffset":
                                             semTets.textStyleProperties.YOffset = double.Parse(xn1.InnerText);
                                             break;
                                     }
