@@ -117,6 +117,15 @@ namespace TALDANEX.Frame
         {
             get { return m_Application.AppFunCtrl; }
         }
+
+        /// <summary>
+        /// 图廓(蒙版)
+        /// </summary>
+        public TALDANEX.Map.Groom.GroomCtrl Groom
+        {
+            get { return m_Groom; }
+        }
+        private TALDANEX.Map.Groom.GroomCtrl m_Groom = new TALDANEX.Map.Groom.GroomCtrl();
     }
 
     /// <summary>

@@ -13,11 +13,11 @@ using TALDANEX.Entities;
 using TALDANEX.Entities.Geometries;
 using TALDANEX.Entities.Styles;
 using TALDANEX.Frame.Commands;
-using TALDANEX.Entities.Elements;
 using TALDANEX.Map.Elements;
 using TALDANEX.Map.Layers;
 using TALDANEX.SymbolicToData;
 using System.Windows.Forms;
+using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 
 namespace TALDANEX.Plugin.Standard
 {

@@ -1,7 +1,6 @@
 using System;
 using TALDANEX.Frame;
 using TALDANEX.Types;
-using TALDANEX.Frame.Menus;
 
 namespace TALDANEX.Plugin.Standard
 {

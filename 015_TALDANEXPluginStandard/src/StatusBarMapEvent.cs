@@ -1,6 +1,5 @@
 using System;
 using TALDANEX.Types;
-using TALDANEX.Frame.Extension ;
 
 
 namespace TALDANEX.Plugin.Standard

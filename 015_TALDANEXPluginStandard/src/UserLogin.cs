@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using TALDANEX.Frame.Extension;
 using TALDANEX.Map.Layers;
 using TALDANEX.Map.Elements;
 using TALDANEX.Entities.FeatureEntity;
@@ -14,7 +13,6 @@ using TALDANEX.Frame.Commands;
 using TALDANEX.CoordSystem;
 using TALDANEX.Map.View;
 using TALDANEX.Map.MapTool;
-using TALDANEX.Map.SelectObject;
 
 using TALDANEX.Frame.Form;
 using TALDANEX.Entities.Geometries;
@@ -33,7 +31,6 @@ namespace TALDANEX.Plugin.Standard
     public class UserLogin : Form
     {
         // Fields
-        private TALDANEX.Plugin.Standard.ManagerUser manageruser;
 
         private TALDANEX.Server.Agent.ServerCallAgent m_ServerCallAgent;
         private string UserLevel = "";

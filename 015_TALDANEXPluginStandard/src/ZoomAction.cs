@@ -2,7 +2,6 @@ using System;
 
 using TALDANEX.Types;
 using TALDANEX.Frame;
-using TALDANEX.Frame.Menus;
 using System.Windows.Forms;
 using TALDANEX.Server.Agent;
 using TALDANEX.Entities.MapEntities;

@@ -1,5 +1,4 @@
 using System;
-using TALDANEX.Frame.Extension;
 using TALDANEX.Types;
 using TALDANEX.Frame;
 using TALDANEX.Frame.Commands;

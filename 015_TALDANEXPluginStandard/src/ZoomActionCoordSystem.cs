@@ -4,8 +4,6 @@ using TALDANEX.Frame;
 using System.Drawing;
 using TALDANEX.Map.MapTool;
 using TALDANEX.Controls;
-using TALDANEX.Frame.Map;
-using TALDANEX.Frame.Map.MapElements;
 using TALDANEX.Map.Groom;
 
 namespace TALDANEX.Plugin.Standard

@@ -3,7 +3,6 @@ using TALDANEX.Frame;
 using TALDANEX.Frame.Form;
 using TALDANEX.Types;
 using System.Drawing;
-using TALDANEX.Frame.Map.MapTool;
 using TALDANEX.Map.MapTool;
 
 namespace TALDANEX.Plugin.Standard

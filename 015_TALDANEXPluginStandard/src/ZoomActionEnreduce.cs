@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using TALDANEX.Frame.Extension;
 using TALDANEX.Map.MapTool;
 using TALDANEX.Types;
 using TALDANEX.Frame;

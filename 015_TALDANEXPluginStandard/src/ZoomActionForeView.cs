@@ -1,6 +1,5 @@
 using System;
 using TALDANEX.Frame;
-using TALDANEX.Frame.Map.MapView;
 using TALDANEX.Types;
 using System.Drawing;
 using TALDANEX.Frame.Commands;

@@ -10,7 +10,6 @@ using TALDANEX.Entities.Styles;
 using TALDANEX.Map.Layers;
 using TALDANEX.Map.Rendering;
 using TALDANEX.Map.MapTool;
-using TALDANEX.Map.SelectObject;
 using TALDANEX.CoordSystem;
 
 namespace TALDANEX.Plugin.Standard

@@ -1,6 +1,5 @@
 using System;
 using TALDANEX.Frame;
-using TALDANEX.Frame.Map.MapTool;
 using TALDANEX.Types;
 using System.Drawing;
 using TALDANEX.CoordSystem;
