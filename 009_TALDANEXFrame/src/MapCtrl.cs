@@ -126,6 +126,8 @@ namespace TALDANEX.Frame
     {
         private MapCtrl m_Map;
         private object m_MapTool;
+        private object m_Tool;
+        private IElementCtrl m_ElementCtrl;
 
         public MapToolCtrl(MapCtrl map)
         {
@@ -133,7 +135,7 @@ namespace TALDANEX.Frame
         }
 
         /// <summary>
-        /// 当前地图工具:工具对象,或工具的类名
+        /// 当前地图工具:工具对象,或工具的类名(读出的仍是类名,由类名建立的工具接收事件)
         /// </summary>
         public object MapTool
         {
@@ -146,7 +148,8 @@ namespace TALDANEX.Frame
                 MapView view = m_Map.ActivedMapview;
                 if (view != null)
                     Detach(view);
-                m_MapTool = tool;
+                m_MapTool = value;
+                m_Tool = tool;
                 if (tool == null)
                     return;
                 // 工具的 Initialize(object) 取得应用程序
@@ -156,6 +159,15 @@ namespace TALDANEX.Frame
                 if (view != null)
                     Attach(view);
             }
+        }
+
+        /// <summary>
+        /// 图元控制:标绘工具把画好的图元交给它保存
+        /// </summary>
+        public IElementCtrl ElementCtrl
+        {
+            get { return m_ElementCtrl; }
+            set { m_ElementCtrl = value; }
         }
 
         /// <summary>
@@ -183,11 +195,11 @@ namespace TALDANEX.Frame
 
         internal void Attach(MapView view)
         {
-            if (m_MapTool == null)
+            if (m_Tool == null)
                 return;
-            view.AddEvent(m_MapTool);
-            if (m_MapTool is BaseExtension && ((BaseExtension)m_MapTool).GetExtension(typeof(TALDANEX.Map.Rendering.IRenderable2D)) != null)
-                view.TemList.Add(m_MapTool);
+            view.AddEvent(m_Tool);
+            if (m_Tool is BaseExtension && ((BaseExtension)m_Tool).GetExtension(typeof(TALDANEX.Map.Rendering.IRenderable2D)) != null)
+                view.TemList.Add(m_Tool);
             // 客户事件排在工具之后,工具先处理鼠标事件
             m_Map.ClientEvents.Detach(view);
             m_Map.ClientEvents.Attach(view);
@@ -196,10 +208,10 @@ namespace TALDANEX.Frame
 
         internal void Detach(MapView view)
         {
-            if (m_MapTool == null)
+            if (m_Tool == null)
                 return;
-            view.RemoveEvent(m_MapTool);
-            view.TemList.Remove(m_MapTool);
+            view.RemoveEvent(m_Tool);
+            view.TemList.Remove(m_Tool);
         }
     }
 

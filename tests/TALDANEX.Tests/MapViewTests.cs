@@ -224,6 +224,7 @@ namespace MapViewTestPlugin
         {
             public static string Log = "";
             string m_Name;
+            public Listener() : this("tool") { }
             public Listener(string name) { m_Name = name; }
             public void Initialize(object app) { Log += m_Name + "init;"; }
             public void MouseUp(object sender, MapEventArgs e) { Log += m_Name + (int)e.WorldX + ";"; }
@@ -244,10 +245,13 @@ namespace MapViewTestPlugin
             MapClient client = Show(out layer);
             Listener.Log = "";
             client.Application.Map.ClientEvents.AddEvents(new Listener("client"));
-            client.Application.Map.MapToolCtrl.MapTool = new Listener("tool");
+            client.Application.Map.MapToolCtrl.MapTool = new Listener("old");
+            // 按类名设置的工具:读出的是类名,由它建立的工具接收事件
+            client.Application.Map.MapToolCtrl.MapTool = "Listener";
+            Assert.Equal("Listener", client.Application.Map.MapToolCtrl.MapTool);
             typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(client.MapView, new object[] { new MouseEventArgs(MouseButtons.Left, 1, client.MapView.Width / 2, client.MapView.Height / 2, 0) });
-            Assert.Equal("toolinit;tool10;client10;", Listener.Log);
+            Assert.Equal("oldinit;toolinit;tool10;client10;", Listener.Log);
             client.FindForm().Close();
         }
 
