@@ -2048,6 +2048,15 @@ namespace TALDANEX.Map.View
                         // previous m_ImageCache is reused and composed again.
                         if (m_IsRender || m_IsDynamicRender)
                         {
+                            // The dirty flags are cleared before the frame, so a request made
+                            // while it renders is kept and gives another frame. They are cleared
+                            // only when IsRenderStart is true. With IsRenderStart false the thread
+                            // keeps re-rendering and never suspends.
+                            if (IsRenderStart)
+                            {
+                                m_IsRender = false;
+                                m_IsDynamicRender = false;
+                            }
                             RenderAllLayer();
                         }
                         Graphics g = m_CacheBufferGraphics;
@@ -2145,13 +2154,6 @@ namespace TALDANEX.Map.View
 
                         }
 
-                        // The dirty flags are cleared only when IsRenderStart is true. With
-                        // IsRenderStart false the thread keeps re-rendering and never suspends.
-                        if (IsRenderStart)
-                        {
-                            m_IsRender = false;
-                            m_IsDynamicRender = false;
-                        }
                         if (IsRenderStart && !m_IsRender && !m_IsDynamicRender)
                         {
                             m_Renderable.RenderList.Clear();
