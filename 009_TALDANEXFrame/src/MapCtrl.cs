@@ -1,10 +1,10 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using TALDANEX.Types;
 using TALDANEX.Map.View;
 using TALDANEX.Map.Elements;
+using TALDANEX.Map.Layers;
 
 namespace TALDANEX.Frame
 {
@@ -19,15 +19,22 @@ namespace TALDANEX.Frame
         private ClientEvents m_ClientEvents;
         private SelectedObjects m_SelectedObjects = new SelectedObjects();
         private HighlightObjects m_HighlightObjects = new HighlightObjects();
-        private ArrayList m_AllOpenMap = new ArrayList();
-        private ArrayList m_RasterMap = new ArrayList();
-        private ArrayList m_DrawingLayer = new ArrayList();
+        /// <summary>
+        /// 视图中的地图图层:由下到上是影像数据、打开的地图和绘制层
+        /// </summary>
+        private RenderableObjectList m_MapObjects = new RenderableObjectList("地图窗口");
+        private RenderableObjectList m_AllOpenMap = new RenderableObjectList("地图");
+        private RenderableObjectList m_RasterMap = new RenderableObjectList("影像数据");
+        private RenderableObjectList m_DrawingLayer = new RenderableObjectList("绘制层");
 
         public MapCtrl(Application application)
         {
             m_Application = application;
             m_MapToolCtrl = new MapToolCtrl(this);
             m_ClientEvents = new ClientEvents(this);
+            m_MapObjects.Add(m_RasterMap);
+            m_MapObjects.Add(m_AllOpenMap);
+            m_MapObjects.Add(m_DrawingLayer);
         }
 
         public Application Application
@@ -47,6 +54,7 @@ namespace TALDANEX.Frame
                 {
                     m_MapToolCtrl.Detach(m_ActivedMapview);
                     m_ClientEvents.Detach(m_ActivedMapview);
+                    m_ActivedMapview.RemoveObject(m_MapObjects);
                     m_ActivedMapview.TemList.Remove(m_SelectedObjects);
                     m_ActivedMapview.TemList.Remove(m_HighlightObjects);
                 }
@@ -54,6 +62,7 @@ namespace TALDANEX.Frame
                 if (value == null)
                     return;
                 value.Application = m_Application;
+                value.AddObject(m_MapObjects);
                 value.TemList.Add(m_SelectedObjects);
                 value.TemList.Add(m_HighlightObjects);
                 m_MapToolCtrl.Attach(value);
@@ -84,7 +93,7 @@ namespace TALDANEX.Frame
         /// <summary>
         /// 打开的矢量地图
         /// </summary>
-        public ArrayList AllOpenMap
+        public RenderableObjectList AllOpenMap
         {
             get { return m_AllOpenMap; }
         }
@@ -92,7 +101,7 @@ namespace TALDANEX.Frame
         /// <summary>
         /// 打开的影像地图
         /// </summary>
-        public ArrayList RasterMap
+        public RenderableObjectList RasterMap
         {
             get { return m_RasterMap; }
         }
@@ -100,17 +109,17 @@ namespace TALDANEX.Frame
         /// <summary>
         /// 标绘图层
         /// </summary>
-        public ArrayList DrawingLayer
+        public RenderableObjectList DrawingLayer
         {
             get { return m_DrawingLayer; }
         }
 
         /// <summary>
-        /// 当前视图中的图层
+        /// 视图中的地图图层,其中有影像数据、打开的地图和绘制层三个图层列表
         /// </summary>
-        public ArrayList MapObjects
+        public List<object> MapObjects
         {
-            get { return m_ActivedMapview == null ? new ArrayList() : m_ActivedMapview.objects; }
+            get { return m_MapObjects.ObjectList; }
         }
 
         public IAppFunctionCtrl AppFunCtrl

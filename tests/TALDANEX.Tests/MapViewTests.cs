@@ -174,6 +174,12 @@ namespace MapViewTestPlugin
             Assert.Equal(new object[] { layer.GeometryElements[1] }, hits);
             hits = client.MapView.Locate(new PointGeometry { Vectors = new double[,] { { 50, 50, 0 } } });
             Assert.Empty(hits);
+            // 框架的绘制层也在视图中
+            GraphLayer drawing = new GraphLayer();
+            drawing.GeoElements.Add(Square(30, 0, Color.Green));
+            client.Application.Map.DrawingLayer.Add(drawing);
+            hits = client.MapView.Locate(new PointGeometry { Vectors = new double[,] { { 35, 5, 0 } } });
+            Assert.Equal(new object[] { drawing.GeoElements[0] }, hits);
             client.FindForm().Close();
         }
 
