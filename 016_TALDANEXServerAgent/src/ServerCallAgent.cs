@@ -2972,6 +2972,7 @@ namespace TALDANEX.Server.Agent
         /// <param name="EnviInfo">应用信息的Xml文档</param>
         public void SaveEvirInfo(string UserName, string EnviInfo)
         {
+            GetWebExServer().SaveEnvironmentInfo(UserName, EnviInfo);
         }
 
         /// <summary>
@@ -3266,7 +3267,6 @@ namespace TALDANEX.Server.Agent
             try
             {
                 GPSWebServiceImplService service = new GPSWebServiceImplService();
-                service.Url = "http://203.0.113.21:9080/GPSService/services/GPSWebServiceImpl";
                 byte[] bytes = service.getGpsTrackData(GpsID, StartTime, EndTime);
                 return bytes;
             }

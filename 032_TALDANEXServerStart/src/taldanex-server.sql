@@ -101,7 +101,7 @@ insert into TALDANEX_CLASSDEF values ('MC_RULEGROUP', 4, 'HIGHLIGHTSTYLE', 'GLYS
 -- 根图册的 OWNERID 是全零GUID
 insert into sjzz_tc00 values ('{C0000000-0000-0000-0000-000000000001}', '地图', '{00000000-0000-0000-0000-000000000000}');
 insert into sjzz_tc00 values ('{C0000000-0000-0000-0000-000000000002}', '基础图册', '{C0000000-0000-0000-0000-000000000001}');
-insert into sjzz_t00 values ('{A0000000-0000-0000-0000-000000000001}', '{C0000000-0000-0000-0000-000000000002}', '基础地图', 0, 0, 1000, 800, 10000, '', 0, null);
+insert into sjzz_t00 values ('{A0000000-0000-0000-0000-000000000001}', '{C0000000-0000-0000-0000-000000000002}', '基础地图', 0, 0, 1000, 800, 10000, '{CA000000-0000-0000-0000-000000000001}', 0, null);
 insert into sjzz_sl00 values ('{B0000000-0000-0000-0000-000000000001}', '道路', 1, 1, '');
 insert into sjzz_gx01 values ('{A0000000-0000-0000-0000-000000000001}', '{B0000000-0000-0000-0000-000000000001}');
 insert into sjzz_bq00 values ('{D0000000-0000-0000-0000-000000000001}', 'NAME', 1, 0, 0, 100000, null);
@@ -222,3 +222,39 @@ insert into TALDANEX_METACLASS values ('FC_ROAD', '1', 'ROAD', 'ROAD', 'CommonCl
 insert into TALDANEX_CLASSDEF values ('FC_ROAD', 1, 'OBJECTID', 'OBJECTID', 'String', 'Normal', null, 0);
 insert into TALDANEX_CLASSDEF values ('FC_ROAD', 2, 'NAME', 'NAME', 'String', 'Normal', null, 1);
 insert into ROAD values ('R1', '中山路', 1);
+
+-- 数据源：SQL型数据源描述（扩展服务器执行的数据源）、数据库描述、存储过程数据源及其参数、专业统计
+create table sjgl_sj01 (SJY_ID text primary key, SQL_SELECT text, SQL_FROM text, SQL_WHERE text, SQL_GROUP text, SQL_HAVING text, SQL_ORDERBY text);
+insert into TALDANEX_METACLASS values ('MC_SQLDS', '1', 'SQL型数据源描述', 'sjgl_sj01', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 1, 'OBJECTID', 'SJY_ID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 2, 'SELECTSECT', 'SQL_SELECT', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 3, 'FROMSECT', 'SQL_FROM', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 4, 'WHERESECT', 'SQL_WHERE', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 5, 'GROUPBYSECT', 'SQL_GROUP', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 6, 'HAVINGSECT', 'SQL_HAVING', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_SQLDS', 7, 'ORDERBYSECT', 'SQL_ORDERBY', 'String', 'ctLink', null, 0);
+insert into sjgl_sj01 values ('1', 'NAME', 'ROAD', 'DLDJ = 1', null, null, 'NAME');
+insert into sjgl_sj01 values ('2', 'NAME', 'ROAD', 'OBJECTID = [OBJECTID]', null, null, null);
+create table sjgl_sjk00 (SJK_ID text primary key, SJKMC text, YHMC text, YHMM text);
+insert into TALDANEX_METACLASS values ('MC_DB', '1', '数据库描述', 'sjgl_sjk00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_DB', 1, 'OBJECTID', 'SJK_ID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_DB', 2, 'NAME', 'SJKMC', 'String', 'ctLink', null, 0);
+create table sjgl_sp01 (SJY_ID text primary key, GCMC text);
+insert into TALDANEX_METACLASS values ('MC_SPDS', '1', '存储过程数据源描述', 'sjgl_sp01', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_SPDS', 1, 'OBJECTID', 'SJY_ID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_METACLASS values ('MC_SPPARA', '1', '存储过程参数定义', 'sjgl_sp02', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_SPPARA', 1, 'OBJECTID', 'SJY_ID', 'String', 'ctLink', null, 0);
+create table zygl_tj00 (TJID text primary key, TJMC text, TZLID text);
+insert into TALDANEX_METACLASS values ('MC_STAT', '1', '专业统计', 'zygl_tj00', 'CommonClass', 'None');
+insert into TALDANEX_CLASSDEF values ('MC_STAT', 1, 'OBJECTID', 'TJID', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_STAT', 2, 'STATNAME', 'TJMC', 'String', 'ctLink', null, 0);
+insert into TALDANEX_CLASSDEF values ('MC_STAT', 3, 'STATFEATURE', 'TZLID', 'String', 'ctLink', null, 0);
+insert into zygl_tj00 values ('{50000000-0000-0000-0000-000000000001}', '道路长度', 'FC_ROAD');
+-- 坐标系统（坐标系统服务）：ID、名称、XML 数据；各系统的坐标系统
+create table TALDANEX_COORDSYSTEM (ID text primary key, NAME text, DATA text);
+create table TALDANEX_SYSCOORDSYSTEM (SYSTEMID text primary key, COORDSYSTEMID text);
+insert into TALDANEX_COORDSYSTEM values ('{CA000000-0000-0000-0000-000000000001}', '平面坐标', '<?xml version="1.0" encoding="utf-8"?><CoordSystem Type="Projection" Name="平面坐标" Description="默认状态" GUID="{CA000000-0000-0000-0000-000000000001}"><Projection Name="UTM"><CenterLongitute>87</CenterLongitute><CenterLatitute>0</CenterLatitute><NorthDistance>0</NorthDistance><EastDistance>500000</EastDistance><Scale>1</Scale><ZoneAngle>6</ZoneAngle><Zone>15</Zone></Projection><Datum Name="Beijing1954"><Spheroid Name="Krassovsky"><Semimajor>6378245</Semimajor><Semiminor>6356863.01877305</Semiminor></Spheroid></Datum><GeographicSetting><AngleType>Degree</AngleType></GeographicSetting></CoordSystem>');
+insert into TALDANEX_SYSCOORDSYSTEM values ('1', '{CA000000-0000-0000-0000-000000000001}');
+-- 用户（网络数据服务、登录服务）：用户名、口令、厂、二级单位、三级单位与另两项；“构网”用户作网络构建
+create table TALDANEX_USER (YHM text primary key, MM text, CM text, EJDW text, SJDW text, ZD5 text, ZD6 text);
+insert into TALDANEX_USER values ('构网', 'gw', '一厂', '一矿', '一队', '', '');
