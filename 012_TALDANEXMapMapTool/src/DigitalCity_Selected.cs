@@ -617,18 +617,18 @@ namespace TALDANEX.Map.MapTool
                     double num2 = m_rectanglejiesu.X > m_rectanglePoint.X ? m_rectanglejiesu.X : m_rectanglePoint.X;
                     double num3 = m_rectanglejiesu.Y > m_rectanglePoint.Y ? m_rectanglePoint.Y : m_rectanglejiesu.Y;
                     double num4 = m_rectanglejiesu.Y > m_rectanglePoint.Y ? m_rectanglejiesu.Y : m_rectanglePoint.Y;
-                    // Row 0 is the minimum corner, row 1 the maximum corner, and row 2 the corner
-                    // at (max X, min Y). Z is always 0.
+                    // Row 0 is the minimum corner; rows 1 and 2 are the maximum corner and the
+                    // corner at (max X, min Y), as offsets from row 0. Z is always 0.
                     m_RectangleGeometry.Vectors[0, 0] = num1;
                     m_RectangleGeometry.Vectors[0, 1] = num3;
                     m_RectangleGeometry.Vectors[0, 2] = 0;
                     //终点
-                    m_RectangleGeometry.Vectors[1, 0] = num2;
-                    m_RectangleGeometry.Vectors[1, 1] = num4;
+                    m_RectangleGeometry.Vectors[1, 0] = num2 - num1;
+                    m_RectangleGeometry.Vectors[1, 1] = num4 - num3;
                     m_RectangleGeometry.Vectors[1, 2] = 0;
 
-					m_RectangleGeometry.Vectors [2, 0] = num2;
-					m_RectangleGeometry.Vectors [2, 1] = num3;
+					m_RectangleGeometry.Vectors [2, 0] = num2 - num1;
+					m_RectangleGeometry.Vectors [2, 1] = 0;
 					m_RectangleGeometry.Vectors [2, 2] = 0;
                     object[] locateObjs = m_Application.Map.ActivedMapview.Locate(m_RectangleGeometry);
                     // The selection is cleared after locating and before labels are checked,

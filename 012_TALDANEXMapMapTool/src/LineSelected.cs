@@ -199,8 +199,8 @@ namespace TALDANEX.Map.MapTool
                         polyline.Vectors[0, 1] = worldY1;
                         polyline.Vectors[0, 2] = 0;
 
-                        polyline.Vectors[1, 0] = worldX2;
-                        polyline.Vectors[1, 1] = worldY2;
+                        polyline.Vectors[1, 0] = worldX2 - worldX1;
+                        polyline.Vectors[1, 1] = worldY2 - worldY1;
                         polyline.Vectors[1, 2] = 0;
                         objs = m_Application.Map.ActivedMapview.Locate(polyline);
                         if (objs.Length != 0)
@@ -333,8 +333,8 @@ namespace TALDANEX.Map.MapTool
                     polyline.Vectors[0, 1] = worldY1;
                     polyline.Vectors[0, 2] = 0;
 
-                    polyline.Vectors[1, 0] = worldX2;
-                    polyline.Vectors[1, 1] = worldY2;
+                    polyline.Vectors[1, 0] = worldX2 - worldX1;
+                    polyline.Vectors[1, 1] = worldY2 - worldY1;
                     polyline.Vectors[1, 2] = 0;
                     objs = m_Application.Map.ActivedMapview.Locate(polyline);
                     if (objs.Length != 0)

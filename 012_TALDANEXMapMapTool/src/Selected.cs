@@ -610,8 +610,8 @@ namespace TALDANEX.Map.MapTool
                 if (MoveWindowX - DownWindowX != 0 || MoveWindowY - DownWindowY != 0)
                 {
                     RectangleGeometry rectg = new RectangleGeometry();
-                    // The rectangle is given as three corners (low-left, high-right, high-left)
-                    // with z = 0. The fourth row is left at zero.
+                    // The rectangle is given as three corners (low-left, then high-right and
+                    // low-right as offsets from it) with z = 0. The fourth row is left at zero.
                     rectg.Vectors = new double[4, 3];
 
                     double xL = MoveWorldX > DownWorldX ? DownWorldX : MoveWorldX;
@@ -621,11 +621,11 @@ namespace TALDANEX.Map.MapTool
                     rectg.Vectors[0, 0] = xL;
                     rectg.Vectors[0, 1] = yL;
                     rectg.Vectors[0, 2] = 0;
-                    rectg.Vectors[1, 0] = xH;
-                    rectg.Vectors[1, 1] = yH;
+                    rectg.Vectors[1, 0] = xH - xL;
+                    rectg.Vectors[1, 1] = yH - yL;
                     rectg.Vectors[1, 2] = 0;
-                    rectg.Vectors[2, 0] = xH;
-                    rectg.Vectors[2, 1] = yL;
+                    rectg.Vectors[2, 0] = xH - xL;
+                    rectg.Vectors[2, 1] = 0;
                     rectg.Vectors[2, 2] = 0;
                    
                     // With Ctrl held, the box adds to the existing selection. Objects already

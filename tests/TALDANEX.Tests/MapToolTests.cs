@@ -114,6 +114,28 @@ namespace TALDANEX.Tests
             return ret;
         }
 
+        // 视图在自己的线程上绘制;等它画过几帧
+        static void Rendered()
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(25);
+            }
+        }
+
+        static void Near(double tolerance, double[] expected, double[] actual)
+        {
+            for (int i = 0; i < expected.Length; i++)
+                Assert.True(System.Math.Abs(expected[i] - actual[i]) <= tolerance, i + ": " + expected[i] + " != " + actual[i]);
+        }
+
+        // 工具的私有字段,如它打开的窗口
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
         [Fact]
         public void SelectedPicksByClickAddsWithCtrlAndSelectsByBox()
         {
@@ -126,8 +148,89 @@ namespace TALDANEX.Tests
             Assert.Equal(new object[] { m_Layer.GeometryElements[0], m_Layer.GeometryElements[1] }, Selection());
             Click(-10, -10);
             Assert.Empty(Selection());
-            Drag(-2, -2, 22, 12);
+            Drag(12, 2, 22, 12);
+            Assert.Equal(new object[] { m_Layer.GeometryElements[1] }, Selection());
+        }
+        [Fact]
+        public void LineSelectedPicksTheElementsTheLineCrosses()
+        {
+            Tool = new TALDANEX.Map.MapTool.LineSelected();
+            Click(5, 12);
+            Click(5, 5);
+            Assert.Equal(new object[] { m_Layer.GeometryElements[0] }, Selection());
+            Click(2, -2);
+            Click(18, 8);
             Assert.Equal(2, Selection().Length);
+        }
+
+        [Fact]
+        public void ZoomInByClickHalvesTheViewAndByBoxFitsTheBox()
+        {
+            Tool = new ZoomInMap(App);
+            Click(6, 4);
+            Near(0.05, new double[] { 6, 4, 15 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
+            Drag(0, 0, 4, 4);
+            Near(0.2, new double[] { 2, 2, 4 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
+        }
+
+        [Fact]
+        public void ZoomOutByClickDoublesTheViewAndAVerticalDragZoomsOnce()
+        {
+            Tool = new ZoomOutMap(App);
+            Click(6, 4);
+            Near(0.05, new double[] { 6, 4, 60 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
+            Tool = new DigitalCity_ZoomOutMap(App);
+            Drag(6, 0, 6, 20);
+            Assert.Equal(120, View.WorldHeight, 3);
+        }
+
+        [Fact]
+        public void MoveDragsTheMapWithTheCursor()
+        {
+            Tool = new TALDANEX.Map.MapTool.Move();
+            Drag(5, 5, 15, 0);
+            Near(0.2, new double[] { 0, 10 }, new[] { View.CenterX, View.CenterY });
+        }
+
+        [Fact]
+        public void CircumvolveRotatesByDragAndByTheDialogsDegrees()
+        {
+            Circumvolve tool = new Circumvolve(App);
+            Tool = tool;
+            Drag(20, 5, 10, 15);
+            CircumvolveForm form = Field<CircumvolveForm>(tool, "circumvolveForm");
+            Assert.Equal(View.Angle.Degrees, double.Parse(Field<TextBox>(form, "textBox1").Text), 3);
+            Assert.NotEqual(0, View.Angle.Radians);
+            Field<TextBox>(form, "textBox1").Text = "90";
+            Field<Button>(form, "button1").PerformClick();
+            Assert.Equal(System.Math.PI / 2, View.Angle.Radians, 6);
+        }
+
+        [Fact]
+        public void MeasureLengthAddsTheSegmentsUpToTheCursor()
+        {
+            TALDANEX.Map.MapTool.MeasureLength tool = new TALDANEX.Map.MapTool.MeasureLength(App);
+            Tool = tool;
+            Click(0, 0);
+            Click(10, 0);
+            Mouse("OnMouseMove", 10, 10, MouseButtons.None);
+            Assert.Equal("20.00", Field<TextBox>(tool, "tmpTextBox").Text);
+            Assert.Equal("10.00", Field<TextBox>(tool, "DisTextBox").Text);
+        }
+
+        [Fact]
+        public void MeasureAreaKeepsTheAreaAfterTheClosingDoubleClick()
+        {
+            MeasureArea tool = new MeasureArea(App);
+            Tool = tool;
+            Click(0, 0);
+            Click(20, 0);
+            Mouse("OnMouseMove", 20, 10, MouseButtons.None);
+            Rendered();
+            DoubleClick(20, 10);
+            Rendered();
+            Mouse("OnMouseMove", 30, 30, MouseButtons.None);
+            Assert.Equal("100.00平方米", Field<AreaFrom>(tool, "form").GetAreaText);
         }
     }
 }
