@@ -84,13 +84,15 @@ namespace TALDANEX.Tests
             Mouse("OnMouseClick", x, y, button);
         }
 
+        // 窗口位置在拖动前算好,拖动中视图可能已经移动
         void Drag(double x1, double y1, double x2, double y2, MouseButtons button = MouseButtons.Left)
         {
-            Mouse("OnMouseMove", x1, y1, MouseButtons.None);
-            Mouse("OnMouseDown", x1, y1, button);
-            Mouse("OnMouseMove", (x1 + x2) / 2, (y1 + y2) / 2, button);
-            Mouse("OnMouseMove", x2, y2, button);
-            Mouse("OnMouseUp", x2, y2, button);
+            System.Drawing.Point p1 = At(x1, y1), p2 = At((x1 + x2) / 2, (y1 + y2) / 2), p3 = At(x2, y2);
+            Send("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p1.X, p1.Y, 0));
+            Send("OnMouseDown", new MouseEventArgs(button, 1, p1.X, p1.Y, 0));
+            Send("OnMouseMove", new MouseEventArgs(button, 0, p2.X, p2.Y, 0));
+            Send("OnMouseMove", new MouseEventArgs(button, 0, p3.X, p3.Y, 0));
+            Send("OnMouseUp", new MouseEventArgs(button, 1, p3.X, p3.Y, 0));
         }
 
         void DoubleClick(double x, double y)
@@ -231,6 +233,23 @@ namespace TALDANEX.Tests
             Rendered();
             Mouse("OnMouseMove", 30, 30, MouseButtons.None);
             Assert.Equal("100.00平方米", Field<AreaFrom>(tool, "form").GetAreaText);
+        }
+        [Fact]
+        public void DigitalCityToolsZoomPanAndPickADistrictLabel()
+        {
+            GeometryElement label = new GeometryElement { Geometry = new TextGeometry { TextLabel = "克拉玛依区", Origin = new TALDANEX.Entities.Geometries.Point(-3, 8, 0) } };
+            m_Layer.GeometryElements.Add(label);
+            Tool = new DigitalCity_ZoomInMap(App);
+            Click(6, 4);
+            Near(0.05, new double[] { 6, 4, 15 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
+            Assert.IsType<DigitalCity_Selected>(App.Map.MapToolCtrl.MapTool);
+            Tool = new DigitalCity_move();
+            Drag(6, 4, 7, 5);
+            Near(0.1, new double[] { 5, 3 }, new[] { View.CenterX, View.CenterY });
+            Tool = new DigitalCity_Selected();
+            Click(-3, 8);
+            Assert.Equal(new object[] { label }, Selection());
+            Near(1, new double[] { 492385.3, 5004319.5 }, new[] { View.CenterX, View.CenterY });
         }
     }
 }
