@@ -67,8 +67,9 @@ namespace TALDANEX.Map.Legend
         /// </summary>
         public object GetGrid(PointStyle style)
         {
-            ArrayList grid;
-            m_Grids.TryGetValue(style.pointStyleProperties.SymbolName, out grid);
+            ArrayList grid = null;
+            if (style.pointStyleProperties.SymbolName != null)
+                m_Grids.TryGetValue(style.pointStyleProperties.SymbolName, out grid);
             return grid;
         }
     }

@@ -864,7 +864,7 @@ namespace TALDANEX.Map.MapTool
                 Geometry[] geo = new Geometry[1 + m_StringLength.Length];
                 Style[] sle = new Style[1 + m_StringLength.Length];
                 PolylineGeometry plyline = new PolylineGeometry();
-                plyline.Relatived = false;
+                plyline.Relatived = true;
                 plyline.Vectors = new double[m_UserPoint.Length, 3];
                 for (int i = 0; i < m_UserPoint.Length; i++)
                 {

@@ -176,7 +176,7 @@ namespace TALDANEX.Map.MapTool
                     try
                     {
                         BSplineCurve geometry = new BSplineCurve();
-                        geometry.Relatived = false;
+                        geometry.Relatived = true;
                         geometry.Vectors = new double[point.Length - 1, 3];
                         for (int i = 0; i < point.Length - 1; i++)
                         {

@@ -158,7 +158,7 @@ namespace TALDANEX.Map.MapTool
                         m_PointD[1] = new PointD(mapEventArgs.WorldX, mapEventArgs.WorldY, mapEventArgs.WorldZ);
                         //创建线段对象
                         PolylineGeometry geometry = new PolylineGeometry();
-                        geometry.Relatived = false;
+                        geometry.Relatived = true;
                         geometry.Vectors = new double[2, 3];
                         geometry.Vectors[0, 0] = m_PointD[0].X;
                         geometry.Vectors[0, 1] = m_PointD[0].Y;

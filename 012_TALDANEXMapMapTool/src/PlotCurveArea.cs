@@ -188,7 +188,7 @@ namespace TALDANEX.Map.MapTool
                     if (m_Point.Length > 2)
                     {
                         PolygonGeometry polygonGeometry = new PolygonGeometry();
-                        polygonGeometry.Relatived = false;
+                        polygonGeometry.Relatived = true;
                         // Each row holds one vertex, with X, Y and Z in columns 0 to 2.
                         polygonGeometry.Vectors = new double[m_Point.Length, 3];
                         for (int i = 0; i < m_Point.Length; i++)

@@ -161,7 +161,7 @@ namespace TALDANEX.Map.MapTool
 					try
 					{
 						PolylineGeometry polyline = new PolylineGeometry();
-						polyline.Relatived = false;
+						polyline.Relatived = true;
 						polyline.Vectors = new double[m_Point.Length, 3];
 						for (int i = 0; i < m_Point.Length; i++)
 						{

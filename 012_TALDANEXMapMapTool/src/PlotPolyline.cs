@@ -234,7 +234,7 @@ namespace TALDANEX.Map.MapTool
                     try
                     {
                         PolylineGeometry geometry = new PolylineGeometry();
-                        geometry.Relatived = false;
+                        geometry.Relatived = true;
                         // The first row holds the absolute first vertex and the later rows hold
                         // offsets from it. For example, clicks at (100,50) and (103,54) give rows
                         // [100,50,z0] and [3,4,z1-z0].

@@ -194,7 +194,7 @@ namespace TALDANEX.Map.MapTool
                             /*绘制正多边形，存储多个相对坐标点中，放到几何图元中*/
                             ComputePolygonVectors(mapEventArgs);
                             TALDANEX.Entities.Geometries.PolygonGeometry m_rectRegularPolygon = new TALDANEX.Entities.Geometries.PolygonGeometry();
-                            m_rectRegularPolygon.Relatived = false;
+                            m_rectRegularPolygon.Relatived = true;
                             // One row per vertex plus a closing row: row 0 holds absolute world
                             // coordinates, later rows hold offsets from vertex 0, and the last row
                             // is a zero offset that returns to the first vertex. For 5 sides this
@@ -328,7 +328,7 @@ namespace TALDANEX.Map.MapTool
 
                             ComputePolygonVectors(mapEventArgs);
                             TALDANEX.Entities.Geometries.PolygonGeometry m_rectRegularPolygon = new TALDANEX.Entities.Geometries.PolygonGeometry();
-                            m_rectRegularPolygon.Relatived = false;
+                            m_rectRegularPolygon.Relatived = true;
                             m_rectRegularPolygon.Vectors = new double[m_AdgeCount + 1, 3];
                             for (int i = 0; i < m_AdgeCount + 1; i++)
                             {

@@ -251,5 +251,143 @@ namespace TALDANEX.Tests
             Assert.Equal(new object[] { label }, Selection());
             Near(1, new double[] { 492385.3, 5004319.5 }, new[] { View.CenterX, View.CenterY });
         }
+        static bool m_PluginLoaded;
+
+        // 宿主的做法:载入绘制层(功能 ExecuteAppID),再按样式 XML 的 Function 设置绘制工具(功能 ExecuteMapTool)
+        GraphLayer Drawing(string function, string style)
+        {
+            if (!m_PluginLoaded)
+                new TALDANEX.Plugin.MapEdit.MapEditAttrLoader().AssemblyLoaded();
+            m_PluginLoaded = true;
+            App.LoadPlugins();
+            App.UI.Controls["MapSheet"] = new TALDANEX.Controls.Mapsheet();
+            // 绘制层的缓存目录(程序写死的 Windows 路径)在当前目录下
+            Environment.CurrentDirectory = System.IO.Path.GetTempPath();
+            m_Client.AppFunCtrl.ExecuteFunction("ExecuteAppID", Guid.NewGuid() + ":0");
+            m_Client.AppFunCtrl.ExecuteFunction("ExecuteMapTool", "<Root><Function>" + function + "</Function><Style><StyleType>" + style + "</StyleType><GeneralStyleProperties><Color>0,0,255</Color><FillColor>0,255,0</FillColor><LineWeight>2</LineWeight></GeneralStyleProperties></Style></Root>");
+            return (GraphLayer)App.Map.DrawingLayer[0];
+        }
+
+        // 绘制层上最后一个图元:几何各顶点的绝对坐标和样式的颜色
+        static string Drawn(GraphLayer layer)
+        {
+            GeometryElement element = (GeometryElement)layer.GeoElements[layer.GeoElements.Count - 1];
+            string ret = element.Geometry.GetType().Name + " " + element.Style.GeneralStyleProperties.Color.B + ":";
+            foreach (PointF p in element.Geometry.GetVectors())
+                ret += " " + System.Math.Round(p.X) + "," + System.Math.Round(p.Y);
+            return ret;
+        }
+
+        [Fact]
+        public void PlotPolylineByNameKeepsTheLineOnTheDrawingLayer()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Assert.IsType<PlotPolyline>(App.Map.MapToolCtrl.MapTool);
+            Click(-3, 2);
+            Click(3, 12);
+            DoubleClick(25, 12);
+            Assert.Equal("PolylineGeometry 255: -3,2 3,12 25,12", Drawn(layer));
+        }
+        [Fact]
+        public void PlotPlygonByNameClosesTheRingOnDoubleClick()
+        {
+            GraphLayer layer = Drawing("2", "stAreaStyle");
+            Click(-3, 2);
+            Click(-3, 12);
+            DoubleClick(25, 12);
+            Assert.Equal("PolygonGeometry 255: -3,2 -3,12 25,12 -3,2", Drawn(layer));
+        }
+
+        [Fact]
+        public void DigitizePointByNameKeepsThePoint()
+        {
+            GraphLayer layer = Drawing("0", "stPointStyle");
+            Click(-3, 2);
+            Assert.Equal("PointGeometry 255: -3,2", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotCircleByDragKeepsTheCircle()
+        {
+            GraphLayer layer = Drawing("PlotCircle", "stAreaStyle");
+            Drag(-5, 5, -5, 9);
+            CircleGeometry circle = (CircleGeometry)((GeometryElement)layer.GeoElements[0]).Geometry;
+            Near(0.2, new double[] { -5, 5, 4 }, new[] { circle.Center.X, circle.Center.Y, circle.Radius });
+        }
+
+        [Fact]
+        public void PlotRectangularByDragKeepsTheRectangle()
+        {
+            GraphLayer layer = Drawing("PlotRectangular", "stAreaStyle");
+            Drag(-8, 2, -2, 12);
+            Assert.Equal("PolygonGeometry 255: -8,2 -8,12 -2,12 -2,2 -8,2", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotRegularPolygonDragsAPolygonOfTheGivenSides()
+        {
+            GraphLayer layer = Drawing("1", "stAreaStyle");
+            SetEdge edge = new SetEdge();
+            edge.M_Txt.Text = "6";
+            Tool = new PlotRegularPolygon(edge, App);
+            Drag(-5, 5, -5, 9);
+            PointF[] v = ((GeometryElement)layer.GeoElements[0]).Geometry.GetVectors();
+            Assert.Equal(7, v.Length);
+            Assert.Equal(4, System.Math.Sqrt((v[2].X + 5) * (v[2].X + 5) + (v[2].Y - 5) * (v[2].Y - 5)), 1);
+        }
+
+        [Fact]
+        public void PlotCurveLineAddsAVertexOnEveryMove()
+        {
+            GraphLayer layer = Drawing("PlotCurveLine", "stLinearStyle");
+            Click(-8, 2);
+            Mouse("OnMouseMove", -6, 4, MouseButtons.None);
+            Mouse("OnMouseMove", -4, 8, MouseButtons.None);
+            DoubleClick(-4, 8);
+            Assert.StartsWith("PolylineGeometry 255: -8,2 -6,4 -4,8", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotCurveAreaAddsAVertexOnEveryMove()
+        {
+            GraphLayer layer = Drawing("PlotCurveArea", "stAreaStyle");
+            Click(-8, 2);
+            Mouse("OnMouseMove", -2, 4, MouseButtons.None);
+            Mouse("OnMouseMove", -4, 8, MouseButtons.None);
+            DoubleClick(-4, 8);
+            Assert.StartsWith("PolygonGeometry 255: -8,2 -2,4 -4,8", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotBrokenlineDragsAStraightLine()
+        {
+            GraphLayer layer = Drawing("PlotBrokenline", "stLinearStyle");
+            Drag(-8, 2, -2, 12);
+            Assert.Equal("PolylineGeometry 255: -8,2 -2,12", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotBSCurveLineKeepsTheClickedControlPoints()
+        {
+            GraphLayer layer = Drawing("PlotBSCurveLine", "stLinearStyle");
+            Click(-8, 2);
+            Click(-6, 12);
+            Click(-2, 4);
+            DoubleClick(-2, 4);
+            Assert.StartsWith("BSplineCurve 255: -8,2 -6,12 -2,4", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotTextPlacesTheTypedText()
+        {
+            GraphLayer layer = Drawing("1", "stTextStyle");
+            frmSetText form = new frmSetText();
+            form.M_TxtContent.Text = "井口";
+            Tool = new PlotText(form, App);
+            Click(-5, 5);
+            TextGeometry text = (TextGeometry)((GeometryElement)layer.GeoElements[0]).Geometry;
+            Assert.Equal("井口", text.TextLabel);
+            Near(0.2, new double[] { -5, 5 }, new[] { text.Origin.X, text.Origin.Y });
+        }
     }
 }
