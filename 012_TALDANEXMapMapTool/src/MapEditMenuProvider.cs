@@ -48,6 +48,7 @@ namespace TALDANEX.Map.MapTool
                 NewMapEdit.AddPoints(this.m_GeometryElement);//获取坐标所在的图元
 
                 m_GeometryElement.MapEdit = NewMapEdit;
+                m_Application.Map.MapToolCtrl.MapTool = NewMapEdit;
 
                 m_Application.Map.ActivedMapview.UseEdit();
                 m_Application.Map.SelectedObjects.Clear();

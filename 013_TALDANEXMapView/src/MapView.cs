@@ -2125,6 +2125,8 @@ namespace TALDANEX.Map.View
 
                         DrawArgs2D drawargs1 = CreateDrawArgs(Renderable);
                         CreatRenderArgs(drawargs1, newDG);
+                        // 编辑工具从这里取得临时对象的绘制参数
+                        S_drawArgs2D = drawargs1;
 
                         // m_TemList objects are drawn on their own transparent image every frame
                         // and are never cached, so they always show their current state.

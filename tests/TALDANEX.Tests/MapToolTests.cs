@@ -33,7 +33,7 @@ namespace TALDANEX.Tests
             // 服务器与 ServerTests 共用一个(本进程中,127.0.0.1)
             App.Connection = ((TALDANEX.Server.Agent.ServerCallAgent)typeof(ServerTests).GetMethod("Agent", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null)).Connection;
             App.Connection.SystemID = "1";
-            foreach (string[] s in new string[][] { new[] { @"General\LocateTolerance", "3" }, new[] { @"General\DataJingdu", "2" }, new[] { @"Catch\AffirmRefer", "false" } })
+            foreach (string[] s in new string[][] { new[] { @"General\LocateTolerance", "3" }, new[] { @"General\DataJingdu", "2" }, new[] { @"Catch\AffirmRefer", "false" }, new[] { @"Catch\DingSelect", "true" }, new[] { @"Catch\ZhongSelect", "true" }, new[] { @"Catch\JiaoSelect", "true" }, new[] { @"Catch\YuanSelect", "true" } })
                 App.Environment.Setting[s[0]].Value = s[1];
             m_Layer.GeometryElements.Add(Square(0));
             m_Layer.GeometryElements.Add(Square(10));
@@ -388,6 +388,27 @@ namespace TALDANEX.Tests
             TextGeometry text = (TextGeometry)((GeometryElement)layer.GeoElements[0]).Geometry;
             Assert.Equal("井口", text.TextLabel);
             Near(0.2, new double[] { -5, 5 }, new[] { text.Origin.X, text.Origin.Y });
+        }
+        [Fact]
+        public void RightClickOffersTheEditAndMapEditMovesAVertex()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            DoubleClick(-8, 12);
+            GeometryElement line = (GeometryElement)layer.GeoElements[0];
+            Tool = new Selected();
+            Click(-8, 7);
+            Assert.Equal(new object[] { line }, Selection());
+            Rendered();
+            Mouse("OnMouseDown", -8, 7, MouseButtons.Right);
+            Mouse("OnMouseUp", -8, 7, MouseButtons.Right);
+            // 插件的菜单提供者绑定在图元类型上,每个应用程序一个;本应用程序的在最后
+            TALDANEX.Frame.ContextMenu.Menu.Items[TALDANEX.Frame.ContextMenu.Menu.Items.Count - 1].PerformClick();
+            MapEdit edit = Assert.IsType<MapEdit>(App.Map.MapToolCtrl.MapTool);
+            Rendered();
+            Drag(-8, 12, -4, 12);
+            edit.Refer();
+            Assert.Equal("PolylineGeometry 255: -8,2 -4,12", Drawn(layer));
         }
     }
 }

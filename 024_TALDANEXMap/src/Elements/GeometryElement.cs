@@ -127,12 +127,17 @@ namespace TALDANEX.Map.Elements
         }
 
         /// <summary>
-        /// 编辑本图元的节点编辑工具
+        /// 编辑本图元的节点编辑工具;交给它时图元进入编辑状态
         /// </summary>
         public object MapEdit
         {
             get { return m_MapEdit; }
-            set { m_MapEdit = value; }
+            set
+            {
+                m_MapEdit = value;
+                if (value != null)
+                    m_IsEdit = true;
+            }
         }
 
         public string SystemID
