@@ -38,7 +38,7 @@ namespace TALDANEX.Types
         public Style Style;
         public CustomProperties Attribute;
         public string Caption;
-        public bool IsSave;
+        public bool IsSave = true;
     }
 
     /// <summary>

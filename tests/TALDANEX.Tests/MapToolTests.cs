@@ -410,5 +410,15 @@ namespace TALDANEX.Tests
             edit.Refer();
             Assert.Equal("PolylineGeometry 255: -8,2 -4,12", Drawn(layer));
         }
+        [Fact]
+        public void DrawingLayerIsSavedLocallyAndLoadedBack()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-3, 2);
+            DoubleClick(3, 12);
+            m_Client.AppFunCtrl.ExecuteFunction("ExecuteAppID", layer.ID + ":0");
+            Assert.NotSame(layer, App.Map.DrawingLayer[0]);
+            Assert.Equal("PolylineGeometry 255: -3,2 3,12", Drawn((GraphLayer)App.Map.DrawingLayer[0]));
+        }
     }
 }
