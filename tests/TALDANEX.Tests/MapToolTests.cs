@@ -420,5 +420,74 @@ namespace TALDANEX.Tests
             Assert.NotSame(layer, App.Map.DrawingLayer[0]);
             Assert.Equal("PolylineGeometry 255: -3,2 3,12", Drawn((GraphLayer)App.Map.DrawingLayer[0]));
         }
+        // 绘制层上的一条线 (-8,2)-(-8,12),交给节点编辑工具(与右键菜单“编辑”的做法相同)
+        MapEdit EditLine(out GraphLayer layer)
+        {
+            layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            DoubleClick(-8, 12);
+            GeometryElement line = (GeometryElement)layer.GeoElements[0];
+            MapEdit edit = new MapEdit(App);
+            edit.AddPoints(line);
+            line.MapEdit = edit;
+            Tool = edit;
+            View.UseEdit();
+            Rendered();
+            return edit;
+        }
+
+        [Fact]
+        public void MapEditInsertsAndDeletesVerticesFromItsMenu()
+        {
+            GraphLayer layer;
+            MapEdit edit = EditLine(out layer);
+            Mouse("OnMouseMove", -8, 7, MouseButtons.None);
+            View.ContextMenuStrip.Items[0].PerformClick();
+            Rendered();
+            Mouse("OnMouseMove", -8, 12, MouseButtons.None);
+            View.ContextMenuStrip.Items[1].PerformClick();
+            edit.Refer();
+            Assert.Equal("PolylineGeometry 255: -8,2 -8,7", Drawn(layer));
+        }
+        static string Strip(object tool)
+        {
+            string ret = "";
+            foreach (PointF p in (PointF[])typeof(EditTool).GetField("LineStrip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool))
+                ret += " " + System.Math.Round(p.X) + "," + System.Math.Round(p.Y);
+            return ret.Trim();
+        }
+
+        [Fact]
+        public void GeometryMoveDragsTheWholeShape()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            DoubleClick(-8, 12);
+            TALDANEX.Map.MapTool.GeometryMove tool = new TALDANEX.Map.MapTool.GeometryMove(App);
+            Tool = tool;
+            // 可编辑的图元(如 SpatialDataBaseSave 新加的图元)
+            ((GeometryElement)layer.GeoElements[0]).IsEdit = true;
+            tool.AddPoints((GeometryElement)layer.GeoElements[0]);
+            tool.MoveGeometry();
+            Rendered();
+            Drag(-8, 2, -4, 4);
+            Assert.Equal("PolylineGeometry 255: -4,4 -4,14", Drawn(layer));
+        }
+
+        [Fact]
+        public void LineExtendDragsAnEndAlongTheLine()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            DoubleClick(-8, 12);
+            LineExtend tool = new LineExtend(App);
+            Tool = tool;
+            // 可编辑的图元(如 SpatialDataBaseSave 新加的图元)
+            ((GeometryElement)layer.GeoElements[0]).IsEdit = true;
+            tool.AddPoints((GeometryElement)layer.GeoElements[0]);
+            Rendered();
+            Drag(-8, 12, -6, 16);
+            Assert.Equal("-8,2 -8,16", Strip(tool));
+        }
     }
 }
