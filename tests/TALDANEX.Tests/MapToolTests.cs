@@ -41,8 +41,11 @@ namespace TALDANEX.Tests
             View.SetView(10, 5, 0, 40, 30, Angle.Zero);
         }
 
+        readonly string m_CurrentDirectory = Environment.CurrentDirectory;
+
         public void Dispose()
         {
+            Environment.CurrentDirectory = m_CurrentDirectory;
             m_Client.FindForm().Close();
         }
 
