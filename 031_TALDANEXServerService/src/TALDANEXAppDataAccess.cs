@@ -16,21 +16,18 @@ namespace TALDANEXDataAccess
             m_Connection = Connection;
         }
 
-        private DataTable SearchApp(string where, string UserName, object ParentID)
+        private DataTable SearchApp(string UserName, int ParentID)
         {
-            OracleCommand cmd = new OracleCommand("select SDPGWAPP.* from SDPGWAPP where " + where +
+            OracleCommand cmd = new OracleCommand("select SDPGWAPP.* from SDPGWAPP where SDPGWAPP.PARENTID = :PARENTID" +
                 " and SDPGWAPP.ID in (select RIGHT_PURVIEW.FUNCTIONID from sdpgwgroupuser, RIGHT_PURVIEW where sdpgwgroupuser.USERNAME = :USERNAME and sdpgwgroupuser.GROUPID = RIGHT_PURVIEW.GROUPID) order by SDPGWAPP.ID", m_Connection);
             OracleParameter user = new OracleParameter();
             user.ParameterName = "USERNAME";
             user.Value = UserName;
             cmd.Parameters.Add(user);
-            if (ParentID != null)
-            {
-                OracleParameter parent = new OracleParameter();
-                parent.ParameterName = "PARENTID";
-                parent.Value = ParentID;
-                cmd.Parameters.Add(parent);
-            }
+            OracleParameter parent = new OracleParameter();
+            parent.ParameterName = "PARENTID";
+            parent.Value = ParentID;
+            cmd.Parameters.Add(parent);
             DataTable dt = new DataTable();
             new OracleDataAdapter(cmd).Fill(dt);
             return dt;
@@ -41,7 +38,7 @@ namespace TALDANEXDataAccess
         /// </summary>
         public DataTable SearchRootNode(string UserName, int Flag)
         {
-            return SearchApp("SDPGWAPP.PARENTID = -1", UserName, null);
+            return SearchApp(UserName, -1);
         }
 
         /// <summary>
@@ -49,7 +46,7 @@ namespace TALDANEXDataAccess
         /// </summary>
         public DataTable SearchNode(int AppID, int Depth, string UserName, int Flag)
         {
-            return SearchApp("SDPGWAPP.PARENTID = :PARENTID", UserName, AppID);
+            return SearchApp(UserName, AppID);
         }
     }
 }
