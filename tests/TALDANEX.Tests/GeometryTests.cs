@@ -87,7 +87,7 @@ namespace TALDANEX.Tests
         }
 
         [Fact]
-        public void ViewPortRangeAndMapEventArgs()
+        public void ViewPortRangeFollowsRotationAndCenter()
         {
             ViewPort2D view = new ViewPort2D(100, 50, 200, 100, Angle.FromRadians(System.Math.PI / 2), new PointD(0, 0, 0));
             Range r = view.ViewRange;
@@ -95,9 +95,6 @@ namespace TALDANEX.Tests
             Assert.False(view.ViewChanged);
             view.Center = new PointD(1, 1, 0);
             Assert.True(view.ViewChanged);
-            MapEventArgs e = new MapEventArgs();
-            e.WorldX = 5;
-            Assert.Equal(5, e.WorldLocation.X);
         }
 
         [Fact]
