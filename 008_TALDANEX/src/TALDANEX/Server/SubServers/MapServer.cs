@@ -2610,7 +2610,7 @@ namespace TALDANEX.Server.SubServers
         /// <summary>
         /// 执行一条带参数的SQL语句，返回影响的行数
         /// </summary>
-        private int ExecuteSql(string SysID, string strSql, string[] ParamNames, object[] ParamValues)
+        internal int ExecuteSql(string SysID, string strSql, string[] ParamNames, object[] ParamValues)
         {
             OracleConnection oraConnection = new OracleConnection();
             oraConnection.ConnectionString = ServiceEnvironment.Environment.GetConnectionString(SysID);

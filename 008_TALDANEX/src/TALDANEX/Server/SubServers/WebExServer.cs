@@ -2045,28 +2045,6 @@ namespace TALDANEX.Server.SubServers
         }
 
         /// <summary>
-        /// 执行一条带参数的SQL语句，返回影响的行数
-        /// </summary>
-        private int ExecuteSql(string SystemID, string sql, string[] ParamNames, object[] ParamValues)
-        {
-            OracleConnection cnn = new OracleConnection(ServiceEnvironment.Environment.GetConnectionString(SystemID));
-            cnn.Open();
-            try
-            {
-                OracleCommand oraCmd = new OracleCommand(sql, cnn);
-                for (int i = 0; i < ParamNames.Length; i++)
-                {
-                    oraCmd.Parameters.Add(CreateOraParam(ParamNames[i], ParamValues[i]));
-                }
-                return oraCmd.ExecuteNonQuery();
-            }
-            finally
-            {
-                cnn.Close();
-            }
-        }
-
-        /// <summary>
         /// 保存功能项（功能查询及其图片、资料）到系统数据库
         /// </summary>
         public bool AddFunObjToSys(TALDANEX.Entities.GeoIssueEntity.FunQuery FunQuery, string SystemID, string TYMC, string WJBH, string GXDWMC, string CFLJ, byte[] CFDZ, string CFBM, string CFSJ, string YHM, string LRYY)
@@ -2074,10 +2052,10 @@ namespace TALDANEX.Server.SubServers
             FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_FunQuery];
             MemoryStream ms = new MemoryStream();
             FunQuery.SaveToStream(ms);
-            ExecuteSql(SystemID, "insert into " + FGeneralClass.TableName + " (CXID,CLASS_ID,FUNTITLE,OWNERID,DATA) values (:CXID,:CLASS_ID,:FUNTITLE,:OWNERID,:DATA)",
+            new MapServer().ExecuteSql(SystemID, "insert into " + FGeneralClass.TableName + " (CXID,CLASS_ID,FUNTITLE,OWNERID,DATA) values (:CXID,:CLASS_ID,:FUNTITLE,:OWNERID,:DATA)",
                 new string[] { "CXID", "CLASS_ID", "FUNTITLE", "OWNERID", "DATA" },
                 new object[] { FunQuery.ObjectID, FunQuery.ParamFeatureClassID, FunQuery.FunTitle, FunQuery.OwnerID, ms.ToArray() });
-            return ExecuteSql(SystemID, "insert into yygl_gn01 (CXID,TYMC,WJBH,GXDWMC,CFLJ,CFDZ,CFBM,CFSJ,YHM,LRYY) values (:CXID,:TYMC,:WJBH,:GXDWMC,:CFLJ,:CFDZ,:CFBM,:CFSJ,:YHM,:LRYY)",
+            return new MapServer().ExecuteSql(SystemID, "insert into yygl_gn01 (CXID,TYMC,WJBH,GXDWMC,CFLJ,CFDZ,CFBM,CFSJ,YHM,LRYY) values (:CXID,:TYMC,:WJBH,:GXDWMC,:CFLJ,:CFDZ,:CFBM,:CFSJ,:YHM,:LRYY)",
                 new string[] { "CXID", "TYMC", "WJBH", "GXDWMC", "CFLJ", "CFDZ", "CFBM", "CFSJ", "YHM", "LRYY" },
                 new object[] { FunQuery.ObjectID, TYMC, WJBH, GXDWMC, CFLJ, CFDZ, CFBM, CFSJ, YHM, LRYY }) > 0;
         }
@@ -2090,11 +2068,11 @@ namespace TALDANEX.Server.SubServers
             FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_FunQuery];
             MemoryStream ms = new MemoryStream();
             FunQuery.SaveToStream(ms);
-            if (ExecuteSql(SystemID, "update " + FGeneralClass.TableName + " set CLASS_ID = :CLASS_ID, FUNTITLE = :FUNTITLE, OWNERID = :OWNERID, DATA = :DATA where CXID = :CXID",
+            if (new MapServer().ExecuteSql(SystemID, "update " + FGeneralClass.TableName + " set CLASS_ID = :CLASS_ID, FUNTITLE = :FUNTITLE, OWNERID = :OWNERID, DATA = :DATA where CXID = :CXID",
                 new string[] { "CXID", "CLASS_ID", "FUNTITLE", "OWNERID", "DATA" },
                 new object[] { FunQuery.ObjectID, FunQuery.ParamFeatureClassID, FunQuery.FunTitle, FunQuery.OwnerID, ms.ToArray() }) == 0)
                 return false;
-            ExecuteSql(SystemID, "update yygl_gn01 set TYMC = :TYMC, WJBH = :WJBH, GXDWMC = :GXDWMC, CFLJ = :CFLJ, CFDZ = :CFDZ, CFBM = :CFBM, CFSJ = :CFSJ, YHM = :YHM, LRYY = :LRYY where CXID = :CXID",
+            new MapServer().ExecuteSql(SystemID, "update yygl_gn01 set TYMC = :TYMC, WJBH = :WJBH, GXDWMC = :GXDWMC, CFLJ = :CFLJ, CFDZ = :CFDZ, CFBM = :CFBM, CFSJ = :CFSJ, YHM = :YHM, LRYY = :LRYY where CXID = :CXID",
                 new string[] { "CXID", "TYMC", "WJBH", "GXDWMC", "CFLJ", "CFDZ", "CFBM", "CFSJ", "YHM", "LRYY" },
                 new object[] { FunQuery.ObjectID, TYMC, WJBH, GXDWMC, CFLJ, CFDZ, CFBM, CFSJ, YHM, LRYY });
             return true;
@@ -2106,11 +2084,11 @@ namespace TALDANEX.Server.SubServers
         public bool DelectFunObjAtSys(string SystemID, string FunQueryID, string FeatureClassID, bool IsDeletePicAndSoc, string TYMC)
         {
             FGeneralClass = (GeneralClass)GetMetaClassesBySysID(SystemID)[SMCN_FunQuery];
-            int count = ExecuteSql(SystemID, "Delete from " + FGeneralClass.TableName + " where CXID = :CXID and CLASS_ID = :CLASS_ID",
+            int count = new MapServer().ExecuteSql(SystemID, "Delete from " + FGeneralClass.TableName + " where CXID = :CXID and CLASS_ID = :CLASS_ID",
                 new string[] { "CXID", "CLASS_ID" }, new object[] { FunQueryID, FeatureClassID });
             if (IsDeletePicAndSoc)
             {
-                ExecuteSql(SystemID, "Delete from yygl_gn01 where CXID = :CXID and TYMC = :TYMC", new string[] { "CXID", "TYMC" }, new object[] { FunQueryID, TYMC });
+                new MapServer().ExecuteSql(SystemID, "Delete from yygl_gn01 where CXID = :CXID and TYMC = :TYMC", new string[] { "CXID", "TYMC" }, new object[] { FunQueryID, TYMC });
             }
             return count > 0;
         }
