@@ -113,7 +113,7 @@ namespace TALDANEX.Tests
             // 每个ID只插入一行
             string key = "", conn = "";
             agent.AddTab(new object[,] { { "ROAD", new string[] { "7", "8" } } }, ref key, ref conn, Sys);
-            Assert.Equal(2, agent.ExcuteSQL("select * from NETWORKTEMP where KEY='" + key + "'", Sys).Rows.Count);
+            Assert.Equal(2, Array.FindAll(agent.ExcuteSQL("select KEY from NETWORKTEMP", Sys).Select(), r => (string)r[0] == key).Length);
         }
 
         [Fact]
