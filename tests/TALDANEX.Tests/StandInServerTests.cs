@@ -1,8 +1,14 @@
+using System;
+using System.Data;
+using TALDANEX.Data.Spatial;
 using TALDANEX.Entities.ConditionEntity;
+using TALDANEX.Entities.DataModel;
 using TALDANEX.Entities.FeatureEntity;
 using TALDANEX.Entities.GeoIssueEntity;
 using TALDANEX.Entities.Geometries;
+using TALDANEX.Entities.RasterizeEntity;
 using TALDANEX.Server.Agent;
+using TALDANEX.Types;
 using Xunit;
 
 namespace TALDANEX.Tests
@@ -24,6 +30,63 @@ namespace TALDANEX.Tests
         }
 
         [Fact]
+        public void CoordSystemsStoredAndRead()
+        {
+            ServerCallAgent agent = ServerTests.Agent();
+            CoordSystem.CoordSystem cs = new CoordSystem.CoordSystem();
+            cs.Name = "地方坐标";
+            CoordSystem.CoordSystem created = agent.CreateCoordSystem(cs.Data);
+            Assert.Equal("地方坐标", new CoordSystem.CoordSystem { Data = agent.QueryCoordSysData(created.ID) }.Name);
+            Assert.Contains(agent.ReadAllCoordSystem(), c => c.ID == created.ID);
+            Assert.True(agent.RemoveCoordSystem(created.ID));
+            Assert.False(agent.UpdateCoordSystem(created));
+        }
+
+        [Fact]
+        public void StorageSpacesAndGlobalRanges()
+        {
+            ServerCallAgent agent = ServerTests.Agent();
+            DGStorageSpace space = agent.CreateStorageSpace("影像库");
+            space.Name = "影像库二";
+            Assert.True(agent.UpdateStorageSpace(space));
+            Assert.Contains(agent.ReadAllStorageSpace(), s => s.Name == "影像库二");
+            Assert.True(agent.RemoveStorageSpace(space.ID));
+            DOMModel model = new DOMModel();
+            model.GlobalRangeID = "GR1";
+            model.ModelRange = new Range();
+            model.ModelRange.XHigh = 10;
+            agent.DOMCreatModel(model);
+            Assert.Equal(10, Array.Find(agent.GetGlobalRange(), r => r.ID == "GR1").Range.XHigh);
+        }
+
+        [Fact]
+        public void DOMAndDEMModelsAndCells()
+        {
+            ServerCallAgent agent = ServerTests.Agent();
+            DOMModel root = new DOMModel();
+            string rootID = agent.DOMCreatModel(root);
+            DOMModel child = new DOMModel();
+            child.OwnerID = rootID;
+            string childID = agent.DOMCreatModel(child);
+            Assert.False(agent.DOMIsLeafNode(rootID));
+            Assert.True(agent.DOMUpdateModel(agent.DOMGetModelInfo(rootID)));
+            Assert.Equal(childID, agent.DOMQueryModelByOwnerID(rootID)[0].ID);
+            agent.DOMUpdateCell(childID, new byte[] { 7 }, 1, 0, 1, 256, 256, 0, 0);
+            agent.DOMUpdateCell(childID, new byte[] { 8 }, 1, 5, 5, 256, 256, 0, 0);
+            Assert.Equal(2, agent.DOMCount(childID));
+            Assert.Equal(new byte[] { 7 }, agent.DOMQueryCellByRange(childID, 1, 0, 0, 1, 1)[0].Data);
+            Assert.True(agent.DOMDeleteModel(childID));
+            Assert.Equal(0, agent.DOMCount(childID));
+
+            string demID = agent.DEMCreatModel(new DEMModel());
+            DEMCell cell = new DEMCell();
+            cell.Level = 2;
+            cell.Data = new byte[] { 1, 2 };
+            agent.DEMUpdateCells(demID, new DEMCell[] { cell });
+            Assert.Equal(new byte[] { 1, 2 }, agent.DEMGetCellData(2, 0, 0, demID));
+        }
+
+        [Fact]
         public void FeaturesAddedSearchedRemoved()
         {
             ServerCallAgent agent = ServerTests.Agent();
@@ -42,6 +105,75 @@ namespace TALDANEX.Tests
             Assert.Equal(1, agent.GetFeaturesByViewRange("S2", "WELL", "", 0, 0, 10, 10).Count);
             agent.RemoveFeature("WELL", "W1", "S2");
             Assert.Equal(0, agent.SearchFeaturByCondition("WELL", condition, "S2", csID).Count);
+        }
+
+        [Fact]
+        public void NetworkDataUsersAndTempTables()
+        {
+            ServerCallAgent agent = ServerTests.Agent();
+            Assert.True(agent.InitializeDatabase());
+            Assert.True(agent.InsertIntoUsermanage(new string[,] { { "MZ", "pw", "一厂", "一矿", "一队", "", "" } }));
+            Assert.Equal("pw", agent.GetQueryUser("MZ")[1]);
+            Assert.NotEqual("", agent.Connect("MZ", "pw", "", "127.0.0.1", Sys));
+            Assert.Equal("", agent.Connect("MZ", "wrong", "", "127.0.0.1", Sys));
+            Assert.False(agent.UpdateUsermanage(new string[,] { { "NOBODY", "", "", "", "", "", "" } }));
+            Assert.Equal("一矿", agent.QuerySecondInfo()[0, 1]);
+            Feature well = NewFeature("井", "J1", 3, 4);
+            well.SetAttrByName("DEPTH", 1200);
+            Features wells = new Features();
+            wells.Append(well);
+            Assert.True(agent.AddFeatures(wells, "井", Sys));
+            agent.CreateTempTable("井", "油系统", "MZ");
+            Features temp = agent.GetQueryTempTable("MZ_油系统_井");
+            Assert.Equal("MZ_油系统_井", temp[0].GetAttrByName("表名"));
+            Assert.Equal("DEPTH", agent.QueryTemTableFields("MZ_油系统_井")[0, 0]);
+            Assert.Equal(agent.QueryCoordSystemByFeatureClassName("井", Sys), agent.QueryTemDBGeometryPropertiesCoordSystem("MZ_油系统_井"));
+            Assert.True(agent.DeleteTempTables("MZ", "油系统", "井"));
+            Assert.Equal(0, agent.GetQueryTempTable("MZ_油系统_井").Count);
+        }
+
+        [Fact]
+        public void MetaData()
+        {
+            ServerCallAgent agent = ServerTests.Agent();
+            Assert.NotNull(agent.GetMetaClassesBySysID(Sys)["ROAD"]);
+            Assert.Equal("ROAD", agent.GetMetaClassNameByTablename("road", Sys));
+        }
+
+        [Fact]
+        public void RasterizeTasksAndLogs()
+        {
+            ServerCallAgent agent = ServerTests.Agent();
+            DOMModel model = new DOMModel();
+            model.ID = "M_RASTER";
+            agent.CreateRasterizeTask(null, model, new Range(), Sys);
+            RasterizeTask task = Array.Find(agent.QueryRasterizeAllTasks(), t => t.ModelID == "M_RASTER");
+            agent.StartUpRasterizeTask(task.TaskID);
+            agent.UpdateRasterizeTaskPara(task.TaskID, 3, 1, 2, 0.5, DateTime.Now, "1s", "2s");
+            task = agent.QueryRasterizeTask(task.TaskID);
+            Assert.Equal(TaskState.Run, task.taskState);
+            Assert.Equal(0.5, task.Progress);
+            RasterizeLog log = new RasterizeLog();
+            log.ModelID = "M_RASTER";
+            log.Time = DateTime.Now;
+            agent.CreateRasterizeLog(log);
+            Assert.Single(agent.QueryRasterizeLog(DateTime.Now.AddDays(-1).ToString(), "M_RASTER", 5));
+            agent.ClearRasterizeLog("M_RASTER");
+            Assert.Empty(agent.QueryRasterizeLog("", "M_RASTER", 5));
+        }
+
+        [Fact]
+        public void SpatialAnalysisOnExtents()
+        {
+            ServerCallAgent agent = ServerTests.Agent();
+            PointGeometry point = new PointGeometry();
+            point.Vectors = new double[,] { { 10, 10, 0 } };
+            Geometry buffer = agent.BufferAnalysis(point, (BufferOptionEnum)0, (BufferTypeEnum)0, 5);
+            Assert.Equal(new double[,] { { 5, 5, 0 }, { 15, 5, 0 }, { 15, 15, 0 }, { 5, 15, 0 } }, ((PolygonGeometry)buffer).Vectors);
+            PointGeometry other = new PointGeometry();
+            other.Vectors = new double[,] { { 12, 12, 0 } };
+            Geometry overlap = agent.SpatialCalculate(buffer, agent.BufferAnalysis(other, 0, 0, 5), (SpatialOperatorEnum2)0);
+            Assert.Equal(7, ((PolygonGeometry)overlap).Vectors[0, 0]);
         }
 
         [Fact]
