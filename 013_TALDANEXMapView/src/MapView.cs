@@ -1990,7 +1990,7 @@ namespace TALDANEX.Map.View
         {
             // Render thread loop. It resizes the screen buffer, redraws dirty layers into
             // m_ImageCache, composes groups and temporary objects, pushes the result to the
-            // screen, and then suspends itself until a Change*ThreadState call resumes it.
+            // screen, and then waits until a Change*ThreadState call wakes it.
             try
             {
                 while (m_Starting)
@@ -2157,10 +2157,11 @@ namespace TALDANEX.Map.View
                         if (IsRenderStart && !m_IsRender && !m_IsDynamicRender)
                         {
                             m_Renderable.RenderList.Clear();
-                            // The render thread suspends itself here. A SetView or a Renderable
-                            // state change must call ChangeRenderThreadState to resume it, or the
-                            // display stops updating.
-                            m_RenderThread.Suspend();
+                            // The render thread waits here. A SetView or a Renderable state change
+                            // must call ChangeRenderThreadState to wake it, or the display stops
+                            // updating. The event stays set when the request comes after the flags
+                            // were read above, so that request is not lost.
+                            m_RenderEvent.WaitOne();
                         }
 
                         m_Renderable.IsRender = false;
@@ -2306,6 +2307,8 @@ namespace TALDANEX.Map.View
         //线程同步
         private System.Threading.Thread m_RenderThread;
         private System.Threading.Thread m_UpdateThread;
+        //绘制请求:Change*ThreadState 置位,空闲的绘制线程等待它
+        private System.Threading.AutoResetEvent m_RenderEvent = new System.Threading.AutoResetEvent(false);
         private bool m_EnableUpdate = true;
 
         private string m_ViewID;
@@ -2870,9 +2873,10 @@ namespace TALDANEX.Map.View
         {
             try
             {
-                // The flag is set before the resume check, so a thread that is not yet suspended
-                // still sees it on its next pass.
+                // The flag is set before the event, so the woken thread sees it. The resume is for
+                // a thread that OnViewSizeChanged suspended.
                 m_IsRender = true;
+                m_RenderEvent.Set();
                 if (m_RenderThread != null && m_RenderThread.ThreadState == (ThreadState.Background | ThreadState.Suspended))
                     m_RenderThread.Resume();
             }
@@ -2886,6 +2890,7 @@ namespace TALDANEX.Map.View
             try
             {
                 m_IsDynamicRender = true;
+                m_RenderEvent.Set();
                 // This sets the dynamic flag instead of m_IsRender. It reaches RenderAllLayer the
                 // same way, but the caller marks it as a dynamic change.
                 if (m_RenderThread.ThreadState == (ThreadState.Background | ThreadState.Suspended))
