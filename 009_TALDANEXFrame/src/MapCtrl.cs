@@ -1,10 +1,10 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using TALDANEX.Types;
 using TALDANEX.Map.View;
 using TALDANEX.Map.Elements;
+using TALDANEX.Map.Layers;
 
 namespace TALDANEX.Frame
 {
@@ -19,15 +19,22 @@ namespace TALDANEX.Frame
         private ClientEvents m_ClientEvents;
         private SelectedObjects m_SelectedObjects = new SelectedObjects();
         private HighlightObjects m_HighlightObjects = new HighlightObjects();
-        private ArrayList m_AllOpenMap = new ArrayList();
-        private ArrayList m_RasterMap = new ArrayList();
-        private ArrayList m_DrawingLayer = new ArrayList();
+        /// <summary>
+        /// 视图中的地图图层:由下到上是影像数据、打开的地图和绘制层
+        /// </summary>
+        private RenderableObjectList m_MapObjects = new RenderableObjectList("地图窗口");
+        private RenderableObjectList m_AllOpenMap = new RenderableObjectList("地图");
+        private RenderableObjectList m_RasterMap = new RenderableObjectList("影像数据");
+        private RenderableObjectList m_DrawingLayer = new RenderableObjectList("绘制层");
 
         public MapCtrl(Application application)
         {
             m_Application = application;
             m_MapToolCtrl = new MapToolCtrl(this);
             m_ClientEvents = new ClientEvents(this);
+            m_MapObjects.Add(m_RasterMap);
+            m_MapObjects.Add(m_AllOpenMap);
+            m_MapObjects.Add(m_DrawingLayer);
         }
 
         public Application Application
@@ -47,6 +54,7 @@ namespace TALDANEX.Frame
                 {
                     m_MapToolCtrl.Detach(m_ActivedMapview);
                     m_ClientEvents.Detach(m_ActivedMapview);
+                    m_ActivedMapview.RemoveObject(m_MapObjects);
                     m_ActivedMapview.TemList.Remove(m_SelectedObjects);
                     m_ActivedMapview.TemList.Remove(m_HighlightObjects);
                 }
@@ -54,6 +62,7 @@ namespace TALDANEX.Frame
                 if (value == null)
                     return;
                 value.Application = m_Application;
+                value.AddObject(m_MapObjects);
                 value.TemList.Add(m_SelectedObjects);
                 value.TemList.Add(m_HighlightObjects);
                 m_MapToolCtrl.Attach(value);
@@ -84,7 +93,7 @@ namespace TALDANEX.Frame
         /// <summary>
         /// 打开的矢量地图
         /// </summary>
-        public ArrayList AllOpenMap
+        public RenderableObjectList AllOpenMap
         {
             get { return m_AllOpenMap; }
         }
@@ -92,7 +101,7 @@ namespace TALDANEX.Frame
         /// <summary>
         /// 打开的影像地图
         /// </summary>
-        public ArrayList RasterMap
+        public RenderableObjectList RasterMap
         {
             get { return m_RasterMap; }
         }
@@ -100,17 +109,17 @@ namespace TALDANEX.Frame
         /// <summary>
         /// 标绘图层
         /// </summary>
-        public ArrayList DrawingLayer
+        public RenderableObjectList DrawingLayer
         {
             get { return m_DrawingLayer; }
         }
 
         /// <summary>
-        /// 当前视图中的图层
+        /// 视图中的地图图层,其中有影像数据、打开的地图和绘制层三个图层列表
         /// </summary>
-        public ArrayList MapObjects
+        public List<object> MapObjects
         {
-            get { return m_ActivedMapview == null ? new ArrayList() : m_ActivedMapview.objects; }
+            get { return m_MapObjects.ObjectList; }
         }
 
         public IAppFunctionCtrl AppFunCtrl
@@ -126,21 +135,13 @@ namespace TALDANEX.Frame
     {
         private MapCtrl m_Map;
         private object m_MapTool;
+        private object m_Tool;
         private IElementCtrl m_ElementCtrl;
         private IStyleProvider m_StyleProvider;
 
         public MapToolCtrl(MapCtrl map)
         {
             m_Map = map;
-        }
-
-        /// <summary>
-        /// 绘制工具把所画的图形交给它保存
-        /// </summary>
-        public IElementCtrl ElementCtrl
-        {
-            get { return m_ElementCtrl; }
-            set { m_ElementCtrl = value; }
         }
 
         /// <summary>
@@ -153,7 +154,7 @@ namespace TALDANEX.Frame
         }
 
         /// <summary>
-        /// 当前地图工具:工具对象,或工具的类名
+        /// 当前地图工具:工具对象,或工具的类名(读出的仍是类名,由类名建立的工具接收事件)
         /// </summary>
         public object MapTool
         {
@@ -167,13 +168,14 @@ namespace TALDANEX.Frame
                 if (view != null)
                     Detach(view);
                 // 换下的工具失去活动并回收资源
-                if (m_MapTool != null && m_MapTool != tool)
+                if (m_Tool != null && m_Tool != tool)
                 {
-                    SetActive(m_MapTool, false);
-                    if (m_MapTool is IDisposable)
-                        ((IDisposable)m_MapTool).Dispose();
+                    SetActive(m_Tool, false);
+                    if (m_Tool is IDisposable)
+                        ((IDisposable)m_Tool).Dispose();
                 }
-                m_MapTool = tool;
+                m_MapTool = value;
+                m_Tool = tool;
                 if (tool == null)
                     return;
                 // 工具的 Initialize(object) 取得应用程序
@@ -191,6 +193,15 @@ namespace TALDANEX.Frame
             PropertyInfo property = tool.GetType().GetProperty("Active", typeof(bool));
             if (property != null && property.CanWrite)
                 property.SetValue(tool, active, null);
+        }
+
+        /// <summary>
+        /// 图元控制:标绘工具把画好的图元交给它保存
+        /// </summary>
+        public IElementCtrl ElementCtrl
+        {
+            get { return m_ElementCtrl; }
+            set { m_ElementCtrl = value; }
         }
 
         /// <summary>
@@ -218,11 +229,11 @@ namespace TALDANEX.Frame
 
         internal void Attach(MapView view)
         {
-            if (m_MapTool == null)
+            if (m_Tool == null)
                 return;
-            view.AddEvent(m_MapTool);
-            if (m_MapTool is BaseExtension && ((BaseExtension)m_MapTool).GetExtension(typeof(TALDANEX.Map.Rendering.IRenderable2D)) != null)
-                view.TemList.Add(m_MapTool);
+            view.AddEvent(m_Tool);
+            if (m_Tool is BaseExtension && ((BaseExtension)m_Tool).GetExtension(typeof(TALDANEX.Map.Rendering.IRenderable2D)) != null)
+                view.TemList.Add(m_Tool);
             // 客户事件排在工具之后,工具先处理鼠标事件
             m_Map.ClientEvents.Detach(view);
             m_Map.ClientEvents.Attach(view);
@@ -231,10 +242,10 @@ namespace TALDANEX.Frame
 
         internal void Detach(MapView view)
         {
-            if (m_MapTool == null)
+            if (m_Tool == null)
                 return;
-            view.RemoveEvent(m_MapTool);
-            view.TemList.Remove(m_MapTool);
+            view.RemoveEvent(m_Tool);
+            view.TemList.Remove(m_Tool);
         }
     }
 

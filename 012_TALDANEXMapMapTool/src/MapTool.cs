@@ -1092,11 +1092,8 @@ namespace TALDANEX.Map.MapTool
                     m_GraphLayer.Path = Path.Combine(path, "绘制层");
                 }
             }
-            // 绘制层交给地图:标绘工具从 DrawingLayer 取得它,视图中的“绘制层”列表绘制它
-            m_TALDANEXApplication.Map.DrawingLayer.Insert(0, m_GraphLayer);
-            RenderableObjectList list = new RenderableObjectList("绘制层");
-            list.ObjectList.Add(m_GraphLayer);
-            m_TALDANEXApplication.Map.ActivedMapview.AddObject(list);
+            // 绘制层交给地图的“绘制层”列表:标绘工具从那里取得它,视图绘制它
+            m_TALDANEXApplication.Map.DrawingLayer.ObjectList.Insert(0, m_GraphLayer);
         }
 
         /// <summary>

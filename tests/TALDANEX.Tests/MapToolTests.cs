@@ -285,7 +285,7 @@ namespace TALDANEX.Tests
         public void PlotPolylineByNameKeepsTheLineOnTheDrawingLayer()
         {
             GraphLayer layer = Drawing("1", "stLinearStyle");
-            Assert.IsType<PlotPolyline>(App.Map.MapToolCtrl.MapTool);
+            Assert.Equal("PlotPolyline", App.Map.MapToolCtrl.MapTool);
             Click(-3, 2);
             Click(3, 12);
             DoubleClick(25, 12);

@@ -127,6 +127,7 @@ namespace TALDANEX.Tests
             Features temp = agent.GetQueryTempTable("MZ_油系统_井");
             Assert.Equal("MZ_油系统_井", temp[0].GetAttrByName("表名"));
             Assert.Equal("DEPTH", agent.QueryTemTableFields("MZ_油系统_井")[0, 0]);
+            Assert.Equal(agent.QueryCoordSystemByFeatureClassName("井", Sys), agent.QueryTemDBGeometryPropertiesCoordSystem("MZ_油系统_井"));
             Assert.True(agent.DeleteTempTables("MZ", "油系统", "井"));
             Assert.Equal(0, agent.GetQueryTempTable("MZ_油系统_井").Count);
         }
@@ -184,8 +185,8 @@ namespace TALDANEX.Tests
             road.ObjectID = "R1";
             Assert.Contains("<NAME>中山路</NAME>", agent.GetFeatureInfo(road, Sys));
             Assert.Equal("OBJECTID：R1\nNAME：中山路", agent.GetFeatureInfoTooltip(road, Sys));
-            Assert.Equal("中山路", agent.ExecuteDSKey("DS_ROADS", Sys).Rows[0]["NAME"]);
-            Assert.Equal("中山路", agent.OpenDSKeyParam("DS_ROAD", road, Sys).Rows[0]["NAME"]);
+            Assert.Equal("中山路", agent.ExecuteDSKey("1", Sys).Rows[0]["NAME"]);
+            Assert.Equal("中山路", agent.OpenDSKeyParam("2", road, Sys).Rows[0]["NAME"]);
             FunQuery funQuery = new FunQuery();
             funQuery.ObjectID = "Q_URL";
             funQuery.FunTitle = "链接";

@@ -6,7 +6,7 @@ using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
 namespace TALDANEX.Map.Layers
 {
     /// <summary>
-    /// 视图中的一组图层,如标绘的“绘制层”:依次绘制各图层,并在各图层中查找图元
+    /// 有名称的图层列表:按次序绘制其中的图层,并在其中定位
     /// </summary>
     public class RenderableObjectList : BaseExtension, IRenderable2D, ILocate2D
     {
@@ -26,14 +26,29 @@ namespace TALDANEX.Map.Layers
             get { return m_Name; }
         }
 
+        public List<object> ObjectList
+        {
+            get { return m_ObjectList; }
+        }
+
         public int Count
         {
             get { return m_ObjectList.Count; }
         }
 
-        public List<object> ObjectList
+        public object this[int index]
         {
-            get { return m_ObjectList; }
+            get { return m_ObjectList[index]; }
+        }
+
+        public void Add(object obj)
+        {
+            m_ObjectList.Add(obj);
+        }
+
+        public void Remove(object obj)
+        {
+            m_ObjectList.Remove(obj);
         }
 
         public RenderStyle RenderStyle
@@ -61,13 +76,19 @@ namespace TALDANEX.Map.Layers
 
         public void Update(DrawArgs2D drawArgs)
         {
+            foreach (object obj in m_ObjectList.ToArray())
+            {
+                IRenderable2D renderable = Extension(obj, typeof(IRenderable2D)) as IRenderable2D;
+                if (renderable != null)
+                    renderable.Update(drawArgs);
+            }
         }
 
         public void Render(DrawArgs2D drawArgs)
         {
             foreach (object obj in m_ObjectList.ToArray())
             {
-                IRenderable2D renderable = obj is BaseExtension ? ((BaseExtension)obj).GetExtension(typeof(IRenderable2D)) as IRenderable2D : null;
+                IRenderable2D renderable = Extension(obj, typeof(IRenderable2D)) as IRenderable2D;
                 if (renderable != null)
                     renderable.Render(drawArgs);
             }
@@ -78,11 +99,17 @@ namespace TALDANEX.Map.Layers
             List<LocateInfo> ret = new List<LocateInfo>();
             foreach (object obj in m_ObjectList.ToArray())
             {
-                ILocate2D locate = obj is BaseExtension ? ((BaseExtension)obj).GetExtension(typeof(ILocate2D)) as ILocate2D : null;
+                ILocate2D locate = Extension(obj, typeof(ILocate2D)) as ILocate2D;
                 if (locate != null && locate.Locateable)
                     ret.AddRange(locate.Locate(drawArgs, locateArgs));
             }
             return ret;
+        }
+
+        private static object Extension(object obj, System.Type type)
+        {
+            BaseExtension extension = obj as BaseExtension;
+            return extension == null ? null : extension.GetExtension(type);
         }
     }
 }
