@@ -33,7 +33,7 @@ namespace TALDANEX.Tests
             // 服务器与 ServerTests 共用一个(本进程中,127.0.0.1)
             App.Connection = ((TALDANEX.Server.Agent.ServerCallAgent)typeof(ServerTests).GetMethod("Agent", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null)).Connection;
             App.Connection.SystemID = "1";
-            foreach (string[] s in new string[][] { new[] { @"General\LocateTolerance", "3" }, new[] { @"General\DataJingdu", "2" }, new[] { @"Catch\AffirmRefer", "false" } })
+            foreach (string[] s in new string[][] { new[] { @"General\LocateTolerance", "3" }, new[] { @"General\DataJingdu", "2" }, new[] { @"Catch\AffirmRefer", "false" }, new[] { @"Catch\DingSelect", "true" }, new[] { @"Catch\ZhongSelect", "true" }, new[] { @"Catch\JiaoSelect", "true" }, new[] { @"Catch\YuanSelect", "true" } })
                 App.Environment.Setting[s[0]].Value = s[1];
             m_Layer.GeometryElements.Add(Square(0));
             m_Layer.GeometryElements.Add(Square(10));
@@ -41,8 +41,11 @@ namespace TALDANEX.Tests
             View.SetView(10, 5, 0, 40, 30, Angle.Zero);
         }
 
+        readonly string m_CurrentDirectory = Environment.CurrentDirectory;
+
         public void Dispose()
         {
+            Environment.CurrentDirectory = m_CurrentDirectory;
             m_Client.FindForm().Close();
         }
 
@@ -84,13 +87,15 @@ namespace TALDANEX.Tests
             Mouse("OnMouseClick", x, y, button);
         }
 
+        // 窗口位置在拖动前算好,拖动中视图可能已经移动
         void Drag(double x1, double y1, double x2, double y2, MouseButtons button = MouseButtons.Left)
         {
-            Mouse("OnMouseMove", x1, y1, MouseButtons.None);
-            Mouse("OnMouseDown", x1, y1, button);
-            Mouse("OnMouseMove", (x1 + x2) / 2, (y1 + y2) / 2, button);
-            Mouse("OnMouseMove", x2, y2, button);
-            Mouse("OnMouseUp", x2, y2, button);
+            System.Drawing.Point p1 = At(x1, y1), p2 = At((x1 + x2) / 2, (y1 + y2) / 2), p3 = At(x2, y2);
+            Send("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p1.X, p1.Y, 0));
+            Send("OnMouseDown", new MouseEventArgs(button, 1, p1.X, p1.Y, 0));
+            Send("OnMouseMove", new MouseEventArgs(button, 0, p2.X, p2.Y, 0));
+            Send("OnMouseMove", new MouseEventArgs(button, 0, p3.X, p3.Y, 0));
+            Send("OnMouseUp", new MouseEventArgs(button, 1, p3.X, p3.Y, 0));
         }
 
         void DoubleClick(double x, double y)
@@ -114,6 +119,28 @@ namespace TALDANEX.Tests
             return ret;
         }
 
+        // 视图在自己的线程上绘制;等它画过几帧
+        static void Rendered()
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(25);
+            }
+        }
+
+        static void Near(double tolerance, double[] expected, double[] actual)
+        {
+            for (int i = 0; i < expected.Length; i++)
+                Assert.True(System.Math.Abs(expected[i] - actual[i]) <= tolerance, i + ": " + expected[i] + " != " + actual[i]);
+        }
+
+        // 工具的私有字段,如它打开的窗口
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
         [Fact]
         public void SelectedPicksByClickAddsWithCtrlAndSelectsByBox()
         {
@@ -126,8 +153,344 @@ namespace TALDANEX.Tests
             Assert.Equal(new object[] { m_Layer.GeometryElements[0], m_Layer.GeometryElements[1] }, Selection());
             Click(-10, -10);
             Assert.Empty(Selection());
-            Drag(-2, -2, 22, 12);
+            Drag(12, 2, 22, 12);
+            Assert.Equal(new object[] { m_Layer.GeometryElements[1] }, Selection());
+        }
+        [Fact]
+        public void LineSelectedPicksTheElementsTheLineCrosses()
+        {
+            Tool = new TALDANEX.Map.MapTool.LineSelected();
+            Click(5, 12);
+            Click(5, 5);
+            Assert.Equal(new object[] { m_Layer.GeometryElements[0] }, Selection());
+            Click(2, -2);
+            Click(18, 8);
             Assert.Equal(2, Selection().Length);
+        }
+
+        [Fact]
+        public void ZoomInByClickHalvesTheViewAndByBoxFitsTheBox()
+        {
+            Tool = new ZoomInMap(App);
+            Click(6, 4);
+            Near(0.05, new double[] { 6, 4, 15 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
+            Drag(0, 0, 4, 4);
+            Near(0.2, new double[] { 2, 2, 4 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
+        }
+
+        [Fact]
+        public void ZoomOutByClickDoublesTheViewAndAVerticalDragZoomsOnce()
+        {
+            Tool = new ZoomOutMap(App);
+            Click(6, 4);
+            Near(0.05, new double[] { 6, 4, 60 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
+            Tool = new DigitalCity_ZoomOutMap(App);
+            Drag(6, 0, 6, 20);
+            Assert.Equal(120, View.WorldHeight, 3);
+        }
+
+        [Fact]
+        public void MoveDragsTheMapWithTheCursor()
+        {
+            Tool = new TALDANEX.Map.MapTool.Move();
+            Drag(5, 5, 15, 0);
+            Near(0.2, new double[] { 0, 10 }, new[] { View.CenterX, View.CenterY });
+        }
+
+        [Fact]
+        public void CircumvolveRotatesByDragAndByTheDialogsDegrees()
+        {
+            Circumvolve tool = new Circumvolve(App);
+            Tool = tool;
+            Drag(20, 5, 10, 15);
+            CircumvolveForm form = Field<CircumvolveForm>(tool, "circumvolveForm");
+            Assert.Equal(View.Angle.Degrees, double.Parse(Field<TextBox>(form, "textBox1").Text), 3);
+            Assert.NotEqual(0, View.Angle.Radians);
+            Field<TextBox>(form, "textBox1").Text = "90";
+            Field<Button>(form, "button1").PerformClick();
+            Assert.Equal(System.Math.PI / 2, View.Angle.Radians, 6);
+        }
+
+        [Fact]
+        public void MeasureLengthAddsTheSegmentsUpToTheCursor()
+        {
+            TALDANEX.Map.MapTool.MeasureLength tool = new TALDANEX.Map.MapTool.MeasureLength(App);
+            Tool = tool;
+            Click(0, 0);
+            Click(10, 0);
+            Mouse("OnMouseMove", 10, 10, MouseButtons.None);
+            Assert.Equal("20.00", Field<TextBox>(tool, "tmpTextBox").Text);
+            Assert.Equal("10.00", Field<TextBox>(tool, "DisTextBox").Text);
+        }
+
+        [Fact]
+        public void MeasureAreaKeepsTheAreaAfterTheClosingDoubleClick()
+        {
+            MeasureArea tool = new MeasureArea(App);
+            Tool = tool;
+            Click(0, 0);
+            Click(20, 0);
+            Mouse("OnMouseMove", 20, 10, MouseButtons.None);
+            Rendered();
+            DoubleClick(20, 10);
+            Rendered();
+            Mouse("OnMouseMove", 30, 30, MouseButtons.None);
+            Assert.Equal("100.00平方米", Field<AreaFrom>(tool, "form").GetAreaText);
+        }
+        [Fact]
+        public void DigitalCityToolsZoomPanAndPickADistrictLabel()
+        {
+            GeometryElement label = new GeometryElement { Geometry = new TextGeometry { TextLabel = "克拉玛依区", Origin = new TALDANEX.Entities.Geometries.Point(-3, 8, 0) } };
+            m_Layer.GeometryElements.Add(label);
+            Tool = new DigitalCity_ZoomInMap(App);
+            Click(6, 4);
+            Near(0.05, new double[] { 6, 4, 15 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
+            Assert.IsType<DigitalCity_Selected>(App.Map.MapToolCtrl.MapTool);
+            Tool = new DigitalCity_move();
+            Drag(6, 4, 7, 5);
+            Near(0.1, new double[] { 5, 3 }, new[] { View.CenterX, View.CenterY });
+            Tool = new DigitalCity_Selected();
+            Click(-3, 8);
+            Assert.Equal(new object[] { label }, Selection());
+            Near(1, new double[] { 492385.3, 5004319.5 }, new[] { View.CenterX, View.CenterY });
+        }
+        static bool m_PluginLoaded;
+
+        // 宿主的做法:载入绘制层(功能 ExecuteAppID),再按样式 XML 的 Function 设置绘制工具(功能 ExecuteMapTool)
+        GraphLayer Drawing(string function, string style)
+        {
+            if (!m_PluginLoaded)
+                new TALDANEX.Plugin.MapEdit.MapEditAttrLoader().AssemblyLoaded();
+            m_PluginLoaded = true;
+            App.LoadPlugins();
+            App.UI.Controls["MapSheet"] = new TALDANEX.Controls.Mapsheet();
+            // 绘制层的缓存目录(程序写死的 Windows 路径)在当前目录下
+            Environment.CurrentDirectory = System.IO.Path.GetTempPath();
+            m_Client.AppFunCtrl.ExecuteFunction("ExecuteAppID", Guid.NewGuid() + ":0");
+            m_Client.AppFunCtrl.ExecuteFunction("ExecuteMapTool", "<Root><Function>" + function + "</Function><Style><StyleType>" + style + "</StyleType><GeneralStyleProperties><Color>0,0,255</Color><FillColor>0,255,0</FillColor><LineWeight>2</LineWeight></GeneralStyleProperties></Style></Root>");
+            return (GraphLayer)App.Map.DrawingLayer[0];
+        }
+
+        // 绘制层上最后一个图元:几何各顶点的绝对坐标和样式的颜色
+        static string Drawn(GraphLayer layer)
+        {
+            GeometryElement element = (GeometryElement)layer.GeoElements[layer.GeoElements.Count - 1];
+            string ret = element.Geometry.GetType().Name + " " + element.Style.GeneralStyleProperties.Color.B + ":";
+            foreach (PointF p in element.Geometry.GetVectors())
+                ret += " " + System.Math.Round(p.X) + "," + System.Math.Round(p.Y);
+            return ret;
+        }
+
+        [Fact]
+        public void PlotPolylineByNameKeepsTheLineOnTheDrawingLayer()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Assert.Equal("PlotPolyline", App.Map.MapToolCtrl.MapTool);
+            Click(-3, 2);
+            Click(3, 12);
+            DoubleClick(25, 12);
+            Assert.Equal("PolylineGeometry 255: -3,2 3,12 25,12", Drawn(layer));
+        }
+        [Fact]
+        public void PlotPlygonByNameClosesTheRingOnDoubleClick()
+        {
+            GraphLayer layer = Drawing("2", "stAreaStyle");
+            Click(-3, 2);
+            Click(-3, 12);
+            DoubleClick(25, 12);
+            Assert.Equal("PolygonGeometry 255: -3,2 -3,12 25,12 -3,2", Drawn(layer));
+        }
+
+        [Fact]
+        public void DigitizePointByNameKeepsThePoint()
+        {
+            GraphLayer layer = Drawing("0", "stPointStyle");
+            Click(-3, 2);
+            Assert.Equal("PointGeometry 255: -3,2", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotCircleByDragKeepsTheCircle()
+        {
+            GraphLayer layer = Drawing("PlotCircle", "stAreaStyle");
+            Drag(-5, 5, -5, 9);
+            CircleGeometry circle = (CircleGeometry)((GeometryElement)layer.GeoElements[0]).Geometry;
+            Near(0.2, new double[] { -5, 5, 4 }, new[] { circle.Center.X, circle.Center.Y, circle.Radius });
+        }
+
+        [Fact]
+        public void PlotRectangularByDragKeepsTheRectangle()
+        {
+            GraphLayer layer = Drawing("PlotRectangular", "stAreaStyle");
+            Drag(-8, 2, -2, 12);
+            Assert.Equal("PolygonGeometry 255: -8,2 -8,12 -2,12 -2,2 -8,2", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotRegularPolygonDragsAPolygonOfTheGivenSides()
+        {
+            GraphLayer layer = Drawing("1", "stAreaStyle");
+            SetEdge edge = new SetEdge();
+            edge.M_Txt.Text = "6";
+            Tool = new PlotRegularPolygon(edge, App);
+            Drag(-5, 5, -5, 9);
+            PointF[] v = ((GeometryElement)layer.GeoElements[0]).Geometry.GetVectors();
+            Assert.Equal(7, v.Length);
+            Assert.Equal(4, System.Math.Sqrt((v[2].X + 5) * (v[2].X + 5) + (v[2].Y - 5) * (v[2].Y - 5)), 1);
+        }
+
+        [Fact]
+        public void PlotCurveLineAddsAVertexOnEveryMove()
+        {
+            GraphLayer layer = Drawing("PlotCurveLine", "stLinearStyle");
+            Click(-8, 2);
+            Mouse("OnMouseMove", -6, 4, MouseButtons.None);
+            Mouse("OnMouseMove", -4, 8, MouseButtons.None);
+            DoubleClick(-4, 8);
+            Assert.StartsWith("PolylineGeometry 255: -8,2 -6,4 -4,8", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotCurveAreaAddsAVertexOnEveryMove()
+        {
+            GraphLayer layer = Drawing("PlotCurveArea", "stAreaStyle");
+            Click(-8, 2);
+            Mouse("OnMouseMove", -2, 4, MouseButtons.None);
+            Mouse("OnMouseMove", -4, 8, MouseButtons.None);
+            DoubleClick(-4, 8);
+            Assert.StartsWith("PolygonGeometry 255: -8,2 -2,4 -4,8", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotBrokenlineDragsAStraightLine()
+        {
+            GraphLayer layer = Drawing("PlotBrokenline", "stLinearStyle");
+            Drag(-8, 2, -2, 12);
+            Assert.Equal("PolylineGeometry 255: -8,2 -2,12", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotBSCurveLineKeepsTheClickedControlPoints()
+        {
+            GraphLayer layer = Drawing("PlotBSCurveLine", "stLinearStyle");
+            Click(-8, 2);
+            Click(-6, 12);
+            Click(-2, 4);
+            DoubleClick(-2, 4);
+            Assert.StartsWith("BSplineCurve 255: -8,2 -6,12 -2,4", Drawn(layer));
+        }
+
+        [Fact]
+        public void PlotTextPlacesTheTypedText()
+        {
+            GraphLayer layer = Drawing("1", "stTextStyle");
+            frmSetText form = new frmSetText();
+            form.M_TxtContent.Text = "井口";
+            Tool = new PlotText(form, App);
+            Click(-5, 5);
+            TextGeometry text = (TextGeometry)((GeometryElement)layer.GeoElements[0]).Geometry;
+            Assert.Equal("井口", text.TextLabel);
+            Near(0.2, new double[] { -5, 5 }, new[] { text.Origin.X, text.Origin.Y });
+        }
+        [Fact]
+        public void RightClickOffersTheEditAndMapEditMovesAVertex()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            DoubleClick(-8, 12);
+            GeometryElement line = (GeometryElement)layer.GeoElements[0];
+            Tool = new Selected();
+            Click(-8, 7);
+            Assert.Equal(new object[] { line }, Selection());
+            Rendered();
+            Mouse("OnMouseDown", -8, 7, MouseButtons.Right);
+            Mouse("OnMouseUp", -8, 7, MouseButtons.Right);
+            // 插件的菜单提供者绑定在图元类型上,每个应用程序一个;本应用程序的在最后
+            TALDANEX.Frame.ContextMenu.Menu.Items[TALDANEX.Frame.ContextMenu.Menu.Items.Count - 1].PerformClick();
+            MapEdit edit = Assert.IsType<MapEdit>(App.Map.MapToolCtrl.MapTool);
+            Rendered();
+            Drag(-8, 12, -4, 12);
+            edit.Refer();
+            Assert.Equal("PolylineGeometry 255: -8,2 -4,12", Drawn(layer));
+        }
+        [Fact]
+        public void DrawingLayerIsSavedLocallyAndLoadedBack()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-3, 2);
+            DoubleClick(3, 12);
+            m_Client.AppFunCtrl.ExecuteFunction("ExecuteAppID", layer.ID + ":0");
+            Assert.NotSame(layer, App.Map.DrawingLayer[0]);
+            Assert.Equal("PolylineGeometry 255: -3,2 3,12", Drawn((GraphLayer)App.Map.DrawingLayer[0]));
+        }
+        // 绘制层上的一条线 (-8,2)-(-8,12),交给节点编辑工具(与右键菜单“编辑”的做法相同)
+        MapEdit EditLine(out GraphLayer layer)
+        {
+            layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            DoubleClick(-8, 12);
+            GeometryElement line = (GeometryElement)layer.GeoElements[0];
+            MapEdit edit = new MapEdit(App);
+            edit.AddPoints(line);
+            line.MapEdit = edit;
+            Tool = edit;
+            View.UseEdit();
+            Rendered();
+            return edit;
+        }
+
+        [Fact]
+        public void MapEditInsertsAndDeletesVerticesFromItsMenu()
+        {
+            GraphLayer layer;
+            MapEdit edit = EditLine(out layer);
+            Mouse("OnMouseMove", -8, 7, MouseButtons.None);
+            View.ContextMenuStrip.Items[0].PerformClick();
+            Rendered();
+            Mouse("OnMouseMove", -8, 12, MouseButtons.None);
+            View.ContextMenuStrip.Items[1].PerformClick();
+            edit.Refer();
+            Assert.Equal("PolylineGeometry 255: -8,2 -8,7", Drawn(layer));
+        }
+        static string Strip(object tool)
+        {
+            string ret = "";
+            foreach (PointF p in (PointF[])typeof(EditTool).GetField("LineStrip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool))
+                ret += " " + System.Math.Round(p.X) + "," + System.Math.Round(p.Y);
+            return ret.Trim();
+        }
+
+        [Fact]
+        public void GeometryMoveDragsTheWholeShape()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            DoubleClick(-8, 12);
+            TALDANEX.Map.MapTool.GeometryMove tool = new TALDANEX.Map.MapTool.GeometryMove(App);
+            Tool = tool;
+            // 可编辑的图元(如 SpatialDataBaseSave 新加的图元)
+            ((GeometryElement)layer.GeoElements[0]).IsEdit = true;
+            tool.AddPoints((GeometryElement)layer.GeoElements[0]);
+            tool.MoveGeometry();
+            Rendered();
+            Drag(-8, 2, -4, 4);
+            Assert.Equal("PolylineGeometry 255: -4,4 -4,14", Drawn(layer));
+        }
+
+        [Fact]
+        public void LineExtendDragsAnEndAlongTheLine()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            DoubleClick(-8, 12);
+            LineExtend tool = new LineExtend(App);
+            Tool = tool;
+            // 可编辑的图元(如 SpatialDataBaseSave 新加的图元)
+            ((GeometryElement)layer.GeoElements[0]).IsEdit = true;
+            tool.AddPoints((GeometryElement)layer.GeoElements[0]);
+            Rendered();
+            Drag(-8, 12, -6, 16);
+            Assert.Equal("-8,2 -8,16", Strip(tool));
         }
     }
 }
