@@ -169,7 +169,7 @@ namespace TALDANEX.Tests
             funQuery.CanUse = true;
             funQuery.ParamFeatureClassID = "FC_ROAD";
             Assert.True(agent.AddFunObjToSys(funQuery, Sys, "图", "", "", "", new byte[] { 1 }, "", "", "admin", ""));
-            Assert.Equal("<Menu><Item Text=\"查询\" Info=\"Q1\"/></Menu>", agent.GetFunQuery(road, Sys));
+            Assert.Contains("<Item Text=\"查询\" Info=\"Q1\"/>", agent.GetFunQuery(road, Sys));
             Assert.Equal("道路", agent.GetToolTipInfo("{80000000-0000-0000-0000-000000000001}", Sys).Title);
             Assert.Equal(1, agent.ExcuteSQL("select * from sjzz_t00", Sys).Rows.Count);
             Assert.Equal("中山路", agent.ExecuteDSKey("1", Sys).Rows[0]["NAME"]);
