@@ -7,6 +7,8 @@ using TALDANEX.Map.MapTool;
 
 namespace TALDANEX.Plugin.Standard
 {
+    // TALDANEX.Plugin.MapEdit (the MapEdit plug-in) hides the tool
+    using MapEdit = TALDANEX.Map.MapTool.MapEdit;
     /// <summary>
     /// 放大工具
     /// </summary>

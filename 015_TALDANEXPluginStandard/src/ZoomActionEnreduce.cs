@@ -8,6 +8,8 @@ using TALDANEX.Frame;
 
 namespace TALDANEX.Plugin.Standard
 {
+    // TALDANEX.Plugin.MapEdit (the MapEdit plug-in) hides the tool
+    using MapEdit = TALDANEX.Map.MapTool.MapEdit;
     public class ZoomActionEnreduce : TALDANEX.Types.IAction
     {
         private TALDANEX.Frame.Application m_Application;

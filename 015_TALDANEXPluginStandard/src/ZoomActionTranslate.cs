@@ -9,6 +9,8 @@ using TALDANEX.Frame;
 
 namespace TALDANEX.Plugin.Standard
 {
+    // TALDANEX.Plugin.MapEdit (the MapEdit plug-in) hides the tool
+    using MapEdit = TALDANEX.Map.MapTool.MapEdit;
     /// <summary>
     /// Pan toolbar action; before switching to the Move tool it ends any edit session and measuring
     /// tool so their forms and graphics are not left behind.

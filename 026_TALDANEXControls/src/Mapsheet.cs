@@ -12,6 +12,17 @@ namespace TALDANEX.Controls
         void OnNodeDeleted();
     }
 
+    public enum MapSheetCategoryMode
+    {
+        Map,
+        Category
+    }
+
+    public enum SelectMode
+    {
+        ExtendHotKeyAndMouse
+    }
+
     /// <summary>
     /// 地图目录树:每个节点的 Tag 是地图中的对象(图层、图元)
     /// </summary>
@@ -29,6 +40,68 @@ namespace TALDANEX.Controls
                     ret.Add(SelectedNode.Tag);
                 return ret;
             }
+            set { SelectedNode = value == null || value.Count == 0 ? null : Find(Nodes, value[0]); }
+        }
+
+        private MapSheetCategoryMode m_ViewCategoryMode = MapSheetCategoryMode.Map;
+        private SelectMode m_SelectMode;
+        private TALDANEX.Frame.Application m_Application;
+        private string m_Field = "Name";
+
+        /// <summary>
+        /// Map:图册下列出它的图;Category:还列出它的下级图册
+        /// </summary>
+        public MapSheetCategoryMode ViewCategoryMode
+        {
+            get { return m_ViewCategoryMode; }
+            set { m_ViewCategoryMode = value; }
+        }
+
+        public SelectMode SelectMode
+        {
+            get { return m_SelectMode; }
+            set { m_SelectMode = value; }
+        }
+
+        public TALDANEX.Frame.Application Application
+        {
+            get { return m_Application; }
+            set { m_Application = value; }
+        }
+
+        /// <summary>
+        /// 节点显示对象的哪个属性
+        /// </summary>
+        public void AddColumns(string field, string caption, int width, bool editable, bool sortable)
+        {
+            m_Field = field;
+        }
+
+        /// <summary>
+        /// 加入附有该对象的节点;图册的图(和下级图册)成为它的子节点
+        /// </summary>
+        public void AddObject(object obj)
+        {
+            Nodes.Add(MakeNode(obj));
+        }
+
+        private TreeNode MakeNode(object obj)
+        {
+            TALDANEX.Entities.BaseEntityClass.GeneralObject entity = obj as TALDANEX.Entities.BaseEntityClass.GeneralObject;
+            object text = entity == null ? null : entity.GetAttrByName(m_Field);
+            TreeNode node = new TreeNode(text == null ? obj.ToString() : text.ToString());
+            node.Tag = obj;
+            TALDANEX.Entities.MapEntities.MapCatalog catalog = obj as TALDANEX.Entities.MapEntities.MapCatalog;
+            if (catalog != null)
+            {
+                if (m_ViewCategoryMode == MapSheetCategoryMode.Category && catalog.MapCatalogs != null)
+                    for (int i = 0; i < catalog.MapCatalogs.Count; i++)
+                        node.Nodes.Add(MakeNode(catalog.MapCatalogs[i]));
+                if (catalog.Maps != null)
+                    for (int i = 0; i < catalog.Maps.Count; i++)
+                        node.Nodes.Add(MakeNode(catalog.Maps[i]));
+            }
+            return node;
         }
 
         /// <summary>

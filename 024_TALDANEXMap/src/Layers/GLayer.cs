@@ -45,6 +45,45 @@ namespace TALDANEX.Map.Layers
             set { m_Locateable = value; }
         }
 
+        private double m_XLow, m_YLow, m_XHigh, m_YHigh;
+        private TALDANEX.Entities.Styles.Style m_Style;
+
+        /// <summary>
+        /// 图层的范围
+        /// </summary>
+        public double XLow
+        {
+            get { return m_XLow; }
+            set { m_XLow = value; }
+        }
+
+        public double YLow
+        {
+            get { return m_YLow; }
+            set { m_YLow = value; }
+        }
+
+        public double XHigh
+        {
+            get { return m_XHigh; }
+            set { m_XHigh = value; }
+        }
+
+        public double YHigh
+        {
+            get { return m_YHigh; }
+            set { m_YHigh = value; }
+        }
+
+        /// <summary>
+        /// 图层的样式
+        /// </summary>
+        public TALDANEX.Entities.Styles.Style Style
+        {
+            get { return m_Style; }
+            set { m_Style = value; }
+        }
+
         public RenderStyle RenderStyle
         {
             get { return m_RenderStyle; }
@@ -137,6 +176,24 @@ namespace TALDANEX.Map.Layers
         public void Clear()
         {
             m_Elements.Clear();
+        }
+
+        private TALDANEX.CoordSystem.CoordSystem m_StorageCoordSystem;
+        private string m_FeatureClassID;
+
+        /// <summary>
+        /// 要素存储的坐标系
+        /// </summary>
+        public TALDANEX.CoordSystem.CoordSystem StorageCoordSystem
+        {
+            get { return m_StorageCoordSystem; }
+            set { m_StorageCoordSystem = value; }
+        }
+
+        public string FeatureClassID
+        {
+            get { return m_FeatureClassID; }
+            set { m_FeatureClassID = value; }
         }
     }
 
