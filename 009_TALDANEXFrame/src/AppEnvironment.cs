@@ -24,19 +24,32 @@ namespace TALDANEX.Frame
         private Dictionary<string, SettingValue> m_Values = new Dictionary<string, SettingValue>();
 
         /// <summary>
-        /// 取得路径上的设置值,没有时建立一个空值
+        /// 取得路径上的设置值,没有时为 null
         /// </summary>
         public SettingValue this[string path]
         {
             get
             {
                 SettingValue ret;
-                if (!m_Values.TryGetValue(path, out ret))
-                {
-                    ret = new SettingValue();
-                    m_Values.Add(path, ret);
-                }
+                m_Values.TryGetValue(path, out ret);
                 return ret;
+            }
+        }
+
+        /// <summary>
+        /// 读入 SaveValues 写出的设置值
+        /// </summary>
+        public void LoadValues(string xml)
+        {
+            if (string.IsNullOrEmpty(xml))
+                return;
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(xml);
+            foreach (XmlElement item in doc.DocumentElement.GetElementsByTagName("Value"))
+            {
+                SettingValue value = new SettingValue();
+                value.Value = item.InnerText;
+                m_Values[item.GetAttribute("Path")] = value;
             }
         }
 

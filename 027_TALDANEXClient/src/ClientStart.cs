@@ -29,6 +29,10 @@ namespace TALDANEX.Client
 
             // 服务器地址列表,以分号分隔,如 tcp://127.0.0.1:8085/
             client.Application.Connection = new Connection(ConfigurationManager.AppSettings["Servers"]);
+            // 网页把登录的用户和系统交给控件;用户的环境设置保存在服务器上
+            client.Application.Connection.Connect(ConfigurationManager.AppSettings["UserName"], "", Guid.NewGuid().ToString());
+            client.Application.Connection.SystemID = ConfigurationManager.AppSettings["SystemID"];
+            client.Application.Environment.Setting.LoadValues(new ServerCallAgent(client.Application.Connection).LoadEnvironmentInfo(client.Application.Connection.UserName));
             client.AppFunCtrl.AppFunction += new AppFunctionEventHandler(AppFunCtrl_AppFunction);
 
             new AssemblyLoader().LoadByPath(Path.GetDirectoryName(typeof(ClientStart).Assembly.Location));

@@ -187,7 +187,7 @@ insert into sdpgwgroupuser values ('G1', 'admin');
 insert into RIGHT_PURVIEW values ('G1', '1');
 insert into RIGHT_PURVIEW values ('G1', '2');
 insert into RIGHT_PURVIEW values ('G1', '3');
-insert into ENVIRONMENTINFO values ('admin', '<Environment/>');
+insert into ENVIRONMENTINFO values ('admin', '<Setting><Value Path="General\LocateTolerance">3</Value><Value Path="General\DataJingdu">2</Value><Value Path="Catch\AffirmRefer">false</Value><Value Path="Catch\DingSelect">true</Value><Value Path="Catch\ZhongSelect">true</Value><Value Path="Catch\JiaoSelect">true</Value><Value Path="Catch\YuanSelect">true</Value></Setting>');
 insert into TALDANEX_METACLASS values ('156', '1', '专业叠加', 'zygl_dj00', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('156', 1, 'OBJECTID', 'DJID', 'String', 'ctLink', null, 0);
 insert into TALDANEX_CLASSDEF values ('156', 2, 'OWNERID', 'SJDJID', 'String', 'ctLink', null, 0);

@@ -33,8 +33,8 @@ namespace TALDANEX.Tests
             // 服务器与 ServerTests 共用一个(本进程中,127.0.0.1)
             App.Connection = ((TALDANEX.Server.Agent.ServerCallAgent)typeof(ServerTests).GetMethod("Agent", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null)).Connection;
             App.Connection.SystemID = "1";
-            foreach (string[] s in new string[][] { new[] { @"General\LocateTolerance", "3" }, new[] { @"General\DataJingdu", "2" }, new[] { @"Catch\AffirmRefer", "false" }, new[] { @"Catch\DingSelect", "true" }, new[] { @"Catch\ZhongSelect", "true" }, new[] { @"Catch\JiaoSelect", "true" }, new[] { @"Catch\YuanSelect", "true" } })
-                App.Environment.Setting[s[0]].Value = s[1];
+            // 用户的环境设置来自服务器
+            App.Environment.Setting.LoadValues(new TALDANEX.Server.Agent.ServerCallAgent(App.Connection).LoadEnvironmentInfo("admin"));
             m_Layer.GeometryElements.Add(Square(0));
             m_Layer.GeometryElements.Add(Square(10));
             View.AddObject(m_Layer);

@@ -152,8 +152,8 @@ namespace TALDANEX.Tests
         public void WebExEnvironmentRightsOverlaysToolTipsAndSql()
         {
             ServerCallAgent agent = Agent();
-            agent.SaveEvirInfo("admin", "<Environment Map=\"1\"/>");
-            Assert.Equal("<Environment Map=\"1\"/>", agent.LoadEnvironmentInfo("admin"));
+            agent.SaveEvirInfo("guest", "<Environment Map=\"1\"/>");
+            Assert.Equal("<Environment Map=\"1\"/>", agent.LoadEnvironmentInfo("guest"));
             Assert.Equal(new string[] { "1", "2", "3" }, agent.GetFunctionID("admin", Sys));
             Assert.Equal("道路叠加", agent.GetOverlapsByOwnerID("{00000000-0000-0000-0000-000000000000}", Sys)[0].GetAttrByName("SPLICETITLE"));
             Assert.Equal(1, agent.GetAllSpecialtySplice(Sys).Count);
