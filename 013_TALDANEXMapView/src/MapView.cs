@@ -2062,6 +2062,12 @@ namespace TALDANEX.Map.View
                         Graphics g = m_CacheBufferGraphics;
                         if (g == null)
                             continue;
+                        // The frame is composed under the buffer's lock, so OnPaint and DrawImage
+                        // never use the buffer while it is drawn into.
+                        Bitmap cacheBuffer = m_CacheBuffer;
+                        System.Threading.Monitor.Enter(cacheBuffer);
+                        try
+                        {
                         g.Clear(m_BackgroundColor);
                         // This color matrix scales only the alpha channel by
                         // BackgroundTransparency. 1 leaves the layer image opaque and 0.5 draws it
@@ -2147,6 +2153,11 @@ namespace TALDANEX.Map.View
                         }
 
                         g.DrawImage(DynamicImage, new PointF(0, 0));
+                        }
+                        finally
+                        {
+                            System.Threading.Monitor.Exit(cacheBuffer);
+                        }
 
                         lock (m_CacheBuffer)
                         {
@@ -2209,9 +2220,8 @@ namespace TALDANEX.Map.View
         /// </summary>
         public void DrawImage(Image image, PointF pt)
         {
-            // Locking on the buffer Graphics throws if called before the first render has created
-            // it.
-            lock (m_CacheBufferGraphics)
+            // Locking on the buffer throws if called before the first render has created it.
+            lock (m_CacheBuffer)
             {
                 try
                 {
