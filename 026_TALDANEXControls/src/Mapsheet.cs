@@ -78,7 +78,7 @@ namespace TALDANEX.Controls
         }
 
         /// <summary>
-        /// 加入附有该对象的节点;图册的图(和下级图册)成为它的子节点
+        /// 加入附有该对象的节点;图册的图(Category 时还有下级图册)成为它的子节点
         /// </summary>
         public void AddObject(object obj)
         {
@@ -92,14 +92,17 @@ namespace TALDANEX.Controls
             TreeNode node = new TreeNode(text == null ? obj.ToString() : text.ToString());
             node.Tag = obj;
             TALDANEX.Entities.MapEntities.MapCatalog catalog = obj as TALDANEX.Entities.MapEntities.MapCatalog;
-            if (catalog != null)
+            if (catalog != null && m_Application != null)
             {
-                if (m_ViewCategoryMode == MapSheetCategoryMode.Category && catalog.MapCatalogs != null)
-                    for (int i = 0; i < catalog.MapCatalogs.Count; i++)
-                        node.Nodes.Add(MakeNode(catalog.MapCatalogs[i]));
-                if (catalog.Maps != null)
-                    for (int i = 0; i < catalog.Maps.Count; i++)
-                        node.Nodes.Add(MakeNode(catalog.Maps[i]));
+                // 图册的下级图册和图从服务器取得
+                TALDANEX.Server.Agent.ServerCallAgent agent = new TALDANEX.Server.Agent.ServerCallAgent(m_Application.Connection);
+                string systemID = m_Application.Connection.SystemID;
+                TALDANEX.Entities.MapEntities.MapCatalogs catalogs = m_ViewCategoryMode == MapSheetCategoryMode.Category ? agent.GetMapCataLogsByOwnerID(catalog.ObjectID, systemID) : null;
+                for (int i = 0; catalogs != null && i < catalogs.Count; i++)
+                    node.Nodes.Add(MakeNode(catalogs[i]));
+                TALDANEX.Entities.MapEntities.Maps maps = agent.GetMapsByMapCatalogID(catalog.ObjectID, systemID);
+                for (int i = 0; maps != null && i < maps.Count; i++)
+                    node.Nodes.Add(MakeNode(maps[i]));
             }
             return node;
         }

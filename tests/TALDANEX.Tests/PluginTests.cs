@@ -1,15 +1,25 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
+using TALDANEX.Controls;
 using TALDANEX.Controls.MapClient;
+using TALDANEX.Entities.Geometries;
 using TALDANEX.Frame;
 using TALDANEX.Map.Elements;
+using TALDANEX.Map.Layers;
+using TALDANEX.Map.MapTool;
 using TALDANEX.Plugin.FeatureToolTip;
+using TALDANEX.Plugin.Standard;
+using TALDANEX.Server.Agent;
+using TALDANEX.Types;
 using Xunit;
 
 namespace TALDANEX.Tests
 {
+    using Math = System.Math;
+    // 插件在各自的应用程序域中加载:加载过的插件会交给此后建立的每个应用程序
     public class PluginTests
     {
         static T Field<T>(object o, string name)
@@ -17,37 +27,282 @@ namespace TALDANEX.Tests
             return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
-        // 插件程序集被加载时 AssemblyLoader 调用它的加载属性
-        static void LoadPlugins(Assembly assembly)
+        // 域不卸载:Mono 卸载时终结其中的窗口对象会出错;窗口在测试结束时关闭
+        static void InDomain(CrossAppDomainDelegate test)
         {
-            foreach (object attribute in assembly.GetCustomAttributes(true))
-                if (attribute is AssemblyLoadedAttribute)
-                    ((AssemblyLoadedAttribute)attribute).AssemblyLoaded();
+            AppDomain domain = AppDomain.CreateDomain("plugins", null, AppDomain.CurrentDomain.SetupInformation);
+            domain.SetData("server", ServerTests.Agent().Connection.ServerUri);
+            domain.DoCallBack(test);
+            Assert.Equal("", domain.GetData("result"));
+        }
+
+        // 程序的做法:窗口中的地图客户端以 admin 连接系统 1,读入用户的环境设置,再由加载属性交来插件
+        static MapClient m_Client;
+        static TALDANEX.Frame.Application App { get { return m_Client.Application; } }
+
+        static void Start()
+        {
+            Form form = new Form();
+            form.ClientSize = new Size(600, 400);
+            m_Client = new MapClient();
+            m_Client.Dock = DockStyle.Fill;
+            form.Controls.Add(m_Client);
+            form.Show();
+            App.Connection = new Connection((string)AppDomain.CurrentDomain.GetData("server"));
+            App.Connection.Connect("admin", "", "S");
+            App.Connection.SystemID = "1";
+            App.Environment.Setting.LoadValues(new ServerCallAgent(App.Connection).LoadEnvironmentInfo("admin"));
+            foreach (Assembly assembly in new Assembly[] { typeof(MapToolPlugin).Assembly, typeof(ToolTipPlugin).Assembly })
+                foreach (object attribute in assembly.GetCustomAttributes(true))
+                    if (attribute is AssemblyLoadedAttribute)
+                        ((AssemblyLoadedAttribute)attribute).AssemblyLoaded();
+            m_Client.MapView.SetView(500, 400, 0, 1000, 800, Angle.Zero);
+        }
+
+        // 点击工具条上标题为 title 的项
+        static void Click(string title)
+        {
+            foreach (Control bar in App.UI.ToolBarContainer.Controls)
+                foreach (ToolStripItem item in AllItems(((ToolStrip)bar).Items))
+                    if (item.Tag is IAction && ((IAction)item.Tag).Title == title)
+                    {
+                        if (item is ToolStripSplitButton)
+                            ((ToolStripSplitButton)item).PerformButtonClick();
+                        else
+                            item.PerformClick();
+                        return;
+                    }
+            throw new Exception("no item " + title);
+        }
+
+        static List<ToolStripItem> AllItems(ToolStripItemCollection items)
+        {
+            List<ToolStripItem> ret = new List<ToolStripItem>();
+            foreach (ToolStripItem item in items)
+            {
+                ret.Add(item);
+                if (item is ToolStripDropDownItem)
+                    ret.AddRange(AllItems(((ToolStripDropDownItem)item).DropDownItems));
+            }
+            return ret;
+        }
+
+        static void Check(string result)
+        {
+            AppDomain.CurrentDomain.SetData("result", result);
+            m_Client.FindForm().Close();
+        }
+
+        static void ToolsAndTurns()
+        {
+            Start();
+            string result = "";
+            foreach (string title in new string[] { "放大", "缩小", "平移", "旋转", "选择", "点选择", "线选择" })
+            {
+                Click(title);
+                result += App.Map.MapToolCtrl.MapTool.GetType().Name + ";";
+            }
+            foreach (string title in new string[] { "旋转90度", "旋转180度", "旋转270度", "旋转0度" })
+            {
+                Click(title);
+                result += Math.Round(m_Client.MapView.Angle.Degrees) + ";";
+            }
+            Check(result == "ZoomInMap;ZoomOutMap;Move;Circumvolve;Selected;Selected;LineSelected;90;180;270;0;" ? "" : result);
+        }
+
+        [Fact]
+        public void ToolButtonsSetTheMapToolAndTurnTheView()
+        {
+            InDomain(ToolsAndTurns);
+        }
+
+        static void History()
+        {
+            Start();
+            m_Client.MapView.AddViewCommand();
+            m_Client.MapView.SetView(100, 100, 0, 200, 160, Angle.Zero);
+            m_Client.MapView.AddViewCommand();
+            string result = "";
+            foreach (string title in new string[] { "前一视图", "下一视图", "后退", "前进" })
+            {
+                Click(title);
+                result += m_Client.MapView.CenterX + ";";
+            }
+            Check(result == "500;100;500;100;" ? "" : result);
+        }
+
+        [Fact]
+        public void ViewHistoryGoesBackAndForward()
+        {
+            InDomain(History);
+        }
+
+        static void WholeMap()
+        {
+            Start();
+            FeatureLayer layer = new FeatureLayer();
+            layer.StorageCoordSystem = m_Client.MapView.DisplayCoordSystem;
+            layer.XLow = 2000;
+            layer.YLow = 3000;
+            layer.XHigh = 2400;
+            layer.YHigh = 3300;
+            App.Map.AllOpenMap.Add(layer);
+            Click("全图");
+            Check(m_Client.MapView.CenterX == 2200 && m_Client.MapView.CenterY == 3150 && m_Client.MapView.WorldWidth >= 400 ? "" : m_Client.MapView.CenterX + "," + m_Client.MapView.CenterY);
+        }
+
+        [Fact]
+        public void WholeMapShowsTheOpenMaps()
+        {
+            InDomain(WholeMap);
+        }
+
+        static void HostFunctions()
+        {
+            Start();
+            string result = "";
+            m_Client.AppFunCtrl.AppFunction += delegate(object sender, AppFunctionEventArgument e) { result += e.Function + ";"; };
+            foreach (string title in new string[] { "全屏", "模式", "注销", "用户日志", "用户意见", "帮助", "符号起草" })
+                Click(title);
+            Check(result == "quanping;moshi;zhuxiao;yhrz;yhyj;Help;fhqc;" ? "" : result);
+        }
+
+        [Fact]
+        public void PageButtonsReachTheHost()
+        {
+            InDomain(HostFunctions);
+        }
+
+        static void StatusBar()
+        {
+            Start();
+            App.Map.SelectedObjects.Add(new GeometryElement());
+            App.Map.SelectedObjects.OnMouseClick();
+            string count = App.UI.StatusBar.Items["m_ToolStripStatusLabel1"].Text;
+            typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(m_Client.MapView, new object[] { new MouseEventArgs(MouseButtons.None, 0, m_Client.MapView.Width / 2, m_Client.MapView.Height / 2, 0) });
+            string coordinates = "";
+            foreach (ToolStripItem item in App.UI.StatusBar.Items)
+                coordinates += item.Text + "|";
+            Check(count == " 共选中 1 个元素 " && coordinates.Contains("500.000") && coordinates.Contains("400.000") ? "" : count + coordinates);
+        }
+
+        [Fact]
+        public void StatusBarShowsTheSelectionCountAndTheCursor()
+        {
+            InDomain(StatusBar);
+        }
+
+        class Progress : IProgress
+        {
+            public double Percent { get { return 0.5; } set { } }
+            public string Name { get { return "导出"; } }
+        }
+
+        static void ProgressAndStyle()
+        {
+            Start();
+            App.UI.Progresses.Add(new Progress());
+            ToolStripProgressBar bar = null;
+            foreach (ToolStripItem item in App.UI.StatusBar.Items)
+                if (item is ToolStripProgressBar)
+                    bar = (ToolStripProgressBar)item;
+            for (int i = 0; i < 50 && bar.ToolTipText != "导出50%"; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            string style = "";
+            foreach (Control strip in App.UI.ToolBarContainer.Controls)
+                foreach (ToolStripItem item in ((ToolStrip)strip).Items)
+                    if (item.DisplayStyle != ToolStripItemDisplayStyle.Image)
+                        style += item.Text;
+            Check(bar.Value == 50 && bar.ToolTipText == "导出50%" && style == "" ? "" : bar.ToolTipText + style);
+        }
+
+        [Fact]
+        public void ProgressBarFollowsTheProgressAndButtonsShowImages()
+        {
+            InDomain(ProgressAndStyle);
+        }
+
+        static void Catalogue()
+        {
+            Start();
+            string opened = "";
+            m_Client.AppFunCtrl.ExecuteFunctionEvent += delegate(IAppFunctionCtrl ctrl, string func, string param) { opened += func + " " + param; };
+            Click("图册");
+            MapToolPlugin plugin = (MapToolPlugin)Field<List<IPlugin>>(App, "m_LoadedPlugins").Find(p => p is MapToolPlugin);
+            Mapsheet sheet = Field<Mapsheet>(plugin, "mapsheet");
+            sheet.SelectedNode = sheet.Nodes[0].Nodes[0];
+            plugin.openButton_Click(null, null);
+            Check(opened == "OpenStaticMap {A0000000-0000-0000-0000-000000000001}:1" ? "" : opened + sheet.Nodes.Count);
+        }
+
+        [Fact]
+        public void CatalogueWindowOpensAMap()
+        {
+            InDomain(Catalogue);
+        }
+
+        // 构网:用户名、密码和操作;密码不对时弹出的提示框由计时器关掉
+        static string Login(string password)
+        {
+            UserLogin login = new UserLogin(App, null);
+            login.Show();
+            Field<ComboBox>(login, "comboBox1").Text = "构网";
+            Field<TextBox>(login, "textBox1").Text = password;
+            Timer timer = new Timer();
+            timer.Interval = 200;
+            timer.Tick += delegate
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms)
+                    if (form.GetType().Name == "MessageBoxForm")
+                    {
+                        form.Close();
+                        break;
+                    }
+            };
+            timer.Start();
+            Field<ComboBox>(login, "comboBox2").SelectedIndex = 1;
+            timer.Stop();
+            return Field<string>(login, "UserLevel");
+        }
+
+        static void StructureNet()
+        {
+            Start();
+            string wrong = Login("x");
+            string right = Login("gw");
+            Check(wrong == "" && right == "NumberThree" ? "" : wrong + "|" + right);
+        }
+
+        [Fact]
+        public void StructureNetLoginRefusesAWrongPassword()
+        {
+            InDomain(StructureNet);
+        }
+
+        static void ToolTip()
+        {
+            Start();
+            GeometryElement road = new GeometryElement();
+            road.MetaClassName = "ROAD";
+            road.ObjectID = "R1";
+            road.CustomProperties.PropertyData = "<CustomProperties><SystemID>1</SystemID></CustomProperties>";
+            App.Map.SelectedObjects.Add(road);
+            App.Map.SelectedObjects.OnMouseClick();
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(m_Client.MapView, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0) });
+            ToolTipEvents events = (ToolTipEvents)Field<List<object>>(App.Map.ClientEvents, "m_Events").Find(e => e is ToolTipEvents);
+            string text = Field<System.Windows.Forms.ToolTip>(events, "toolTip").GetToolTip(m_Client.MapView);
+            Check(text == "OBJECTID：R1\nNAME：中山路" ? "" : text);
         }
 
         [Fact]
         public void SelectedFeatureShowsItsToolTipFromTheServer()
         {
-            Form form = new Form();
-            MapClient client = new MapClient();
-            client.Dock = DockStyle.Fill;
-            form.Controls.Add(client);
-            form.Show();
-            client.Application.Connection = ServerTests.Agent().Connection;
-            LoadPlugins(typeof(ToolTipPlugin).Assembly);
-
-            GeometryElement road = new GeometryElement();
-            road.MetaClassName = "ROAD";
-            road.ObjectID = "R1";
-            road.CustomProperties.PropertyData = "<CustomProperties><SystemID>1</SystemID></CustomProperties>";
-            client.Application.Map.SelectedObjects.Add(road);
-            client.Application.Map.SelectedObjects.OnMouseClick();
-            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(client.MapView, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0) });
-
-            ToolTipEvents events = (ToolTipEvents)Field<List<object>>(client.Application.Map.ClientEvents, "m_Events").Find(e => e is ToolTipEvents);
-            Assert.Equal("OBJECTID：R1\nNAME：中山路", Field<ToolTip>(events, "toolTip").GetToolTip(client.MapView));
-            form.Close();
+            InDomain(ToolTip);
         }
     }
 }
