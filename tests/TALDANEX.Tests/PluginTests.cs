@@ -245,6 +245,34 @@ namespace TALDANEX.Tests
             InDomain(Catalogue);
         }
 
+        static void CoordSystem()
+        {
+            Start();
+            m_Client.MapView.SetView(500000, 4000000, 0, 1000, 800, Angle.Zero);
+            // 对话框中选地理坐标,确定
+            Timer timer = new Timer();
+            timer.Tick += delegate
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms)
+                    if (form is CoordSystemForm)
+                    {
+                        timer.Stop();
+                        ((ComboBox)form.Controls[1]).SelectedItem = "Geographic";
+                        ((Button)form.AcceptButton).PerformClick();
+                        break;
+                    }
+            };
+            timer.Start();
+            Click("坐标系统");
+            Check(m_Client.MapView.DisplayCoordSystem.CoordSystemType == TALDANEX.CoordSystem.CoordSystemType.Geographic && m_Client.MapView.CenterY < 90 ? "" : m_Client.MapView.CenterX + "," + m_Client.MapView.CenterY);
+        }
+
+        [Fact]
+        public void DisplayCoordinateSystemChangesWithTheView()
+        {
+            InDomain(CoordSystem);
+        }
+
         // 构网:用户名、密码和操作;密码不对时弹出的提示框由计时器关掉
         static string Login(string password)
         {
