@@ -89,6 +89,8 @@ namespace TALDANEX.Controls
         {
             TALDANEX.Entities.BaseEntityClass.GeneralObject entity = obj as TALDANEX.Entities.BaseEntityClass.GeneralObject;
             object text = entity == null ? null : entity.GetAttrByName(m_Field);
+            if (obj is TALDANEX.Entities.DataModel.DOMModel)
+                text = ((TALDANEX.Entities.DataModel.DOMModel)obj).Alias;
             TreeNode node = new TreeNode(text == null ? obj.ToString() : text.ToString());
             node.Tag = obj;
             TALDANEX.Entities.MapEntities.MapCatalog catalog = obj as TALDANEX.Entities.MapEntities.MapCatalog;

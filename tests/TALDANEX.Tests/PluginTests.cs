@@ -236,7 +236,19 @@ namespace TALDANEX.Tests
             Mapsheet sheet = Field<Mapsheet>(plugin, "mapsheet");
             sheet.SelectedNode = sheet.Nodes[0].Nodes[0];
             plugin.openButton_Click(null, null);
-            Check(opened == "OpenStaticMap {A0000000-0000-0000-0000-000000000001}:1" ? "" : opened + sheet.Nodes.Count);
+            // 另一个图册窗口按类别列出图册,还有影像
+            foreach (Control bar in App.UI.ToolBarContainer.Controls)
+                foreach (ToolStripItem item in ((ToolStrip)bar).Items)
+                    if (item.Tag is ZoomActionJCDMGCMapCatalog)
+                    {
+                        item.PerformClick();
+                        Mapsheet byCategory = Field<Mapsheet>(item.Tag, "mapsheet");
+                        byCategory.SelectedNode = byCategory.Nodes[0].Nodes[0];
+                        Field<Button>(item.Tag, "openButton").PerformClick();
+                        opened += ";" + byCategory.Nodes[1].Text;
+                    }
+            string map = "OpenStaticMap {A0000000-0000-0000-0000-000000000001}:1";
+            Check(opened == map + map + ";影像" ? "" : opened);
         }
 
         [Fact]
