@@ -15,6 +15,8 @@ using Xunit;
 namespace TALDANEX.Tests
 {
     // 窗口中的地图客户端,图层上有两个相邻的 10x10 正方形 (0,0)-(10,10) 与 (10,0)-(20,10);鼠标事件送给视图
+    // 窗口测试一个接一个地跑(Mono 的 WinForms 不能在几个线程上同时建窗口)
+    [Collection("Windows")]
     public class MapToolTests : IDisposable
     {
         readonly MapClient m_Client;
@@ -122,7 +124,7 @@ namespace TALDANEX.Tests
         // 视图在自己的线程上绘制;等它画过几帧
         static void Rendered()
         {
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < 30; i++)
             {
                 System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(25);
