@@ -494,5 +494,21 @@ namespace TALDANEX.Tests
             Drag(-8, 12, -6, 16);
             Assert.Equal("-8,2 -8,16", Strip(tool));
         }
+        [Fact]
+        public void SnappingFindsTheVertexSharedByTwoElements()
+        {
+            PointCatching catching = new PointCatching(App);
+            Assert.False(catching.CatchPoint(10.2, 9.7));
+            Assert.Equal(new double[] { 10, 10 }, new[] { catching.CursorPoint.X, catching.CursorPoint.Y });
+        }
+
+        [Fact]
+        public void StyleProviderReadsTextHeightAndOffsetsUnderTheirPropertyNames()
+        {
+            StyleProvider provider = new StyleProvider();
+            provider.StyleXml = "<Root><Style><StyleType>stTextStyle</StyleType><TextStyleProperties><TextHeightg>20</TextHeightg><XOffset>3</XOffset></TextStyleProperties></Style></Root>";
+            TextStyle style = (TextStyle)provider.GetStyle(StyleType.Text);
+            Assert.Equal(new double[] { 20, 3 }, new[] { style.textStyleProperties.TextHeightg, style.textStyleProperties.XOffset });
+        }
     }
 }
