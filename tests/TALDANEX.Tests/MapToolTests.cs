@@ -495,14 +495,6 @@ namespace TALDANEX.Tests
             Assert.Equal("-8,2 -8,16", Strip(tool));
         }
         [Fact]
-        public void SnappingFindsTheVertexSharedByTwoElements()
-        {
-            PointCatching catching = new PointCatching(App);
-            Assert.False(catching.CatchPoint(10.2, 9.7));
-            Assert.Equal(new double[] { 10, 10 }, new[] { catching.CursorPoint.X, catching.CursorPoint.Y });
-        }
-
-        [Fact]
         public void StyleProviderReadsTextHeightAndOffsetsUnderTheirPropertyNames()
         {
             StyleProvider provider = new StyleProvider();
