@@ -502,5 +502,43 @@ namespace TALDANEX.Tests
             TextStyle style = (TextStyle)provider.GetStyle(StyleType.Text);
             Assert.Equal(new double[] { 20, 3 }, new[] { style.textStyleProperties.TextHeightg, style.textStyleProperties.XOffset });
         }
+        [Fact]
+        public void CutLineSplitsTheLineWhereItIsClicked()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            Click(-8, 12);
+            DoubleClick(-2, 12);
+            GeometryElement line = (GeometryElement)layer.GeoElements[0];
+            line.IsEdit = true;
+            line.Feature.MetaClassName = "道路";
+            line.Feature.SetAttrByName("表名", "道路");
+            CutLine tool = new CutLine(App);
+            Tool = tool;
+            tool.AddPoints(line);
+            Rendered();
+            // 属性窗口(模态)出现时按确定
+            Timer accept = new Timer { Interval = 100, Enabled = true };
+            accept.Tick += delegate
+            {
+                System.Collections.Generic.List<Form> forms = new System.Collections.Generic.List<Form>();
+                foreach (Form f in System.Windows.Forms.Application.OpenForms)
+                    forms.Add(f);
+                foreach (Form f in forms)
+                    if (f is Attributes && f.Visible)
+                        f.DialogResult = DialogResult.OK;
+            };
+            Mouse("OnMouseMove", -8, 7.5, MouseButtons.None);
+            Mouse("OnMouseClick", -8, 7.5);
+            accept.Dispose();
+            System.Collections.Generic.List<GeometryElement> parts = (System.Collections.Generic.List<GeometryElement>)typeof(EditTool).GetField("m_DrawingGeometryElement", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
+            Assert.Equal(new[] { "-8,2 -8,7.5", "-8,7.5 -8,12 -2,12" }, parts.ConvertAll(delegate(GeometryElement e)
+            {
+                string ret = "";
+                foreach (PointF p in e.Geometry.GetVectors())
+                    ret += " " + System.Math.Round(p.X, 1) + "," + System.Math.Round(p.Y, 1);
+                return ret.Trim();
+            }));
+        }
     }
 }
