@@ -124,11 +124,7 @@ namespace TALDANEX.Tests
         // 视图在自己的线程上绘制;等它画过几帧
         static void Rendered()
         {
-            for (int i = 0; i < 30; i++)
-            {
-                System.Windows.Forms.Application.DoEvents();
-                System.Threading.Thread.Sleep(25);
-            }
+            System.Threading.Thread.Sleep(600);
         }
 
         static void Near(double tolerance, double[] expected, double[] actual)
