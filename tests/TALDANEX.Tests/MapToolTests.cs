@@ -536,5 +536,28 @@ namespace TALDANEX.Tests
                 return ret.Trim();
             }));
         }
+        [Fact]
+        public void MapEditFormAppliesTheEditedVertexList()
+        {
+            GraphLayer layer;
+            MapEdit edit = EditLine(out layer);
+            MapEditForm form = edit.MapEditForm;
+            form.ListViewEx.Items[1].SubItems[1].Text = "-5";
+            Field<Button>(form, "QueDing").PerformClick();
+            edit.Refer();
+            Assert.Equal("PolylineGeometry 255: -8,2 -5,12", Drawn(layer));
+        }
+        [Fact]
+        public void ZoomLimitsOfAProjectedViewUseItsDisplayScale()
+        {
+            View.SetView(0, 0, 0, 4000, 3000, Angle.Zero);
+            Tool = new ZoomOutMap(App);
+            Click(0, 0);
+            Assert.Equal(6000, View.WorldHeight, 3);
+            View.SetView(0, 0, 0, 0.4, 0.3, Angle.Zero);
+            Tool = new ZoomInMap(App);
+            Click(0, 0);
+            Assert.Equal(0.3, View.WorldHeight, 6);
+        }
     }
 }
