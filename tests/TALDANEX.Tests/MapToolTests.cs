@@ -15,8 +15,6 @@ using Xunit;
 namespace TALDANEX.Tests
 {
     // 窗口中的地图客户端,图层上有两个相邻的 10x10 正方形 (0,0)-(10,10) 与 (10,0)-(20,10);鼠标事件送给视图
-    // 窗口测试一个接一个地跑(Mono 的 WinForms 不能在几个线程上同时建窗口)
-    [Collection("Windows")]
     public class MapToolTests : IDisposable
     {
         readonly MapClient m_Client;

@@ -18,8 +18,6 @@ using Xunit;
 
 namespace TALDANEX.Tests
 {
-    // 窗口测试一个接一个地跑(Mono 的 WinForms 不能在几个线程上同时建窗口)
-    [Collection("Windows")]
     public class MapViewTests
     {
         // 插件程序集:一个插件,加入一个分割按钮和它的菜单项

@@ -10,8 +10,6 @@ using Xunit;
 
 namespace TALDANEX.Tests
 {
-    // 窗口测试一个接一个地跑(Mono 的 WinForms 不能在几个线程上同时建窗口)
-    [Collection("Windows")]
     public class PluginTests
     {
         static T Field<T>(object o, string name)
