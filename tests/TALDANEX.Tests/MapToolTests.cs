@@ -46,6 +46,9 @@ namespace TALDANEX.Tests
         public void Dispose()
         {
             Environment.CurrentDirectory = m_CurrentDirectory;
+            // 工具画橡皮筋时建立的 Graphics 没有释放;在这里而不是在别的测试中途回收它们
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             m_Client.FindForm().Close();
         }
 
