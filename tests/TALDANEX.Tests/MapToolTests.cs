@@ -560,5 +560,20 @@ namespace TALDANEX.Tests
             Click(0, 0);
             Assert.Equal(0.3, View.WorldHeight, 6);
         }
+        [Fact]
+        public void LineIntersectExtendsTheSelectedLineToTheNextOne()
+        {
+            GeometryElement line = new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -8, 2, 0 }, { 0, 10, 0 } } } };
+            m_Layer.GeometryElements.Add(line);
+            m_Layer.GeometryElements.Add(new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -12, 16, 0 }, { 10, 0, 0 } } } });
+            line.IsEdit = true;
+            App.Map.SelectedObjects.Add(line);
+            TALDANEX.Plugin.MapTool.LineIntersect tool = new TALDANEX.Plugin.MapTool.LineIntersect(App);
+            Tool = tool;
+            tool.AddPoints(line);
+            Rendered();
+            Mouse("OnMouseDown", -8, 11);
+            Assert.Equal("-8,2 -8,16", Strip(tool));
+        }
     }
 }
