@@ -514,7 +514,15 @@ namespace TALDANEX.Tests
             Tool = tool;
             tool.AddPoints(line);
             Rendered();
-            // 属性窗口(模态)出现时按确定
+            Mouse("OnMouseMove", -8, 7.5, MouseButtons.None);
+            using (AcceptDialogs())
+                Mouse("OnMouseClick", -8, 7.5);
+            Assert.Equal(new[] { "-8,2 -8,7.5", "-8,7.5 -8,12 -2,12" }, Parts(tool));
+        }
+
+        // 模态的属性窗口出现时按确定
+        static Timer AcceptDialogs()
+        {
             Timer accept = new Timer { Interval = 100, Enabled = true };
             accept.Tick += delegate
             {
@@ -525,18 +533,22 @@ namespace TALDANEX.Tests
                     if (f is Attributes && f.Visible)
                         f.DialogResult = DialogResult.OK;
             };
-            Mouse("OnMouseMove", -8, 7.5, MouseButtons.None);
-            Mouse("OnMouseClick", -8, 7.5);
-            accept.Dispose();
+            return accept;
+        }
+
+        // 断开工具画出的各段
+        static string[] Parts(EditTool tool)
+        {
             System.Collections.Generic.List<GeometryElement> parts = (System.Collections.Generic.List<GeometryElement>)typeof(EditTool).GetField("m_DrawingGeometryElement", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
-            Assert.Equal(new[] { "-8,2 -8,7.5", "-8,7.5 -8,12 -2,12" }, parts.ConvertAll(delegate(GeometryElement e)
+            return parts.ConvertAll(delegate(GeometryElement e)
             {
                 string ret = "";
                 foreach (PointF p in e.Geometry.GetVectors())
                     ret += " " + System.Math.Round(p.X, 1) + "," + System.Math.Round(p.Y, 1);
                 return ret.Trim();
-            }));
+            }).ToArray();
         }
+
         [Fact]
         public void MapEditFormAppliesTheEditedVertexList()
         {
@@ -548,6 +560,7 @@ namespace TALDANEX.Tests
             edit.Refer();
             Assert.Equal("PolylineGeometry 255: -8,2 -5,12", Drawn(layer));
         }
+
         [Fact]
         public void ZoomLimitsOfAProjectedViewUseItsDisplayScale()
         {
