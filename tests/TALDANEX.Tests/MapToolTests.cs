@@ -46,6 +46,9 @@ namespace TALDANEX.Tests
         public void Dispose()
         {
             Environment.CurrentDirectory = m_CurrentDirectory;
+            // 工具画橡皮筋时建立的 Graphics 没有释放;在这里而不是在别的测试中途回收它们
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             m_Client.FindForm().Close();
         }
 
@@ -122,11 +125,7 @@ namespace TALDANEX.Tests
         // 视图在自己的线程上绘制;等它画过几帧
         static void Rendered()
         {
-            for (int i = 0; i < 20; i++)
-            {
-                System.Windows.Forms.Application.DoEvents();
-                System.Threading.Thread.Sleep(25);
-            }
+            System.Threading.Thread.Sleep(600);
         }
 
         static void Near(double tolerance, double[] expected, double[] actual)
@@ -490,6 +489,103 @@ namespace TALDANEX.Tests
             tool.AddPoints((GeometryElement)layer.GeoElements[0]);
             Rendered();
             Drag(-8, 12, -6, 16);
+            Assert.Equal("-8,2 -8,16", Strip(tool));
+        }
+        [Fact]
+        public void StyleProviderReadsTextHeightAndOffsetsUnderTheirPropertyNames()
+        {
+            StyleProvider provider = new StyleProvider();
+            provider.StyleXml = "<Root><Style><StyleType>stTextStyle</StyleType><TextStyleProperties><TextHeightg>20</TextHeightg><XOffset>3</XOffset></TextStyleProperties></Style></Root>";
+            TextStyle style = (TextStyle)provider.GetStyle(StyleType.Text);
+            Assert.Equal(new double[] { 20, 3 }, new[] { style.textStyleProperties.TextHeightg, style.textStyleProperties.XOffset });
+        }
+        [Fact]
+        public void CutLineSplitsTheLineWhereItIsClicked()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            Click(-8, 12);
+            DoubleClick(-2, 12);
+            GeometryElement line = (GeometryElement)layer.GeoElements[0];
+            line.IsEdit = true;
+            line.Feature.MetaClassName = "道路";
+            line.Feature.SetAttrByName("表名", "道路");
+            CutLine tool = new CutLine(App);
+            Tool = tool;
+            tool.AddPoints(line);
+            Rendered();
+            Mouse("OnMouseMove", -8, 7.5, MouseButtons.None);
+            using (AcceptDialogs())
+                Mouse("OnMouseClick", -8, 7.5);
+            Assert.Equal(new[] { "-8,2 -8,7.5", "-8,7.5 -8,12 -2,12" }, Parts(tool));
+        }
+
+        // 模态的属性窗口出现时按确定
+        static Timer AcceptDialogs()
+        {
+            Timer accept = new Timer { Interval = 100, Enabled = true };
+            accept.Tick += delegate
+            {
+                System.Collections.Generic.List<Form> forms = new System.Collections.Generic.List<Form>();
+                foreach (Form f in System.Windows.Forms.Application.OpenForms)
+                    forms.Add(f);
+                foreach (Form f in forms)
+                    if (f is Attributes && f.Visible)
+                        f.DialogResult = DialogResult.OK;
+            };
+            return accept;
+        }
+
+        // 断开工具画出的各段
+        static string[] Parts(EditTool tool)
+        {
+            System.Collections.Generic.List<GeometryElement> parts = (System.Collections.Generic.List<GeometryElement>)typeof(EditTool).GetField("m_DrawingGeometryElement", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
+            return parts.ConvertAll(delegate(GeometryElement e)
+            {
+                string ret = "";
+                foreach (PointF p in e.Geometry.GetVectors())
+                    ret += " " + System.Math.Round(p.X, 1) + "," + System.Math.Round(p.Y, 1);
+                return ret.Trim();
+            }).ToArray();
+        }
+
+        [Fact]
+        public void MapEditFormAppliesTheEditedVertexList()
+        {
+            GraphLayer layer;
+            MapEdit edit = EditLine(out layer);
+            MapEditForm form = edit.MapEditForm;
+            form.ListViewEx.Items[1].SubItems[1].Text = "-5";
+            Field<Button>(form, "QueDing").PerformClick();
+            edit.Refer();
+            Assert.Equal("PolylineGeometry 255: -8,2 -5,12", Drawn(layer));
+        }
+
+        [Fact]
+        public void ZoomLimitsOfAProjectedViewUseItsDisplayScale()
+        {
+            View.SetView(0, 0, 0, 4000, 3000, Angle.Zero);
+            Tool = new ZoomOutMap(App);
+            Click(0, 0);
+            Assert.Equal(6000, View.WorldHeight, 3);
+            View.SetView(0, 0, 0, 0.4, 0.3, Angle.Zero);
+            Tool = new ZoomInMap(App);
+            Click(0, 0);
+            Assert.Equal(0.3, View.WorldHeight, 6);
+        }
+        [Fact]
+        public void LineIntersectExtendsTheSelectedLineToTheNextOne()
+        {
+            GeometryElement line = new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -8, 2, 0 }, { 0, 10, 0 } } } };
+            m_Layer.GeometryElements.Add(line);
+            m_Layer.GeometryElements.Add(new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -12, 16, 0 }, { 10, 0, 0 } } } });
+            line.IsEdit = true;
+            App.Map.SelectedObjects.Add(line);
+            TALDANEX.Plugin.MapTool.LineIntersect tool = new TALDANEX.Plugin.MapTool.LineIntersect(App);
+            Tool = tool;
+            tool.AddPoints(line);
+            Rendered();
+            Mouse("OnMouseDown", -8, 11);
             Assert.Equal("-8,2 -8,16", Strip(tool));
         }
     }
