@@ -59,6 +59,9 @@ namespace TALDANEX.Map.MapTool
 
         public void Render(DrawArgs2D DrawArgs2D)
         {
+            // The lines are in window pixels, so they are drawn with an identity transform.
+            System.Drawing.Drawing2D.Matrix mtrx = DrawArgs2D.Graphics.Transform;
+            DrawArgs2D.Graphics.Transform = new System.Drawing.Drawing2D.Matrix();
             if (array.Count > 0)
             {
                 for (int i = 0; i < array.Count; i++)
@@ -71,7 +74,7 @@ namespace TALDANEX.Map.MapTool
                 }
                 // The cursor point is appended to the copy of the current line. point1 is rebuilt
                 // by Update each frame, so the extra point does not build up.
-                if (point1.Length > 0)
+                if (point1.Length > 0 && point != null)
                 {
                     Array.Resize<Point>(ref point1, point1.Length + 1);
                     point1[point1.Length - 1] = point[0];
@@ -80,14 +83,14 @@ namespace TALDANEX.Map.MapTool
             }
             else
             {
-                if (point1.Length > 0)
+                if (point1.Length > 0 && point != null)
                 {
                     Array.Resize<Point>(ref point1, point1.Length + 1);
                     point1[point1.Length - 1] = point[0]; ;
                     DrawArgs2D.Graphics.DrawLines(new Pen(Color.Red), point1);
                 }
             }
-
+            DrawArgs2D.Graphics.Transform = mtrx;
         }
         #endregion
 

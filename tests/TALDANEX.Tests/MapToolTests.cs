@@ -309,6 +309,23 @@ namespace TALDANEX.Tests
         }
 
         [Fact]
+        public void DigitizeLineKeepsTheFinishedLineOnScreen()
+        {
+            Tool = new DigitizeLine();
+            Click(-8, 4);
+            Click(-2, 4);
+            Rendered();
+            Click(-2, 4, MouseButtons.Right);
+            Rendered();
+            Bitmap image = (Bitmap)View.CaptureImage();
+            System.Drawing.Point p = At(-5, 4);
+            Color c = Color.White;
+            for (int dy = -1; dy <= 1 && c.R - c.G < 100; dy++)
+                c = image.GetPixel(p.X, p.Y + dy);
+            Assert.True(c.R - c.G >= 100, c.ToString());
+        }
+
+        [Fact]
         public void PlotCircleByDragKeepsTheCircle()
         {
             GraphLayer layer = Drawing("PlotCircle", "stAreaStyle");
