@@ -19,6 +19,7 @@ namespace TALDANEX.Frame
         private ClientEvents m_ClientEvents;
         private SelectedObjects m_SelectedObjects = new SelectedObjects();
         private HighlightObjects m_HighlightObjects = new HighlightObjects();
+        private FlashObjects m_FlashObjects = new FlashObjects();
         /// <summary>
         /// 视图中的地图图层:由下到上是影像数据、打开的地图和绘制层
         /// </summary>
@@ -57,6 +58,7 @@ namespace TALDANEX.Frame
                     m_ActivedMapview.RemoveObject(m_MapObjects);
                     m_ActivedMapview.TemList.Remove(m_SelectedObjects);
                     m_ActivedMapview.TemList.Remove(m_HighlightObjects);
+                    m_ActivedMapview.TemList.Remove(m_FlashObjects);
                 }
                 m_ActivedMapview = value;
                 if (value == null)
@@ -65,6 +67,7 @@ namespace TALDANEX.Frame
                 value.AddObject(m_MapObjects);
                 value.TemList.Add(m_SelectedObjects);
                 value.TemList.Add(m_HighlightObjects);
+                value.TemList.Add(m_FlashObjects);
                 m_MapToolCtrl.Attach(value);
                 m_ClientEvents.Attach(value);
             }
@@ -88,6 +91,23 @@ namespace TALDANEX.Frame
         public HighlightObjects HighlightObjects
         {
             get { return m_HighlightObjects; }
+        }
+
+        /// <summary>
+        /// 闪烁集
+        /// </summary>
+        public FlashObjects FlashObjects
+        {
+            get { return m_FlashObjects; }
+        }
+
+        /// <summary>
+        /// 闪烁图元的填充色
+        /// </summary>
+        public System.Drawing.Color FillColor
+        {
+            get { return m_FlashObjects.FillColor; }
+            set { m_FlashObjects.FillColor = value; }
         }
 
         /// <summary>
@@ -195,6 +215,14 @@ namespace TALDANEX.Frame
                 if (view != null)
                     Attach(view);
             }
+        }
+
+        /// <summary>
+        /// 接收事件的工具对象(MapTool 是类名时为由类名建立的工具)
+        /// </summary>
+        public object DigitizeTool
+        {
+            get { return m_Tool; }
         }
 
         private static void SetActive(object tool, bool active)

@@ -28,6 +28,21 @@ namespace TALDANEX.Frame
             return ret;
         }
 
+        /// <summary>
+        /// 系统的特征类:存于表中的一般类
+        /// </summary>
+        public MetaClasses GetFeatureClasses(string systemId)
+        {
+            MetaClasses all = GetMetaClasses(systemId);
+            MetaClasses ret = new MetaClasses();
+            for (int i = 0; i < all.Count; i++)
+            {
+                if (all[i] is GeneralClass && all[i].ClassType == ClassTypeEnum.CommonClass)
+                    ret.Add(all[i]);
+            }
+            return ret;
+        }
+
         public MetaClass GetMetaClass(string systemId, string className)
         {
             return GetMetaClasses(systemId)[className];

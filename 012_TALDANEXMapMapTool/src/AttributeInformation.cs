@@ -25,6 +25,7 @@ namespace TALDANEX.Map.MapTool
 
         public AttributeInformation(Frame.Application _Application)
         {
+            InitializeComponent();
             this.m_Application = _Application;
         }
 
@@ -123,8 +124,8 @@ namespace TALDANEX.Map.MapTool
                     {
                         if ((m_Application.Map.AllOpenMap[i] as GMap).LayerList[j] is FeatureLayer)
                         {
-                            IsSame = Recursion(((m_Application.Map.AllOpenMap[i] as GMap).LayerList[j] as FeatureLayer), _Feature);
                             LayerName = ((m_Application.Map.AllOpenMap[i] as GMap).LayerList[j] as GLayer).Name;
+                            IsSame = Recursion(((m_Application.Map.AllOpenMap[i] as GMap).LayerList[j] as FeatureLayer), _Feature);
                             if (IsSame)
                             {
                                 return;
@@ -447,7 +448,7 @@ namespace TALDANEX.Map.MapTool
                     // Flashing runs on a separate thread so the dialog stays responsive while the
                     // element flashes red (frequency 2, time 3). Afterwards the element is added
                     // back to the map's selection.
-                    Thread thread = new Thread(() =>
+                    System.Threading.Thread thread = new System.Threading.Thread(() =>
                         {
                             m_Application.Map.FillColor = Color.Red;
                             m_Application.Map.FlashObjects.FlashFreq = 2;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Drawing;
 using TALDANEX.Frame;
 using TALDANEX.Map.Rendering;
 using RenderStyle = TALDANEX.Map.Rendering.RenderStyle;
@@ -51,11 +52,11 @@ namespace TALDANEX.Map.Elements
             m_IsInitialized = true;
         }
 
-        public void Update(DrawArgs2D drawArgs)
+        public virtual void Update(DrawArgs2D drawArgs)
         {
         }
 
-        public void Render(DrawArgs2D drawArgs)
+        public virtual void Render(DrawArgs2D drawArgs)
         {
             foreach (object obj in m_Objects.ToArray())
             {
@@ -125,6 +126,82 @@ namespace TALDANEX.Map.Elements
         public void ClearHighlightObject()
         {
             m_Objects.Clear();
+        }
+    }
+
+    /// <summary>
+    /// 闪烁集:Add 把对象在 FlashTime 秒内每秒闪烁 FlashFreq 次,闪完才返回;stopFlash 清空
+    /// </summary>
+    public class FlashObjects : RenderObjects
+    {
+        private int m_FlashFreq = 1;
+        private int m_FlashTime = 1;
+        private Color m_FillColor;
+        private bool m_Changed;
+
+        public FlashObjects()
+            : base(RenderStyle.HighBright)
+        {
+        }
+
+        public int FlashFreq
+        {
+            get { return m_FlashFreq; }
+            set { m_FlashFreq = value; }
+        }
+
+        public int FlashTime
+        {
+            get { return m_FlashTime; }
+            set { m_FlashTime = value; }
+        }
+
+        /// <summary>
+        /// 闪烁时的填充色
+        /// </summary>
+        public Color FillColor
+        {
+            get { return m_FillColor; }
+            set { m_FillColor = value; }
+        }
+
+        public void Add(object obj)
+        {
+            int interval = 500 / System.Math.Max(m_FlashFreq, 1);
+            for (int i = 0; i < m_FlashFreq * m_FlashTime; i++)
+            {
+                m_Objects.Add(obj);
+                m_Changed = true;
+                System.Threading.Thread.Sleep(interval);
+                m_Objects.Remove(obj);
+                m_Changed = true;
+                System.Threading.Thread.Sleep(interval);
+            }
+        }
+
+        public void stopFlash()
+        {
+            m_Objects.Clear();
+            m_Changed = true;
+        }
+
+        /// <summary>
+        /// 视图定时更新临时对象;闪烁状态变了就让视图重画
+        /// </summary>
+        public override void Update(DrawArgs2D drawArgs)
+        {
+            if (!m_Changed)
+                return;
+            m_Changed = false;
+            drawArgs.Renderable.IsRender = true;
+        }
+
+        public override void Render(DrawArgs2D drawArgs)
+        {
+            Color fillColor = drawArgs.HighlightFillColor;
+            drawArgs.HighlightFillColor = m_FillColor;
+            base.Render(drawArgs);
+            drawArgs.HighlightFillColor = fillColor;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using TALDANEX.Frame;
 using TALDANEX.Types;
@@ -20,6 +21,7 @@ namespace TALDANEX.Map.Layers
         private bool m_Locateable = true;
         private RenderStyle m_RenderStyle = RenderStyle.General;
         private bool m_IsInitialized;
+        private Hashtable m_Objects = new Hashtable();
 
         public string Name
         {
@@ -96,6 +98,19 @@ namespace TALDANEX.Map.Layers
             set { m_IsInitialized = value; }
         }
 
+        /// <summary>
+        /// 图层所附的对象,如建立该图层的层项("SheetEntry");没有时为 null
+        /// </summary>
+        public object GetObject(string name)
+        {
+            return m_Objects[name];
+        }
+
+        public void SetObject(string name, object value)
+        {
+            m_Objects[name] = value;
+        }
+
         public void Initialize(DrawArgs2D drawArgs)
         {
             m_IsInitialized = true;
@@ -168,9 +183,38 @@ namespace TALDANEX.Map.Layers
     /// </summary>
     public class FeatureLayer : GLayer
     {
+        private List<FeatureLayer> m_FeatureLayerList = new List<FeatureLayer>();
+
         public List<GeoElement> GeometryElements
         {
             get { return m_Elements; }
+        }
+
+        /// <summary>
+        /// 下级图层
+        /// </summary>
+        public List<FeatureLayer> FeatureLayerList
+        {
+            get { return m_FeatureLayerList; }
+        }
+
+        /// <summary>
+        /// 加入图元;图元没有样式时用图层给的样式
+        /// </summary>
+        public void Append(GeometryElement element, TALDANEX.Entities.Styles.Style style)
+        {
+            if (element.Style == null)
+                element.Style = style;
+            element.Parent = this;
+            m_Elements.Add(element);
+        }
+
+        /// <summary>
+        /// 移去该要素的图元
+        /// </summary>
+        public void Remove(TALDANEX.Entities.FeatureEntity.Feature feature)
+        {
+            m_Elements.RemoveAll(delegate(GeoElement e) { return e is GeometryElement && ((GeometryElement)e).Feature == feature; });
         }
 
         public void Clear()
@@ -207,10 +251,19 @@ namespace TALDANEX.Map.Layers
         private bool m_ClipEnable;
         private bool m_CanRemove = true;
         private object m_EntryLabel;
+        private List<GraphLayer> m_GraphLayers = new List<GraphLayer>();
 
         public List<GeoElement> GeoElements
         {
             get { return m_Elements; }
+        }
+
+        /// <summary>
+        /// 下级标绘图层
+        /// </summary>
+        public List<GraphLayer> GraphLayers
+        {
+            get { return m_GraphLayers; }
         }
 
         /// <summary>

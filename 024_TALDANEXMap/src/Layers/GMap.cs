@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using TALDANEX.Entities.FeatureEntity;
-using TALDANEX.Map.Elements;
 
 namespace TALDANEX.Map.Layers
 {
@@ -34,14 +32,6 @@ namespace TALDANEX.Map.Layers
         public List<VectorLayer> VectorLayerList
         {
             get { return m_VectorLayerList; }
-        }
-
-        /// <summary>
-        /// 移去该要素的图元
-        /// </summary>
-        public void Remove(Feature feature)
-        {
-            m_Elements.RemoveAll(delegate(GeoElement e) { return e is GeometryElement && ((GeometryElement)e).Feature == feature; });
         }
     }
 
