@@ -588,5 +588,88 @@ namespace TALDANEX.Tests
             Mouse("OnMouseDown", -8, 11);
             Assert.Equal("-8,2 -8,16", Strip(tool));
         }
+
+        // 服务器上 ROAD 类中该对象ID的要素
+        TALDANEX.Entities.FeatureEntity.Feature Stored(string id)
+        {
+            TALDANEX.Entities.FeatureEntity.Features features = new TALDANEX.Server.Agent.ServerCallAgent(App.Connection).GetQueryTempTable("ROAD");
+            for (int i = 0; i < features.Count; i++)
+                if (features[i].ObjectID == id)
+                    return (TALDANEX.Entities.FeatureEntity.Feature)features[i];
+            return null;
+        }
+
+        [Fact]
+        public void SpatialDataBaseSaveAddsTheFeatureToTheServerAndRemovesIt()
+        {
+            FeatureLayer road = new FeatureLayer { Name = "ROAD" };
+            App.Map.AllOpenMap.Add(road);
+            SpatialDataBaseSave save = new SpatialDataBaseSave(App);
+            save.Feature = new TALDANEX.Entities.FeatureEntity.Feature { MetaClassName = "ROAD" };
+            using (AcceptDialogs())
+                Assert.True(save.AddElement(null, new MapToolAddElementArgs { Element = new PointGeometry { Origin = new TALDANEX.Entities.Geometries.Point(3, 4, 0) }, Style = new PointStyle() }));
+            GeometryElement added = (GeometryElement)road.GeometryElements[0];
+            Assert.Equal(new PointF(3, 4), Stored(added.ObjectID).Geometry.GetVectors()[0]);
+            Assert.True(save.RemoveElement(null, new MapToolRemoveArgs { Element = added.Feature }));
+            Assert.Empty(road.GeometryElements);
+            Assert.Null(Stored(added.ObjectID));
+        }
+
+        // 在插入窗口的特征类列表中选中 ROAD,按确定
+        void Insert(Form form)
+        {
+            form.Show();
+            ListView list = Field<ListView>(form, "listView1");
+            foreach (ListViewItem item in list.Items)
+                item.Selected = item.Text == "ROAD";
+            form.GetType().GetMethod("timer1_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            Field<Button>(form, form is InsertPoint ? "button2" : "button1").PerformClick();
+        }
+
+        [Fact]
+        public void InsertPointDigitizesAPointOfThePickedClass()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Insert(new InsertPoint(App));
+            using (AcceptDialogs())
+                Click(-3, 2);
+            Assert.Equal("ROAD", ((GeometryElement)layer.GeoElements[0]).MetaClassName);
+            Assert.StartsWith("PointGeometry", Drawn(layer));
+            Assert.EndsWith(": -3,2", Drawn(layer));
+        }
+
+        [Fact]
+        public void InsertPolylinePlotsALineOfThePickedClass()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Insert(new InsertPolyline(App));
+            Click(-3, 2);
+            using (AcceptDialogs())
+                DoubleClick(3, 12);
+            Assert.Equal("ROAD", ((GeometryElement)layer.GeoElements[0]).MetaClassName);
+            Assert.EndsWith(": -3,2 3,12", Drawn(layer));
+        }
+
+        [Fact]
+        public void AttributeInformationFilesTheSelectionUnderItsSheetEntryAndShowsItsAttributes()
+        {
+            GMap map = new GMap { Name = "基础地图" };
+            VectorLayer roads = new VectorLayer { Name = "道路" };
+            roads.SetObject("SheetEntry", new TALDANEX.Entities.MapEntities.SheetEntry { Name = "道路中线", FeatureClassID = "FC_ROAD" });
+            map.LayerList.Add(roads);
+            App.Map.AllOpenMap.Add(map);
+            GeometryElement element = (GeometryElement)m_Layer.GeometryElements[0];
+            element.Feature = new TALDANEX.Entities.FeatureEntity.Feature { MetaClassName = "ROAD" };
+            element.Feature.SetAttrByName("NAME", "中山路");
+            App.Map.SelectedObjects.Add(element);
+            Tool = new Selected();
+            AttributeInformation form = new AttributeInformation(App);
+            form.Show();
+            form.TreeviewLoad(App);
+            Assert.Equal(@"基础地图\道路\道路中线(1)\元素", Field<TreeView>(form, "treeView1").SelectedNode.FullPath);
+            ListView info = (ListView)Field<TALDANEX.Controls.ElementInfo.ElementInfoControl>(form, "elementInfoControl1").Controls[0];
+            Assert.Equal("中山路", info.Items[0].SubItems[1].Text);
+            form.Close();
+        }
     }
 }
