@@ -272,10 +272,10 @@ namespace TALDANEX.Math
         public bool PointInLine(GeoLine l, PointD p,double mistake)
         {
             // Collinearity here comes from distances instead of an exact cross product, so mistake
-            // absorbs rounding. The strict span tests on both axes still apply.
+            // absorbs rounding. p-Start and p-End must point opposite ways, so the ends are left out.
             bool result = DistanceEqual(l.End, p, l.Start, mistake)
-                        && (p.X - l.Start.X) * (p.X - l.End.X) < 0
-                        && (p.Y - l.Start.Y) * (p.Y - l.End.Y) < 0;
+                        && (p.X - l.Start.X) * (p.X - l.End.X)
+                        + (p.Y - l.Start.Y) * (p.Y - l.End.Y) < 0;
             return result;
         }
         /// <summary>

@@ -547,7 +547,7 @@ namespace TALDANEX.Tests
                 foreach (Form f in System.Windows.Forms.Application.OpenForms)
                     forms.Add(f);
                 foreach (Form f in forms)
-                    if (f is Attributes && f.Visible)
+                    if ((f is Attributes || f is frm_SelectFeature) && f.Visible)
                         f.DialogResult = DialogResult.OK;
             };
             return accept;
@@ -564,6 +564,29 @@ namespace TALDANEX.Tests
                     ret += " " + System.Math.Round(p.X, 1) + "," + System.Math.Round(p.Y, 1);
                 return ret.Trim();
             }).ToArray();
+        }
+
+        [Fact]
+        public void CutFromIntersectionSplitsBothLinesAtTheCrossing()
+        {
+            FeatureLayer roads = new FeatureLayer { Name = "ROAD" };
+            App.Map.AllOpenMap.Add(roads);
+            foreach (double[,] v in new[] { new double[,] { { -8, 2, 0 }, { 0, 10, 0 } }, new double[,] { { -12, 7, 0 }, { 8, 0, 0 } } })
+            {
+                GeometryElement line = new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = v }, IsEdit = true, MetaClassName = "ROAD" };
+                line.Feature = new TALDANEX.Entities.FeatureEntity.Feature { MetaClassName = "ROAD" };
+                line.Feature.SetAttrByName("表名", "ROAD");
+                roads.GeometryElements.Add(line);
+            }
+            // 工具在画好的视图上选用:它在第一次断开前不绘制,用的是选用时那一帧的变换
+            Rendered();
+            CutFromIntersection tool = new CutFromIntersection(App);
+            tool.GetCatchValueFromEnvironment();
+            Tool = tool;
+            Mouse("OnMouseMove", -8, 7.2, MouseButtons.None);
+            using (AcceptDialogs())
+                Mouse("OnMouseClick", -8, 7.2);
+            Assert.Equal(new[] { "-8,7", "-8,2 -8,7", "-8,7 -8,12", "-12,7 -8,7", "-8,7 -4,7" }, Parts(tool));
         }
 
         [Fact]
