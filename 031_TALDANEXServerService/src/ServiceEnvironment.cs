@@ -159,6 +159,8 @@ namespace TALDANEX.Server.Service
                 ClassDef def = new ClassDef();
                 def.AttrName = dr["ATTRNAME"].ToString();
                 def.ColumnName = dr["COLUMNNAME"].ToString();
+                // 元数据表没有单独的标题列:属性名就是窗口中该属性一行的标题
+                def.ColumnTitle = def.AttrName;
                 def.AttrType = (AttrTypeEnum)Enum.Parse(typeof(AttrTypeEnum), dr["ATTRTYPE"].ToString());
                 def.RefClassType = (RefClassTypeEnum)Enum.Parse(typeof(RefClassTypeEnum), dr["REFCLASSTYPE"].ToString());
                 def.RefClass = (MetaClass)byID[dr["REFCLASSID"].ToString()];

@@ -537,8 +537,8 @@ namespace TALDANEX.Tests
             Assert.Equal(new[] { "-8,2 -8,7.5", "-8,7.5 -8,12 -2,12" }, Parts(tool));
         }
 
-        // 模态的属性窗口出现时按确定
-        static Timer AcceptDialogs()
+        // 模态的属性窗口出现时按确定;给了名称时先在属性窗口的 NAME 一行填入,再按它的确定按钮
+        static Timer AcceptDialogs(string name = null)
         {
             Timer accept = new Timer { Interval = 100, Enabled = true };
             accept.Tick += delegate
@@ -547,7 +547,14 @@ namespace TALDANEX.Tests
                 foreach (Form f in System.Windows.Forms.Application.OpenForms)
                     forms.Add(f);
                 foreach (Form f in forms)
-                    if ((f is Attributes || f is frm_SelectFeature) && f.Visible)
+                    if (name != null && f is Attributes && f.Visible)
+                    {
+                        foreach (DataGridViewRow row in Field<DataGridView>(f, "dataGridView1").Rows)
+                            if ("NAME".Equals(row.Cells[0].Value))
+                                row.Cells[1].Value = name;
+                        Field<Button>(f, "btnAdd").PerformClick();
+                    }
+                    else if ((f is Attributes || f is frm_SelectFeature) && f.Visible)
                         f.DialogResult = DialogResult.OK;
             };
             return accept;
@@ -640,16 +647,17 @@ namespace TALDANEX.Tests
         }
 
         [Fact]
-        public void SpatialDataBaseSaveAddsTheFeatureToTheServerAndRemovesIt()
+        public void SpatialDataBaseSaveAddsTheFeatureWithTheAttributeTypedInItsFormAndRemovesIt()
         {
             FeatureLayer road = new FeatureLayer { Name = "ROAD" };
             App.Map.AllOpenMap.Add(road);
             SpatialDataBaseSave save = new SpatialDataBaseSave(App);
             save.Feature = new TALDANEX.Entities.FeatureEntity.Feature { MetaClassName = "ROAD" };
-            using (AcceptDialogs())
+            using (AcceptDialogs("人民路"))
                 Assert.True(save.AddElement(null, new MapToolAddElementArgs { Element = new PointGeometry { Origin = new TALDANEX.Entities.Geometries.Point(3, 4, 0) }, Style = new PointStyle() }));
             GeometryElement added = (GeometryElement)road.GeometryElements[0];
             Assert.Equal(new PointF(3, 4), Stored(added.ObjectID).Geometry.GetVectors()[0]);
+            Assert.Equal("人民路", Stored(added.ObjectID).GetAttrByName("NAME"));
             Assert.True(save.RemoveElement(null, new MapToolRemoveArgs { Element = added.Feature }));
             Assert.Empty(road.GeometryElements);
             Assert.Null(Stored(added.ObjectID));
