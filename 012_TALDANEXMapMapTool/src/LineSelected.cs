@@ -403,6 +403,7 @@ namespace TALDANEX.Map.MapTool
             m_Application.Map.ActivedMapview.Cursor = MapViewCursors.Mark;
             // Only the fields used as start state are reset here. Ctrl is assumed not to be held.
             Graphics graphic = m_Application.Map.ActivedMapview.CreateGraphics();
+            graphic.Dispose();
             IsfirstDown = false;
             mouseClickX1 = -1;
             mouseClickX2 = -1;

@@ -957,6 +957,7 @@ namespace TALDANEX.Map.MapTool
                 float X = mouse_point.X > mouse_move.X ? mouse_move.X : mouse_point.X;
                 float Y = mouse_point.Y > mouse_move.Y ? mouse_move.Y : mouse_point.Y;
                 g.DrawRectangle(new Pen(Color.Red), (float)X, (float)Y, width, height);
+                g.Dispose();
             }
         }
 

@@ -478,6 +478,7 @@ namespace TALDANEX.Map.MapTool
                        }
 
                     }
+                    g.Dispose();
                 }
             }
             catch //若出现异常则什么都不做

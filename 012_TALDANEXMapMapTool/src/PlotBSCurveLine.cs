@@ -118,6 +118,8 @@ namespace TALDANEX.Map.MapTool
                     tmpMapview = (MapView)sender;
                     // Graphics is created once per curve from the clicked view and reused for
                     // every preview.
+                    if (m_GraphicDrawingPolyline != null)
+                        m_GraphicDrawingPolyline.Dispose();
                     m_GraphicDrawingPolyline = tmpMapview.CreateGraphics();
                     m_GraphicDrawingPolyline.SmoothingMode = SmoothingMode.AntiAlias;
                 }

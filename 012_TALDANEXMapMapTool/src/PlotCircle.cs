@@ -48,6 +48,8 @@ namespace TALDANEX.Map.MapTool
                     tmp1MapView = (MapView)sender;
                     // The graphics object is bound to the view that raised the press; later moves
                     // draw on it even if the event comes from elsewhere.
+                    if (m_GraphicDrawingCircle != null)
+                        m_GraphicDrawingCircle.Dispose();
                     m_GraphicDrawingCircle = tmp1MapView.CreateGraphics();
                     m_GraphicDrawingCircle.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                     m_PointsDown[0].X = (float)mapEventArgs.WindowX;

@@ -139,6 +139,8 @@ namespace TALDANEX.Map.MapTool
 
                     tmp1MapView = (MapView)sender;
 
+                    if (m_GraphicDrawingPolygon != null)
+                        m_GraphicDrawingPolygon.Dispose();
                     m_GraphicDrawingPolygon = tmp1MapView.CreateGraphics();
 
                     m_GraphicDrawingPolygon.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;

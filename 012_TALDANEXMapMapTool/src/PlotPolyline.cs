@@ -170,6 +170,8 @@ namespace TALDANEX.Map.MapTool
                     // Drawing goes straight onto the view's surface, so anything painted here is
                     // lost on the next Refresh. The preview survives only because MouseMove
                     // redraws it.
+                    if (m_GraphicDrawingPolyline != null)
+                        m_GraphicDrawingPolyline.Dispose();
                     m_GraphicDrawingPolyline = ((Control)tmpMapview).CreateGraphics();
                     m_GraphicDrawingPolyline.SmoothingMode = SmoothingMode.AntiAlias;
 

@@ -296,6 +296,7 @@ namespace TALDANEX.Map.MapTool
                             m_GraphicPlotRectangular.FillRectangle(blueBrush, rectangle);
                         }
                         m_GraphicPlotRectangular.DrawRectangle(pen, rectangle);
+                        m_GraphicPlotRectangular.Dispose();
                     }
                 }
             }

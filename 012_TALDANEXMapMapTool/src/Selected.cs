@@ -516,6 +516,7 @@ namespace TALDANEX.Map.MapTool
                 float x = this.DownWindowX > this.MoveWindowX ? this.MoveWindowX : this.DownWindowX;
                 float y = this.DownWindowY > this.MoveWindowY ? this.MoveWindowY : this.DownWindowY;
                 g.DrawRectangle(new Pen(Color.Red), x, y, width, height);
+                g.Dispose();
             }
 
             PointGeometry rectg = new PointGeometry();

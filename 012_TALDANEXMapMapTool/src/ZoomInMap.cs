@@ -215,6 +215,7 @@ namespace TALDANEX.Map.MapTool
 
 
                 g.DrawRectangle(new System.Drawing.Pen(System.Drawing.Color.Red), xMin, yMin, width, height);
+                g.Dispose();
             }
         }
 

@@ -2213,6 +2213,7 @@ namespace TALDANEX.Map.View
                 g.DrawImage(tmp, new PointF(0, 0));
             }
             catch { }
+            g.Dispose();
             return tmp;
         }
 

@@ -320,6 +320,7 @@ namespace TALDANEX.Plugin.Standard
             m_Application = (TALDANEX.Frame.Application)TALDANEXApplication;
             m_Application.Map.ActivedMapview.Cursor = System.Windows.Forms.Cursors.Cross;
             System.Drawing.Graphics g = m_Application.Map.ActivedMapview.CreateGraphics();
+            g.Dispose();
 
             IsfirstDown = false;
             mouseClickX1 = -1;
