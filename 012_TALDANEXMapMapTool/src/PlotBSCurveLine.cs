@@ -255,6 +255,8 @@ namespace TALDANEX.Map.MapTool
         {
             m_IsDownPoints = new Point[0];
             point = new PointD[0];
+            if (m_GraphicDrawingPolyline != null)
+                m_GraphicDrawingPolyline.Dispose();
         }
     }
 }

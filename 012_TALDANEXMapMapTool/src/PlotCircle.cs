@@ -178,6 +178,7 @@ namespace TALDANEX.Map.MapTool
                     // view.
                     m_IsDown = false;
                     m_PointsDown = new PointF[0];
+                    m_GraphicDrawingCircle.Dispose();
                     ((MapView)sender).Refresh();
                 }
             }

@@ -287,6 +287,7 @@ namespace TALDANEX.Map.MapTool
                     point = null;
 
                     point = new PointD[0];
+                    m_GraphicDrawingPolygon.Dispose();
 
                     m_PointsDown = new Point[0];
 
@@ -324,6 +325,8 @@ namespace TALDANEX.Map.MapTool
         private void clear()
         {
             point = new PointD[0];
+            if (m_GraphicDrawingPolygon != null)
+                m_GraphicDrawingPolygon.Dispose();
 
             isDown = false;
 

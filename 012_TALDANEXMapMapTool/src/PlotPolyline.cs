@@ -316,6 +316,8 @@ namespace TALDANEX.Map.MapTool
             m_IsDownPoints = new Point[0];
             //将点击的地图坐标数组清空
             point = new PointD[0];
+            if (m_GraphicDrawingPolyline != null)
+                m_GraphicDrawingPolyline.Dispose();
         }
         #endregion
     }
