@@ -23,6 +23,8 @@ namespace TALDANEX.Map.MapTool
     public class MeasureLength : DigitizeTool, IMapEvents
     {
         private Application m_Application = null;//初始化程序
+        // 标注的字体只建一次:每次新建的字体留给终结器释放,会与界面线程同时使用字体库
+        private static readonly Font m_LabelFont = new Font(new FontFamily("宋体"), 11);
         //定义控件信息的变量
         private TextBox tmpTextBox;
         private Label tmpLabel;
@@ -501,7 +503,7 @@ namespace TALDANEX.Map.MapTool
             if ((tmptextdrawmode & 1) != 1 && (tmptextdrawmode & 2) != 2 && (tmptextdrawmode & 4) != 4 && (tmptextdrawmode & 8) != 8 && (tmptextdrawmode & 16) != 16 && (tmptextdrawmode & 32) != 32 && (tmptextdrawmode & 64) != 64 && (tmptextdrawmode & 128) != 128 && (tmptextdrawmode & 256) != 256)
             {
                 System.Drawing.Color c = tmpTextStyle.GeneralStyleProperties.Color;
-                g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(c), pp, sf);
+                g.DrawString(text, m_LabelFont, new SolidBrush(c), pp, sf);
             }
             else
             {
@@ -514,59 +516,59 @@ namespace TALDANEX.Map.MapTool
                     // position depends on which bits are set.
                     pp.X = pp.X - 1;
                     pp.Y = pp.Y - 1;
-                    g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(tmpColor), pp, sf);
+                    g.DrawString(text, m_LabelFont, new SolidBrush(tmpColor), pp, sf);
                 }
                 if ((tmptextdrawmode & 2) == 2)
                 {
                     tmpColor = tmpTextStyle.GeneralStyleProperties.FrameColor;
                     pp.Y = pp.Y - 1;
-                    g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(tmpColor), pp, sf);
+                    g.DrawString(text, m_LabelFont, new SolidBrush(tmpColor), pp, sf);
                 }
                 if ((tmptextdrawmode & 4) == 4)
                 {
                     tmpColor = tmpTextStyle.GeneralStyleProperties.FrameColor;
                     pp.X = pp.X + 1;
                     pp.Y = pp.Y - 1;
-                    g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(tmpColor), pp, sf);
+                    g.DrawString(text, m_LabelFont, new SolidBrush(tmpColor), pp, sf);
                 }
                 if ((tmptextdrawmode & 8) == 8)
                 {
                     tmpColor = tmpTextStyle.GeneralStyleProperties.FrameColor;
                     pp.X = pp.X - 1;
-                    g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(tmpColor), pp, sf);
+                    g.DrawString(text, m_LabelFont, new SolidBrush(tmpColor), pp, sf);
                 }
                 if ((tmptextdrawmode & 16) == 16)
                 {
                     tmpColor = tmpTextStyle.GeneralStyleProperties.FrameColor;
                     pp.X = pp.X - 1;
                     pp.Y = pp.Y - 1;
-                    g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(tmpColor), pp, sf);
+                    g.DrawString(text, m_LabelFont, new SolidBrush(tmpColor), pp, sf);
                 }
                 if ((tmptextdrawmode & 32) == 32)
                 {
                     tmpColor = tmpTextStyle.GeneralStyleProperties.FrameColor;
                     pp.X = pp.X + 1;
-                    g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(tmpColor), pp, sf);
+                    g.DrawString(text, m_LabelFont, new SolidBrush(tmpColor), pp, sf);
                 }
                 if ((tmptextdrawmode & 64) == 64)
                 {
                     tmpColor = tmpTextStyle.GeneralStyleProperties.FrameColor;
                     pp.X = pp.X - 1;
                     pp.Y = pp.Y + 1;
-                    g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(tmpColor), pp, sf);
+                    g.DrawString(text, m_LabelFont, new SolidBrush(tmpColor), pp, sf);
                 }
                 if ((tmptextdrawmode & 128) == 128)
                 {
                     tmpColor = tmpTextStyle.GeneralStyleProperties.FrameColor;
                     pp.Y = pp.Y + 1;
-                    g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(tmpColor), pp, sf);
+                    g.DrawString(text, m_LabelFont, new SolidBrush(tmpColor), pp, sf);
                 }
                 if ((tmptextdrawmode & 256) == 256)
                 {
                     tmpColor = tmpTextStyle.GeneralStyleProperties.FrameColor;
                     pp.X = pp.X + 1;
                     pp.Y = pp.Y + 1;
-                    g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(tmpColor), pp, sf);
+                    g.DrawString(text, m_LabelFont, new SolidBrush(tmpColor), pp, sf);
                 }
                 System.Drawing.Color color = System.Drawing.Color.Red;
                 // A colour whose Name is "0" is treated as unset and falls back to red.
@@ -574,7 +576,7 @@ namespace TALDANEX.Map.MapTool
                 {
                     color = tmpTextStyle.GeneralStyleProperties.Color;
                 }
-                g.DrawString(text, new Font(new FontFamily("宋体"), 11), new SolidBrush(color), pp, sf);
+                g.DrawString(text, m_LabelFont, new SolidBrush(color), pp, sf);
             }
         }
 
