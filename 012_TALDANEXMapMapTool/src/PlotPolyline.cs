@@ -170,6 +170,8 @@ namespace TALDANEX.Map.MapTool
                     // Drawing goes straight onto the view's surface, so anything painted here is
                     // lost on the next Refresh. The preview survives only because MouseMove
                     // redraws it.
+                    if (m_GraphicDrawingPolyline != null)
+                        m_GraphicDrawingPolyline.Dispose();
                     m_GraphicDrawingPolyline = ((Control)tmpMapview).CreateGraphics();
                     m_GraphicDrawingPolyline.SmoothingMode = SmoothingMode.AntiAlias;
 
@@ -314,6 +316,8 @@ namespace TALDANEX.Map.MapTool
             m_IsDownPoints = new Point[0];
             //将点击的地图坐标数组清空
             point = new PointD[0];
+            if (m_GraphicDrawingPolyline != null)
+                m_GraphicDrawingPolyline.Dispose();
         }
         #endregion
     }
