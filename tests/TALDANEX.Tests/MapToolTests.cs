@@ -314,8 +314,11 @@ namespace TALDANEX.Tests
             Tool = new DigitizeLine();
             Click(-8, 4);
             Click(-2, 4);
+            // 工具自己不请求重绘:这里请求一帧,它在帧中取得所画的线
+            View.Renderable.IsRender = true;
             Rendered();
             Click(-2, 4, MouseButtons.Right);
+            View.Renderable.IsRender = true;
             Rendered();
             Bitmap image = (Bitmap)View.CaptureImage();
             System.Drawing.Point p = At(-5, 4);
