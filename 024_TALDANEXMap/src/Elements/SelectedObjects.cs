@@ -14,6 +14,10 @@ namespace TALDANEX.Map.Elements
         protected ArrayList m_Objects = ArrayList.Synchronized(new ArrayList());
         private RenderStyle m_RenderStyle;
         private bool m_IsInitialized;
+        /// <summary>
+        /// 集合变过,视图下次更新时重画
+        /// </summary>
+        protected bool m_Changed;
 
         protected RenderObjects(RenderStyle renderStyle)
         {
@@ -52,8 +56,15 @@ namespace TALDANEX.Map.Elements
             m_IsInitialized = true;
         }
 
-        public virtual void Update(DrawArgs2D drawArgs)
+        /// <summary>
+        /// 视图定时更新临时对象;集合变了就让视图重画
+        /// </summary>
+        public void Update(DrawArgs2D drawArgs)
         {
+            if (!m_Changed)
+                return;
+            m_Changed = false;
+            drawArgs.Renderable.IsRender = true;
         }
 
         public virtual void Render(DrawArgs2D drawArgs)
@@ -82,16 +93,19 @@ namespace TALDANEX.Map.Elements
         public void Add(object obj)
         {
             m_Objects.Add(obj);
+            m_Changed = true;
         }
 
         public void Remove(object obj)
         {
             m_Objects.Remove(obj);
+            m_Changed = true;
         }
 
         public void Clear()
         {
             m_Objects.Clear();
+            m_Changed = true;
         }
 
         /// <summary>
@@ -119,6 +133,7 @@ namespace TALDANEX.Map.Elements
         public void AddHighlightObject(object obj)
         {
             m_Objects.Add(obj);
+            m_Changed = true;
             if (AddObject != null)
                 AddObject(obj);
         }
@@ -126,6 +141,7 @@ namespace TALDANEX.Map.Elements
         public void ClearHighlightObject()
         {
             m_Objects.Clear();
+            m_Changed = true;
         }
     }
 
@@ -137,7 +153,6 @@ namespace TALDANEX.Map.Elements
         private int m_FlashFreq = 1;
         private int m_FlashTime = 1;
         private Color m_FillColor;
-        private bool m_Changed;
 
         public FlashObjects()
             : base(RenderStyle.HighBright)
@@ -183,17 +198,6 @@ namespace TALDANEX.Map.Elements
         {
             m_Objects.Clear();
             m_Changed = true;
-        }
-
-        /// <summary>
-        /// 视图定时更新临时对象;闪烁状态变了就让视图重画
-        /// </summary>
-        public override void Update(DrawArgs2D drawArgs)
-        {
-            if (!m_Changed)
-                return;
-            m_Changed = false;
-            drawArgs.Renderable.IsRender = true;
         }
 
         public override void Render(DrawArgs2D drawArgs)
