@@ -30,20 +30,28 @@ namespace TALDANEX.Build
             m_Progress = progress;
         }
 
+        /// <summary>
+        /// 模型的四叉树：全局范围与 TiffBlockReader 相同，"003" 为 Web 墨卡托，"002" 为全球大地
+        /// </summary>
+        public static TALDANEXQuadtree CreateQuadtree(DOMModel model)
+        {
+            TALDANEXQuadtree quadtree = new TALDANEXQuadtree(QuadRange.FromRangeType(model.GlobalRangeID == "003" ?
+                QuadRange.QuadRangeType.WebMercator : QuadRange.QuadRangeType.ChinaPlanet));
+            quadtree.CellSize = model.CellSize;
+            quadtree.TopSizeZeroLevel = model.TopLevelSize;
+            quadtree.RasterScale = model.Scale;
+            quadtree.XLow = model.ModelRange.XLow;
+            quadtree.YLow = model.ModelRange.YLow;
+            quadtree.XHigh = model.ModelRange.XHigh;
+            quadtree.YHigh = model.ModelRange.YHigh;
+            quadtree.RasterHeight = model.Height;
+            quadtree.RasterWidth = (int)System.Math.Ceiling((model.ModelRange.XHigh - model.ModelRange.XLow) / model.Scale);
+            return quadtree;
+        }
+
         public void Excute()
         {
-            // 全局范围与 TiffBlockReader 相同："003" 为 Web 墨卡托，"002" 为全球大地
-            TALDANEXQuadtree quadtree = new TALDANEXQuadtree(QuadRange.FromRangeType(m_DOMModel.GlobalRangeID == "003" ?
-                QuadRange.QuadRangeType.WebMercator : QuadRange.QuadRangeType.ChinaPlanet));
-            quadtree.CellSize = m_DOMModel.CellSize;
-            quadtree.TopSizeZeroLevel = m_DOMModel.TopLevelSize;
-            quadtree.RasterScale = m_DOMModel.Scale;
-            quadtree.XLow = m_DOMModel.ModelRange.XLow;
-            quadtree.YLow = m_DOMModel.ModelRange.YLow;
-            quadtree.XHigh = m_DOMModel.ModelRange.XHigh;
-            quadtree.YHigh = m_DOMModel.ModelRange.YHigh;
-            quadtree.RasterHeight = m_DOMModel.Height;
-            quadtree.RasterWidth = (int)System.Math.Ceiling((m_DOMModel.ModelRange.XHigh - m_DOMModel.ModelRange.XLow) / m_DOMModel.Scale);
+            TALDANEXQuadtree quadtree = CreateQuadtree(m_DOMModel);
 
             int beginLevel, endLevel;
             quadtree.CalcLevel(out beginLevel, out endLevel);

@@ -759,6 +759,7 @@ namespace TALDANEX.Plugin.Standard
                     form.MaximizeBox = false;
                     form.MinimizeBox = false;
                     form.StartPosition = FormStartPosition.CenterScreen;
+                    form.SizeChanged += new EventHandler(form_SizeChanged);
                     form.Size = new Size(300, 330);
                     form.MinimumSize = form.Size;
                     form.MaximumSize = new Size(800, 500);
@@ -767,7 +768,6 @@ namespace TALDANEX.Plugin.Standard
                     form.FormBorderStyle = FormBorderStyle.SizableToolWindow;
                     form.ShowInTaskbar = false;
                     form.FormClosing += new FormClosingEventHandler(form_FormClosing);
-                    form.SizeChanged += new EventHandler(form_SizeChanged);
                 }
                 catch
                 {
@@ -804,6 +804,12 @@ namespace TALDANEX.Plugin.Standard
                     }
                 }
                 catch { }
+                // 影像模型树:根节点“影像”下是属于它的各个模型
+                m_DOMModel = new DOMModel();
+                m_DOMModel.Alias = "影像";
+                m_DOMModel.ID = "{00000000-0000-0000-0000-000000000000}";
+                CreateNodes(m_DOMModel);
+                CreateModelTree();
                 form.Controls.Add(mapsheet);
                 this.openButton.Text = "打开";
                 this.openButton.Click += new EventHandler(openButton_Click);

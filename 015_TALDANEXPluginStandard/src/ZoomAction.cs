@@ -428,6 +428,8 @@ namespace TALDANEX.Plugin.Standard
                     // A fixed ID marks the single imagery entry. openButton_Click passes this ID
                     // to OpenRasterMap.
                     m_DOMModel.ID = "{00000000-0000-0000-0000-000000000000}";
+                    // 影像下是属于它的各个模型
+                    m_DOMModel.DommodelList.AddRange(agent.DOMQueryModelByOwnerID(m_DOMModel.ID));
                     mapsheet.AddObject(m_DOMModel);
                 }
                 catch
@@ -449,6 +451,8 @@ namespace TALDANEX.Plugin.Standard
 
                 spun.Orientation = Orientation.Horizontal;
                 spun.Dock = DockStyle.Fill;
+                // 下方留给按钮
+                form.Padding = new Padding(0, 0, 0, 60);
 
 
                 form.Controls.Add(spun);

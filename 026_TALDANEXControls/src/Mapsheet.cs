@@ -78,7 +78,7 @@ namespace TALDANEX.Controls
         }
 
         /// <summary>
-        /// 加入附有该对象的节点;图册的图(Category 时还有下级图册)成为它的子节点
+        /// 加入附有该对象的节点;图册的图(Category 时还有下级图册)、影像模型的下级模型成为它的子节点
         /// </summary>
         public void AddObject(object obj)
         {
@@ -93,6 +93,10 @@ namespace TALDANEX.Controls
                 text = ((TALDANEX.Entities.DataModel.DOMModel)obj).Alias;
             TreeNode node = new TreeNode(text == null ? obj.ToString() : text.ToString());
             node.Tag = obj;
+            // 影像模型的下级模型成为它的子节点
+            if (obj is TALDANEX.Entities.DataModel.DOMModel)
+                foreach (TALDANEX.Entities.DataModel.DOMModel model in ((TALDANEX.Entities.DataModel.DOMModel)obj).DommodelList)
+                    node.Nodes.Add(MakeNode(model));
             TALDANEX.Entities.MapEntities.MapCatalog catalog = obj as TALDANEX.Entities.MapEntities.MapCatalog;
             if (catalog != null && m_Application != null)
             {

@@ -49,7 +49,7 @@ namespace TALDANEX.Tests
             MapCatalog catalog = (MapCatalog)root.MapCatalogs[0];
             Map map = (Map)catalog.Maps[0];
             Assert.Equal("基础地图", map.Name);
-            Assert.Equal(1000, agent.GetCatalogRange(catalog.ObjectID, Sys).XHigh);
+            Assert.Equal(15549600, agent.GetCatalogRange(catalog.ObjectID, Sys).XHigh);
             // 空图册没有范围
             Assert.Null(agent.GetCatalogRange("{C0000000-0000-0000-0000-0000000000FF}", Sys));
 

@@ -112,10 +112,10 @@ namespace TALDANEX.Tests
         {
             ServerCallAgent agent = ServerTests.Agent();
             Assert.True(agent.InitializeDatabase());
-            Assert.True(agent.InsertIntoUsermanage(new string[,] { { "MZ", "pw", "一厂", "一矿", "一队", "", "" } }));
-            Assert.Equal("pw", agent.GetQueryUser("MZ")[1]);
-            Assert.NotEqual("", agent.Connect("MZ", "pw", "", "127.0.0.1", Sys));
-            Assert.Equal("", agent.Connect("MZ", "wrong", "", "127.0.0.1", Sys));
+            Assert.True(agent.InsertIntoUsermanage(new string[,] { { "LY", "pw", "一厂", "一矿", "一队", "", "" } }));
+            Assert.Equal("pw", agent.GetQueryUser("LY")[1]);
+            Assert.NotEqual("", agent.Connect("LY", "pw", "", "127.0.0.1", Sys));
+            Assert.Equal("", agent.Connect("LY", "wrong", "", "127.0.0.1", Sys));
             Assert.False(agent.UpdateUsermanage(new string[,] { { "NOBODY", "", "", "", "", "", "" } }));
             Assert.Equal("一矿", agent.QuerySecondInfo()[0, 1]);
             Feature well = NewFeature("井", "J1", 3, 4);
@@ -123,13 +123,13 @@ namespace TALDANEX.Tests
             Features wells = new Features();
             wells.Append(well);
             Assert.True(agent.AddFeatures(wells, "井", Sys));
-            agent.CreateTempTable("井", "油系统", "MZ");
-            Features temp = agent.GetQueryTempTable("MZ_油系统_井");
-            Assert.Equal("MZ_油系统_井", temp[0].GetAttrByName("表名"));
-            Assert.Equal("DEPTH", agent.QueryTemTableFields("MZ_油系统_井")[0, 0]);
-            Assert.Equal(agent.QueryCoordSystemByFeatureClassName("井", Sys), agent.QueryTemDBGeometryPropertiesCoordSystem("MZ_油系统_井"));
-            Assert.True(agent.DeleteTempTables("MZ", "油系统", "井"));
-            Assert.Equal(0, agent.GetQueryTempTable("MZ_油系统_井").Count);
+            agent.CreateTempTable("井", "油系统", "LY");
+            Features temp = agent.GetQueryTempTable("LY_油系统_井");
+            Assert.Equal("LY_油系统_井", temp[0].GetAttrByName("表名"));
+            Assert.Equal("DEPTH", agent.QueryTemTableFields("LY_油系统_井")[0, 0]);
+            Assert.Equal(agent.QueryCoordSystemByFeatureClassName("井", Sys), agent.QueryTemDBGeometryPropertiesCoordSystem("LY_油系统_井"));
+            Assert.True(agent.DeleteTempTables("LY", "油系统", "井"));
+            Assert.Equal(0, agent.GetQueryTempTable("LY_油系统_井").Count);
         }
 
         [Fact]

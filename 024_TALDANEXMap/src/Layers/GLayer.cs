@@ -120,7 +120,7 @@ namespace TALDANEX.Map.Layers
         {
         }
 
-        public void Render(DrawArgs2D drawArgs)
+        public virtual void Render(DrawArgs2D drawArgs)
         {
             if (!m_Visible)
                 return;
@@ -135,7 +135,7 @@ namespace TALDANEX.Map.Layers
         /// <summary>
         /// 点:离点不超过 drawArgs.Tolerance 的图元;线:离线不超过容差的图元;面:外接矩形与 FitterRang 相交的图元
         /// </summary>
-        public List<LocateInfo> Locate(DrawArgs2D drawArgs, LocateArgs locateArgs)
+        public virtual List<LocateInfo> Locate(DrawArgs2D drawArgs, LocateArgs locateArgs)
         {
             List<LocateInfo> ret = new List<LocateInfo>();
             if (!m_Visible)

@@ -53,12 +53,13 @@ namespace TALDANEX.Plugin.MapEdit
                         typeof(TALDANEX.Types.IContextMenuContainer), obj);
                 }
                 ((IContextMenuContainer)obj).Add(new TALDANEX.Map.MapTool.MapEditMenuProvider(taldaNexApplication));
-                // 地图工具的样式来源;宿主执行的功能先载入绘制层,再设置绘制工具和本地保存
+                // 地图工具的样式来源;宿主执行的功能先载入绘制层,再打开地图,设置绘制工具和本地保存
                 taldaNexApplication.Map.MapToolCtrl.StyleProvider = new TALDANEX.Map.MapTool.StyleProvider();
                 TALDANEX.Controls.MapClient.AppFunCtrl funCtrl = taldaNexApplication.AppFunCtrl as TALDANEX.Controls.MapClient.AppFunCtrl;
                 if (funCtrl != null)
                 {
                     funCtrl.ExecuteFunctionEvent += new TALDANEX.Map.MapTool.LoadElement(taldaNexApplication).Execute;
+                    funCtrl.ExecuteFunctionEvent += new TALDANEX.Map.MapTool.LoadMap(taldaNexApplication).Execute;
                     funCtrl.ExecuteFunctionEvent += new TALDANEX.Map.MapTool.LocalDataSaveElementCtrl(taldaNexApplication).Execute;
                 }
             }
