@@ -4,6 +4,8 @@ using TALDANEX.Entities.FeatureEntity;
 using TALDANEX.Server.Agent;
 using TALDANEX.Map.Elements;
 using TALDANEX.Map.Layers;
+using TALDANEX.Map.View;
+using TALDANEX.Entities.Geometries;
 
 namespace TALDANEX.Map.MapTool
 {
@@ -31,7 +33,7 @@ namespace TALDANEX.Map.MapTool
             {
                 RasterLayer layer = new RasterLayer(server.DOMQueryModel(Params), server);
                 m_Application.Map.RasterMap.Add(layer);
-                m_Application.Map.ActivedMapview.ChangeRenderState();
+                SetView(layer.CoordSystem, layer.m_RasterModelInfo.Xlow, layer.m_RasterModelInfo.Ylow, layer.m_RasterModelInfo.Xhigh, layer.m_RasterModelInfo.Yhigh);
             }
         }
 
@@ -81,9 +83,20 @@ namespace TALDANEX.Map.MapTool
                 }
             }
             m_Application.Map.AllOpenMap.Add(gmap);
-            m_Application.Map.ActivedMapview.SetView((map.XLow + map.XHigh) / 2, (map.YLow + map.YHigh) / 2, 0,
-                map.XHigh - map.XLow, map.YHigh - map.YLow, m_Application.Map.ActivedMapview.Angle);
-            m_Application.Map.ActivedMapview.ChangeRenderState();
+            SetView(coordSystem, map.XLow, map.YLow, map.XHigh, map.YHigh);
+        }
+
+        /// <summary>
+        /// 视图移到该坐标系中的范围,并重画
+        /// </summary>
+        private void SetView(TALDANEX.CoordSystem.CoordSystem CoordSystem, double XLow, double YLow, double XHigh, double YHigh)
+        {
+            MapView view = m_Application.Map.ActivedMapview;
+            Points points = new Points(new double[,] { { XLow, YLow, 0 }, { XHigh, YHigh, 0 } }, true);
+            if (!CoordSystem.Equals(view.DisplayCoordSystem))
+                CoordSystem.Transform(points, view.DisplayCoordSystem);
+            view.SetView((points[0].X + points[1].X) / 2, (points[0].Y + points[1].Y) / 2, 0, points[1].X - points[0].X, points[1].Y - points[0].Y, view.Angle);
+            view.ChangeRenderState();
         }
     }
 }

@@ -257,6 +257,63 @@ namespace TALDANEX.Tests
             InDomain(Catalogue);
         }
 
+        // 编辑插件接收宿主的功能调用(绘制层在临时目录下)
+        static void StartWithMapEdit()
+        {
+            Start();
+            Environment.CurrentDirectory = System.IO.Path.GetTempPath();
+            new TALDANEX.Plugin.MapEdit.MapEditAttrLoader().AssemblyLoaded();
+        }
+
+        static void OpenMap()
+        {
+            StartWithMapEdit();
+            m_Client.AppFunCtrl.ExecuteFunction("OpenStaticMap", "{A0000000-0000-0000-0000-000000000001}:1");
+            GMap map = (GMap)App.Map.AllOpenMap[0];
+            FeatureLayer roads = (FeatureLayer)map.LayerList[0];
+            string result = roads.Name + ":";
+            foreach (GeoElement element in roads.GeometryElements)
+                result += ((GeometryElement)element).ObjectID + ";";
+            Check(result == "道路中线:R1;R2;R3;R4;" && m_Client.MapView.CenterX > map.XLow && m_Client.MapView.CenterX < map.XHigh ? "" : result + m_Client.MapView.CenterX);
+        }
+
+        [Fact]
+        public void OpenStaticMapOpensTheSeedMapWithItsRoads()
+        {
+            InDomain(OpenMap);
+        }
+
+        // 第 4 级 (23, 47) 一格 (东经 84.375°–90°) 的影像模型,格子为一色;打开后视图中心是这个颜色
+        static void OpenRaster()
+        {
+            StartWithMapEdit();
+            Bitmap tile = new Bitmap(16, 16);
+            using (Graphics g = Graphics.FromImage(tile))
+                g.Clear(Color.FromArgb(10, 200, 30));
+            System.IO.MemoryStream png = new System.IO.MemoryStream();
+            tile.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            double size = 90.0 / 16;
+            TALDANEX.Entities.DataModel.DOMModel model = new TALDANEX.Entities.DataModel.DOMModel { ID = "dom-open", CellSize = 16, GlobalRangeID = "002", TopLevelSize = 90, Scale = size / 16, Height = 16,
+                ModelRange = new TALDANEX.Types.Range(-180 + 47 * size, -90 + 23 * size, -180 + 48 * size, -90 + 24 * size) };
+            ServerCallAgent agent = new ServerCallAgent(App.Connection);
+            agent.DOMCreatModel(model);
+            agent.DOMUpdateCell(model.ID, png.ToArray(), 4, 23, 47, 16, 16, 0, 0);
+            m_Client.AppFunCtrl.ExecuteFunction("OpenRasterMap", model.ID);
+            Color center = Color.Empty;
+            for (int i = 0; i < 50 && center.G != 200; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                center = ((Bitmap)m_Client.MapView.CaptureImage()).GetPixel(m_Client.MapView.Width / 2, m_Client.MapView.Height / 2);
+            }
+            Check(center.R == 10 && center.G == 200 && center.B == 30 ? "" : center.ToString());
+        }
+
+        [Fact]
+        public void OpenRasterMapDrawsTheModelsTiles()
+        {
+            InDomain(OpenRaster);
+        }
+
         static void CoordSystem()
         {
             Start();

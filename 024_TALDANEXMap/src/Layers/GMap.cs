@@ -96,6 +96,14 @@ namespace TALDANEX.Map.Layers
         }
 
         /// <summary>
+        /// 模型全局范围的坐标系
+        /// </summary>
+        public TALDANEX.CoordSystem.CoordSystem CoordSystem
+        {
+            get { return m_CoordSystem; }
+        }
+
+        /// <summary>
         /// 影像模型的图层,块由 DOM 服务器取得
         /// </summary>
         public RasterLayer(DOMModel model, ServerCallAgent serverCallAgent)
@@ -120,7 +128,7 @@ namespace TALDANEX.Map.Layers
         {
             if (!Visible || m_DOMModel == null)
                 return;
-            Range view = drawArgs.Range;
+            Range view = drawArgs.ViewRange.ViewRange;
             Points range = new Points(new double[,] { { view.XLow, view.YLow, 0 }, { view.XHigh, view.YHigh, 0 } }, true);
             if (!drawArgs.DisplayCoordSystem.Equals(m_CoordSystem))
                 drawArgs.DisplayCoordSystem.Transform(range, m_CoordSystem);
