@@ -44,6 +44,8 @@ namespace TALDANEX.Map.Layers
         public override List<LocateInfo> Locate(DrawArgs2D drawArgs, LocateArgs locateArgs)
         {
             List<LocateInfo> ret = base.Locate(drawArgs, locateArgs);
+            if (!Visible)
+                return ret;
             foreach (GLayer layer in m_LayerList.ToArray())
                 if (layer.Locateable)
                     ret.AddRange(layer.Locate(drawArgs, locateArgs));
