@@ -11,7 +11,7 @@ namespace TALDANEX.Client
 {
     /// <summary>
     /// 客户端启动:一个窗口放置地图客户端控件,加载本程序文件夹中的插件,按设置文件连接服务器。
-    /// 它代替原来承载控件的网页,只做网页对 AppFunctionEvent 的那一部分
+    /// 它代替原来承载控件的网页,只做网页对 AppFunctionEvent 的那一部分,和网页对控件 ExecuteFunction 的调用(从标准输入读入)
     /// </summary>
     public class ClientStart
     {
@@ -37,7 +37,28 @@ namespace TALDANEX.Client
 
             new AssemblyLoader().LoadByPath(Path.GetDirectoryName(typeof(ClientStart).Assembly.Location));
 
+            // 网页对控件的调用:窗口显示后在后台线程上读标准输入
+            m_Form.Shown += delegate
+            {
+                System.Threading.Thread input = new System.Threading.Thread(delegate() { ReadFunctions(Console.In, client); });
+                input.IsBackground = true;
+                input.Start();
+            };
+
             System.Windows.Forms.Application.Run(m_Form);
+        }
+
+        /// <summary>
+        /// 网页的调用:每行是功能名、空格和参数(行的其余部分),在窗口的线程上交给控件的 ExecuteFunction
+        /// </summary>
+        public static void ReadFunctions(TextReader reader, MapClient client)
+        {
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                string[] call = line.Split(new char[] { ' ' }, 2);
+                client.BeginInvoke(new MethodInvoker(delegate { client.AppFunCtrl.ExecuteFunction(call[0], call.Length > 1 ? call[1] : ""); }));
+            }
         }
 
         /// <summary>

@@ -309,6 +309,15 @@ namespace TALDANEX.Tests
         }
 
         [Fact]
+        public void ALineOnTheClientStartsInputSetsTheMapTool()
+        {
+            Drawing("0", "stPointStyle");
+            TALDANEX.Client.ClientStart.ReadFunctions(new System.IO.StringReader("ExecuteMapTool <Root><Function>PlotCircle</Function></Root>"), m_Client);
+            System.Windows.Forms.Application.DoEvents();
+            Assert.Equal("PlotCircle", App.Map.MapToolCtrl.MapTool);
+        }
+
+        [Fact]
         public void DigitizeLineKeepsTheFinishedLineOnScreen()
         {
             Tool = new DigitizeLine();
