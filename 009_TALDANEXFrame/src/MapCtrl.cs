@@ -242,7 +242,7 @@ namespace TALDANEX.Frame
         }
 
         /// <summary>
-        /// 在已加载的程序集中按类名建立工具
+        /// 在已加载的程序集中按类名建立工具:用无参的构造函数,没有时用取应用程序的构造函数
         /// </summary>
         private object CreateTool(string name)
         {
@@ -260,6 +260,8 @@ namespace TALDANEX.Frame
                 foreach (Type type in types)
                     if (type != null && (type.Name == name || type.FullName == name) && type.GetConstructor(Type.EmptyTypes) != null)
                         return Activator.CreateInstance(type);
+                    else if (type != null && (type.Name == name || type.FullName == name) && type.GetConstructor(new Type[] { typeof(Application) }) != null)
+                        return Activator.CreateInstance(type, m_Map.Application);
             }
             return null;
         }

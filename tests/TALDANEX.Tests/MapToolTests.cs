@@ -317,6 +317,16 @@ namespace TALDANEX.Tests
             Assert.Equal("PlotCircle", App.Map.MapToolCtrl.MapTool);
         }
 
+        // 编辑工具只有取应用程序的构造函数
+        [Fact]
+        public void EditToolNamedInTheStyleIsBuiltWithTheApplication()
+        {
+            Rendered();
+            Drawing("CutLine", "stLinearStyle");
+            Mouse("OnMouseMove", 5, 5, MouseButtons.None);
+            Assert.Equal("在线上单击断开", App.UI.StatusBar.Items["MessageLabel"].Text);
+        }
+
         [Fact]
         public void DigitizeLineKeepsTheFinishedLineOnScreen()
         {
