@@ -49,10 +49,10 @@ namespace TALDANEX.Plugin.Standard
     {
         private TALDANEX.Frame.Application m_Application;
         /// <summary>
-        /// Starts as false. IAction.Enabled reads this value but its setter stores only true, so
-        /// the interface can switch the action on but never off.
+        /// Starts as true, like the other buttons. IAction.Enabled reads this value but its setter
+        /// stores only true, so the interface can switch the action on but never off.
         /// </summary>
-        private bool m_isEnable;
+        private bool m_isEnable = true;
         #region IAction 成员
         public bool IsEnable
         {

@@ -59,13 +59,15 @@ namespace TALDANEX.Tests
             m_Client.MapView.SetView(500, 400, 0, 1000, 800, Angle.Zero);
         }
 
-        // 点击工具条上标题为 title 的项
+        // 点击工具条上标题为 title 的项;不可用的项点不到
         static void Click(string title)
         {
             foreach (Control bar in App.UI.ToolBarContainer.Controls)
                 foreach (ToolStripItem item in AllItems(((ToolStrip)bar).Items))
                     if (item.Tag is IAction && ((IAction)item.Tag).Title == title)
                     {
+                        if (!item.Enabled)
+                            throw new Exception(title + " is disabled");
                         if (item is ToolStripSplitButton)
                             ((ToolStripSplitButton)item).PerformButtonClick();
                         else
