@@ -194,10 +194,36 @@ namespace TALDANEX.Frame
             {
                 ret = new ToolStrip();
                 ret.Name = group;
+                ret.SizeChanged += new EventHandler(ToolBar_SizeChanged);
                 m_ToolBars.Add(group, ret);
                 m_Container.Controls.Add(ret);
             }
             return ret;
+        }
+
+        /// <summary>
+        /// Mono 的工具条面板在一条工具条改变大小的途中重排各条,这一条随后又回到原来的位置:
+        /// 窗口建立时最后几条留在 (0,0),压在第一条下面。大小改变之后再把每条放到同一行前一条的右边
+        /// </summary>
+        private void ToolBar_SizeChanged(object sender, EventArgs e)
+        {
+            if (m_Container.IsHandleCreated)
+                m_Container.BeginInvoke(new MethodInvoker(Arrange));
+        }
+
+        private void Arrange()
+        {
+            int x = 0, y = -1;
+            foreach (ToolStrip toolBar in m_ToolBars.Values)
+            {
+                if (toolBar.Top != y)
+                {
+                    x = 0;
+                    y = toolBar.Top;
+                }
+                toolBar.Left = x;
+                x += toolBar.Width;
+            }
         }
 
         /// <summary>
