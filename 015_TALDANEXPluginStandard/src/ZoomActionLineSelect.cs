@@ -22,7 +22,7 @@ namespace TALDANEX.Plugin.Standard
         {
             // Each run installs a new LineSelected instance, replacing whatever tool the map
             // control held, so no selection state carries over between runs.
-            m_Application.Map.MapToolCtrl.MapTool = new LineSelected();
+            m_Application.Map.MapToolCtrl.MapTool = new TALDANEX.Map.MapTool.LineSelected();
         }
 
         public string Group

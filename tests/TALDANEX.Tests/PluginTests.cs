@@ -195,6 +195,33 @@ namespace TALDANEX.Tests
             InDomain(StatusBar);
         }
 
+        // 线选择:在两个相邻的正方形上点两点画一条线,状态条上的选中数是 2
+        static void LineSelect()
+        {
+            Start();
+            FeatureLayer layer = new FeatureLayer();
+            foreach (double x in new double[] { 400, 450 })
+                layer.GeometryElements.Add(new GeometryElement { Style = new TALDANEX.Entities.Styles.AreaStyle(), Geometry = new PolygonGeometry { Vectors = new double[,] { { x, 350, 0 }, { 50, 0, 0 }, { 50, 50, 0 }, { 0, 50, 0 } } } });
+            App.Map.AllOpenMap.Add(layer);
+            Click("线选择");
+            foreach (double x in new double[] { 380, 520 })
+            {
+                double wx, wy;
+                m_Client.MapView.TransitionToWindow(x, 375, out wx, out wy);
+                foreach (string name in new string[] { "OnMouseMove", "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                    typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(m_Client.MapView, new object[] { new MouseEventArgs(name == "OnMouseMove" ? MouseButtons.None : MouseButtons.Left, 1, (int)wx, (int)wy, 0) });
+            }
+            string count = App.UI.StatusBar.Items["m_ToolStripStatusLabel1"].Text;
+            Check(count == " 共选中 2 个元素 " ? "" : count);
+        }
+
+        [Fact]
+        public void LineSelectCountsTheElementsTheLineCrossesOnTheStatusBar()
+        {
+            InDomain(LineSelect);
+        }
+
         class Progress : IProgress
         {
             public double Percent { get { return 0.5; } set { } }
