@@ -1119,12 +1119,12 @@ namespace TALDANEX.Plugin.Standard
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(env);
 
-            string docPath = Path.GetDirectoryName(m_Application.GetType().Assembly.Location) + "\\" + m_Application.Connection.UserName;
+            string docPath = Path.Combine(Path.GetDirectoryName(m_Application.GetType().Assembly.Location), m_Application.Connection.UserName);
             if (!Directory.Exists(docPath))
             {
                 Directory.CreateDirectory(docPath);
             }
-            doc.Save(docPath + "\\EnvironmentSettting.xml");
+            doc.Save(Path.Combine(docPath, "EnvironmentSettting.xml"));
 
             server.SaveEvirInfo(m_Application.Connection.UserName, env);
         }
@@ -1146,12 +1146,12 @@ namespace TALDANEX.Plugin.Standard
             string env = m_Application.Environment.Setting.SaveValues();
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(env);
-            string docPath = Path.GetDirectoryName(m_Application.GetType().Assembly.Location) + "\\" + m_Application.Connection.UserName;
+            string docPath = Path.Combine(Path.GetDirectoryName(m_Application.GetType().Assembly.Location), m_Application.Connection.UserName);
             if (!Directory.Exists(docPath))
             {
                 Directory.CreateDirectory(docPath);
             }
-            doc.Save(docPath + "\\EnvironmentSettting.xml");
+            doc.Save(Path.Combine(docPath, "EnvironmentSettting.xml"));
 
             server.SaveEvirInfo(m_Application.Connection.UserName, env);
         }

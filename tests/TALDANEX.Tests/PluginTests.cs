@@ -289,6 +289,8 @@ namespace TALDANEX.Tests
         static void CoordSystem()
         {
             Start();
+            // 状态条也用选定的坐标系统,它随用户的环境设置保存在服务器上;测试后放回原来的设置
+            string environment = new ServerCallAgent(App.Connection).LoadEnvironmentInfo("admin");
             m_Client.MapView.SetView(500000, 4000000, 0, 1000, 800, Angle.Zero);
             // 对话框中选地理坐标,确定
             Timer timer = new Timer();
@@ -305,6 +307,7 @@ namespace TALDANEX.Tests
             };
             timer.Start();
             Click("坐标系统");
+            new ServerCallAgent(App.Connection).SaveEvirInfo("admin", environment);
             Check(m_Client.MapView.DisplayCoordSystem.CoordSystemType == TALDANEX.CoordSystem.CoordSystemType.Geographic && m_Client.MapView.CenterY < 90 ? "" : m_Client.MapView.CenterX + "," + m_Client.MapView.CenterY);
         }
 
