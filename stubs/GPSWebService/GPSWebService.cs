@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Security;
 using System.Text;
 using System.Xml;
 using TALDANEX.Entities.FeatureEntity;
@@ -33,16 +34,28 @@ namespace TALDANEX.Server.SubServers
             while (m_Listener.IsListening)
             {
                 HttpListenerContext context = m_Listener.GetContext();
-                XmlDocument request = new XmlDocument();
-                request.Load(context.Request.InputStream);
-                XmlNode call = request.DocumentElement["Body", request.DocumentElement.NamespaceURI].FirstChild;
-                XmlNodeList args = call.ChildNodes;
-                byte[] data = GetGpsTrackData(args[0].InnerText, DateTime.Parse(args[1].InnerText), DateTime.Parse(args[2].InnerText));
-                string response = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" +
-                    "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">" +
-                    "<soap:Body soap:encodingStyle=\"http://schemas.xmlsoap.org/soap/encoding/\"><q1:" + call.LocalName + "Response xmlns:q1=\"" + call.NamespaceURI + "\">" +
-                    "<" + call.LocalName + "Return xsi:type=\"xsd:base64Binary\">" + Convert.ToBase64String(data) + "</" + call.LocalName + "Return>" +
-                    "</q1:" + call.LocalName + "Response></soap:Body></soap:Envelope>";
+                string response;
+                try
+                {
+                    XmlDocument request = new XmlDocument();
+                    request.Load(context.Request.InputStream);
+                    XmlNode call = request.DocumentElement["Body", request.DocumentElement.NamespaceURI].FirstChild;
+                    XmlNodeList args = call.ChildNodes;
+                    byte[] data = GetGpsTrackData(args[0].InnerText, DateTime.Parse(args[1].InnerText), DateTime.Parse(args[2].InnerText));
+                    response = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" +
+                        "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">" +
+                        "<soap:Body soap:encodingStyle=\"http://schemas.xmlsoap.org/soap/encoding/\"><q1:" + call.LocalName + "Response xmlns:q1=\"" + call.NamespaceURI + "\">" +
+                        "<" + call.LocalName + "Return xsi:type=\"xsd:base64Binary\">" + Convert.ToBase64String(data) + "</" + call.LocalName + "Return>" +
+                        "</q1:" + call.LocalName + "Response></soap:Body></soap:Envelope>";
+                }
+                catch (Exception e)
+                {
+                    // 坏的请求(如时间为空或不是时间)只使这一个请求失败:应答 SOAP 错误,服务照常
+                    context.Response.StatusCode = 500;
+                    response = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" +
+                        "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><soap:Fault><faultcode>soap:Client</faultcode><faultstring>" +
+                        SecurityElement.Escape(e.Message) + "</faultstring></soap:Fault></soap:Body></soap:Envelope>";
+                }
                 byte[] bytes = Encoding.UTF8.GetBytes(response);
                 context.Response.ContentType = "text/xml; charset=utf-8";
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);

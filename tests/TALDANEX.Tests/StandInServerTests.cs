@@ -198,5 +198,20 @@ namespace TALDANEX.Tests
             Assert.Equal("http://127.0.0.1/q?FunctionID=9&SessionID=S&UserName=admin&CSID=&CSType=0",
                 agent.MakeURL(road, "Q_URL", "S", "admin", "pw", "http://127.0.0.1/q", Sys, "", 0));
         }
+
+        // GPS 服务:时间为空的请求得到 SOAP 错误,服务照常应答下一个请求
+        [Fact]
+        public void GpsServiceFailsABadTimeRequestOnlyAndKeepsAnswering()
+        {
+            ServerTests.Agent();
+            System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/GPSService/services/GPSWebServiceImpl";
+            listener.Stop();
+            TALDANEX.Server.SubServers.GPSWebServiceImpl.Start(url);
+            TALDANEX.Server.Agent.GPSTracking.GPSWebServiceImplService service = new TALDANEX.Server.Agent.GPSTracking.GPSWebServiceImplService { Url = url };
+            Assert.ThrowsAny<System.Web.Services.Protocols.SoapException>(() => service.getGpsTrackData(1, "", ""));
+            Assert.NotNull(service.getGpsTrackData(1, "2020-01-01 00:00:00", "2020-01-02 00:00:00"));
+        }
     }
 }
