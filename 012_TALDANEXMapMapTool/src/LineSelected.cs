@@ -89,8 +89,9 @@ namespace TALDANEX.Map.MapTool
                             {
                                 // The pen is drawn in world coordinates, so its width is divided
                                 // by the first element of the current transform to keep the stroke
-                                // thin on screen as the view scale changes.
-                                Pen myPen = new Pen(drawArgs.SelectedColor, 1.0f / drawArgs.Graphics.Transform.Elements[0]);
+                                // thin on screen as the view scale changes. The view gives no
+                                // selection colour, so the line is cyan like selected elements.
+                                Pen myPen = new Pen(drawArgs.SelectedColor.IsEmpty ? Color.Cyan : drawArgs.SelectedColor, 1.0f / drawArgs.Graphics.Transform.Elements[0]);
                                 myPen.DashStyle = DashStyle.Solid;
                                 // The view's transform is relative to the view centre.
                                 double cx = drawArgs.ViewRange.Center.X, cy = drawArgs.ViewRange.Center.Y;
