@@ -59,13 +59,15 @@ namespace TALDANEX.Tests
             m_Client.MapView.SetView(500, 400, 0, 1000, 800, Angle.Zero);
         }
 
-        // 点击工具条上标题为 title 的项
+        // 点击工具条上标题为 title 的项;不可用的项点不到
         static void Click(string title)
         {
             foreach (Control bar in App.UI.ToolBarContainer.Controls)
                 foreach (ToolStripItem item in AllItems(((ToolStrip)bar).Items))
                     if (item.Tag is IAction && ((IAction)item.Tag).Title == title)
                     {
+                        if (!item.Enabled)
+                            throw new Exception(title + " is disabled");
                         if (item is ToolStripSplitButton)
                             ((ToolStripSplitButton)item).PerformButtonClick();
                         else
@@ -193,6 +195,33 @@ namespace TALDANEX.Tests
             InDomain(StatusBar);
         }
 
+        // 线选择:在两个相邻的正方形上点两点画一条线,状态条上的选中数是 2
+        static void LineSelect()
+        {
+            Start();
+            FeatureLayer layer = new FeatureLayer();
+            foreach (double x in new double[] { 400, 450 })
+                layer.GeometryElements.Add(new GeometryElement { Style = new TALDANEX.Entities.Styles.AreaStyle(), Geometry = new PolygonGeometry { Vectors = new double[,] { { x, 350, 0 }, { 50, 0, 0 }, { 50, 50, 0 }, { 0, 50, 0 } } } });
+            App.Map.AllOpenMap.Add(layer);
+            Click("线选择");
+            foreach (double x in new double[] { 380, 520 })
+            {
+                double wx, wy;
+                m_Client.MapView.TransitionToWindow(x, 375, out wx, out wy);
+                foreach (string name in new string[] { "OnMouseMove", "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                    typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(m_Client.MapView, new object[] { new MouseEventArgs(name == "OnMouseMove" ? MouseButtons.None : MouseButtons.Left, 1, (int)wx, (int)wy, 0) });
+            }
+            string count = App.UI.StatusBar.Items["m_ToolStripStatusLabel1"].Text;
+            Check(count == " 共选中 2 个元素 " ? "" : count);
+        }
+
+        [Fact]
+        public void LineSelectCountsTheElementsTheLineCrossesOnTheStatusBar()
+        {
+            InDomain(LineSelect);
+        }
+
         class Progress : IProgress
         {
             public double Percent { get { return 0.5; } set { } }
@@ -317,6 +346,8 @@ namespace TALDANEX.Tests
         static void CoordSystem()
         {
             Start();
+            // 状态条也用选定的坐标系统,它随用户的环境设置保存在服务器上;测试后放回原来的设置
+            string environment = new ServerCallAgent(App.Connection).LoadEnvironmentInfo("admin");
             m_Client.MapView.SetView(500000, 4000000, 0, 1000, 800, Angle.Zero);
             // 对话框中选地理坐标,确定
             Timer timer = new Timer();
@@ -333,6 +364,7 @@ namespace TALDANEX.Tests
             };
             timer.Start();
             Click("坐标系统");
+            new ServerCallAgent(App.Connection).SaveEvirInfo("admin", environment);
             Check(m_Client.MapView.DisplayCoordSystem.CoordSystemType == TALDANEX.CoordSystem.CoordSystemType.Geographic && m_Client.MapView.CenterY < 90 ? "" : m_Client.MapView.CenterX + "," + m_Client.MapView.CenterY);
         }
 
