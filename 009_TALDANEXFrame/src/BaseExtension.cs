@@ -6,6 +6,7 @@ namespace TALDANEX.Frame
     /// <summary>
     /// 可扩展对象的基类:GetExtension 返回对象自身实现的接口,或按类型绑定的扩展对象
     /// </summary>
+    [Serializable]
     public class BaseExtension
     {
         /// <summary>

@@ -6,6 +6,7 @@ namespace TALDANEX.Map.Elements
     /// <summary>
     /// 地图图元的基类
     /// </summary>
+    [System.Serializable]
     public class GeoElement : BaseExtension
     {
     }
