@@ -129,6 +129,17 @@ namespace TALDANEX.Map.MapTool
 				//设置地图工具
                 m_Application.Map.MapToolCtrl.MapTool = GetStyleType(Params);
 				m_Application.Map.MapToolCtrl.ElementCtrl =this;
+				// 只能由应用程序建立的编辑工具编辑所选的图元,如右键“编辑”菜单交给节点编辑工具
+				EditTool editTool = m_Application.Map.MapToolCtrl.DigitizeTool as EditTool;
+				GeometryElement selected = m_Application.Map.SelectedObjects.Count > 0 ? m_Application.Map.SelectedObjects[0] as GeometryElement : null;
+				if (editTool != null && selected != null && editTool.GetType().GetConstructor(Type.EmptyTypes) == null)
+				{
+					m_Application.Map.ActivedMapview.IsEdit = true;
+					editTool.AddPoints(selected);
+					selected.MapEdit = editTool;
+					m_Application.Map.ActivedMapview.UseEdit();
+					m_Application.Map.SelectedObjects.Clear();
+				}
 			}
 			else
 			{

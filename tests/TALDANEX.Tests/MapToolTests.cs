@@ -327,6 +327,19 @@ namespace TALDANEX.Tests
             Assert.Equal("在线上单击断开", App.UI.StatusBar.Items["MessageLabel"].Text);
         }
 
+        // 这样的编辑工具编辑选中的线,如右键“编辑”菜单的节点编辑
+        [Fact]
+        public void EditToolNamedWhileALineIsSelectedEditsThatLine()
+        {
+            GeometryElement line = new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -8, 2, 0 }, { 0, 10, 0 } } } };
+            m_Layer.GeometryElements.Add(line);
+            App.Map.SelectedObjects.Add(line);
+            Rendered();
+            Drawing("LineExtend", "stLinearStyle");
+            Assert.Equal("-8,2 -8,12", Strip(App.Map.MapToolCtrl.DigitizeTool));
+            Assert.True(line.IsEdit);
+        }
+
         [Fact]
         public void DigitizeLineKeepsTheFinishedLineOnScreen()
         {
