@@ -296,6 +296,8 @@ namespace TALDANEX.Plugin.Standard
         public ZoomActionJCDMGCMapCatalog(TALDANEX.Frame.Application applation)
         {
             this.m_Application = applation;
+            // 共用的图层表从加载起就有:标绘的图元存入它所选的图层
+            MakeMapLayerMapSheet(applation);
         }
 
 

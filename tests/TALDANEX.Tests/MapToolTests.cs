@@ -298,6 +298,15 @@ namespace TALDANEX.Tests
             Click(-3, 12);
             DoubleClick(25, 12);
             Assert.Equal("PolygonGeometry 255: -3,2 -3,12 25,12 -3,2", Drawn(layer));
+            // 加入绘制层的图元不等别的重画就显示出来
+            System.Drawing.Point inside = At(-2, 10);
+            Color fill = Color.Empty;
+            for (int i = 0; i < 30 && fill.G != 255; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                fill = ((Bitmap)View.CaptureImage()).GetPixel(inside.X, inside.Y);
+            }
+            Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), fill.ToArgb());
         }
 
         [Fact]

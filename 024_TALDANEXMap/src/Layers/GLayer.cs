@@ -22,6 +22,10 @@ namespace TALDANEX.Map.Layers
         private RenderStyle m_RenderStyle = RenderStyle.General;
         private bool m_IsInitialized;
         private Hashtable m_Objects = new Hashtable();
+        /// <summary>
+        /// 图层变过(加入图元、可见性改变),视图下次更新时重画
+        /// </summary>
+        protected bool m_Changed;
 
         public string Name
         {
@@ -38,7 +42,11 @@ namespace TALDANEX.Map.Layers
         public bool Visible
         {
             get { return m_Visible; }
-            set { m_Visible = value; }
+            set
+            {
+                m_Changed |= m_Visible != value;
+                m_Visible = value;
+            }
         }
 
         public bool Locateable
@@ -118,6 +126,10 @@ namespace TALDANEX.Map.Layers
 
         public void Update(DrawArgs2D drawArgs)
         {
+            if (!m_Changed)
+                return;
+            m_Changed = false;
+            drawArgs.Renderable.IsRender = true;
         }
 
         public virtual void Render(DrawArgs2D drawArgs)
@@ -329,6 +341,7 @@ namespace TALDANEX.Map.Layers
             if (geoElement is GeometryElement)
                 ((GeometryElement)geoElement).Parent = this;
             m_Elements.Add(geoElement);
+            m_Changed = true;
             return geoElement;
         }
     }
