@@ -258,10 +258,14 @@ namespace TALDANEX.Frame
                     types = e.Types;
                 }
                 foreach (Type type in types)
-                    if (type != null && (type.Name == name || type.FullName == name) && type.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    if (type == null || (type.Name != name && type.FullName != name))
+                        continue;
+                    if (type.GetConstructor(Type.EmptyTypes) != null)
                         return Activator.CreateInstance(type);
-                    else if (type != null && (type.Name == name || type.FullName == name) && type.GetConstructor(new Type[] { typeof(Application) }) != null)
+                    if (type.GetConstructor(new Type[] { typeof(Application) }) != null)
                         return Activator.CreateInstance(type, m_Map.Application);
+                }
             }
             return null;
         }
