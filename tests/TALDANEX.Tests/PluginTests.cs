@@ -343,13 +343,10 @@ namespace TALDANEX.Tests
             InDomain(OpenRaster);
         }
 
-        static void CoordSystem()
+        // 对话框中选坐标系统类型,确定;状态条也用选定的坐标系统,它随用户的环境设置保存在服务器上,之后放回原来的设置
+        static void ChooseCoordSystem(string type)
         {
-            Start();
-            // 状态条也用选定的坐标系统,它随用户的环境设置保存在服务器上;测试后放回原来的设置
             string environment = new ServerCallAgent(App.Connection).LoadEnvironmentInfo("admin");
-            m_Client.MapView.SetView(500000, 4000000, 0, 1000, 800, Angle.Zero);
-            // 对话框中选地理坐标,确定
             Timer timer = new Timer();
             timer.Tick += delegate
             {
@@ -357,7 +354,7 @@ namespace TALDANEX.Tests
                     if (form is CoordSystemForm)
                     {
                         timer.Stop();
-                        ((ComboBox)form.Controls[1]).SelectedItem = "Geographic";
+                        ((ComboBox)form.Controls[1]).SelectedItem = type;
                         ((Button)form.AcceptButton).PerformClick();
                         break;
                     }
@@ -365,6 +362,13 @@ namespace TALDANEX.Tests
             timer.Start();
             Click("坐标系统");
             new ServerCallAgent(App.Connection).SaveEvirInfo("admin", environment);
+        }
+
+        static void CoordSystem()
+        {
+            Start();
+            m_Client.MapView.SetView(500000, 4000000, 0, 1000, 800, Angle.Zero);
+            ChooseCoordSystem("Geographic");
             Check(m_Client.MapView.DisplayCoordSystem.CoordSystemType == TALDANEX.CoordSystem.CoordSystemType.Geographic && m_Client.MapView.CenterY < 90 ? "" : m_Client.MapView.CenterX + "," + m_Client.MapView.CenterY);
         }
 
@@ -372,6 +376,28 @@ namespace TALDANEX.Tests
         public void DisplayCoordinateSystemChangesWithTheView()
         {
             InDomain(CoordSystem);
+        }
+
+        // 显示坐标系为地理坐标时打开地图:图层画出时把道路转到经纬度
+        static void OpenMapInGeographic()
+        {
+            StartWithMapEdit();
+            ChooseCoordSystem("Geographic");
+            m_Client.AppFunCtrl.ExecuteFunction("OpenStaticMap", "{A0000000-0000-0000-0000-000000000001}:1");
+            GeometryElement road = (GeometryElement)((FeatureLayer)((GMap)App.Map.AllOpenMap[0]).LayerList[0]).GeometryElements[0];
+            double[,] v = ((SimpleGeometry)road.Geometry).Vectors;
+            for (int i = 0; i < 50 && v[0, 0] > 180; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                v = ((SimpleGeometry)road.Geometry).Vectors;
+            }
+            Check(Math.Abs(v[0, 0] - 87.6) < 0.05 && Math.Abs(v[0, 1] - 43.8) < 0.05 ? "" : v[0, 0] + "," + v[0, 1]);
+        }
+
+        [Fact]
+        public void MapOpenedInAGeographicViewHasItsRoadsInDegrees()
+        {
+            InDomain(OpenMapInGeographic);
         }
 
         // 构网:用户名、密码和操作;密码不对时弹出的提示框由计时器关掉

@@ -251,6 +251,48 @@ namespace TALDANEX.Map.Layers
             get { return m_FeatureClassID; }
             set { m_FeatureClassID = value; }
         }
+
+        /// <summary>
+        /// 图元几何现在所在的坐标系;为 null 时仍在存储坐标系中
+        /// </summary>
+        private TALDANEX.CoordSystem.CoordSystem m_ElementsCoordSystem;
+
+        /// <summary>
+        /// 图元总在视图的显示坐标系中绘制、定位和编辑:显示坐标系不同时(初次绘制或它改变后)把图元的几何转换过去;
+        /// 图层的范围仍在存储坐标系中
+        /// </summary>
+        private void ToDisplayCoordSystem(TALDANEX.CoordSystem.CoordSystem display)
+        {
+            lock (m_Elements)
+            {
+                TALDANEX.CoordSystem.CoordSystem current = m_ElementsCoordSystem == null ? m_StorageCoordSystem : m_ElementsCoordSystem;
+                if (current == null || display == null || current.Equals(display))
+                    return;
+                foreach (GeoElement geoElement in m_Elements.ToArray())
+                {
+                    GeometryElement element = geoElement as GeometryElement;
+                    if (element != null && element.Geometry != null)
+                    {
+                        current.Transform(element.Geometry, display);
+                        element.Geometry = element.Geometry;
+                    }
+                }
+                m_ElementsCoordSystem = new TALDANEX.CoordSystem.CoordSystem();
+                m_ElementsCoordSystem.Data = display.Data;
+            }
+        }
+
+        public override void Render(DrawArgs2D drawArgs)
+        {
+            ToDisplayCoordSystem(drawArgs.DisplayCoordSystem);
+            base.Render(drawArgs);
+        }
+
+        public override List<LocateInfo> Locate(DrawArgs2D drawArgs, LocateArgs locateArgs)
+        {
+            ToDisplayCoordSystem(drawArgs.DisplayCoordSystem);
+            return base.Locate(drawArgs, locateArgs);
+        }
     }
 
     /// <summary>
