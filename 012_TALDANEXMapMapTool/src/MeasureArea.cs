@@ -751,10 +751,10 @@ namespace TALDANEX.Map.MapTool
                 // (0,0),(4,0),(4,3) gives |0+12+0|/2 = 6.
                 for (int i = 0; i < pp.Length - 1; i++)
                 {
-                    area += pp[i].X * pp[(i + 1)].Y - pp[(i + 1)].X * pp[i].Y;
+                    area += (double)pp[i].X * pp[(i + 1)].Y - (double)pp[(i + 1)].X * pp[i].Y;
                 }
 
-                area += pp[pp.Length - 1].X * pp[0].Y - pp[0].X * pp[pp.Length - 1].Y;
+                area += (double)pp[pp.Length - 1].X * pp[0].Y - (double)pp[0].X * pp[pp.Length - 1].Y;
 
                 area = System.Math.Abs((double)(0.5 * area));
 

@@ -504,9 +504,10 @@ namespace TALDANEX.Plugin.Standard
                             }
                             else if (obj is RasterLayer)
                             {
-                                // Raster layers from RasterMap are used in their stored
-                                // coordinates with no transform. This differs from the raster
-                                // layers under "影像数据" further down, which are transformed.
+                                // Raster layers from RasterMap are transformed from their model's
+                                // coordinate system, as the raster layers under "影像数据" further down.
+                                CoordSystem.CoordSystem cs = new CoordSystem.CoordSystem();
+                                cs.Data = sca.GetCoordSystem(((RasterLayer)obj).m_RasterModelInfo.GrangeID);
                                 double[,] vectors = new double[,] {
                                 { ((RasterLayer)obj).m_RasterModelInfo.Xlow, 
                                  ((RasterLayer)obj).m_RasterModelInfo.Ylow, 0 },
@@ -514,6 +515,10 @@ namespace TALDANEX.Plugin.Standard
                                   ((RasterLayer)obj).m_RasterModelInfo.Yhigh, 0 }
                                 };
                                 TALDANEX.Entities.Geometries.Points points = new TALDANEX.Entities.Geometries.Points(vectors, true);
+                                if (!cs.Equals(m_Application.Map.ActivedMapview.DisplayCoordSystem))
+                                {
+                                    cs.Transform(points, m_Application.Map.ActivedMapview.DisplayCoordSystem);
+                                }
                                 xyVector[i] = new Range();
                                 xyVector[i].XLow = points[0].X;
                                 xyVector[i].XHigh = points[1].X;

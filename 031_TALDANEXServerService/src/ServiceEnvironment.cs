@@ -165,6 +165,8 @@ namespace TALDANEX.Server.Service
                 def.RefClassType = (RefClassTypeEnum)Enum.Parse(typeof(RefClassTypeEnum), dr["REFCLASSTYPE"].ToString());
                 def.RefClass = (MetaClass)byID[dr["REFCLASSID"].ToString()];
                 def.IsCustom = Convert.ToInt32(dr["ISCUSTOM"]) == 1;
+                def.IsVisible = Convert.ToInt32(dr["ISVISIBLE"]) == 1;
+                def.IsDefaultDisplay = Convert.ToInt32(dr["ISDEFAULTDISPLAY"]) == 1;
                 ((MetaClass)byID[dr["CLASSID"].ToString()]).classDefs.Add(def);
             }
             return metaClasses;

@@ -223,6 +223,7 @@ create table ROAD (OBJECTID text primary key, NAME text, DLDJ integer);
 insert into TALDANEX_METACLASS values ('FC_ROAD', '1', 'ROAD', 'ROAD', 'CommonClass', 'None');
 insert into TALDANEX_CLASSDEF values ('FC_ROAD', 1, 'OBJECTID', 'OBJECTID', 'String', 'Normal', null, 0);
 insert into TALDANEX_CLASSDEF values ('FC_ROAD', 2, 'NAME', 'NAME', 'String', 'Normal', null, 1);
+insert into TALDANEX_CLASSDEF values ('FC_ROAD', 3, 'DLDJ', 'DLDJ', 'atInteger', 'Normal', null, 1);
 insert into ROAD values ('R1', '中山路', 1);
 insert into ROAD values ('R2', '人民路', 1);
 insert into ROAD values ('R3', '解放路', 2);
@@ -277,3 +278,8 @@ insert into TALDANEX_COORDSYSTEM values ('002', '全球大地', '<?xml version="
 -- 用户（网络数据服务、登录服务）：用户名、口令、厂、二级单位、三级单位与另两项；“构网”用户作网络构建
 create table TALDANEX_USER (YHM text primary key, MM text, CM text, EJDW text, SJDW text, ZD5 text, ZD6 text);
 insert into TALDANEX_USER values ('构网', 'gw', '一厂', '一矿', '一队', '', '');
+-- 类定义的显示标志：ISVISIBLE 在属性窗口中列出，ISDEFAULTDISPLAY 作要素的默认显示
+alter table TALDANEX_CLASSDEF add column ISVISIBLE integer default 0;
+alter table TALDANEX_CLASSDEF add column ISDEFAULTDISPLAY integer default 0;
+update TALDANEX_CLASSDEF set ISVISIBLE = 1 where CLASSID = 'FC_ROAD' and ATTRNAME in ('NAME', 'DLDJ');
+update TALDANEX_CLASSDEF set ISDEFAULTDISPLAY = 1 where CLASSID = 'FC_ROAD' and ATTRNAME = 'NAME';

@@ -222,19 +222,23 @@ namespace TALDANEX.Tests
             Assert.Equal("10.00", Field<TextBox>(tool, "DisTextBox").Text);
         }
 
+        // 种子数据的坐标(东坐标带带号)上的三角形,面积 400 x 300 / 2
         [Fact]
         public void MeasureAreaKeepsTheAreaAfterTheClosingDoubleClick()
         {
+            View.SetView(15548100, 4852150, 0, 800, 600, Angle.Zero);
             MeasureArea tool = new MeasureArea(App);
             Tool = tool;
-            Click(0, 0);
-            Click(20, 0);
-            Mouse("OnMouseMove", 20, 10, MouseButtons.None);
+            Click(15547900, 4852000);
+            Click(15548300, 4852000);
+            Mouse("OnMouseMove", 15548300, 4852300, MouseButtons.None);
             Rendered();
-            DoubleClick(20, 10);
+            DoubleClick(15548300, 4852300);
             Rendered();
-            Mouse("OnMouseMove", 30, 30, MouseButtons.None);
-            Assert.Equal("100.00平方米", Field<AreaFrom>(tool, "form").GetAreaText);
+            Mouse("OnMouseMove", 15548500, 4852400, MouseButtons.None);
+            string area = Field<AreaFrom>(tool, "form").GetAreaText;
+            Assert.EndsWith("平方米", area);
+            Assert.InRange(double.Parse(area.Replace("平方米", "")), 59000, 61000);
         }
         [Fact]
         public void DigitalCityToolsZoomPanAndPickADistrictLabel()
@@ -256,7 +260,7 @@ namespace TALDANEX.Tests
         static bool m_PluginLoaded;
 
         // 宿主的做法:载入绘制层(功能 ExecuteAppID),再按样式 XML 的 Function 设置绘制工具(功能 ExecuteMapTool)
-        GraphLayer Drawing(string function, string style)
+        GraphLayer Drawing(string function, string style, string featureClass = "")
         {
             if (!m_PluginLoaded)
                 new TALDANEX.Plugin.MapEdit.MapEditAttrLoader().AssemblyLoaded();
@@ -266,7 +270,7 @@ namespace TALDANEX.Tests
             // 绘制层的缓存目录(程序写死的 Windows 路径)在当前目录下
             Environment.CurrentDirectory = System.IO.Path.GetTempPath();
             m_Client.AppFunCtrl.ExecuteFunction("ExecuteAppID", Guid.NewGuid() + ":0");
-            m_Client.AppFunCtrl.ExecuteFunction("ExecuteMapTool", "<Root><Function>" + function + "</Function><Style><StyleType>" + style + "</StyleType><GeneralStyleProperties><Color>0,0,255</Color><FillColor>0,255,0</FillColor><LineWeight>2</LineWeight></GeneralStyleProperties></Style></Root>");
+            m_Client.AppFunCtrl.ExecuteFunction("ExecuteMapTool", "<Root><Function>" + function + "</Function>" + featureClass + "<Style><StyleType>" + style + "</StyleType><GeneralStyleProperties><Color>0,0,255</Color><FillColor>0,255,0</FillColor><LineWeight>2</LineWeight></GeneralStyleProperties></Style></Root>");
             return (GraphLayer)App.Map.DrawingLayer[0];
         }
 
@@ -290,6 +294,25 @@ namespace TALDANEX.Tests
             DoubleClick(25, 12);
             Assert.Equal("PolylineGeometry 255: -3,2 3,12 25,12", Drawn(layer));
         }
+        // 样式中给了特征类:画完后添加属性窗口列出该类可见的属性
+        [Fact]
+        public void PlotOfAFeatureClassListsItsVisibleAttributes()
+        {
+            Drawing("PlotPolyline", "stLinearStyle", "<FeatureClassName Name=\"ROAD\"/>");
+            Click(-3, 2);
+            DoubleClick(25, 12);
+            string listed = "";
+            foreach (Form form in System.Windows.Forms.Application.OpenForms)
+                if (form is AddAttributes)
+                {
+                    foreach (DataGridViewRow row in ((AddAttributes)form).Column.DataGridView.Rows)
+                        listed += row.Cells[0].Value + ";";
+                    form.Close();
+                    break;
+                }
+            Assert.Equal("NAME;DLDJ;", listed);
+        }
+
         [Fact]
         public void PlotPlygonByNameClosesTheRingOnDoubleClick()
         {

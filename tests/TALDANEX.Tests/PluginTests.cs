@@ -343,6 +343,27 @@ namespace TALDANEX.Tests
             InDomain(OpenRaster);
         }
 
+        // 地图(UTM)与其上的影像模型(经纬度,全球范围 002)都打开时,全图只放下这两者
+        static void WholeMapWithRaster()
+        {
+            StartWithMapEdit();
+            TALDANEX.Entities.DataModel.DOMModel model = new TALDANEX.Entities.DataModel.DOMModel { ID = "dom-whole", CellSize = 256, GlobalRangeID = "002", TopLevelSize = 90, Scale = 0.00005, Height = 300,
+                ModelRange = new TALDANEX.Types.Range(87.59, 43.795, 87.615, 43.81) };
+            new ServerCallAgent(App.Connection).DOMCreatModel(model);
+            m_Client.AppFunCtrl.ExecuteFunction("OpenStaticMap", "{A0000000-0000-0000-0000-000000000001}:1");
+            m_Client.AppFunCtrl.ExecuteFunction("OpenRasterMap", model.ID);
+            GMap map = (GMap)App.Map.AllOpenMap[0];
+            m_Client.MapView.SetView(0, 0, 0, 1000, 800, Angle.Zero);
+            Click("全图");
+            Check(m_Client.MapView.CenterX > map.XLow - 2000 && m_Client.MapView.CenterX < map.XHigh + 2000 && m_Client.MapView.WorldWidth < 10000 ? "" : m_Client.MapView.CenterX + "," + m_Client.MapView.WorldWidth);
+        }
+
+        [Fact]
+        public void WholeMapFitsTheMapAndTheRasterOpenOnIt()
+        {
+            InDomain(WholeMapWithRaster);
+        }
+
         // 对话框中选坐标系统类型,确定;状态条也用选定的坐标系统,它随用户的环境设置保存在服务器上,之后放回原来的设置
         static void ChooseCoordSystem(string type)
         {

@@ -256,21 +256,21 @@ namespace TALDANEX.Map.Elements
             PointF[] points = ToViewPoints(GetPoints(m_Geometry), drawArgs);
             if (m_Geometry is PointGeometry)
                 drawArgs.RenderGeometry.DrawPoint(points[0], color, fillColor.IsEmpty ? color : fillColor, 3 * lineWidth);
-            else if (m_Geometry is PolylineGeometry)
+            else if (m_Geometry is PolylineGeometry || m_Geometry is BSplineCurve)
                 drawArgs.RenderGeometry.DrawPolyLine(points, color, lineWidth, 1, lineStyle);
             else
                 drawArgs.RenderGeometry.DrawPolygon(points, null, color, fillColor, lineWidth, lineStyle, 1);
         }
 
         /// <summary>
-        /// 离点 p 的距离:点取到点的距离,线取到各段的距离,面内为 0
+        /// 离点 p 的距离:点取到点的距离,线(折线、B样条曲线)取到各段的距离,面内为 0
         /// </summary>
         internal double Distance(PointD p)
         {
             PointD[] points = GetPoints(m_Geometry);
             if (points.Length == 1)
                 return System.Math.Sqrt((p.X - points[0].X) * (p.X - points[0].X) + (p.Y - points[0].Y) * (p.Y - points[0].Y));
-            bool closed = !(m_Geometry is PolylineGeometry);
+            bool closed = !(m_Geometry is PolylineGeometry || m_Geometry is BSplineCurve);
             double ret = double.MaxValue;
             bool inside = false;
             int n = points.Length;
