@@ -781,7 +781,7 @@ namespace TALDANEX.Tests
             AttributeInformation form = new AttributeInformation(App);
             form.Show();
             form.TreeviewLoad(App);
-            Assert.Equal(@"基础地图\道路\道路中线(1)\元素", Field<TreeView>(form, "treeView1").SelectedNode.FullPath);
+            Assert.Equal(@"基础地图\道路\道路中线(1)\中山路", Field<TreeView>(form, "treeView1").SelectedNode.FullPath);
             ListView info = (ListView)Field<TALDANEX.Controls.ElementInfo.ElementInfoControl>(form, "elementInfoControl1").Controls[0];
             Assert.Equal("中山路", info.Items[0].SubItems[1].Text);
             form.Close();

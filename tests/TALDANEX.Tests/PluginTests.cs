@@ -472,7 +472,7 @@ namespace TALDANEX.Tests
                 .Invoke(m_Client.MapView, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0) });
             ToolTipEvents events = (ToolTipEvents)Field<List<object>>(App.Map.ClientEvents, "m_Events").Find(e => e is ToolTipEvents);
             string text = Field<System.Windows.Forms.ToolTip>(events, "toolTip").GetToolTip(m_Client.MapView);
-            Check(text == "OBJECTID：R1\nNAME：中山路" ? "" : text);
+            Check(text == "OBJECTID：R1\nNAME：中山路\nDLDJ：1" ? "" : text);
         }
 
         [Fact]

@@ -184,7 +184,7 @@ namespace TALDANEX.Tests
             road.MetaClassName = "ROAD";
             road.ObjectID = "R1";
             Assert.Contains("<NAME>中山路</NAME>", agent.GetFeatureInfo(road, Sys));
-            Assert.Equal("OBJECTID：R1\nNAME：中山路", agent.GetFeatureInfoTooltip(road, Sys));
+            Assert.Equal("OBJECTID：R1\nNAME：中山路\nDLDJ：1", agent.GetFeatureInfoTooltip(road, Sys));
             Assert.Equal("中山路", agent.ExecuteDSKey("1", Sys).Rows[0]["NAME"]);
             Assert.Equal("中山路", agent.OpenDSKeyParam("2", road, Sys).Rows[0]["NAME"]);
             FunQuery funQuery = new FunQuery();

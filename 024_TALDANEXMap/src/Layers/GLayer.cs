@@ -259,27 +259,35 @@ namespace TALDANEX.Map.Layers
 
         /// <summary>
         /// 图元总在视图的显示坐标系中绘制、定位和编辑:显示坐标系不同时(初次绘制或它改变后)把图元的几何转换过去;
-        /// 图层的范围仍在存储坐标系中
+        /// 图层的范围仍在存储坐标系中。转换在两个坐标系的副本上进行:转换会暂时改动坐标系,而别的线程也在用它们
         /// </summary>
         private void ToDisplayCoordSystem(TALDANEX.CoordSystem.CoordSystem display)
         {
             lock (m_Elements)
             {
-                TALDANEX.CoordSystem.CoordSystem current = m_ElementsCoordSystem == null ? m_StorageCoordSystem : m_ElementsCoordSystem;
-                if (current == null || display == null || current.Equals(display))
+                if (m_ElementsCoordSystem == null && m_StorageCoordSystem != null)
+                    m_ElementsCoordSystem = Copy(m_StorageCoordSystem);
+                if (m_ElementsCoordSystem == null || display == null || m_ElementsCoordSystem.Equals(display))
                     return;
+                TALDANEX.CoordSystem.CoordSystem target = Copy(display);
                 foreach (GeoElement geoElement in m_Elements.ToArray())
                 {
                     GeometryElement element = geoElement as GeometryElement;
                     if (element != null && element.Geometry != null)
                     {
-                        current.Transform(element.Geometry, display);
+                        m_ElementsCoordSystem.Transform(element.Geometry, target);
                         element.Geometry = element.Geometry;
                     }
                 }
-                m_ElementsCoordSystem = new TALDANEX.CoordSystem.CoordSystem();
-                m_ElementsCoordSystem.Data = display.Data;
+                m_ElementsCoordSystem = target;
             }
+        }
+
+        internal static TALDANEX.CoordSystem.CoordSystem Copy(TALDANEX.CoordSystem.CoordSystem coordSystem)
+        {
+            TALDANEX.CoordSystem.CoordSystem ret = new TALDANEX.CoordSystem.CoordSystem();
+            ret.Data = coordSystem.Data;
+            return ret;
         }
 
         public override void Render(DrawArgs2D drawArgs)

@@ -89,6 +89,10 @@ namespace TALDANEX.Map.Layers
         /// </summary>
         private TALDANEX.CoordSystem.CoordSystem m_CoordSystem = new TALDANEX.CoordSystem.CoordSystem();
         /// <summary>
+        /// 显示坐标系的副本:绘制时的转换会暂时改动坐标系,界面线程同时也在用视图的显示坐标系
+        /// </summary>
+        private TALDANEX.CoordSystem.CoordSystem m_DisplayCoordSystem;
+        /// <summary>
         /// 取过的块的图像,按“级:行:列”;服务器上没有的块为 null
         /// </summary>
         private Dictionary<string, Image> m_Cells = new Dictionary<string, Image>();
@@ -130,10 +134,12 @@ namespace TALDANEX.Map.Layers
         {
             if (!Visible || m_DOMModel == null)
                 return;
+            if (m_DisplayCoordSystem == null || !m_DisplayCoordSystem.Equals(drawArgs.DisplayCoordSystem))
+                m_DisplayCoordSystem = FeatureLayer.Copy(drawArgs.DisplayCoordSystem);
             Range view = drawArgs.ViewRange.ViewRange;
             Points range = new Points(new double[,] { { view.XLow, view.YLow, 0 }, { view.XHigh, view.YHigh, 0 } }, true);
-            if (!drawArgs.DisplayCoordSystem.Equals(m_CoordSystem))
-                drawArgs.DisplayCoordSystem.Transform(range, m_CoordSystem);
+            if (!m_DisplayCoordSystem.Equals(m_CoordSystem))
+                m_DisplayCoordSystem.Transform(range, m_CoordSystem);
             int level = m_Quadtree.GetLevel((range[1].X - range[0].X) / drawArgs.ViewRange.ViewWidth);
             int[,] cells = (int[,])m_Quadtree.CalcCellsByRange(range[0].X, range[0].Y, range[1].X, range[1].Y, level);
             PointD center = drawArgs.ViewRange.Center;
@@ -146,8 +152,8 @@ namespace TALDANEX.Map.Layers
                 m_Quadtree.CalcCellPoint(level, cells[i, 0], cells[i, 1], out xLow, out yLow, out xHigh, out yHigh);
                 // 块的左上、右上、左下角在视图中(减去视图中心)和窗口中的位置
                 Points corners = new Points(new double[,] { { xLow, yHigh, 0 }, { xHigh, yHigh, 0 }, { xLow, yLow, 0 } }, true);
-                if (!m_CoordSystem.Equals(drawArgs.DisplayCoordSystem))
-                    m_CoordSystem.Transform(corners, drawArgs.DisplayCoordSystem);
+                if (!m_CoordSystem.Equals(m_DisplayCoordSystem))
+                    m_CoordSystem.Transform(corners, m_DisplayCoordSystem);
                 PointF[] window = new PointF[3];
                 for (int k = 0; k < 3; k++)
                     window[k] = new PointF((float)(corners[k].X - center.X), (float)(corners[k].Y - center.Y));
