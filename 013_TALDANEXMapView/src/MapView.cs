@@ -2018,8 +2018,12 @@ namespace TALDANEX.Map.View
                                     if (this.Width == 0 || this.Height == 0) { }
                                     else
                                     {
-                                        m_CacheBuffer = new Bitmap(this.Width, this.Height, PixelFormat.Format32bppArgb);
-                                        m_CacheBufferGraphics = Graphics.FromImage(m_CacheBuffer);
+                                        // The Graphics is made before the buffer is handed on: when OnPaint draws the
+                                        // bitmap while its Graphics is made, libgdiplus leaves that Graphics drawing
+                                        // elsewhere, and the view stayed white until the next resize.
+                                        Bitmap buffer = new Bitmap(this.Width, this.Height, PixelFormat.Format32bppArgb);
+                                        m_CacheBufferGraphics = Graphics.FromImage(buffer);
+                                        m_CacheBuffer = buffer;
                                     }
                                 }
                             }
@@ -2029,8 +2033,9 @@ namespace TALDANEX.Map.View
                             if (this.Width == 0 || this.Height == 0) { }
                             else
                             {
-                                m_CacheBuffer = new Bitmap(this.Width, this.Height, PixelFormat.Format32bppArgb);
-                                m_CacheBufferGraphics = Graphics.FromImage(m_CacheBuffer);
+                                Bitmap buffer = new Bitmap(this.Width, this.Height, PixelFormat.Format32bppArgb);
+                                m_CacheBufferGraphics = Graphics.FromImage(buffer);
+                                m_CacheBuffer = buffer;
                             }
                         }
                     }
