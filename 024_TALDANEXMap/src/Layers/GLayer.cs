@@ -132,6 +132,16 @@ namespace TALDANEX.Map.Layers
             drawArgs.Renderable.IsRender = true;
         }
 
+        /// <summary>
+        /// 坐标系的副本:转换会暂时改动坐标系,绘制线程只在副本上转换
+        /// </summary>
+        protected static TALDANEX.CoordSystem.CoordSystem Copy(TALDANEX.CoordSystem.CoordSystem coordSystem)
+        {
+            TALDANEX.CoordSystem.CoordSystem ret = new TALDANEX.CoordSystem.CoordSystem();
+            ret.Data = coordSystem.Data;
+            return ret;
+        }
+
         public virtual void Render(DrawArgs2D drawArgs)
         {
             if (!m_Visible)
@@ -276,18 +286,12 @@ namespace TALDANEX.Map.Layers
                     if (element != null && element.Geometry != null)
                     {
                         m_ElementsCoordSystem.Transform(element.Geometry, target);
+                        // 几何在原处改变,重新设置它使图元重新生成图形和范围
                         element.Geometry = element.Geometry;
                     }
                 }
                 m_ElementsCoordSystem = target;
             }
-        }
-
-        internal static TALDANEX.CoordSystem.CoordSystem Copy(TALDANEX.CoordSystem.CoordSystem coordSystem)
-        {
-            TALDANEX.CoordSystem.CoordSystem ret = new TALDANEX.CoordSystem.CoordSystem();
-            ret.Data = coordSystem.Data;
-            return ret;
         }
 
         public override void Render(DrawArgs2D drawArgs)

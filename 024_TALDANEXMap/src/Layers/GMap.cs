@@ -135,7 +135,7 @@ namespace TALDANEX.Map.Layers
             if (!Visible || m_DOMModel == null)
                 return;
             if (m_DisplayCoordSystem == null || !m_DisplayCoordSystem.Equals(drawArgs.DisplayCoordSystem))
-                m_DisplayCoordSystem = FeatureLayer.Copy(drawArgs.DisplayCoordSystem);
+                m_DisplayCoordSystem = Copy(drawArgs.DisplayCoordSystem);
             Range view = drawArgs.ViewRange.ViewRange;
             Points range = new Points(new double[,] { { view.XLow, view.YLow, 0 }, { view.XHigh, view.YHigh, 0 } }, true);
             if (!m_DisplayCoordSystem.Equals(m_CoordSystem))
