@@ -262,11 +262,11 @@ namespace TALDANEX.Math
                     size = size*2;
                     continue;
                 }
-                // Upper bounds are exclusive, so the cell holding the far end of the range is left
-                // out.
-                for (k = tX1.Value; k < tX2.Value; k++)
+                // Upper bounds are inclusive, so the cell holding the far end of the range is
+                // counted.
+                for (k = tX1.Value; k <= tX2.Value; k++)
                 {
-                    for (m = tY1.Value; m < tY2.Value; m++)
+                    for (m = tY1.Value; m <= tY2.Value; m++)
                     {
                         CellNo ++;
                     }
@@ -298,9 +298,9 @@ namespace TALDANEX.Math
                     size = size*2;
                     continue;
                 }
-                for (k = tX1.Value; k < tX2.Value; k++)
+                for (k = tX1.Value; k <= tX2.Value; k++)
                 {
-                    for (m = tY1.Value; m < tY2.Value; m++)
+                    for (m = tY1.Value; m <= tY2.Value; m++)
                     {
                         result[CellNo].Level = i;
                         result[CellNo].XIndex = k;
