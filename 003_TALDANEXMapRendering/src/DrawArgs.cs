@@ -1038,16 +1038,14 @@ namespace TALDANEX.Map.Rendering {
                             double att_value = max - min;
                             // Same per-channel step as in GetStyle. The legend gets one colour per
                             // condition, colour k = min colour + step * k, truncated per channel.
-                            int R_level = (int)((max_color.R - min_color.R) / (att_value));
-                            int G_level = (int)((max_color.G - min_color.G) / (att_value));
-                            int B_level = (int)((max_color.B - min_color.B) / (att_value));
+                            double R_level = (max_color.R - min_color.R) / (double)System.Math.Max(count - 1, 1);
+                            double G_level = (max_color.G - min_color.G) / (double)System.Math.Max(count - 1, 1);
+                            double B_level = (max_color.B - min_color.B) / (double)System.Math.Max(count - 1, 1);
                             colors = new Color[count];
                             for (int k = 0; k < count; k++) {
-                                int R_value = min_color.R + (R_level) * k;
-                                int G_value = min_color.G + (G_level) * k;
-                                int B_value = min_color.B + (B_level) * k;
-                                // A channel outside 0..255 makes FromArgb throw, and nothing here
-                                // catches it.
+                                int R_value = min_color.R + (int)(R_level * k);
+                                int G_value = min_color.G + (int)(G_level * k);
+                                int B_value = min_color.B + (int)(B_level * k);
                                 Color COLOR = Color.FromArgb(R_value, G_value, B_value);
                                 colors[k] = COLOR;
                             }
@@ -1141,25 +1139,20 @@ namespace TALDANEX.Map.Rendering {
                             }
                             // Graded colour uses the index k of the first matching condition as
                             // the step. The step per channel is the channel difference divided by
-                            // (max - min), truncated to int. For example, red 0→200 over values
-                            // 0→100 gives a step of 2, so k=3 gives red 6. If max equals min the
-                            // division yields infinity or NaN, and the int cast of that is
-                            // undefined.
+                            // the condition count less one. For example, red 0→200 over 5
+                            // conditions gives a step of 50, so k=3 gives red 150.
                             if (m_ObjList[i].ThemeRules.ThemeRuleType == THEMERULETYPES.TheGrade) {
                                 double max = ((ThemeGradeRule)m_ObjList[i].ThemeRules).MaxValue;
                                 double min = ((ThemeGradeRule)m_ObjList[i].ThemeRules).MinValue;
                                 Color max_color = ((ThemeGradeRule)m_ObjList[i].ThemeRules).Maxcolor;
                                 Color min_color = ((ThemeGradeRule)m_ObjList[i].ThemeRules).MinColor;
                                 double att_value = max - min;
-                                int R_level = (int)((max_color.R - min_color.R) / (att_value));
-                                int G_level = (int)((max_color.G - min_color.G) / (att_value));
-                                int B_level = (int)((max_color.B - min_color.B) / (att_value));
-                                // Color.FromArgb throws ArgumentException when a channel leaves
-                                // 0..255. The outer catch swallows it, and GetStyle returns
-                                // whatever Isvalidate was before.
-                                int R_value = min_color.R + (R_level) * k;
-                                int G_value = min_color.G + (G_level) * k;
-                                int B_value = min_color.B + (B_level) * k;
+                                double R_level = (max_color.R - min_color.R) / (double)System.Math.Max(con.Count - 1, 1);
+                                double G_level = (max_color.G - min_color.G) / (double)System.Math.Max(con.Count - 1, 1);
+                                double B_level = (max_color.B - min_color.B) / (double)System.Math.Max(con.Count - 1, 1);
+                                int R_value = min_color.R + (int)(R_level * k);
+                                int G_value = min_color.G + (int)(G_level * k);
+                                int B_value = min_color.B + (int)(B_level * k);
                                 Color color_value = Color.FromArgb(R_value, G_value, B_value);
                                 Style.GeneralStyleProperties.Color = color_value;
                                 Style.GeneralStyleProperties.FillColor = color_value;
