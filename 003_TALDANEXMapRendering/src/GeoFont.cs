@@ -321,8 +321,8 @@ namespace TALDANEX.Map.Rendering
 		}
 
 		/// <summary>
-		/// Alternative to _Border that lets TGeoRange supply the corners; the box is shifted by Pos
-		/// and, when FAngle is not zero, rotated by +FAngle about Pos.
+		/// Alternative to _Border that lets TGeoRange supply the corners; the box is shifted so its
+		/// alignment point lies at Pos and, when FAngle is not zero, rotated by +FAngle about Pos.
 		/// </summary>
 		public PointF[] _Border2(float dWidth, float dHeight, PointF Pos, TextJustType Justification)
 		{
@@ -331,13 +331,13 @@ namespace TALDANEX.Map.Rendering
 			m_Range = new TGeoRange(dWidth, dHeight);
 			PointF Org = Pos;
 			PointF off = m_Range.GetAlignPoint(Justification);
-			// NewOrg is computed from the alignment offset but the range below is shifted by Pos,
-			// not NewOrg.
+			// NewOrg is computed from the alignment offset and the range below is shifted by
+			// NewOrg.
 			PointF NewOrg = new PointF(Org.X - off.X, Org.Y - off.Y);
-			m_Range.xMin = m_Range.xMin + Pos.X;
-			m_Range.yMin = m_Range.yMin + Pos.Y;
-			m_Range.xMax = m_Range.xMax + Pos.X;
-			m_Range.yMax = m_Range.yMax + Pos.Y;
+			m_Range.xMin = m_Range.xMin + NewOrg.X;
+			m_Range.yMin = m_Range.yMin + NewOrg.Y;
+			m_Range.xMax = m_Range.xMax + NewOrg.X;
+			m_Range.yMax = m_Range.yMax + NewOrg.Y;
 			
 			mPoints = m_Range.GetRangePoints();
 			if (FAngle != 0)
@@ -446,8 +446,10 @@ namespace TALDANEX.Map.Rendering
 				// PI/2 gives 900.
 				FLogFont.Escapement = (int)System.Math.Round((double)(((10*FAngle * 180)) / System.Math.PI));
 				FLogFont.Orientation = FLogFont.Escapement;
-				// A new font handle is created on every call and assigned over the last one;
-				// Release deletes only the handle held at that time.
+				// A new font handle is created on every call after the last one is deleted;
+				// Release deletes the handle held at that time.
+				if (FFontHandle != IntPtr.Zero)
+					Win32Support.DeleteObject(FFontHandle);
 				FFontHandle = Win32Support.CreateFontIndirect(ref FLogFont);
 				IntPtr pOldFont = Win32Support.SelectObject(this.FDeviceHandle,
 					this.FFontHandle);
@@ -501,6 +503,8 @@ namespace TALDANEX.Map.Rendering
 
 				FLogFont.Escapement = (int)System.Math.Round((double)(((10 * FAngle * 180)) / System.Math.PI));
 				FLogFont.Orientation = FLogFont.Escapement;
+				if (FFontHandle != IntPtr.Zero)
+					Win32Support.DeleteObject(FFontHandle);
 				FFontHandle = Win32Support.CreateFontIndirect(ref FLogFont);
 				IntPtr pOldFont = Win32Support.SelectObject(this.FDeviceHandle,
 					this.FFontHandle);
@@ -596,7 +600,7 @@ namespace TALDANEX.Map.Rendering
 					// The character's top-left is moved along the rotated baseline from the first
 					// border corner by X.
 					A.Left = (int)System.Math.Round(xl + X * tcos);
-					A.Top = (int)System.Math.Round(yl + X * tsin);
+					A.Top = (int)System.Math.Round(yl - X * tsin);
 					EscChar++;
 					Win32Support.DrawText(this.FDeviceHandle, ch1.ToString(), -1, ref A/*外接矩形*/,
 						Win32Support.DrawTextFormatFlags.DT_NOCLIP);
@@ -856,6 +860,7 @@ namespace TALDANEX.Map.Rendering
 		public void Release()
 		{
 			Win32Support.DeleteObject(this.FFontHandle);
+			this.FFontHandle = IntPtr.Zero;
 		}
 		#endregion
 
