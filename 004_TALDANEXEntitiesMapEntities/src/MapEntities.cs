@@ -129,11 +129,9 @@ namespace TALDANEX.Entities.MapEntities
                     MapEntityPublicUnit.ObjectToVar(ref btys, this.Sheets, null, Factory.faNotFactory);
                     return btys;
                 default:
-                    // Unknown names return the list of custom property names rather than one
-                    // property value. MapCatalog returns the value instead.
-                    string[] names = null;
-                    m_Properties.GetPropertyNames(ref names);
-                    return names;
+                    // Unknown names return the value of the matching custom property, as in
+                    // MapCatalog.
+                    return m_Properties.GetValueByName(AttrName);
             }
         }
 
@@ -227,14 +225,14 @@ namespace TALDANEX.Entities.MapEntities
                 IndexInt = -1;
                 for (int i = 0; i < count; i++)
                 {
-                    // Name and ObjectID are both checked on every element and the loop does not
+                    // Name (for Map elements) and ObjectID are both checked on every element and the loop does not
                     // stop at a match, so the last element whose name or identifier matches wins.
                     // With no match the result is -1.
-                    if (string.Compare(MapName, ((Map)this[i]).Name) == 0)
+                    if (this[i] is Map && string.Compare(MapName, ((Map)this[i]).Name) == 0)
                     {
                         IndexInt = i;
                     }
-                    if (string.Compare(MapName, ((Map)this[i]).ObjectID) == 0)
+                    if (string.Compare(MapName, this[i].ObjectID) == 0)
                     {
                         IndexInt = i;
                     }
