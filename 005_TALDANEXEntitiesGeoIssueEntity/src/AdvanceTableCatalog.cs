@@ -171,9 +171,11 @@ namespace TALDANEX.Entities.GeoIssueEntity //专题表分类对象
                     break;
                 case "SJJINFOS":
                     m_Icf.SJJInfosToVariant((SJJInfos)AttrValue);
+                    m_SJJInfos = (SJJInfos)AttrValue;
                     break;
                 case "ADVANCETABLECATALOGS":
                     m_Icf.AdvCatasToVariant((AdvanceTableCatalogs)AttrValue);
+                    m_AdvCatas = (AdvanceTableCatalogs)AttrValue;
                     break;
                 case "OWNERID":
                     OwnerID = (string)AttrValue;
