@@ -729,11 +729,11 @@ namespace TALDANEX.Entities.GeoIssueEntity
         /// <param name="vObject">需要解析的对象</param>
         public void ObjectToVar(ref byte[] Value, EntityObject vObject)
         {
-            // The object writes itself into a fresh in-memory stream, and the stream's buffer is
+            // The object writes itself into a fresh in-memory stream, and the stream's contents are
             // handed back through the ref parameter.
             MemoryStream mStream = new MemoryStream();
             vObject.SaveToStream(mStream);
-            Value = mStream.GetBuffer();
+            Value = mStream.ToArray();
             mStream.Dispose();
         }
 
