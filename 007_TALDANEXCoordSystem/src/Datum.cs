@@ -212,9 +212,9 @@ namespace TALDANEX.CoordSystem
             m_Datums[61].Name = "KuwaitOilCompany";
             m_Datums[61].RefSpheroid = SpheroidType.Clarke1880NIMADefinition;
             m_Datums[62].Name = "KuwaitUtility";
-            // This entry points at SpheroidType.UserDefine, so selecting it goes through
-            // ChangeSpheroid with that slot's entry instead of a fixed ellipsoid.
-            m_Datums[62].RefSpheroid = SpheroidType.UserDefine;
+            // This entry points at SpheroidType.GRS80, so selecting it goes through
+            // ChangeSpheroid with that fixed ellipsoid.
+            m_Datums[62].RefSpheroid = SpheroidType.GRS80;
             m_Datums[63].Name = "LaCanoa";
             m_Datums[63].RefSpheroid = SpheroidType.International;
             m_Datums[64].Name = "Lake";
