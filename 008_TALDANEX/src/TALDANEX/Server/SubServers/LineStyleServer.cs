@@ -153,6 +153,8 @@ namespace TALDANEX.Server.SubServers
             oda.SelectCommand.ExecuteNonQuery();
             oda.Fill(dataResult);
      
+            Conn.Close();
+
             String[] Names = new string[dataResult.Rows.Count];
 
             // The array is allocated before this check, but the empty case returns null rather
@@ -186,9 +188,8 @@ namespace TALDANEX.Server.SubServers
             Conn.ConnectionString = ServiceEnvironment.Environment.GetConnectionString(SysID);
 
             bool[] IsCustom;
-            // IsCustom is indexed by metadata position, but it is read below by result column
-            // position. The two line up only when every metadata entry is a PropertyClass, because
-            // only those entries add a column.
+            // IsCustom is indexed by metadata position. The read below walks the metadata and
+            // counts result columns only for PropertyClass entries, because only those add a column.
             int nCustomPropCount = FGeneralClass.classDefs.Count;
             IsCustom = new bool[nCustomPropCount];
            
@@ -217,12 +218,17 @@ namespace TALDANEX.Server.SubServers
             // CustomProperties before its attributes are set, so SetAttrByName can route those
             // names to custom properties.
             List<string> list = new List<string>();
-            for (Int32 i = 0; i < dataResult.Columns.Count; i++)
+            for (Int32 i = 0, c = 0; i < FGeneralClass.classDefs.Count; i++)
             {
+                if (FGeneralClass.classDefs[i].RefClassType != RefClassTypeEnum.PropertyClass)
+                {
+                    continue;
+                }
                 if (IsCustom[i])
                 {
-                    list.Add(dataResult.Columns[i].ToString());
+                    list.Add(dataResult.Columns[c].ToString());
                 }
+                c++;
             }
             string[] propertyNames = new string[list.Count];
 
@@ -291,12 +297,17 @@ namespace TALDANEX.Server.SubServers
                 Conn.Close();
 
                 List<string> list = new List<string>();
-                for (Int32 i = 0; i < dataResult.Columns.Count; i++)
+                for (Int32 i = 0, c = 0; i < FGeneralClass.classDefs.Count; i++)
                 {
+                    if (FGeneralClass.classDefs[i].RefClassType != RefClassTypeEnum.PropertyClass)
+                    {
+                        continue;
+                    }
                     if (IsCustom[i])
                     {
-                        list.Add(dataResult.Columns[i].ToString());
+                        list.Add(dataResult.Columns[c].ToString());
                     }
+                    c++;
                 }
                 string[] propertyNames = new string[list.Count];
 
@@ -376,12 +387,17 @@ namespace TALDANEX.Server.SubServers
             oda.Fill(dataResult);
             Conn.Close();
             List<string> list = new List<string>();
-            for (Int32 i = 0; i < dataResult.Columns.Count; i++)
+            for (Int32 i = 0, c = 0; i < FGeneralClass.classDefs.Count; i++)
             {
+                if (FGeneralClass.classDefs[i].RefClassType != RefClassTypeEnum.PropertyClass)
+                {
+                    continue;
+                }
                 if (IsCustom[i])
                 {
-                    list.Add(dataResult.Columns[i].ToString());
+                    list.Add(dataResult.Columns[c].ToString());
                 }
+                c++;
             }
             string[] propertyNames = new string[list.Count];
 
@@ -646,8 +662,7 @@ namespace TALDANEX.Server.SubServers
             }
             // Drops the unstored attribute names so that PropertyValueNames[i] lines up with
             // StringArr[i]. For example, with attributes [a,b,c,d] and a null column at position
-            // 2, j=2. The first two names are copied, then d, giving [a,b,d] next to the three
-            // column names.
+            // 2, the names a, b and d are kept, giving [a,b,d] next to the three column names.
             string[] PropertyValueNames = new string[AttrNames.Length - IntArr.Count];
             if (IntArr.Count == 0)
             {
@@ -655,17 +670,11 @@ namespace TALDANEX.Server.SubServers
             }
             else
             {
-                for (int i = 0; i < IntArr.Count; i++)
+                for (int i = 0, k = 0; i < AttrNames.Length; i++)
                 {
-                    int j = (int)IntArr[i];
-                    if (j == 0)
+                    if (!IntArr.Contains(i))
                     {
-                        Array.Copy(AttrNames, PropertyValueNames, AttrNames.Length);
-                    }
-                    else
-                    {
-                        Array.Copy(AttrNames, 0, PropertyValueNames, 0, j);
-                        Array.Copy(AttrNames, j + 1, PropertyValueNames, j, AttrNames.Length - j - 1);
+                        PropertyValueNames[k++] = AttrNames[i];
                     }
                 }
             }
@@ -826,17 +835,11 @@ namespace TALDANEX.Server.SubServers
             }
             else
             {
-                for (int i = 0; i < IntArr.Count; i++)
+                for (int i = 0, k = 0; i < AttrNames.Length; i++)
                 {
-                    int j = (int)IntArr[i];
-                    if (j == 0)
+                    if (!IntArr.Contains(i))
                     {
-                        Array.Copy(AttrNames, PropertyValueNames, AttrNames.Length);
-                    }
-                    else
-                    {
-                        Array.Copy(AttrNames, 0, PropertyValueNames, 0, j);
-                        Array.Copy(AttrNames, j + 1, PropertyValueNames, j, AttrNames.Length - j - 1);
+                        PropertyValueNames[k++] = AttrNames[i];
                     }
                 }
             }
@@ -877,9 +880,23 @@ namespace TALDANEX.Server.SubServers
                         }
                         else
                         {
-                            // There is no EntiretyTypeEnum branch here, unlike AddLineStyle. Such
-                            // a value falls through to the ToString case below.
-                            if (AttrValues[i].GetType().IsArray)
+                            // Entirety types are stored as polyline=2, point=1, area=0, as in AddLineStyle.
+                            if (AttrValues[i].GetType() == typeof(EntiretyTypeEnum))
+                            {
+                                if ((EntiretyTypeEnum)AttrValues[i] == EntiretyTypeEnum.etPolyLine)
+                                {
+                                    str_values = str_values + StringArr[i] + "=" + 2 + ",";
+                                }
+                                if ((EntiretyTypeEnum)AttrValues[i] == EntiretyTypeEnum.etPoint)
+                                {
+                                    str_values = str_values + StringArr[i] + "=" + 1 + ",";
+                                }
+                                if ((EntiretyTypeEnum)AttrValues[i] == EntiretyTypeEnum.etArea)
+                                {
+                                    str_values = str_values + StringArr[i] + "=" + 0 + ",";
+                                }
+                            }
+                            else if (AttrValues[i].GetType().IsArray)
                             {
                                 string strName = PropertyValueNames[i];
                                 SqlCmd.Parameters.Add(strName, OracleType.Blob);
@@ -943,17 +960,11 @@ namespace TALDANEX.Server.SubServers
             }
             else
             {
-                for (int i = 0; i < IntArr.Count; i++)
+                for (int i = 0, k = 0; i < AttrNames.Length; i++)
                 {
-                    int j = (int)IntArr[i];
-                    if (j == 0)
+                    if (!IntArr.Contains(i))
                     {
-                        Array.Copy(AttrNames, PropertyValueNames, AttrNames.Length);
-                    }
-                    else
-                    {
-                        Array.Copy(AttrNames, 0, PropertyValueNames, 0, j);
-                        Array.Copy(AttrNames, j + 1, PropertyValueNames, j, AttrNames.Length - j - 1);
+                        PropertyValueNames[k++] = AttrNames[i];
                     }
                 }
             }
@@ -1088,17 +1099,11 @@ namespace TALDANEX.Server.SubServers
             }
             else
             {
-                for (int i = 0; i < IntArr.Count; i++)
+                for (int i = 0, k = 0; i < AttrNames.Length; i++)
                 {
-                    int j = (int)IntArr[i];
-                    if (j == 0)
+                    if (!IntArr.Contains(i))
                     {
-                        Array.Copy(AttrNames, PropertyValueNames, AttrNames.Length);
-                    }
-                    else
-                    {
-                        Array.Copy(AttrNames, 0, PropertyValueNames, 0, j);
-                        Array.Copy(AttrNames, j + 1, PropertyValueNames, j, AttrNames.Length - j - 1);
+                        PropertyValueNames[k++] = AttrNames[i];
                     }
                 }
             }
