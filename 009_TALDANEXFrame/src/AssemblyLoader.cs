@@ -26,10 +26,9 @@ namespace TALDANEX.Frame
         {
             Assembly ret = null;
             m_assemblies.TryGetValue(GetAssemblyKey(args.Name), out ret);
-            // An unknown name throws rather than returning null, so other resolve handlers get no
-            // fallback.
+            // An unknown name returns null, so other resolve handlers still get a chance.
             if (ret == null)
-                throw new Exception("Can not find the assembly of" + args.Name);
+                return null;
             return ret;
         }
 
