@@ -18,12 +18,12 @@ namespace TALDANEX.Map.MapTool
         bool IsChecked = false;
         /// <summary>
         /// Separators for the NUMBER and INTEGER checks: splitting on a dot and every digit leaves
-        /// a piece only when the text holds some other character, so "12.5" passes and "12a" fails.
+        /// a piece only when the text holds some other character, so "12.5" passes NUMBER and "12a" fails.
         /// </summary>
         string[] splitstr = new string[] { ".", "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" };
         /// <summary>
-        /// Grows by one message per failed check and is kept across clicks; nothing shown reads it
-        /// back.
+        /// Grows by one message per failed check and is kept across clicks; the OK handler shows the
+        /// messages added by each click.
         /// </summary>
         string[] m_ErrorStr = new string[0];
         /// <summary>
@@ -50,10 +50,10 @@ namespace TALDANEX.Map.MapTool
             this.generalClass = null;
             this.m_AttributesNames = AttributesNames;
             this.feature = feature;
+            IsWrited = new bool[AttributesNames.Length];
             for (int t = 0; t < AttributesNames.Length; t++)
             {
-                // IsWrited is not allocated by this constructor, so this loop runs on a null array
-                // for any non-empty name list.
+                // One flag per name, cleared before the dialog is shown.
                 IsWrited[t] = false;
             }
             InitializeComponent();
@@ -148,6 +148,7 @@ namespace TALDANEX.Map.MapTool
 
         private void btnAdd_Click(object sender, EventArgs e)
         {
+            int errorCount = m_ErrorStr.Length;
             // Each row is matched to its field by the name text in column 0, not by row position.
             for (int i = 0; i < this.dataGridView1.Rows.Count; i++)
             {
@@ -216,7 +217,12 @@ namespace TALDANEX.Map.MapTool
                 }
 
             }
-            // Set even when checks failed, so the dialog reports OK with those fields unwritten.
+            if (m_ErrorStr.Length > errorCount)
+            {
+                MessageBox.Show(string.Join("\n", m_ErrorStr, errorCount, m_ErrorStr.Length - errorCount));
+                return;
+            }
+            // Set only when every check in this click passed.
             this.DialogResult = DialogResult.OK;
         }
         private bool Check(string name, object o, string types, string length)
@@ -237,7 +243,7 @@ namespace TALDANEX.Map.MapTool
             if (types == "INTEGER")
             {
                 string[] strs = o.ToString().Split(splitstr, StringSplitOptions.RemoveEmptyEntries);
-                if (strs != null && strs.Length > 0)
+                if ((strs != null && strs.Length > 0) || str.Contains("."))
                 {
                     Array.Resize(ref m_ErrorStr, m_ErrorStr.Length + 1);
                     m_ErrorStr[m_ErrorStr.Length - 1] = "你输入" + name + "的值类型不对，请输入INTEGER类型的值";
