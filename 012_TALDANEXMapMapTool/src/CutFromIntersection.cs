@@ -66,6 +66,8 @@ namespace TALDANEX.Map.MapTool
                         if (result)
                             break;
                     }
+                    if (result)
+                        break;
                 }
             }
             // An element that does not pass through the point is left untouched.
