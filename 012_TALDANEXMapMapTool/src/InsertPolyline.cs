@@ -160,11 +160,12 @@ namespace TALDANEX.Map.MapTool
         private void button1_Click(object sender, EventArgs e)
         {
             //传递用户选中的数据集名称
+            if (string.IsNullOrEmpty(Feature.MetaClassName))
+                return;
             this.DialogResult = DialogResult.OK;
             this.Close();
         
-            // If nothing was picked, Feature is still the default one created with the form, which
-            // has no class name set.
+            // A class has been picked at this point, so Feature carries its class name.
             m_SpatialDataBaseSave = new SpatialDataBaseSave(m_Application);
             
             m_SpatialDataBaseSave.Feature = Feature;
