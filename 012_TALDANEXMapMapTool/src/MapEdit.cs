@@ -1026,6 +1026,7 @@ namespace TALDANEX.Map.MapTool
             CurrSegmentIndex = -1;
             m_Application.Map.ActivedMapview.Renderable.IsRender = true;
             m_Application.Map.ActivedMapview.ContextMenuStrip = null;
+            m_Application.Map.ActivedMapview.OnContextMenue -= new TALDANEX.Map.View.OnContextMenueEventHandler(ActivedMapview_OnContextMenue);
             m_Application.Map.MapToolCtrl.MapTool = new Selected();
             if (isMoveState && (xOffset != 0 || yOffset != 0))
             {
@@ -1369,6 +1370,7 @@ namespace TALDANEX.Map.MapTool
             CurrSegmentIndex = -1;
             m_Application.Map.ActivedMapview.Renderable.IsRender = true;
             m_Application.Map.ActivedMapview.ContextMenuStrip = null;
+            m_Application.Map.ActivedMapview.OnContextMenue -= new TALDANEX.Map.View.OnContextMenueEventHandler(ActivedMapview_OnContextMenue);
             m_MapEditForm.Hide(); //隐藏编辑窗口
             m_Application.Map.ActivedMapview.Focus();
             m_Application.Map.MapToolCtrl.MapTool = new Selected();
