@@ -121,6 +121,9 @@ namespace TALDANEX.Map.MapTool
                 if (MapEdit is MapEdit)
                 {
                     MapEdit mapEdit = MapEdit as MapEdit;
+                    PointD[] stored = mapEdit.EditPoints;
+                    for (int i = 0; i < count && i < stored.Length; i++)
+                        points[i].Z = stored[i].Z;
                     // For a circle, a change to any one stored point rebuilds the whole point set
                     // through VisitCircle, from the centre and that changed point.
                     if (mapEdit.IsEditCircle)
@@ -226,6 +229,9 @@ namespace TALDANEX.Map.MapTool
                 if (MapEdit is MapEdit)
                 {
                     MapEdit mapEdit = MapEdit as MapEdit;
+                    PointD[] stored = mapEdit.EditPoints;
+                    for (int i = 0; i < count && i < stored.Length; i++)
+                        points[i].Z = stored[i].Z;
 
                     if (mapEdit.IsEditCircle)
                     {//编辑圆
