@@ -146,7 +146,7 @@ namespace TALDANEX.Map.MapTool
         public void MouseUp(object sender, MapEventArgs mapEventArgs)
         {
 
-            if (mapEventArgs.Button == MouseButtons.Left)
+            if (mapEventArgs.Button == MouseButtons.Left && m_IsClick == true)
             {
                 // Releasing the button exactly on the start point creates nothing and keeps the
                 // state. The line stays active and the next release elsewhere finishes it.
@@ -278,7 +278,7 @@ namespace TALDANEX.Map.MapTool
             catch
             {
                 // Any drawing error stops the preview. m_IsClick becomes false, so a later MouseUp
-                // still builds a line, but Escape and right-click no longer dispose anything.
+                // builds no line, and Escape and right-click no longer dispose anything.
                 this.m_IsClick = false;
             }
         }
