@@ -309,10 +309,18 @@ namespace TALDANEX.Map.MapTool
                             m_IsDown = false;
 
 
-                            Entities.Styles.TextStyle tmpTextStyle = (TALDANEX.Entities.Styles.TextStyle)m_Application.Map.MapToolCtrl.StyleProvider.GetStyle(StyleType.Text);
-                            // Unlike the method-one path, this dereferences the style before the
-                            // null check and without a try block.
-                            tmpTextStyle.textStyleProperties.BKColor = Color.Empty;
+                            Entities.Styles.TextStyle tmpTextStyle = null;
+                            // As on the method-one path, a style that cannot be fetched falls back
+                            // to the default style below.
+                            try
+                            {
+                                tmpTextStyle = (TALDANEX.Entities.Styles.TextStyle)m_Application.Map.MapToolCtrl.StyleProvider.GetStyle(StyleType.Text);
+                                tmpTextStyle.textStyleProperties.BKColor = Color.Empty;
+                            }
+                            catch
+                            {
+                                tmpTextStyle = null;
+                            }
                             
                             if (tmpTextStyle == null)
                             {
@@ -526,6 +534,8 @@ namespace TALDANEX.Map.MapTool
                             // so the per-character width is halved. Dividing by scale turns it
                             // into style units. Example: drag 120, i=4, pitch 20 gives
                             // 120/(4+3*0.2)=26.09, then /2 for double-width text, then /scale.
+                            try
+                            {
                             if (len == 2 * i)
                             {
                                 // scale is set only in Render from drawArgs.DataScale and starts
@@ -536,6 +546,11 @@ namespace TALDANEX.Map.MapTool
                             else
                             {
                                 width = Width / (i + (i - 1) * (Convert.ToDouble(m_frmSetText.M_Pitchtext.Text.Trim()) / 100)) / scale;
+                            }
+                            }
+                            catch
+                            {
+                                width = 0;
                             }
                             // The computed size is written back into the settings form, and the
                             // height is always twice the width. Example: width*scale = 12.5 shows
@@ -567,6 +582,8 @@ namespace TALDANEX.Map.MapTool
 
                             int len = Encoding.Default.GetByteCount(m_frmSetText.M_TxtContent.Text);
                             int i = m_frmSetText.M_TxtContent.Text.Trim().Length;
+                            try
+                            {
                             if (len == 2 * i)
                             {
                                 // Not to scale: the width is measured in pixels and truncated to a
@@ -576,6 +593,11 @@ namespace TALDANEX.Map.MapTool
                             else
                             {
                                 width = (int)(Width / (i + (i - 1) * (Convert.ToDouble(m_frmSetText.M_Pitchtext.Text.Trim()) / 100)));
+                            }
+                            }
+                            catch
+                            {
+                                width = 0;
                             }
                             m_frmSetText.M_TxtWidth.Text = Convert.ToString(width);
                             m_frmSetText.M_TxtHeigth.Text = Convert.ToString(width * 2);
