@@ -243,16 +243,16 @@ namespace TALDANEX.Map.MapTool
                 PointGeometry rectg = new PointGeometry();
                 rectg.Origin = new Point(MoveWorldX, MoveWorldY, 0);
 
-                obj = m_Application.Map.ActivedMapview.Locate(rectg);
+                object[] hits = m_Application.Map.ActivedMapview.Locate(rectg);
 
-                if (obj == null || obj.Length == 0)
+                if (hits == null || hits.Length == 0)
                 {
                     m_Application.Map.SelectedObjects.Clear();
                     m_Application.Map.HighlightObjects.ClearHighlightObject();
                 }
                 else
                 {
-                    if (obj.Length < 1)
+                    if (hits.Length < 1)
                     {
                         return;
                     }
@@ -263,6 +263,7 @@ namespace TALDANEX.Map.MapTool
                         if (IsMselect&&mapEventArgs.Button ==MouseButtons.Left)
                         {
                             IsMselect = false;
+                            obj = hits;
                             try
                             {
                                 // Any earlier chooser is closed first so that only one chooser is
@@ -298,13 +299,13 @@ namespace TALDANEX.Map.MapTool
                             if (m_IsControlPress)
                             {
                                 this.m_Application.Map.ActivedMapview.IsViewCenter = false;
-                                m_Application.Map.SelectedObjects.Add(obj[0]);                           
+                                m_Application.Map.SelectedObjects.Add(hits[0]);
                             }
                             else
                             {
                                 m_Application.Map.SelectedObjects.Clear();
-                                m_Application.Map.SelectedObjects.Add(obj[0]);
-                                GeometryElement geo = obj[0] as GeometryElement;
+                                m_Application.Map.SelectedObjects.Add(hits[0]);
+                                GeometryElement geo = hits[0] as GeometryElement;
                                 this.m_Application.Map.ActivedMapview.IsViewCenter = true;
                                 // Centres on the middle of the graphic's extent. For example, an X
                                 // range of 10 to 30 gives SelectedX = 20. Without an extent, the
@@ -339,7 +340,7 @@ namespace TALDANEX.Map.MapTool
 
             PointGeometry rectg = new PointGeometry();
             rectg.Origin = new Point(MoveWorldX, MoveWorldY, 0);
-            obj = m_Application.Map.ActivedMapview.Locate(rectg);
+            object[] obj = m_Application.Map.ActivedMapview.Locate(rectg);
 
             // An empty hit clears the selection and still raises OnMouseClick so that listeners
             // see the cleared state. When obj is null, the Length check below throws and the catch
@@ -515,7 +516,8 @@ namespace TALDANEX.Map.MapTool
                 // any direction gives a positive width and height.
                 float x = this.DownWindowX > this.MoveWindowX ? this.MoveWindowX : this.DownWindowX;
                 float y = this.DownWindowY > this.MoveWindowY ? this.MoveWindowY : this.DownWindowY;
-                g.DrawRectangle(new Pen(Color.Red), x, y, width, height);
+                using (Pen boxPen = new Pen(Color.Red))
+                    g.DrawRectangle(boxPen, x, y, width, height);
                 g.Dispose();
             }
 
@@ -953,17 +955,16 @@ namespace TALDANEX.Map.MapTool
                         m_Application.Map.ActivedMapview.SelectedY = MoveWorldY;
                     }
 
-                    // At this point the selection was just cleared, so the count is zero and
-                    // OnMouseClick is not raised here.
-                    if (m_Application.Map.SelectedObjects != null && m_Application.Map.SelectedObjects.Count > 0)
-                    {
-                        m_Application.Map.SelectedObjects.OnMouseClick();
-                    }
                 }
 
                 // The object is added after any clear, so with Ctrl held it is appended to the
                 // existing selection.
                 m_Application.Map.SelectedObjects.Add(obj[index]);
+                // Listeners are told of the chooser selection once the object has been added.
+                if (m_Application.Map.SelectedObjects != null && m_Application.Map.SelectedObjects.Count > 0)
+                {
+                    m_Application.Map.SelectedObjects.OnMouseClick();
+                }
                 if (selectObjectForm != null)
                     selectObjectForm.Close();
                 ((MapView)m_Application.Map.ActivedMapview).Focus();
