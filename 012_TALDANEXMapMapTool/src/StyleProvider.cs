@@ -153,24 +153,24 @@ namespace TALDANEX.Map.MapTool
                                                         switch (xn2.Name)
                                                         {
                                                             case "DashScale":
-                                                                // double.Parse uses the current thread culture, so
-                                                                // in a comma-decimal culture "1.5" is not read as
-                                                                // one and a half.
-                                                                pointS.GeneralStyleProperties.CustomLineStyle.DashScale = double.Parse(xn2.InnerText);
+                                                                // double.Parse uses the invariant culture, so
+                                                                // "1.5" is read as one and a half in any
+                                                                // thread culture.
+                                                                pointS.GeneralStyleProperties.CustomLineStyle.DashScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "GapScale":
-                                                                pointS.GeneralStyleProperties.CustomLineStyle.GapScale = double.Parse(xn2.InnerText);
+                                                                pointS.GeneralStyleProperties.CustomLineStyle.GapScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "EndWidth":
                                                                 // The tag is "EndWidth", but the value is stored in
                                                                 // the property named Endwith.
-                                                                pointS.GeneralStyleProperties.CustomLineStyle.Endwith = double.Parse(xn2.InnerText);
+                                                                pointS.GeneralStyleProperties.CustomLineStyle.Endwith = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "StartWidth":
-                                                                pointS.GeneralStyleProperties.CustomLineStyle.StartWidth = double.Parse(xn2.InnerText);
+                                                                pointS.GeneralStyleProperties.CustomLineStyle.StartWidth = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "LineStyleScale":
-                                                                pointS.GeneralStyleProperties.CustomLineStyle.LineStyleScale = double.Parse(xn2.InnerText);
+                                                                pointS.GeneralStyleProperties.CustomLineStyle.LineStyleScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "LineStyleName":
                                                                 pointS.GeneralStyleProperties.CustomLineStyle.LineStyleName = xn2.InnerText;
@@ -215,7 +215,7 @@ namespace TALDANEX.Map.MapTool
                                 switch (xd.Name)
                                 {
                                     case "Angle":
-                                        pointS.pointStyleProperties.Angle = double.Parse(xd.InnerText);
+                                        pointS.pointStyleProperties.Angle = double.Parse(xd.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         break;
                                     case "SymbolName":
                                         pointS.pointStyleProperties.SymbolName = xd.InnerText;
@@ -226,13 +226,13 @@ namespace TALDANEX.Map.MapTool
                                         pointS.pointStyleProperties.ViewDependable = Convert.ToBoolean(xd.InnerText);
                                         break;
                                     case "XScale":
-                                        pointS.pointStyleProperties.XScale = double.Parse(xd.InnerText);
+                                        pointS.pointStyleProperties.XScale = double.Parse(xd.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         break;
                                     case "YScale":
-                                        pointS.pointStyleProperties.YScale = double.Parse(xd.InnerText);
+                                        pointS.pointStyleProperties.YScale = double.Parse(xd.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         break;
                                     case "ZScale":
-                                        pointS.pointStyleProperties.ZScale = double.Parse(xd.InnerText);
+                                        pointS.pointStyleProperties.ZScale = double.Parse(xd.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         break;
                                 }
                             }
@@ -292,19 +292,19 @@ namespace TALDANEX.Map.MapTool
                                                     switch (xn2.Name)
                                                     {
                                                         case "DashScale":
-                                                            linearS.GeneralStyleProperties.CustomLineStyle.DashScale=double.Parse(xn2.InnerText);
+                                                            linearS.GeneralStyleProperties.CustomLineStyle.DashScale=double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                             break;
                                                         case "GapScale":
-                                                            linearS.GeneralStyleProperties.CustomLineStyle.GapScale=double.Parse(xn2.InnerText);
+                                                            linearS.GeneralStyleProperties.CustomLineStyle.GapScale=double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                             break;
                                                         case "EndWidth":
-                                                            linearS.GeneralStyleProperties.CustomLineStyle.Endwith=double.Parse(xn2.InnerText);
+                                                            linearS.GeneralStyleProperties.CustomLineStyle.Endwith=double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                             break;
                                                         case "StartWidth":
-                                                            linearS.GeneralStyleProperties.CustomLineStyle.StartWidth=double.Parse(xn2.InnerText);
+                                                            linearS.GeneralStyleProperties.CustomLineStyle.StartWidth=double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                             break;
                                                         case "LineStyleScale":
-                                                            linearS.GeneralStyleProperties.CustomLineStyle.LineStyleScale=double.Parse(xn2.InnerText);
+                                                            linearS.GeneralStyleProperties.CustomLineStyle.LineStyleScale=double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                             break;
                                                         case "LineStyleName":
                                                             linearS.GeneralStyleProperties.CustomLineStyle.LineStyleName=xn2.InnerText;
@@ -382,19 +382,19 @@ namespace TALDANEX.Map.MapTool
                                                         switch (xn2.Name)
                                                         {
                                                             case "DashScale":
-                                                                areaS.GeneralStyleProperties.CustomLineStyle.DashScale=double.Parse(xn2.InnerText);
+                                                                areaS.GeneralStyleProperties.CustomLineStyle.DashScale=double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "GapScale":
-                                                                areaS.GeneralStyleProperties.CustomLineStyle.GapScale = double.Parse(xn2.InnerText);
+                                                                areaS.GeneralStyleProperties.CustomLineStyle.GapScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "EndWidth":
-                                                                areaS.GeneralStyleProperties.CustomLineStyle.Endwith=double.Parse(xn2.InnerText);
+                                                                areaS.GeneralStyleProperties.CustomLineStyle.Endwith=double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "StartWidth":
-                                                                areaS.GeneralStyleProperties.CustomLineStyle.StartWidth = double.Parse(xn2.InnerText);
+                                                                areaS.GeneralStyleProperties.CustomLineStyle.StartWidth = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "LineStyleScale":
-                                                                areaS.GeneralStyleProperties.CustomLineStyle.LineStyleScale = double.Parse(xn2.InnerText);
+                                                                areaS.GeneralStyleProperties.CustomLineStyle.LineStyleScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "LineStyleName":
                                                                 areaS.GeneralStyleProperties.CustomLineStyle.LineStyleName =xn2.InnerText;
@@ -474,19 +474,19 @@ namespace TALDANEX.Map.MapTool
                                                         switch (xn2.Name)
                                                         {
                                                             case "DashScale":
-                                                                composites.GeneralStyleProperties.CustomLineStyle.DashScale = double.Parse(xn2.InnerText);
+                                                                composites.GeneralStyleProperties.CustomLineStyle.DashScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "GapScale":
-                                                                composites.GeneralStyleProperties.CustomLineStyle.GapScale = double.Parse(xn2.InnerText);
+                                                                composites.GeneralStyleProperties.CustomLineStyle.GapScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "EndWidth":
-                                                                composites.GeneralStyleProperties.CustomLineStyle.Endwith = double.Parse(xn2.InnerText);
+                                                                composites.GeneralStyleProperties.CustomLineStyle.Endwith = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "StartWidth":
-                                                                composites.GeneralStyleProperties.CustomLineStyle.StartWidth = double.Parse(xn2.InnerText);
+                                                                composites.GeneralStyleProperties.CustomLineStyle.StartWidth = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "LineStyleScale":
-                                                                composites.GeneralStyleProperties.CustomLineStyle.LineStyleScale = double.Parse(xn2.InnerText);
+                                                                composites.GeneralStyleProperties.CustomLineStyle.LineStyleScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "LineStyleName":
                                                                 composites.GeneralStyleProperties.CustomLineStyle.LineStyleName = xn2.InnerText;
@@ -522,7 +522,7 @@ namespace TALDANEX.Map.MapTool
                                 switch (xn2.Name)
                                 {
                                     case "Angle":
-                                        composites.pointStyleProperties.Angle = double.Parse(xn2.InnerText);
+                                        composites.pointStyleProperties.Angle = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         break;
                                     case "SymbolName":
                                         composites.pointStyleProperties.SymbolName = xn2.InnerText;
@@ -531,13 +531,13 @@ namespace TALDANEX.Map.MapTool
                                         composites.pointStyleProperties.ViewDependable = Convert.ToBoolean(xn2.InnerText);
                                         break;
                                     case "XScale":
-                                        composites.pointStyleProperties.XScale = double.Parse(xn2.InnerText);
+                                        composites.pointStyleProperties.XScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         break;
                                     case "YScale":
-                                        composites.pointStyleProperties.YScale = double.Parse(xn2.InnerText);
+                                        composites.pointStyleProperties.YScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         break;
                                     case "ZScale":
-                                        composites.pointStyleProperties.ZScale = double.Parse(xn2.InnerText);
+                                        composites.pointStyleProperties.ZScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         break;
                                 }
                             }
@@ -592,19 +592,19 @@ namespace TALDANEX.Map.MapTool
                                                         switch (xn2.Name)
                                                         {
                                                             case "DashScale":
-                                                                semTets.GeneralStyleProperties.CustomLineStyle.DashScale = double.Parse(xn2.InnerText);
+                                                                semTets.GeneralStyleProperties.CustomLineStyle.DashScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "GapScale":
-                                                                semTets.GeneralStyleProperties.CustomLineStyle.GapScale = double.Parse(xn2.InnerText);
+                                                                semTets.GeneralStyleProperties.CustomLineStyle.GapScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "EndWidth":
-                                                                semTets.GeneralStyleProperties.CustomLineStyle.Endwith = double.Parse(xn2.InnerText);
+                                                                semTets.GeneralStyleProperties.CustomLineStyle.Endwith = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "StartWidth":
-                                                                semTets.GeneralStyleProperties.CustomLineStyle.StartWidth = double.Parse(xn2.InnerText);
+                                                                semTets.GeneralStyleProperties.CustomLineStyle.StartWidth = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "LineStyleScale":
-                                                                semTets.GeneralStyleProperties.CustomLineStyle.LineStyleScale = double.Parse(xn2.InnerText);
+                                                                semTets.GeneralStyleProperties.CustomLineStyle.LineStyleScale = double.Parse(xn2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                 break;
                                                             case "LineStyleName":
                                                                 semTets.GeneralStyleProperties.CustomLineStyle.LineStyleName = xn2.InnerText;
@@ -645,7 +645,7 @@ namespace TALDANEX.Map.MapTool
                                     switch (xn1.Name)
                                     {
                                         case "Angle":
-                                            semTets.textStyleProperties.Angle = double.Parse(xn1.InnerText);
+                                            semTets.textStyleProperties.Angle = double.Parse(xn1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "BKColor":
                                             // BKColor uses the same "R,G,B" or "A,R,G,B" format as
@@ -653,28 +653,28 @@ namespace TALDANEX.Map.MapTool
                                             semTets.textStyleProperties.BKColor = System.Drawing.Color.FromArgb(parseColor(xn1));
                                             break;
                                         case "CharSpacing":
-                                            semTets.textStyleProperties.CharSpacing = double.Parse(xn1.InnerText);
+                                            semTets.textStyleProperties.CharSpacing = double.Parse(xn1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "LineSpacing":
-                                            semTets.textStyleProperties.LineSpacing = double.Parse(xn1.InnerText);
+                                            semTets.textStyleProperties.LineSpacing = double.Parse(xn1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "TextFont":
                                             semTets.textStyleProperties.TextFont = xn1.InnerText;
                                             break;
                                         case "TextWidth":
-                                            semTets.textStyleProperties.TextWidth = double.Parse(xn1.InnerText);
+                                            semTets.textStyleProperties.TextWidth = double.Parse(xn1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "TextHeightg":
-                                            semTets.textStyleProperties.TextHeightg = double.Parse(xn1.InnerText);
+                                            semTets.textStyleProperties.TextHeightg = double.Parse(xn1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "ViewDependable":
                                             semTets.textStyleProperties.ViewDependable = Convert.ToBoolean(xn1.InnerText);
                                             break;
                                         case "XOffset":
-                                            semTets.textStyleProperties.XOffset = double.Parse(xn1.InnerText);
+                                            semTets.textStyleProperties.XOffset = double.Parse(xn1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "YOffset":
-                                            semTets.textStyleProperties.YOffset = double.Parse(xn1.InnerText);
+                                            semTets.textStyleProperties.YOffset = double.Parse(xn1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                     }
                                 }
