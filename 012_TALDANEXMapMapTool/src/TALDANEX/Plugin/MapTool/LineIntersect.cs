@@ -44,6 +44,10 @@ namespace TALDANEX.Plugin.MapTool
             int Length = (int)System.Math.Sqrt((P1.x - P2.x) * (P1.x - P2.x) + (P1.y - P2.y) * (P1.y - P2.y));
             return Length;
         }
+        private double CalcDistance(Vector P1, Vector P2)
+        {
+            return System.Math.Sqrt((P1.x - P2.x) * (P1.x - P2.x) + (P1.y - P2.y) * (P1.y - P2.y));
+        }
         //获取延长线与view的交点
         private Vector intersectionPj()
         {
@@ -66,7 +70,7 @@ namespace TALDANEX.Plugin.MapTool
                 {
                     // Keeps only the hit beyond V1, i.e. on the side away from V2, so the
                     // extension goes outward from the end point.
-                    if (CalcLength(lineaIntersect, V1) < CalcLength(lineaIntersect, V2))
+                    if (CalcDistance(lineaIntersect, V1) < CalcDistance(lineaIntersect, V2))
                     {
                         Vm = lineaIntersect;
                     }
@@ -74,7 +78,7 @@ namespace TALDANEX.Plugin.MapTool
                 Vector lineaIntersect1 = this.m_GraphMath.LineIntersect(lv, lc, out bote);
                 if (lc.Start.x <= lineaIntersect1.x && lineaIntersect1.x <= lc.Ends.x)
                 {
-                    if (CalcLength(lineaIntersect1, V1) < CalcLength(lineaIntersect1, V2))
+                    if (CalcDistance(lineaIntersect1, V1) < CalcDistance(lineaIntersect1, V2))
                     {
                         Vm = lineaIntersect1;
                     }
@@ -88,7 +92,7 @@ namespace TALDANEX.Plugin.MapTool
                 // Left and right edges run top to bottom, so the y range is Ends.y..Start.y.
                 if (la.Ends.y <= lineaIntersect2.y && lineaIntersect2.y <= la.Start.y)
                 {
-                    if (CalcLength(lineaIntersect2, V1) < CalcLength(lineaIntersect2, V2))
+                    if (CalcDistance(lineaIntersect2, V1) < CalcDistance(lineaIntersect2, V2))
                     {
                         Vm = lineaIntersect2;
                     }
@@ -96,7 +100,7 @@ namespace TALDANEX.Plugin.MapTool
                 Vector lineaIntersect3 = this.m_GraphMath.LineIntersect(lv, lb, out bote);
                 if (lb.Ends.y <= lineaIntersect3.y && lineaIntersect3.y <= lb.Start.y)
                 {
-                    if (CalcLength(lineaIntersect3, V1) < CalcLength(lineaIntersect3, V2))
+                    if (CalcDistance(lineaIntersect3, V1) < CalcDistance(lineaIntersect3, V2))
                     {
                         Vm = lineaIntersect3;
                     }
@@ -157,8 +161,8 @@ namespace TALDANEX.Plugin.MapTool
             V5 = new Vector();
 
             // Zero means no nonzero distance has been seen yet.
-            int minLenth = 0;//最小的数置为原点
-            List<int> Lenths = new List<int>();
+            double minLenth = 0;//最小的数置为原点
+            List<double> Lenths = new List<double>();
             PointF[] PointElements = new PointF[0];
             PointF[] SegmentElements = new PointF[0];
             PointF[] IntersectPoints = new PointF[0];
@@ -259,12 +263,13 @@ namespace TALDANEX.Plugin.MapTool
                     else
                     {
                         int i_minDistance = 0;
+                        Lenths.Clear();
                         for (int i = 0; i < IntersectPoints.Length; i++)
                         {
                             Point.x = (IntersectPoints[i].X);
                             Point.y = (IntersectPoints[i].Y);
 
-                            int Lenth1 = CalcLength(Point, V1);
+                            double Lenth1 = CalcDistance(Point, V1);
                             Lenths.Add(Lenth1);
                             if (Lenth1 != 0)
                             {
@@ -374,9 +379,9 @@ namespace TALDANEX.Plugin.MapTool
                 // A closed line has no free end to extend, so it is left unchanged.
                 if (LineStrip[0] != LineStrip[LineStrip.Length - 1])
                 {
-                    int s1 = (int)(System.Math.Sqrt((double)((worldLocation.X - LineStrip[0].X) * (worldLocation.X - LineStrip[0].X) +
+                    double s1 = (System.Math.Sqrt((double)((worldLocation.X - LineStrip[0].X) * (worldLocation.X - LineStrip[0].X) +
                                              (worldLocation.Y - LineStrip[0].Y) * (worldLocation.Y - LineStrip[0].Y))));
-                    int s2 = (int)(System.Math.Sqrt((double)((worldLocation.X - LineStrip[LineStrip.Length - 1].X) * (worldLocation.X - LineStrip[LineStrip.Length - 1].X) +
+                    double s2 = (System.Math.Sqrt((double)((worldLocation.X - LineStrip[LineStrip.Length - 1].X) * (worldLocation.X - LineStrip[LineStrip.Length - 1].X) +
                                              (worldLocation.Y - LineStrip[LineStrip.Length - 1].Y) * (worldLocation.Y - LineStrip[LineStrip.Length - 1].Y))));
 
                     // The end nearer the click is extended; V2 is its neighbour and fixes the
