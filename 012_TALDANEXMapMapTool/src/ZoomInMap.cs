@@ -140,7 +140,7 @@ namespace TALDANEX.Map.MapTool
 
                         // Example: with k = 0.75, a 100 x 30 box becomes 100 x 75, while a 40 x 60
                         // box becomes 80 x 60.
-                        if (dWorldWidth > dWorldHeight)
+                        if (dWorldWidth * k > dWorldHeight)
                         {
                             dWorldHeight = dWorldWidth * k;
                         }
@@ -214,7 +214,10 @@ namespace TALDANEX.Map.MapTool
                 float yMin = mouse_point.Y > mouse_move.Y ? mouse_move.Y : mouse_point.Y;
 
 
-                g.DrawRectangle(new System.Drawing.Pen(System.Drawing.Color.Red), xMin, yMin, width, height);
+                using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Red))
+                {
+                    g.DrawRectangle(pen, xMin, yMin, width, height);
+                }
                 g.Dispose();
             }
         }
