@@ -202,7 +202,7 @@ namespace TALDANEX.Plugin.Standard
             {
                 result = coord.ToString().Substring(0, coord.ToString().IndexOf('.')) + "°";
 
-                double minute = (coord - Convert.ToDouble(coord.ToString().Substring(0, coord.ToString().IndexOf('.')))) * 60;
+                double minute = System.Math.Abs(coord - Convert.ToDouble(coord.ToString().Substring(0, coord.ToString().IndexOf('.')))) * 60;
                 //除了度
                 if ((minute.ToString().IndexOf('.')) == -1)
                 {
