@@ -47,6 +47,7 @@ namespace TALDANEX.Plugin.Standard
                 ToolBarContainer_ControlAdded(null, new ControlEventArgs(ctrl));
             }
 
+            m_IsLoaded = true;
         }
 
         void tp_ItemAdded(object sender, ToolStripItemEventArgs e)
