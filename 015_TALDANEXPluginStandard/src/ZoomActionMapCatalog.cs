@@ -61,7 +61,7 @@ namespace TALDANEX.Plugin.Standard
         public string Type
         {
             // Passed to the host as is, to pick the kind of toolbar control to create.
-            get { return " ToolStripButton"; }
+            get { return "ToolStripButton"; }
         }
 
         /// <summary>工具按钮是否可用。
