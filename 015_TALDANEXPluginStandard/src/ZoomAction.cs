@@ -333,8 +333,8 @@ namespace TALDANEX.Plugin.Standard
 
         public string Type
         {
-            // The leading space in this type string is kept exactly as the host receives it.
-            get { return " ToolStripButton"; }
+            // Passed to the host as is, to pick the kind of toolbar control to create.
+            get { return "ToolStripButton"; }
         }
 
         bool m_Enabled = true;
