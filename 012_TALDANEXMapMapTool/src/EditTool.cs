@@ -717,6 +717,7 @@ namespace TALDANEX.Map.MapTool
                 application.Map.ActivedMapview.Renderable.IsRender = true;
                 //移除提交取消右键菜单
                 application.Map.ActivedMapview.ContextMenuStrip = null;
+                application.Map.ActivedMapview.OnContextMenue -= new OnContextMenueEventHandler(ActivedMapview_OnContextMenue);
                 application.Map.MapToolCtrl.MapTool = new Selected();
                 //取消修改后还原到原始的点位置。
                 //还原到修改之前
@@ -888,6 +889,7 @@ namespace TALDANEX.Map.MapTool
                 application.Map.ActivedMapview.Renderable.IsRender = true;
                 //移除提交取消右键菜单
                 application.Map.ActivedMapview.ContextMenuStrip = null;
+                application.Map.ActivedMapview.OnContextMenue -= new OnContextMenueEventHandler(ActivedMapview_OnContextMenue);
                 if (m_MapEditForm != null && !m_MapEditForm.IsDisposed)
                 {
                     m_MapEditForm.Close();
@@ -907,6 +909,7 @@ namespace TALDANEX.Map.MapTool
                 application.Map.ActivedMapview.Renderable.IsRender = true;
                 //移除提交取消右键菜单
                 application.Map.ActivedMapview.ContextMenuStrip = null;
+                application.Map.ActivedMapview.OnContextMenue -= new OnContextMenueEventHandler(ActivedMapview_OnContextMenue);
                 application.Map.ActivedMapview.Focus();
 
                 application.Map.MapToolCtrl.MapTool = new Selected();
