@@ -157,6 +157,8 @@ namespace TALDANEX.Map.MapTool
 		/// </summary>
 		private void button2_Click(object sender, EventArgs e)
 		{
+            if (string.IsNullOrEmpty(Feature.MetaClassName))
+                return;
 			DialogResult = DialogResult.OK;
 			this.Close();
             // The controller is cleared before the new one is assigned, so any setter logic runs
