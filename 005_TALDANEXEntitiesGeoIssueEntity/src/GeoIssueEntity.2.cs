@@ -104,7 +104,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                     DSFormat = (DSFormat)(int.Parse(AttrValue.ToString()));
                     break;
                 case "DBKEY":
-                    m_Icf.VariantToDBKey((byte [])AttrValue);
+                    m_DBKey = m_Icf.VariantToDBKey((byte [])AttrValue);
                     break; 
                 case "DBID":
                     DBID =(String) AttrValue;
@@ -347,7 +347,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                     m_DSFormat = DSFormat.SQLSentence;
                     break;
                 case "DBKEY":
-                    m_Icf.VariantToDBKey((byte[])AttrValue);
+                    m_DBKey = m_Icf.VariantToDBKey((byte[])AttrValue);
                     break;
                 case "SELECTSECT":
                     SelectSect = (string)AttrValue;
