@@ -352,7 +352,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                     break;
                 case "DBKEY":
                     //将Variant数组转化成一个DBKey
-                    m_Icf.VariantToDBKey((Byte[])AttrValue);
+                    m_DBKey = m_Icf.VariantToDBKey((Byte[])AttrValue);
                     break;
                 case "SPNAME":
                     SPName = (string)AttrValue;
@@ -362,7 +362,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                     break;
                 case "SPPARAS":
                     //将Variant数组转化为一个SPParas
-                    m_Icf.VariantToSProcParams((Byte[])AttrValue);
+                    m_SPParas = m_Icf.VariantToSProcParams((Byte[])AttrValue);
                     break;
                 case "DBID":
                     DBID = (string)AttrValue;
