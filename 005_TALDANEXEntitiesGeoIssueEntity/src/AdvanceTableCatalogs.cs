@@ -830,9 +830,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                     }
                 case "INITPAGES":
                     {
-                        // The converted pages are not assigned to m_IssuePages here, so this case
-                        // leaves initPages unchanged.
-                        m_Icf.VariantToPages((byte[])AttrValue);
+                        m_IssuePages = m_Icf.VariantToPages((byte[])AttrValue);
                         break;
                     }
                 default:
