@@ -241,12 +241,8 @@ namespace TALDANEX.Entities.MapEntities
 					}
 					else
 						return null;
-				// For an unknown name this returns the list of custom property names, not the
-				// value of a property.
 				default:
-					string[] PropertyNames = null;
-					this.m_Properties.GetPropertyNames(ref PropertyNames);
-					return PropertyNames;
+					return this.m_Properties.GetValueByName(AttrName);
 			}
 		}
 

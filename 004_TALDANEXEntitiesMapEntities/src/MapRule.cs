@@ -120,9 +120,7 @@ namespace TALDANEX.Entities.MapEntities
                 case "INDIRECTHSTYLE":
                     return null;
                 default:
-                    string[] PropertyNames = null;
-                    m_Properties.GetPropertyNames(ref PropertyNames);
-                    return PropertyNames;
+                    return m_Properties.GetValueByName(AttrName);
             }
         }
 

@@ -217,12 +217,8 @@ namespace TALDANEX.Entities.MapEntities
                 case "OWNERID":
                     return this.OwnerID;
 
-                // Any unknown name returns the list of custom property names, not the value of one
-                // property; NAME and RASTERDGMODELS also land here.
                 default:
-                    string[] PropertyNames = null;
-                    m_Properties.GetPropertyNames(ref PropertyNames);
-                    return PropertyNames;
+                    return m_Properties.GetValueByName(AttrName);
             }
         }
 

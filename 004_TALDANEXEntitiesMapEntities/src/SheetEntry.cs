@@ -296,11 +296,8 @@ namespace TALDANEX.Entities.MapEntities
 					return this.MapRuleGroupID;
 				case "ENTRYLABELID":
 					return this.EntryLabelID;
-				// For an unknown name this returns the list of custom property names, not a value.
 				default:
-					string[] PropertyNames = null;
-					this.m_Properties.GetPropertyNames(ref PropertyNames);
-					return PropertyNames;
+					return this.m_Properties.GetValueByName(AttrName);
 			}
 		}
 

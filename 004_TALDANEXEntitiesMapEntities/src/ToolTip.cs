@@ -110,12 +110,8 @@ namespace TALDANEX.Entities.MapEntities
                         MapEntityPublicUnit.ObjectToVar(ref temp_Variant, this.ToolTipEntries, null, Factory.faNotFactory);
                         return temp_Variant; 
                     }
-                // An unmatched name returns the list of all custom property names, not the value
-                // of that property.
                 default:
-                    string[] temp_Strings = null;
-                    m_Properties.GetPropertyNames(ref temp_Strings);
-                    return temp_Strings;
+                    return m_Properties.GetValueByName(AttrName);
             }
         }
         private MapEntityPublicUnit MapEntityPublicUnit;

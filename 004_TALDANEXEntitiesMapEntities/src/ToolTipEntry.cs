@@ -112,12 +112,8 @@ namespace TALDANEX.Entities.MapEntities
                     return m_Prefix;
                 case "OWNERID":
                     return this.OwnerID;
-				// Any unlisted name returns the array of all custom property names, not a single
-				// value.
 				default:
-                    string[] xianNames = null;
-                    m_Properties.GetPropertyNames(ref xianNames);
-                    return xianNames;
+                    return m_Properties.GetValueByName(AttrName);
 			}
 		}
 		#endregion
