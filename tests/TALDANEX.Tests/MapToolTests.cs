@@ -175,6 +175,8 @@ namespace TALDANEX.Tests
             Near(0.05, new double[] { 6, 4, 15 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
             Drag(0, 0, 4, 4);
             Near(0.2, new double[] { 2, 2, 4 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
+            Drag(0, 0, 4, 3.6);
+            Near(0.05, new double[] { 2, 1.8, 3.6 }, new[] { View.CenterX, View.CenterY, View.WorldHeight });
         }
 
         [Fact]
@@ -450,6 +452,12 @@ namespace TALDANEX.Tests
             GraphLayer layer = Drawing("PlotBrokenline", "stLinearStyle");
             Drag(-8, 2, -2, 12);
             Assert.Equal("PolylineGeometry 255: -8,2 -2,12", Drawn(layer));
+            // 拖动中按右键取消,松开左键不再画线
+            Mouse("OnMouseDown", -8, 2);
+            Mouse("OnMouseMove", -4, 8, MouseButtons.Left);
+            Mouse("OnMouseDown", -4, 8, MouseButtons.Right);
+            Mouse("OnMouseUp", -2, 12);
+            Assert.Equal(1, layer.GeoElements.Count);
         }
 
         [Fact]
@@ -701,6 +709,24 @@ namespace TALDANEX.Tests
             Rendered();
             Mouse("OnMouseDown", -8, 11);
             Assert.Equal("-8,2 -8,16", Strip(tool));
+        }
+
+        [Fact]
+        public void LineIntersectExtendsALineInUnitsBelowOne()
+        {
+            View.SetView(0.1, 0.05, 0, 0.4, 0.3, Angle.Zero);
+            GeometryElement line = new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -0.08, 0.02, 0 }, { 0, 0.10, 0 } } } };
+            m_Layer.GeometryElements.Add(line);
+            m_Layer.GeometryElements.Add(new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -0.12, 0.16, 0 }, { 0.10, 0, 0 } } } });
+            line.IsEdit = true;
+            App.Map.SelectedObjects.Add(line);
+            TALDANEX.Plugin.MapTool.LineIntersect tool = new TALDANEX.Plugin.MapTool.LineIntersect(App);
+            Tool = tool;
+            tool.AddPoints(line);
+            Rendered();
+            Mouse("OnMouseDown", -0.08, 0.11);
+            PointF[] strip = (PointF[])typeof(EditTool).GetField("LineStrip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
+            Assert.Equal(0.16, strip[1].Y, 3);
         }
 
         // 服务器上 ROAD 类中该对象ID的要素

@@ -186,7 +186,7 @@ namespace TALDANEX.Tests
             string coordinates = "";
             foreach (ToolStripItem item in App.UI.StatusBar.Items)
                 coordinates += item.Text + "|";
-            Check(count == " 共选中 1 个元素 " && coordinates.Contains("500.000") && coordinates.Contains("400.000") ? "" : count + coordinates);
+            Check(count == " 共选中 1 个元素 " && coordinates.Contains("500.000") && coordinates.Contains("400.000") && !coordinates.Contains("°-") ? "" : count + coordinates);
         }
 
         [Fact]
