@@ -1,5 +1,5 @@
 // Stand-in for the Oracle client System.Data.OracleClient: the Oracle server can't be had here.
-// Only the members that 008_TALDANEX calls; the work is handed on to SQLite through Mono.Data.Sqlite.
+// Only the members that the servers of TALDANEX.Server call; the work is handed on to SQLite through Mono.Data.Sqlite.
 // The Oracle connection string's Data Source is the SQLite file (relative to the program folder); Oracle's "delete T where" becomes
 // "delete from T where"; :name parameters stay.
 using System.Data.Common;
