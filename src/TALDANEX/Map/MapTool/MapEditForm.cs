@@ -56,15 +56,15 @@ namespace TALDANEX.Map.MapTool
         /// This holds either a MapEdit or an EditTool. Each handler checks the type before casting,
         /// and any other type is ignored.
         /// </summary>
-        object aa;
+        object m_MapEdit;
 
         /// <summary>
         /// 编辑对象
         /// </summary>
         public object MapEdit
         {
-            get { return aa; }
-            set { aa = value; }
+            get { return m_MapEdit; }
+            set { m_MapEdit = value; }
         }
 
         /// <summary>

@@ -817,8 +817,8 @@ namespace TALDANEX.Map.MapTool
                 {
                     GeneralClass generalClass = (GeneralClass)m_MetaClasses[tem.MetaClassName];
                     str = tem.MetaClassName;
-                    int cc = generalClass.classDefs.Count;
-                    for (int k = 0; k < cc; k++)
+                    int count = generalClass.classDefs.Count;
+                    for (int k = 0; k < count; k++)
                     {
                         if (generalClass.classDefs[k].IsDefaultDisplay)
                         {

@@ -1101,41 +1101,39 @@ namespace TALDANEX.Map.Rendering {
                         istrue = con[k].Validate(Feature);
                         if (istrue == true && m_ObjList[i].Visible == true) {
                             if (m_ObjList[i].ThemeRules.ThemeRuleType == THEMERULETYPES.TheValue) {
-                                Color ccc = Style.GeneralStyleProperties.Color;
+                                Color color = Style.GeneralStyleProperties.Color;
                                 // obj is only set when NAME_VALUE held a value for this feature.
                                 // The NullReferenceException it raises otherwise ends the whole
                                 // loop through the outer catch.
                                 string atvalue = obj.ToString();
-                                ThemeByValueRule bbb = ((ThemeByValueRule)m_ObjList[i].ThemeRules);
-                                int count = bbb.Colors.Length;
+                                ThemeByValueRule rule = ((ThemeByValueRule)m_ObjList[i].ThemeRules);
+                                int count = rule.Colors.Length;
                                 for (int j = 0; j < count; j++) {
                                     // When several values match, the later index wins. With no
                                     // match the colour stays the style's current colour.
-                                    if (atvalue == bbb.Value[j]) {
-                                        ccc = new Color();
-                                        ccc = bbb.Colors[j];
+                                    if (atvalue == rule.Value[j]) {
+                                        color = rule.Colors[j];
                                     }
                                 }
-                                Style.GeneralStyleProperties.Color = ccc;
-                                Style.GeneralStyleProperties.FillColor = ccc;
+                                Style.GeneralStyleProperties.Color = color;
+                                Style.GeneralStyleProperties.FillColor = color;
                             }
                             if (m_ObjList[i].ThemeRules.ThemeRuleType == THEMERULETYPES.TheRange) {
-                                Color ccc = Style.GeneralStyleProperties.Color;
+                                Color color = Style.GeneralStyleProperties.Color;
                                 // double.Parse throws FormatException on non-numeric text, and the
                                 // outer catch ends all processing.
                                 double atvalue = double.Parse(obj.ToString());
-                                ThemeByRangRule bbb = ((ThemeByRangRule)m_ObjList[i].ThemeRules);
-                                int Count = bbb.Colors.Length;
+                                ThemeByRangRule rule = ((ThemeByRangRule)m_ObjList[i].ThemeRules);
+                                int Count = rule.Colors.Length;
                                 for (int j = 0; j < Count; j++) {
                                     // Ranges are half-open, [MinValue, MaxValue), so a value equal
                                     // to a bound goes to the upper range.
-                                    if (atvalue < bbb.MaxValue[j] && atvalue >= bbb.MinValue[j]) {
-                                        ccc = new Color();
-                                        ccc = bbb.Colors[j];
+                                    if (atvalue < rule.MaxValue[j] && atvalue >= rule.MinValue[j]) {
+                                        color = rule.Colors[j];
                                     }
                                 }
-                                Style.GeneralStyleProperties.Color = ccc;
-                                Style.GeneralStyleProperties.FillColor = ccc;
+                                Style.GeneralStyleProperties.Color = color;
+                                Style.GeneralStyleProperties.FillColor = color;
                             }
                             // Graded colour uses the index k of the first matching condition as
                             // the step. The step per channel is the channel difference divided by
