@@ -313,11 +313,11 @@ namespace TALDANEX.Server.SubServers
                     // Symbol types are written as numbers: stPoint as 0, stLine as 1.
                     if ((SymbolType)obj[i] == SymbolType.stPoint)
                     {
-                        InitString = InitString + (int)0 + ",";
+                        InitString = InitString + (int)SymbolType.stPoint + ",";
                     }
                     if ((SymbolType)obj[i] == SymbolType.stLine)
                     {
-                        InitString = InitString + (int)1 + ",";
+                        InitString = InitString + (int)SymbolType.stLine + ",";
                     }
                 }
                 else if (obj[i].GetType().IsArray) //判断一个属性是否是byte数组
@@ -397,11 +397,11 @@ namespace TALDANEX.Server.SubServers
                     {
                         // Symbol types are written as numbers, the same as in AddSymbol: stPoint
                         // as 0, stLine as 1.
-                        strvalues = strvalues + ColumnList[i] + " =" + (int)0 + ",";
+                        strvalues = strvalues + ColumnList[i] + " =" + (int)SymbolType.stPoint + ",";
                     }
                     if ((SymbolType)obj[i] == SymbolType.stLine)
                     {
-                        strvalues = strvalues + ColumnList[i] + " =" + (int)1 + ",";
+                        strvalues = strvalues + ColumnList[i] + " =" + (int)SymbolType.stLine + ",";
                     }
                 }
                 else if (obj[i].GetType().IsArray)//判断一个属性是否是byte数组
