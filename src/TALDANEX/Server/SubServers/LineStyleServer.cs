@@ -90,6 +90,45 @@ namespace TALDANEX.Server.SubServers
         /// <param name="ParamName"></param>
         /// <param name="ParamValue"></param>
         /// <returns></returns>
+        /// <summary>
+        /// Drops the unstored attribute names (the positions in IntArr) so that the names line up
+        /// with the column names.
+        /// </summary>
+        private static string[] StoredAttrNames(string[] AttrNames, ArrayList IntArr)
+        {
+            string[] PropertyValueNames = new string[AttrNames.Length - IntArr.Count];
+            for (int i = 0, k = 0; i < AttrNames.Length; i++)
+            {
+                if (!IntArr.Contains(i))
+                {
+                    PropertyValueNames[k++] = AttrNames[i];
+                }
+            }
+            return PropertyValueNames;
+        }
+
+        /// <summary>
+        /// The result columns of the custom attributes. IsCustom is indexed by metadata position,
+        /// and only PropertyClass entries add a column, so the column position is counted apart.
+        /// </summary>
+        private List<string> CustomColumnNames(bool[] IsCustom, DataTable dataResult)
+        {
+            List<string> list = new List<string>();
+            for (Int32 i = 0, c = 0; i < FGeneralClass.classDefs.Count; i++)
+            {
+                if (FGeneralClass.classDefs[i].RefClassType != RefClassTypeEnum.PropertyClass)
+                {
+                    continue;
+                }
+                if (IsCustom[i])
+                {
+                    list.Add(dataResult.Columns[c].ToString());
+                }
+                c++;
+            }
+            return list;
+        }
+
         private OracleParameter CreateOraParam(string ParamName, Object ParamValue)
         {
             OracleParameter param = new OracleParameter();
@@ -188,8 +227,8 @@ namespace TALDANEX.Server.SubServers
             Conn.ConnectionString = ServiceEnvironment.Environment.GetConnectionString(SysID);
 
             bool[] IsCustom;
-            // IsCustom is indexed by metadata position. The read below walks the metadata and
-            // counts result columns only for PropertyClass entries, because only those add a column.
+            // IsCustom is indexed by metadata position; CustomColumnNames counts the result columns
+            // apart, because only PropertyClass entries add a column.
             int nCustomPropCount = FGeneralClass.classDefs.Count;
             IsCustom = new bool[nCustomPropCount];
            
@@ -217,19 +256,7 @@ namespace TALDANEX.Server.SubServers
             // Collects the names of custom columns. Each entity gets these through
             // CustomProperties before its attributes are set, so SetAttrByName can route those
             // names to custom properties.
-            List<string> list = new List<string>();
-            for (Int32 i = 0, c = 0; i < FGeneralClass.classDefs.Count; i++)
-            {
-                if (FGeneralClass.classDefs[i].RefClassType != RefClassTypeEnum.PropertyClass)
-                {
-                    continue;
-                }
-                if (IsCustom[i])
-                {
-                    list.Add(dataResult.Columns[c].ToString());
-                }
-                c++;
-            }
+            List<string> list = CustomColumnNames(IsCustom, dataResult);
             string[] propertyNames = new string[list.Count];
 
             list.CopyTo(propertyNames);
@@ -296,19 +323,7 @@ namespace TALDANEX.Server.SubServers
                 oda.Fill(dataResult);
                 Conn.Close();
 
-                List<string> list = new List<string>();
-                for (Int32 i = 0, c = 0; i < FGeneralClass.classDefs.Count; i++)
-                {
-                    if (FGeneralClass.classDefs[i].RefClassType != RefClassTypeEnum.PropertyClass)
-                    {
-                        continue;
-                    }
-                    if (IsCustom[i])
-                    {
-                        list.Add(dataResult.Columns[c].ToString());
-                    }
-                    c++;
-                }
+                List<string> list = CustomColumnNames(IsCustom, dataResult);
                 string[] propertyNames = new string[list.Count];
 
                 list.CopyTo(propertyNames);
@@ -386,19 +401,7 @@ namespace TALDANEX.Server.SubServers
             oda.SelectCommand.ExecuteNonQuery();
             oda.Fill(dataResult);
             Conn.Close();
-            List<string> list = new List<string>();
-            for (Int32 i = 0, c = 0; i < FGeneralClass.classDefs.Count; i++)
-            {
-                if (FGeneralClass.classDefs[i].RefClassType != RefClassTypeEnum.PropertyClass)
-                {
-                    continue;
-                }
-                if (IsCustom[i])
-                {
-                    list.Add(dataResult.Columns[c].ToString());
-                }
-                c++;
-            }
+            List<string> list = CustomColumnNames(IsCustom, dataResult);
             string[] propertyNames = new string[list.Count];
 
             list.CopyTo(propertyNames);
@@ -663,21 +666,7 @@ namespace TALDANEX.Server.SubServers
             // Drops the unstored attribute names so that PropertyValueNames[i] lines up with
             // StringArr[i]. For example, with attributes [a,b,c,d] and a null column at position
             // 2, the names a, b and d are kept, giving [a,b,d] next to the three column names.
-            string[] PropertyValueNames = new string[AttrNames.Length - IntArr.Count];
-            if (IntArr.Count == 0)
-            {
-                Array.Copy(AttrNames, PropertyValueNames, AttrNames.Length);
-            }
-            else
-            {
-                for (int i = 0, k = 0; i < AttrNames.Length; i++)
-                {
-                    if (!IntArr.Contains(i))
-                    {
-                        PropertyValueNames[k++] = AttrNames[i];
-                    }
-                }
-            }
+            string[] PropertyValueNames = StoredAttrNames(AttrNames, IntArr);
             object[] AttrValues = new object[PropertyValueNames.Length];
             for (int i = 0; i < PropertyValueNames.Length; i++)
             {
@@ -828,21 +817,7 @@ namespace TALDANEX.Server.SubServers
                 }
                 AttrNames[i] = FGeneralClass.classDefs[i].AttrName;
             }
-            string[] PropertyValueNames = new string[AttrNames.Length - IntArr.Count];
-            if (IntArr.Count == 0)
-            {
-                Array.Copy(AttrNames, PropertyValueNames, AttrNames.Length);
-            }
-            else
-            {
-                for (int i = 0, k = 0; i < AttrNames.Length; i++)
-                {
-                    if (!IntArr.Contains(i))
-                    {
-                        PropertyValueNames[k++] = AttrNames[i];
-                    }
-                }
-            }
+            string[] PropertyValueNames = StoredAttrNames(AttrNames, IntArr);
             object[] AttrValues = new object[PropertyValueNames.Length];
             for (int i = 0; i < PropertyValueNames.Length; i++)
             {
@@ -953,21 +928,7 @@ namespace TALDANEX.Server.SubServers
                 }
                 AttrNames[i] = FGeneralClass.classDefs[i].AttrName;
             }
-            string[] PropertyValueNames = new string[AttrNames.Length - IntArr.Count];
-            if (IntArr.Count == 0)
-            {
-                Array.Copy(AttrNames, PropertyValueNames, AttrNames.Length);
-            }
-            else
-            {
-                for (int i = 0, k = 0; i < AttrNames.Length; i++)
-                {
-                    if (!IntArr.Contains(i))
-                    {
-                        PropertyValueNames[k++] = AttrNames[i];
-                    }
-                }
-            }
+            string[] PropertyValueNames = StoredAttrNames(AttrNames, IntArr);
             object[] AttrValues = new object[PropertyValueNames.Length];
             for (int i = 0; i < PropertyValueNames.Length; i++)
             {
@@ -1092,21 +1053,7 @@ namespace TALDANEX.Server.SubServers
                 }
                 AttrNames[i] = FGeneralClass.classDefs[i].AttrName;
             }
-            string[] PropertyValueNames = new string[AttrNames.Length - IntArr.Count];
-            if (IntArr.Count == 0)
-            {
-                Array.Copy(AttrNames, PropertyValueNames, AttrNames.Length);
-            }
-            else
-            {
-                for (int i = 0, k = 0; i < AttrNames.Length; i++)
-                {
-                    if (!IntArr.Contains(i))
-                    {
-                        PropertyValueNames[k++] = AttrNames[i];
-                    }
-                }
-            }
+            string[] PropertyValueNames = StoredAttrNames(AttrNames, IntArr);
             object[] AttrValues = new object[PropertyValueNames.Length];
             for (int i = 0; i < PropertyValueNames.Length; i++)
             {
