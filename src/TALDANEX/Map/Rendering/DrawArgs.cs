@@ -1029,25 +1029,11 @@ namespace TALDANEX.Map.Rendering {
                         }
                         if (m_ObjList[i].ThemeRules.ThemeRuleType == THEMERULETYPES.TheGrade) {
                             // The number of legend colours follows the condition count, not the
-                            // number of Names.
+                            // number of Names; colour k is the one GetStyle gives condition k.
                             int count = m_ObjList[i].Conditions.Count;
-                            double max = ((ThemeGradeRule)m_ObjList[i].ThemeRules).MaxValue;
-                            double min = ((ThemeGradeRule)m_ObjList[i].ThemeRules).MinValue;
-                            Color max_color = ((ThemeGradeRule)m_ObjList[i].ThemeRules).Maxcolor;
-                            Color min_color = ((ThemeGradeRule)m_ObjList[i].ThemeRules).MinColor;
-                            double att_value = max - min;
-                            // Same per-channel step as in GetStyle. The legend gets one colour per
-                            // condition, colour k = min colour + step * k, truncated per channel.
-                            double R_level = (max_color.R - min_color.R) / (double)System.Math.Max(count - 1, 1);
-                            double G_level = (max_color.G - min_color.G) / (double)System.Math.Max(count - 1, 1);
-                            double B_level = (max_color.B - min_color.B) / (double)System.Math.Max(count - 1, 1);
                             colors = new Color[count];
                             for (int k = 0; k < count; k++) {
-                                int R_value = min_color.R + (int)(R_level * k);
-                                int G_value = min_color.G + (int)(G_level * k);
-                                int B_value = min_color.B + (int)(B_level * k);
-                                Color COLOR = Color.FromArgb(R_value, G_value, B_value);
-                                colors[k] = COLOR;
+                                colors[k] = GradeColor((ThemeGradeRule)m_ObjList[i].ThemeRules, k, count);
                             }
                             names = ((ThemeGradeRule)m_ObjList[i].ThemeRules).Names;
                         }
@@ -1061,6 +1047,20 @@ namespace TALDANEX.Map.Rendering {
         }
 
         // 获取主题风格
+        /// <summary>
+        /// Colour k of count graded colours: the step per channel is the channel difference divided
+        /// by the count less one, truncated per channel. For example, red 0→200 over 5 conditions
+        /// gives a step of 50, so k=3 gives red 150.
+        /// </summary>
+        private static Color GradeColor(ThemeGradeRule rule, int k, int count) {
+            Color max_color = rule.Maxcolor;
+            Color min_color = rule.MinColor;
+            double R_level = (max_color.R - min_color.R) / (double)System.Math.Max(count - 1, 1);
+            double G_level = (max_color.G - min_color.G) / (double)System.Math.Max(count - 1, 1);
+            double B_level = (max_color.B - min_color.B) / (double)System.Math.Max(count - 1, 1);
+            return Color.FromArgb(min_color.R + (int)(R_level * k), min_color.G + (int)(G_level * k), min_color.B + (int)(B_level * k));
+        }
+
         public bool GetStyle(Feature Feature, ref Style Style) {
             // Returns true when at least one visible theme map had a condition that validated.
             // Style is changed in place, so colours from later maps override earlier ones.
@@ -1135,23 +1135,9 @@ namespace TALDANEX.Map.Rendering {
                                 Style.GeneralStyleProperties.Color = color;
                                 Style.GeneralStyleProperties.FillColor = color;
                             }
-                            // Graded colour uses the index k of the first matching condition as
-                            // the step. The step per channel is the channel difference divided by
-                            // the condition count less one. For example, red 0→200 over 5
-                            // conditions gives a step of 50, so k=3 gives red 150.
+                            // Graded colour uses the index k of the matching condition as the step.
                             if (m_ObjList[i].ThemeRules.ThemeRuleType == THEMERULETYPES.TheGrade) {
-                                double max = ((ThemeGradeRule)m_ObjList[i].ThemeRules).MaxValue;
-                                double min = ((ThemeGradeRule)m_ObjList[i].ThemeRules).MinValue;
-                                Color max_color = ((ThemeGradeRule)m_ObjList[i].ThemeRules).Maxcolor;
-                                Color min_color = ((ThemeGradeRule)m_ObjList[i].ThemeRules).MinColor;
-                                double att_value = max - min;
-                                double R_level = (max_color.R - min_color.R) / (double)System.Math.Max(con.Count - 1, 1);
-                                double G_level = (max_color.G - min_color.G) / (double)System.Math.Max(con.Count - 1, 1);
-                                double B_level = (max_color.B - min_color.B) / (double)System.Math.Max(con.Count - 1, 1);
-                                int R_value = min_color.R + (int)(R_level * k);
-                                int G_value = min_color.G + (int)(G_level * k);
-                                int B_value = min_color.B + (int)(B_level * k);
-                                Color color_value = Color.FromArgb(R_value, G_value, B_value);
+                                Color color_value = GradeColor((ThemeGradeRule)m_ObjList[i].ThemeRules, k, con.Count);
                                 Style.GeneralStyleProperties.Color = color_value;
                                 Style.GeneralStyleProperties.FillColor = color_value;
                             }
