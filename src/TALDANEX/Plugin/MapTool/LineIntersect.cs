@@ -38,15 +38,10 @@ namespace TALDANEX.Plugin.MapTool
             this.m_GeometryElement = m_Application.Map.SelectedObjects[0] as GeometryElement;
         }
         //计算两点之间的距离
-        private int CalcLength(Vector P1, Vector P2)
+        private double CalcLength(Vector P1, Vector P2)
         {
-            // Truncated to int, so points less than one unit apart count as length 0.
-            int Length = (int)System.Math.Sqrt((P1.x - P2.x) * (P1.x - P2.x) + (P1.y - P2.y) * (P1.y - P2.y));
+            double Length = System.Math.Sqrt((P1.x - P2.x) * (P1.x - P2.x) + (P1.y - P2.y) * (P1.y - P2.y));
             return Length;
-        }
-        private double CalcDistance(Vector P1, Vector P2)
-        {
-            return System.Math.Sqrt((P1.x - P2.x) * (P1.x - P2.x) + (P1.y - P2.y) * (P1.y - P2.y));
         }
         //获取延长线与view的交点
         private Vector intersectionPj()
@@ -70,7 +65,7 @@ namespace TALDANEX.Plugin.MapTool
                 {
                     // Keeps only the hit beyond V1, i.e. on the side away from V2, so the
                     // extension goes outward from the end point.
-                    if (CalcDistance(lineaIntersect, V1) < CalcDistance(lineaIntersect, V2))
+                    if (CalcLength(lineaIntersect, V1) < CalcLength(lineaIntersect, V2))
                     {
                         Vm = lineaIntersect;
                     }
@@ -78,7 +73,7 @@ namespace TALDANEX.Plugin.MapTool
                 Vector lineaIntersect1 = this.m_GraphMath.LineIntersect(lv, lc, out bote);
                 if (lc.Start.x <= lineaIntersect1.x && lineaIntersect1.x <= lc.Ends.x)
                 {
-                    if (CalcDistance(lineaIntersect1, V1) < CalcDistance(lineaIntersect1, V2))
+                    if (CalcLength(lineaIntersect1, V1) < CalcLength(lineaIntersect1, V2))
                     {
                         Vm = lineaIntersect1;
                     }
@@ -92,7 +87,7 @@ namespace TALDANEX.Plugin.MapTool
                 // Left and right edges run top to bottom, so the y range is Ends.y..Start.y.
                 if (la.Ends.y <= lineaIntersect2.y && lineaIntersect2.y <= la.Start.y)
                 {
-                    if (CalcDistance(lineaIntersect2, V1) < CalcDistance(lineaIntersect2, V2))
+                    if (CalcLength(lineaIntersect2, V1) < CalcLength(lineaIntersect2, V2))
                     {
                         Vm = lineaIntersect2;
                     }
@@ -100,7 +95,7 @@ namespace TALDANEX.Plugin.MapTool
                 Vector lineaIntersect3 = this.m_GraphMath.LineIntersect(lv, lb, out bote);
                 if (lb.Ends.y <= lineaIntersect3.y && lineaIntersect3.y <= lb.Start.y)
                 {
-                    if (CalcDistance(lineaIntersect3, V1) < CalcDistance(lineaIntersect3, V2))
+                    if (CalcLength(lineaIntersect3, V1) < CalcLength(lineaIntersect3, V2))
                     {
                         Vm = lineaIntersect3;
                     }
@@ -269,7 +264,7 @@ namespace TALDANEX.Plugin.MapTool
                             Point.x = (IntersectPoints[i].X);
                             Point.y = (IntersectPoints[i].Y);
 
-                            double Lenth1 = CalcDistance(Point, V1);
+                            double Lenth1 = CalcLength(Point, V1);
                             Lenths.Add(Lenth1);
                             if (Lenth1 != 0)
                             {
