@@ -319,7 +319,6 @@ namespace TALDANEX.Map.MapTool
                             }
                             catch
                             {
-                                tmpTextStyle = null;
                             }
                             
                             if (tmpTextStyle == null)

@@ -961,10 +961,7 @@ namespace TALDANEX.Map.MapTool
                 // existing selection.
                 m_Application.Map.SelectedObjects.Add(obj[index]);
                 // Listeners are told of the chooser selection once the object has been added.
-                if (m_Application.Map.SelectedObjects != null && m_Application.Map.SelectedObjects.Count > 0)
-                {
-                    m_Application.Map.SelectedObjects.OnMouseClick();
-                }
+                m_Application.Map.SelectedObjects.OnMouseClick();
                 if (selectObjectForm != null)
                     selectObjectForm.Close();
                 ((MapView)m_Application.Map.ActivedMapview).Focus();
