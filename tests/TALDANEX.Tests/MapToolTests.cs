@@ -695,37 +695,33 @@ namespace TALDANEX.Tests
             Click(0, 0);
             Assert.Equal(0.3, View.WorldHeight, 6);
         }
-        [Fact]
-        public void LineIntersectExtendsTheSelectedLineToTheNextOne()
+        // 选中一条竖线,用 LineIntersect 在它上端附近单击,它延长到上方的横线;视图和坐标都乘以 s
+        TALDANEX.Plugin.MapTool.LineIntersect IntersectAt(double s)
         {
-            GeometryElement line = new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -8, 2, 0 }, { 0, 10, 0 } } } };
+            View.SetView(10 * s, 5 * s, 0, 40 * s, 30 * s, Angle.Zero);
+            GeometryElement line = new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -8 * s, 2 * s, 0 }, { 0, 10 * s, 0 } } } };
             m_Layer.GeometryElements.Add(line);
-            m_Layer.GeometryElements.Add(new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -12, 16, 0 }, { 10, 0, 0 } } } });
+            m_Layer.GeometryElements.Add(new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -12 * s, 16 * s, 0 }, { 10 * s, 0, 0 } } } });
             line.IsEdit = true;
             App.Map.SelectedObjects.Add(line);
             TALDANEX.Plugin.MapTool.LineIntersect tool = new TALDANEX.Plugin.MapTool.LineIntersect(App);
             Tool = tool;
             tool.AddPoints(line);
             Rendered();
-            Mouse("OnMouseDown", -8, 11);
-            Assert.Equal("-8,2 -8,16", Strip(tool));
+            Mouse("OnMouseDown", -8 * s, 11 * s);
+            return tool;
+        }
+
+        [Fact]
+        public void LineIntersectExtendsTheSelectedLineToTheNextOne()
+        {
+            Assert.Equal("-8,2 -8,16", Strip(IntersectAt(1)));
         }
 
         [Fact]
         public void LineIntersectExtendsALineInUnitsBelowOne()
         {
-            View.SetView(0.1, 0.05, 0, 0.4, 0.3, Angle.Zero);
-            GeometryElement line = new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -0.08, 0.02, 0 }, { 0, 0.10, 0 } } } };
-            m_Layer.GeometryElements.Add(line);
-            m_Layer.GeometryElements.Add(new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -0.12, 0.16, 0 }, { 0.10, 0, 0 } } } });
-            line.IsEdit = true;
-            App.Map.SelectedObjects.Add(line);
-            TALDANEX.Plugin.MapTool.LineIntersect tool = new TALDANEX.Plugin.MapTool.LineIntersect(App);
-            Tool = tool;
-            tool.AddPoints(line);
-            Rendered();
-            Mouse("OnMouseDown", -0.08, 0.11);
-            PointF[] strip = (PointF[])typeof(EditTool).GetField("LineStrip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
+            PointF[] strip = (PointF[])typeof(EditTool).GetField("LineStrip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(IntersectAt(0.01));
             Assert.Equal(0.16, strip[1].Y, 3);
         }
 
