@@ -422,12 +422,18 @@ namespace TALDANEX.Tests
         }
 
         // 构网:用户名、密码和操作;密码不对时弹出的提示框由计时器关掉
-        static string Login(string password)
+        static UserLogin Login(string password)
         {
             UserLogin login = new UserLogin(App, null);
             login.Show();
             Field<ComboBox>(login, "comboBox1").Text = "构网";
             Field<TextBox>(login, "textBox1").Text = password;
+            Answered(delegate { Field<ComboBox>(login, "comboBox2").SelectedIndex = 1; });
+            return login;
+        }
+
+        static void Answered(MethodInvoker action)
+        {
             Timer timer = new Timer();
             timer.Interval = 200;
             timer.Tick += delegate
@@ -440,17 +446,21 @@ namespace TALDANEX.Tests
                     }
             };
             timer.Start();
-            Field<ComboBox>(login, "comboBox2").SelectedIndex = 1;
+            action();
             timer.Stop();
-            return Field<string>(login, "UserLevel");
         }
 
         static void StructureNet()
         {
             Start();
-            string wrong = Login("x");
-            string right = Login("gw");
-            Check(wrong == "" && right == "NumberThree" ? "" : wrong + "|" + right);
+            string wrong = Field<string>(Login("x"), "UserLevel");
+            UserLogin login = Login("gw");
+            string right = Field<string>(login, "UserLevel");
+            // 判断之后改错了口令再登录:不构网
+            Field<TextBox>(login, "textBox1").Text = "x";
+            Answered(delegate { Field<Button>(login, "button2").PerformClick(); });
+            int count = App.Map.AllOpenMap.Count;
+            Check(wrong == "" && right == "NumberThree" && count == 0 ? "" : wrong + "|" + right + "|" + count);
         }
 
         [Fact]

@@ -62,8 +62,9 @@ namespace TALDANEX.Plugin.Standard
 
         private void button2_Click(object sender, EventArgs e)
         {
-            // 只有通过了用户等级判断才构网
-            if (UserLevel != "")
+            // 只有按当前的用户名、密码与操作通过了用户等级判断才构网
+            comboBox2_TextChanged(sender, e);
+            if (UserLevel != "" && comboBox2.Text == "构网")
                 ExcuteStructureNet();
             Close();
         }
