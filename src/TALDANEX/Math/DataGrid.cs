@@ -188,10 +188,10 @@ namespace TALDANEX.Math
             {
                 size = (FDataRange.YHigh - FDataRange.YLow)/levelCount;
             }
-            // The index is multiplied directly, so index 1 starts one cell size from the origin;
+            // Indices are 1-based as GridRange gives them, so index 1 starts at the origin;
             // coordinates are truncated to integers.
-            result.XLow = (int)(FDataRange.XLow + size * AGridCell.XIndex);
-            result.YLow = (int)(FDataRange.YLow + size * AGridCell.YIndex);
+            result.XLow = (int)(FDataRange.XLow + size * (AGridCell.XIndex - 1));
+            result.YLow = (int)(FDataRange.YLow + size * (AGridCell.YIndex - 1));
 		    result.XHigh = (int)(result.XLow+size);
 		    result.YHigh = (int)(result.YLow+size);
 			return result;
@@ -343,14 +343,14 @@ namespace TALDANEX.Math
             Cells = Count*Count;
             CellNo = 0;
             Result = new TGridCell[Cells];
-            // Indices here are 0-based, unlike the 1-based positions used by GridRange.
+            // Indices are 1-based, like the positions used by GridRange.
             for (i = 0; i < Count; i++)
             {
                 for (k = 0; k < Count; k++)
                 {
                     Result[CellNo].Level = Level;
-                    Result[CellNo].XIndex = i;
-                    Result[CellNo].YIndex = k;
+                    Result[CellNo].XIndex = i + 1;
+                    Result[CellNo].YIndex = k + 1;
                     CellNo++;
                 }
             }
