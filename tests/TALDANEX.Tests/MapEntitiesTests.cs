@@ -202,6 +202,12 @@ namespace TALDANEX.Tests
             IssuePages p = new IssuePages();
             p.Append(new IssuePage { ObjectID = "p", MetaClassName = "页" });
             Assert.Equal("页", RoundTrip(p)["p"].MetaClassName);
+
+            IssuePage page = new IssuePage { ObjectID = "q", PageTitle = "标题", RankOrder = 4, CanUse = true, mDSKey = new SQLDS { FromSect = "T" }, PageName = "n" };
+            page.Elements.Append(new IssueElement { ObjectID = "e" });
+            p.Append(page);
+            IssuePage r = (IssuePage)RoundTrip(p)["q"];
+            Assert.Equal("标题 4 True T n e", string.Join(" ", r.PageTitle, r.RankOrder, r.CanUse, ((SQLDS)r.mDSKey).FromSect, r.PageName, r.Elements["e"].ObjectID));
         }
 
         [Fact]

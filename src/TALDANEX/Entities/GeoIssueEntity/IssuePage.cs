@@ -200,9 +200,10 @@ namespace TALDANEX.Entities.GeoIssueEntity
         }
                 
         /// <summary>
-        /// Writes only the entirety type, ObjectID, MetaClassName and the custom properties. The
-        /// title, rank, DSKey and elements are not part of the stream. The strings use
-        /// BinaryWriter's length-prefixed format.
+        /// Writes the entirety type, ObjectID, MetaClassName and the custom properties, then the
+        /// title, rank, use flag, DSKey (through DSFactory), page name and the elements (a flag
+        /// that is true when they are absent, then their block). The strings use the ANSI
+        /// length-prefixed format.
         /// </summary>
         public override void SaveToStream(Stream AStream)
         {
@@ -212,11 +213,18 @@ namespace TALDANEX.Entities.GeoIssueEntity
             m_PositionSaver.Write(this.m_ObjectID);
             m_PositionSaver.Write(this.m_MetaClassName);
             m_Properties.SaveToStream(AStream);
+            m_PositionSaver.Write(this.m_PageTitle);
+            m_PositionSaver.Write(this.m_RankOrder);
+            m_PositionSaver.Write(this.m_CanUse);
+            new DSFactory().SaveDS(AStream, this.m_DSKey);
+            m_PositionSaver.Write(this.m_PageName);
+            m_PositionSaver.Write(this.m_IssueElements == null);
+            if (this.m_IssueElements != null)
+                this.m_IssueElements.SaveToStream(AStream);
         }         
 
         /// <summary>
-        /// Reads back only the four items SaveToStream writes, in the same order. Other fields keep
-        /// their current values.
+        /// Reads back the items SaveToStream writes, in the same order.
         /// </summary>
         public override void LoadFromStream(Stream AStream)
         {
@@ -225,6 +233,18 @@ namespace TALDANEX.Entities.GeoIssueEntity
             this.m_ObjectID = m_PositionLoader.ReadString();
             this.m_MetaClassName = m_PositionLoader.ReadString();
             m_Properties.LoadFromStream(AStream);
+            this.m_PageTitle = m_PositionLoader.ReadString();
+            this.m_RankOrder = m_PositionLoader.ReadInt32();
+            this.m_CanUse = m_PositionLoader.ReadBoolean();
+            this.m_DSKey = new DSFactory().LoadDS(AStream);
+            this.m_PageName = m_PositionLoader.ReadString();
+            if (m_PositionLoader.ReadBoolean())
+                this.m_IssueElements = null;
+            else
+            {
+                this.m_IssueElements = new IssueElements();
+                this.m_IssueElements.LoadFromStream(AStream);
+            }
         }
         #endregion
 
