@@ -211,6 +211,14 @@ namespace TALDANEX.Tests
         }
 
         [Fact]
+        public void SJJFieldDefsRoundTripAndIndexByID()
+        {
+            SJJFieldDefs d = new SJJFieldDefs();
+            d.Append(new SJJFieldDef { ObjectID = "f", SJXMC = "名称" });
+            Assert.Equal("名称", ((SJJFieldDef)RoundTrip(d)["f"]).SJXMC);
+        }
+
+        [Fact]
         public void EntitiesCrossRemotingByValue()
         {
             InfoGain g = new InfoGain { ObjectID = "i", InfoDocket = new SPDS { SPName = "sp" } };

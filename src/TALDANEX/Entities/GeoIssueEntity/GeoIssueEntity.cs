@@ -506,9 +506,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                 // "a" give 2.
                 for (int i = 0; i < tmpCount; i++)
                 {
-                    // Every element is cast to ElementAction to read its ObjectID. An element of
-                    // another type throws InvalidCastException during the search.
-                    if (string.Compare(tmpStr, ((ElementAction)(this[i])).ObjectID) == 0)
+                    if (string.Compare(tmpStr, ((SJJFieldDef)(this[i])).ObjectID) == 0)
                     {
                         tmpInt = i;
                     }
