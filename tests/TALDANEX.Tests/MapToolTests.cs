@@ -215,6 +215,7 @@ namespace TALDANEX.Tests
         [Fact]
         public void MeasureLengthAddsTheSegmentsUpToTheCursor()
         {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
             TALDANEX.Map.MapTool.MeasureLength tool = new TALDANEX.Map.MapTool.MeasureLength(App);
             Tool = tool;
             Click(0, 0);
@@ -222,6 +223,12 @@ namespace TALDANEX.Tests
             Mouse("OnMouseMove", 10, 10, MouseButtons.None);
             Assert.Equal("20.00", Field<TextBox>(tool, "tmpTextBox").Text);
             Assert.Equal("10.00", Field<TextBox>(tool, "DisTextBox").Text);
+            // 双击紧跟在单击之后(计时器还没走过):存下的量算折线到双击点为止
+            DoubleClick(10, 10);
+            string stored = "";
+            foreach (PointF p in ((TALDANEX.Map.Elements.MeasureLength)layer.GeoElements[layer.GeoElements.Count - 1]).M_Geometry[0].GetVectors())
+                stored += " " + System.Math.Round(p.X) + "," + System.Math.Round(p.Y);
+            Assert.Equal(" 0,0 10,0 10,10 10,10", stored);
         }
 
         // 种子数据的坐标(东坐标带带号)上的三角形,面积 400 x 300 / 2

@@ -107,8 +107,8 @@ namespace TALDANEX.Map.MapTool
 
             //产生时间函数
             m_MuoseMoveTimer = new Timer();//记录时间的变量
-            // Every 150 ms the measurement element is rebuilt from the current points, so a
-            // double-click stores the state as of the last tick.
+            // Every 150 ms, and on each click, the measurement element is rebuilt from the current
+            // points, so a double-click stores the state as of the last tick or click.
             m_MuoseMoveTimer.Interval = 150;//时间间隔
             m_MuoseMoveTimer.Tick += new EventHandler(m_MuoseMoveTimer_Tick);
             m_MuoseMoveTimer.Start();        
@@ -254,7 +254,7 @@ namespace TALDANEX.Map.MapTool
                 //保存线信息
                 if (m_UserPoint.Length > 1)
                 {
-                    M_measurelength = new TALDANEX.Map.Elements.MeasureLength();
+                    UpdateMeasureElement();
                 }
                 m_IsRender = true;
             }
@@ -631,7 +631,8 @@ namespace TALDANEX.Map.MapTool
 
                 origin = true;
                 TALDANEX.Map.Elements.MeasureLength tmpLine = new TALDANEX.Map.Elements.MeasureLength(); //定义一个多线类
-                // The element added is the one last built by the timer from the current points.
+                // The element added is the one last built by the timer or the last click from the
+                // current points.
                 // The new instance created on the line above is replaced straight away.
                 tmpLine = M_measurelength;    //将测量元素变量复制给线变量
                 tmpLine.M_Coord = m_Application.Map.ActivedMapview.DisplayCoordSystem.Data;   //获取到线变量中的坐标系变量
