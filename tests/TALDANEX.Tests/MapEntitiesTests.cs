@@ -87,6 +87,8 @@ namespace TALDANEX.Tests
             SheetEntry e = new SheetEntry { Condition = new Condition { WhereClause = "B>2" } }, e2 = new SheetEntry();
             e2.SetAttrByName("CONDITION", e.GetAttrByName("CONDITION"));
             Assert.Equal("B>2", e2.Condition.WhereClause);
+            e2.SetAttrByName("CLIPRANGE", new byte[] { 1, 2 });
+            Assert.Equal(new byte[] { 1, 2 }, e2.GetAttrByName("CLIPRANGE"));
         }
 
         [Fact]

@@ -202,7 +202,7 @@ namespace TALDANEX.Entities.MapEntities
 					if(AttrValue != null && AttrValue != System.DBNull.Value)
 					{
 						MemoryStream MemoryStream = new MemoryStream((byte[])AttrValue);
-						this.ClipRange = MemoryStream.GetBuffer();
+						this.ClipRange = MemoryStream.ToArray();
 					}
 					return;
 				case "CLIPENABLE":
