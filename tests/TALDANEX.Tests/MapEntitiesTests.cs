@@ -89,6 +89,10 @@ namespace TALDANEX.Tests
             Assert.Equal("B>2", e2.Condition.WhereClause);
             e2.SetAttrByName("CLIPRANGE", new byte[] { 1, 2 });
             Assert.Equal(new byte[] { 1, 2 }, e2.GetAttrByName("CLIPRANGE"));
+
+            EntryLabel l = new EntryLabel { Style = new TextStyle() }, l2 = new EntryLabel();
+            l2.SetAttrByName("STYLE", l.GetAttrByName("STYLE"));
+            Assert.IsType<TextStyle>(l2.Style);
         }
 
         [Fact]

@@ -215,10 +215,12 @@ namespace TALDANEX.Entities.MapEntities
 					return (object[])this.m_Properties.GetProperties();
 				case "EXPRESSION":
 					return Expression;
-				// The style is returned as the object itself, while STATICLABEL below returns
-				// serialized bytes.
+				// The style is returned as serialized bytes, the form SetAttrByName accepts for
+				// this name.
 				case "STYLE":
-					return Style;
+					byte[] StyleBuffer = null;
+					MapEntityPublicUnit.ObjectToVar(ref StyleBuffer,this.m_Style,null,Factory.faStyle);
+					return StyleBuffer;
 				case "VISIBLE":
 					return Visible;
 				case "BYSCALE":
