@@ -96,6 +96,16 @@ namespace TALDANEX.Tests
             Assert.Equal(KA * 10 * Math.PI / 180, x, 4);
             Assert.Equal(KA * Math.Log(Math.Tan(Math.PI / 4 + phi / 2) * Math.Pow((1 - e * Math.Sin(phi)) / (1 + e * Math.Sin(phi)), e / 2)), y, 4);
             AssertBack(cs, x, y, 110, 35);
+
+            // 东偏移、北偏移和比例系数进入正算,反算再去掉
+            cs.Projection.Parameters.Values[ProjectionParameterItem.EastDistance] = 1000.0;
+            cs.Projection.Parameters.Values[ProjectionParameterItem.NorthDistance] = 2000.0;
+            cs.Projection.Parameters.Values[ProjectionParameterItem.Scale] = 0.5;
+            double x2, y2;
+            Forward(cs, 110, 35, out x2, out y2);
+            Assert.Equal(1000 + 0.5 * x, x2, 4);
+            Assert.Equal(2000 + 0.5 * y, y2, 4);
+            AssertBack(cs, x2, y2, 110, 35);
         }
 
         [Fact]
@@ -113,8 +123,15 @@ namespace TALDANEX.Tests
             double n = Math.Log(m(25) / m(47)) / Math.Log(t(25) / t(47)), F = m(25) / (n * Math.Pow(t(25), n));
             double rho = KA * F * Math.Pow(t(40), n), th = n * (112 - 105) * Math.PI / 180, x, y;
             Forward(cs, 112, 40, out x, out y);
-            Assert.Equal(rho * Math.Sin(th), x, 4);
+            Assert.Equal(500000 + rho * Math.Sin(th), x, 4);
             Assert.Equal(KA * F * Math.Pow(t(30), n) - rho * Math.Cos(th), y, 4);
+            AssertBack(cs, x, y, 112, 40);
+
+            // 北偏移同样加在正算结果上,反算再去掉
+            p.Values[ProjectionParameterItem.NorthDistance] = 1000.0;
+            double y0 = y;
+            Forward(cs, 112, 40, out x, out y);
+            Assert.Equal(y0 + 1000, y, 4);
             AssertBack(cs, x, y, 112, 40);
         }
 
@@ -237,6 +254,11 @@ namespace TALDANEX.Tests
                 Forward(a, 88, 20, out x, out y);
                 AssertBack(a, x, y, 88, 20);
                 Assert.True(a.Equals(b));
+                if (type != ProjectionType.UTM)
+                {
+                    b.Projection.Parameters.Values[ProjectionParameterItem.EastDistance] = 1000.0;
+                    Assert.False(a.Equals(b));
+                }
             }
         }
     }

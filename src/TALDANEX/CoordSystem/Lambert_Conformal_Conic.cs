@@ -61,8 +61,16 @@ namespace TALDANEX.CoordSystem
         /// </summary>
         private double B2;
         /// <summary>
-        /// Reloads the cached radian values from m_ParamDatas after a parameter edit. L0 stays in
-        /// degrees and is converted at each use, unlike B0, B1 and B2.
+        /// 北偏移
+        /// </summary>
+        private double FN;
+        /// <summary>
+        /// 东偏移
+        /// </summary>
+        private double FE;
+        /// <summary>
+        /// Reloads the cached radian values and the offsets from m_ParamDatas after a parameter
+        /// edit. L0 stays in degrees and is converted at each use, unlike B0, B1 and B2.
         /// </summary>
         protected override void ParamChanged()
         {
@@ -76,6 +84,8 @@ namespace TALDANEX.CoordSystem
 
             B1 = (double) m_ParamDatas[2].Value;
             B2 = (double) m_ParamDatas[3].Value;
+            FN = (double) m_ParamDatas[4].Value;
+            FE = (double) m_ParamDatas[5].Value;
 
             B0 = B0*(Math.PI/180);
             B1 = B1*(Math.PI/180);
@@ -154,8 +164,8 @@ namespace TALDANEX.CoordSystem
             m_ParamDatas[5].Name = "东偏移";
             m_ParamDatas[5].ParamType = ProjectionParameterType.Distance;
             m_ParamDatas[5].Descriptions = "东偏移";
-            // The east offset defaults to 500000, but no Transform branch shown adds offset 4 or 5
-            // to the results.
+            // The east offset defaults to 500000; the forward transform adds offsets 4 and 5 to
+            // the results and the inverse removes them first.
             m_ParamDatas[5].Value = 500000d;
 
             #endregion
@@ -170,6 +180,8 @@ namespace TALDANEX.CoordSystem
          
             B1 = (double)m_ParamDatas[2].Value;
             B2 = (double)m_ParamDatas[3].Value;
+            FN = (double)m_ParamDatas[4].Value;
+            FE = (double)m_ParamDatas[5].Value;
 
             B0 = B0 * (Math.PI / 180);
             B1 = B1 * (Math.PI / 180);
@@ -242,17 +254,17 @@ namespace TALDANEX.CoordSystem
                     p = a*m*Math.Pow(tB, n);
 
                     // N is the radius of the origin latitude B0. Subtracting p·cos from it makes Y
-                    // = 0 at (B0, L0).
+                    // = FN at (B0, L0).
                     N = a*m*Math.Pow(tB0, n);
                     
                     // The longitude difference is multiplied by n to give the angle around the
                     // cone apex. L0 is converted from degrees here.
                     double det_n = (L - (L0*Math.PI/180))*n;
 
-                    Y = N - p*Math.Cos(det_n);
+                    Y = FN + N - p*Math.Cos(det_n);
 
 
-                    X = p*Math.Sin(det_n);
+                    X = FE + p*Math.Sin(det_n);
 
                     Z = 0;
 
@@ -260,6 +272,9 @@ namespace TALDANEX.CoordSystem
                 // Inverse branch: it recomputes the same n and m using B1 and B2 so that it
                 // matches the forward branch exactly.
                 case TransformOption.ProjectionToGeographic:
+                    // The east and north offsets come off before the cone formulas.
+                    X = X - FE;
+                    Y = Y - FN;
 
                     N1 = Math.Cos(B0)/
                          Math.Sqrt(1 - Math.Pow(e1, 2)*Math.Pow(Math.Sin(B0), 2));
@@ -415,17 +430,19 @@ namespace TALDANEX.CoordSystem
                              (L0*Math.PI/180))*n;
 
                         Y =
-                            N - p*Math.Cos(det_L);
+                            FN + N - p*Math.Cos(det_L);
 
 
                         X =
-                            p*
+                            FE + p*
                             Math.Sin(det_L);
 
                         Z = 0;
 
                         break;
                     case TransformOption.ProjectionToGeographic:
+                        X = X - FE;
+                        Y = Y - FN;
 
                         N1 =
                             Math.Cos(B0)/
@@ -600,17 +617,19 @@ namespace TALDANEX.CoordSystem
                              (L0*Math.PI/180))*n;
 
                         Y =
-                            N - p*Math.Cos(det_L);
+                            FN + N - p*Math.Cos(det_L);
 
 
                         X =
-                            p*
+                            FE + p*
                             Math.Sin(det_L);
 
                         Z = 0;
 
                         break;
                     case TransformOption.ProjectionToGeographic:
+                        X = X - FE;
+                        Y = Y - FN;
 
                         N1 =
                             Math.Cos(B0)/
@@ -700,8 +719,8 @@ namespace TALDANEX.CoordSystem
 
         /// <summary>
         /// Two instances are equal when they share the projection type, have parameter arrays of
-        /// the same length, and hold identical cached B0, B1, B2 and L0. The offsets and
-        /// parameter values themselves are not compared.
+        /// the same length, and hold identical cached B0, B1, B2, L0 and offsets. The parameter
+        /// values themselves are not compared.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -721,7 +740,9 @@ namespace TALDANEX.CoordSystem
                 if ((this.L0 == Right.L0) &&
                     (this.B0 == Right.B0) &&
                     (this.B1 == Right.B1) &&
-                    (this.B2 == Right.B2))
+                    (this.B2 == Right.B2) &&
+                    (this.FE == Right.FE) &&
+                    (this.FN == Right.FN))
                     return true;
                 else
                     return false;

@@ -15,25 +15,31 @@ namespace TALDANEX.CoordSystem
         private double L;
         private double B0;
         private double L0;
+        private double FE;
+        private double FN;
+        private double K0 = 1;
         #endregion
         #region 公共函数
         /// <summary>
         /// Reads parameter 0 as the origin longitude and parameter 5 as the standard latitude, both
-        /// in degrees, and converts them to radians. The central latitude, offsets, scale and
-        /// hemisphere in slots 1 to 4 and 6 are not read here. The casts throw if a value is stored
-        /// as anything but a boxed double.
+        /// in degrees, and converts them to radians; slots 2 to 4 give the east offset, north
+        /// offset and scale. The central latitude and hemisphere in slots 1 and 6 are not read
+        /// here. The casts throw if a value is stored as anything but a boxed double.
         /// </summary>
         protected override void ParamChanged()
         {
             L0 = (double)m_ParamDatas[0].Value;
             B0 = (double)m_ParamDatas[5].Value;
+            FE = (double)m_ParamDatas[2].Value;
+            FN = (double)m_ParamDatas[3].Value;
+            K0 = (double)m_ParamDatas[4].Value;
             B0 = B0 * Math.PI / 180;
             L0 = L0 * Math.PI / 180;
         }
 
         /// <summary>
         /// Runs inside the base constructor, before the Mercator constructor body. The slot indices
-        /// 0 and 5 must stay in step with ParamChanged.
+        /// 0 and 2 to 5 must stay in step with ParamChanged.
         /// </summary>
         protected override void CreateProjectParamDatas()
         {
@@ -96,6 +102,9 @@ namespace TALDANEX.CoordSystem
             #endregion
             L0 = (double)m_ParamDatas[0].Value;
             B0 = (double)m_ParamDatas[5].Value;
+            FE = (double)m_ParamDatas[2].Value;
+            FN = (double)m_ParamDatas[3].Value;
+            K0 = (double)m_ParamDatas[4].Value;
             B0 = B0 * Math.PI / 180;
             L0 = L0 * Math.PI / 180;
         }
@@ -147,8 +156,8 @@ namespace TALDANEX.CoordSystem
                     // This is the ellipsoid correction ((1 - e sinB)/(1 + e sinB))^(e/2). Near B =
                     // +/-90 degrees, tan(PI/4 + B/2) diverges and the log goes to infinity.
                     double a2 = Math.Pow((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B)), e1 / 2);
-                    Y = N * Math.Log(a1 * a2);
-                    X = N * (L - L0);
+                    Y = FN + K0 * N * Math.Log(a1 * a2);
+                    X = FE + K0 * N * (L - L0);
                     Z = 0;
                     break;
                 // On inverse input, X holds the east value and Y the north value; on output, X is
@@ -165,7 +174,7 @@ namespace TALDANEX.CoordSystem
                         double temp = 0;
                         do
                         {
-                            double a11 = Math.Exp(-1 * (Y / N));
+                            double a11 = Math.Exp(-1 * ((Y - FN) / (K0 * N)));
                             double a22 = Math.Exp(e1 / 2 * Math.Log((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B))));
                             temp = B;
                             B = Math.PI / 2 - 2 * Math.Atan(a11 * a22);
@@ -173,9 +182,9 @@ namespace TALDANEX.CoordSystem
                         while (Math.Abs(B - temp) > Math.Pow(10, -15));
                     }
                     B = B * m_ProjectionToGeographicConst;
-                    // Longitude depends only on Y/N, because meridians are evenly spaced lines in
-                    // this projection.
-                    L = X / N + L0;
+                    // Longitude depends only on (X - FE)/(K0·N), because meridians are evenly spaced
+                    // lines in this projection.
+                    L = (X - FE) / (K0 * N) + L0;
                     L = L * m_ProjectionToGeographicConst;
                     X = L;
                     Y = B;
@@ -209,8 +218,8 @@ namespace TALDANEX.CoordSystem
                         double N = gama / c_N * m_N;
                         double a1 = Math.Tan(Math.PI / 4 + B / 2);
                         double a2 = Math.Pow((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B)), e1 / 2);
-                        Y = N * Math.Log(a1 * a2);
-                        X = N * (L - L0);
+                        Y = FN + K0 * N * Math.Log(a1 * a2);
+                        X = FE + K0 * N * (L - L0);
                         Z = 0;
                         break;
                     case TransformOption.ProjectionToGeographic:
@@ -222,7 +231,7 @@ namespace TALDANEX.CoordSystem
                             double temp = 0;
                             do
                             {
-                                double a11 = Math.Exp(-1 * (Y / N2));
+                                double a11 = Math.Exp(-1 * ((Y - FN) / (K0 * N2)));
                                 double a22 = Math.Exp(e1 / 2 * Math.Log((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B))));
                                 temp = B;
                                 B = ((Math.PI) / 2 - 2 * Math.Atan(a11 * a22));
@@ -230,7 +239,7 @@ namespace TALDANEX.CoordSystem
                             while (Math.Abs(B - temp) > Math.Pow(10, -15));
                         }
                         B = B * m_ProjectionToGeographicConst;
-                        L = X / N2 + L0;
+                        L = (X - FE) / (K0 * N2) + L0;
                         L = L * m_ProjectionToGeographicConst;
                         X = L;
                         Y = B;
@@ -268,8 +277,8 @@ namespace TALDANEX.CoordSystem
                         double N = gama / c_N * m_N;
                         double a1 = Math.Tan(Math.PI / 4 + B / 2);
                         double a2 = Math.Pow((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B)), e1 / 2);
-                        Y = N * Math.Log(a1 * a2);
-                        X = N * (L - L0);
+                        Y = FN + K0 * N * Math.Log(a1 * a2);
+                        X = FE + K0 * N * (L - L0);
                         Z = 0;
                         #endregion
                         break;
@@ -283,7 +292,7 @@ namespace TALDANEX.CoordSystem
                             double temp = 0;
                             do
                             {
-                                double a11 = Math.Exp(-1 * (Y / N2));
+                                double a11 = Math.Exp(-1 * ((Y - FN) / (K0 * N2)));
                                 double a22 = Math.Exp(e1 / 2 * Math.Log((1 - e1 * Math.Sin(B)) / (1 + e1 * Math.Sin(B))));
                                 temp = B;
                                 B = ((Math.PI) / 2 - 2 * Math.Atan(a11 * a22));
@@ -292,7 +301,7 @@ namespace TALDANEX.CoordSystem
                             #endregion
                         }
                         B = B * m_ProjectionToGeographicConst;
-                        L = X / N2 + L0;
+                        L = (X - FE) / (K0 * N2) + L0;
                         L = L * m_ProjectionToGeographicConst;
                         X = L;
                         Y = B;
@@ -305,7 +314,8 @@ namespace TALDANEX.CoordSystem
             }
         }
         /// <summary>
-        /// Equal only when B0 and L0 match. The parameter arrays are compared by length only.
+        /// Equal only when B0, L0, the offsets and the scale match. The parameter arrays are
+        /// compared by length only.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -318,7 +328,10 @@ namespace TALDANEX.CoordSystem
             {
                 if (
                     this.B0 == project.B0 &&
-                    this.L0 == project.L0)
+                    this.L0 == project.L0 &&
+                    this.FE == project.FE &&
+                    this.FN == project.FN &&
+                    this.K0 == project.K0)
                     return true;
                 return false;
             }
