@@ -99,7 +99,7 @@ namespace OLEInterop
             for (int i = 0; i < cDims; ++i)
             {
                 tagSA[i].lLbound = dim[i * 2];
-                tagSA[i].cElements = (uint)(dim[i * 2 + 1] - dim[i * 2]);
+                tagSA[i].cElements = (uint)dim[i * 2 + 1];
             }
             // Mono has no OLE Automation SAFEARRAY, so the managed array that the VARIANT would
             // convert to is created directly: bytes for varByte, objects for variants.

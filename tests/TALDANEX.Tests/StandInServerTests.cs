@@ -197,6 +197,9 @@ namespace TALDANEX.Tests
             Assert.Contains("Q_URL", agent.GetFunQuery(road, Sys));
             Assert.Equal("http://127.0.0.1/q?FunctionID=9&SessionID=S&UserName=admin&CSID=&CSType=0",
                 agent.MakeURL(road, "Q_URL", "S", "admin", "pw", "http://127.0.0.1/q", Sys, "", 0));
+            // 传给 COM 的数组:下限 1、10 个元素,得到 10 个元素
+            Type utils = typeof(OLEInterop.OleVarType).Assembly.GetType("OLEInterop.OleVariantUtils");
+            Assert.Equal(10, ((Array)utils.GetMethod("CreateSafeArray").Invoke(null, new object[] { OLEInterop.OleVarType.varByte, new[] { 1, 10 } })).Length);
         }
 
         // GPS 服务:时间为空的请求得到 SOAP 错误,服务照常应答下一个请求
