@@ -711,6 +711,8 @@ namespace TALDANEX.Tests
             m_Layer.GeometryElements.Add(new GeometryElement { Style = new LinearStyle(), Geometry = new PolylineGeometry { Vectors = new double[,] { { -12 * s, 16 * s, 0 }, { 10 * s, 0, 0 } } } });
             line.IsEdit = true;
             App.Map.SelectedObjects.Add(line);
+            // 工具从视图画出的一帧取绘制参数,如用户在看到地图后才选工具
+            Rendered();
             TALDANEX.Plugin.MapTool.LineIntersect tool = new TALDANEX.Plugin.MapTool.LineIntersect(App);
             Tool = tool;
             tool.AddPoints(line);
