@@ -225,10 +225,7 @@ namespace TALDANEX.Tests
             Assert.Equal("10.00", Field<TextBox>(tool, "DisTextBox").Text);
             // 双击紧跟在单击之后(计时器还没走过):存下的量算折线到双击点为止
             DoubleClick(10, 10);
-            string stored = "";
-            foreach (PointF p in ((TALDANEX.Map.Elements.MeasureLength)layer.GeoElements[layer.GeoElements.Count - 1]).M_Geometry[0].GetVectors())
-                stored += " " + System.Math.Round(p.X) + "," + System.Math.Round(p.Y);
-            Assert.Equal(" 0,0 10,0 10,10 10,10", stored);
+            Assert.Equal(" 0,0 10,0 10,10 10,10", Rounded(((TALDANEX.Map.Elements.MeasureLength)layer.GeoElements[layer.GeoElements.Count - 1]).M_Geometry[0].GetVectors()));
         }
 
         // 种子数据的坐标(东坐标带带号)上的三角形,面积 400 x 300 / 2
@@ -287,8 +284,14 @@ namespace TALDANEX.Tests
         static string Drawn(GraphLayer layer)
         {
             GeometryElement element = (GeometryElement)layer.GeoElements[layer.GeoElements.Count - 1];
-            string ret = element.Geometry.GetType().Name + " " + element.Style.GeneralStyleProperties.Color.B + ":";
-            foreach (PointF p in element.Geometry.GetVectors())
+            return element.Geometry.GetType().Name + " " + element.Style.GeneralStyleProperties.Color.B + ":" + Rounded(element.Geometry.GetVectors());
+        }
+
+        // 各点取整," x,y" 相连
+        static string Rounded(PointF[] points)
+        {
+            string ret = "";
+            foreach (PointF p in points)
                 ret += " " + System.Math.Round(p.X) + "," + System.Math.Round(p.Y);
             return ret;
         }
@@ -552,10 +555,7 @@ namespace TALDANEX.Tests
         }
         static string Strip(object tool)
         {
-            string ret = "";
-            foreach (PointF p in (PointF[])typeof(EditTool).GetField("LineStrip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool))
-                ret += " " + System.Math.Round(p.X) + "," + System.Math.Round(p.Y);
-            return ret.Trim();
+            return Rounded((PointF[])typeof(EditTool).GetField("LineStrip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool)).Trim();
         }
 
         [Fact]
