@@ -247,6 +247,14 @@ namespace TALDANEX.Tests
             Assert.InRange(double.Parse(area.Replace("平方米", "")), 59000, 61000);
         }
         [Fact]
+        public void AnAppIDStyleWithAColonStillSetsItsTool()
+        {
+            Drawing("1", "stLinearStyle");
+            m_Client.AppFunCtrl.ExecuteFunction("ExecuteAppID", Guid.NewGuid() + ":<Root><Function>PlotCircle</Function><Style><StyleType>stAreaStyle</StyleType><Caption>井口:1</Caption></Style></Root>");
+            Assert.IsType<PlotCircle>(App.Map.MapToolCtrl.DigitizeTool);
+        }
+
+        [Fact]
         public void DigitalCityToolsZoomPanAndPickADistrictLabel()
         {
             GeometryElement label = new GeometryElement { Geometry = new TextGeometry { TextLabel = "克拉玛依区", Origin = new TALDANEX.Entities.Geometries.Point(-3, 8, 0) } };
@@ -388,6 +396,10 @@ namespace TALDANEX.Tests
         public void DigitizeLineKeepsTheFinishedLineOnScreen()
         {
             Tool = new DigitizeLine();
+            // 没有点时右键:不留下画不出的线
+            View.Renderable.IsRender = true;
+            Rendered();
+            Click(-8, 4, MouseButtons.Right);
             Click(-8, 4);
             Click(-2, 4);
             // 工具自己不请求重绘:这里请求一帧,它在帧中取得所画的线
@@ -573,6 +585,36 @@ namespace TALDANEX.Tests
             Rendered();
             Drag(-8, 2, -4, 4);
             Assert.Equal("PolylineGeometry 255: -4,4 -4,14", Drawn(layer));
+        }
+
+        [Fact]
+        public void GeometryMoveOfTheWholeShapeIsUndoneWhenTheSubmitIsDeclined()
+        {
+            GraphLayer layer = Drawing("1", "stLinearStyle");
+            Click(-8, 2);
+            DoubleClick(-8, 12);
+            App.Environment.Setting[@"Catch\AffirmRefer"].Value = "true";
+            TALDANEX.Map.MapTool.GeometryMove tool = new TALDANEX.Map.MapTool.GeometryMove(App);
+            Tool = tool;
+            ((GeometryElement)layer.GeoElements[0]).IsEdit = true;
+            tool.AddPoints((GeometryElement)layer.GeoElements[0]);
+            tool.IsMoveState = true;
+            tool.MoveGeometry();
+            Rendered();
+            Drag(-8, 2, -4, 4);
+            Assert.Equal("PolylineGeometry 255: -4,4 -4,14", Drawn(layer));
+            // 提交时的确认框按取消
+            PluginTests.Answered(tool.Refer);
+            Assert.Equal("PolylineGeometry 255: -8,2 -8,12", Drawn(layer));
+        }
+
+        [Fact]
+        public void MapEditMenuOnNoElementLeavesTheViewOutOfEditing()
+        {
+            MapEditMenuProvider provider = new MapEditMenuProvider(App);
+            Assert.Null(provider.GetMenus(new object()));
+            provider.MapEditMenuProvider_Click(null, EventArgs.Empty);
+            Assert.False(View.IsEdit);
         }
 
         [Fact]

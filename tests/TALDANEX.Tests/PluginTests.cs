@@ -432,7 +432,7 @@ namespace TALDANEX.Tests
             return login;
         }
 
-        static void Answered(MethodInvoker action)
+        internal static void Answered(MethodInvoker action)
         {
             Timer timer = new Timer();
             timer.Interval = 200;

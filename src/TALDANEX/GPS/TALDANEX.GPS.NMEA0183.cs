@@ -370,6 +370,9 @@ namespace TALDANEX.GPS
                 {
                     this.Gpgsv.LocalSVNum = int.Parse(S.Split(new char[] { ',' })[2]);
                     this.i = (this.Gpgsv.LocalSVNum - 1) * 4 % 12;
+                    // The first sentence of a cycle clears the satellites of the previous cycle.
+                    if (this.Gpgsv.LocalSVNum == 1)
+                        Array.Clear(this.m_Satinfo, 0, this.m_Satinfo.Length);
                 }
                 if (S.Split(new char[] { ',' })[3] == "")
                 {

@@ -148,27 +148,28 @@ namespace TALDANEX.Math
             {
                 if (dblArray[i] == dblTempArray[0])
                 {
-                    dblArray[i] = 0;
+                    // 已放入的名次不再匹配,距离相同的点放入下一个名次
+                    dblTempArray[0] = -1;
                     OutArray[0] = InArray[i];
 
                 }
                 else if (dblArray[i] == dblTempArray[1])
                 {
 
-                    dblArray[i] = 0;
+                    dblTempArray[1] = -1;
 
                     OutArray[1] = InArray[i];
                 }
                 else if (dblArray[i] == dblTempArray[2])
                 {
-                    dblArray[i] = 0;
+                    dblTempArray[2] = -1;
 
                     OutArray[2] = InArray[i];
                 }
 
                 else if (dblArray[i] == dblTempArray[3])
                 {
-                    dblArray[i] = 0;
+                    dblTempArray[3] = -1;
                     
                     OutArray[3] = InArray[i];
                 }

@@ -127,8 +127,9 @@ namespace TALDANEX.Map.MapTool
                 down = false;
                 point = null;
                 points.Clear();
-                // Stores the latest snapshot from Update, not the cleared list.
-                array.Add(point1);
+                // Stores the latest snapshot from Update, not the cleared list; a line needs two points.
+                if (point1 != null && point1.Length > 1)
+                    array.Add(point1);
             }
         }
 

@@ -752,6 +752,8 @@ namespace TALDANEX.Map.MapTool
                 //如果ismove为true则改为false; 把坐标转化为数组；获取layer名称，根据名称获取表名上传
 
                 #region 数据上传
+                // 取消提交时按移动前的状态还原
+                bool moved = IsMoveState;
                 if (IsMoveState)
                 {
                     IsMoveState = false;
@@ -866,7 +868,7 @@ namespace TALDANEX.Map.MapTool
                     {
                         // On a declined submit after a whole-line move, the vectors from before
                         // the drag are put back.
-                        if (isMoveState)
+                        if (moved)
                         {
                             if (originalRelatedVectors != null)
                             {

@@ -143,7 +143,7 @@ namespace TALDANEX.Map.MapTool
 			}
 			else
 			{
-				string[] str = Params.Split(':');
+				string[] str = Params.Split(new char[] { ':' }, 2);
 				if( str.Length > 0 )
 				{
 					m_AppID = str[0];

@@ -55,7 +55,11 @@ namespace TALDANEX.Map.MapTool
                 m_Application.Map.ActivedMapview.Renderable.IsRender = true;
             }
             catch
-            { }
+            {
+                // 未能进入编辑:视图不再处于编辑状态
+                m_Application.Map.ActivedMapview.IsEdit = false;
+                m_Application.UI.ShowMessage("编辑失败");
+            }
         }
     }
    

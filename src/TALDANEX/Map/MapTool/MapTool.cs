@@ -539,9 +539,9 @@ namespace TALDANEX.Map.MapTool
                     m_Features = new Features();
                     for (int i = 0; i < listViewEx1.SelectedIndices.Count; i++)
                     {
-                        // SelectedIndices are positions in the list view. These line up with
-                        // m_FeatureArray only while no row has been skipped in AddListViewItem.
-                        m_Features.Append(m_FeatureArray[listViewEx1.SelectedIndices[i]]);
+                        // SelectedIndices are positions in the list view. Rows can be skipped in
+                        // AddListViewItem, so the feature is found by the row's number (index + 1).
+                        m_Features.Append(m_FeatureArray[int.Parse(listViewEx1.Items[listViewEx1.SelectedIndices[i]].Text) - 1]);
                     }
                     localizer = new TALDANEX.Controls.localizer(m_Application);
                     localizer.Locate(m_Features);
@@ -553,7 +553,7 @@ namespace TALDANEX.Map.MapTool
                         localizer = new TALDANEX.Controls.localizer(m_Application);
 
                         m_Features = new Features();
-                        m_Features.Append(m_FeatureArray[listViewEx1.SelectedIndices[0]]);
+                        m_Features.Append(m_FeatureArray[int.Parse(listViewEx1.Items[listViewEx1.SelectedIndices[0]].Text) - 1]);
 
                         localizer.Locate(m_Features);
                     }

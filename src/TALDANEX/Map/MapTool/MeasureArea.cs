@@ -536,8 +536,8 @@ namespace TALDANEX.Map.MapTool
         }
 
         /// <summary>
-        /// Removes the last element of every graph layer in the layer list named "绘制层". It returns
-        /// false when any of those layers is empty or when an exception occurs.
+        /// Removes the element that holds this tool's last polygon from the graph layers in the layer
+        /// list named "绘制层". It returns false when an exception occurs.
         /// </summary>
         public bool MeasureAreaReMove()///成功返回为真
         {
@@ -564,8 +564,8 @@ namespace TALDANEX.Map.MapTool
                                     if (m_Application.Map.MapToolCtrl.ElementCtrl != null)
                                     {
                                         MapToolRemoveArgs arg = new MapToolRemoveArgs();
-                                        if (graphlayer.GeoElements.Count - 1 < 0) return false;
-                                        arg.Element = graphlayer.GeoElements[graphlayer.GeoElements.Count - 1];
+                                        arg.Element = graphlayer.GeoElements.Find(delegate(GeoElement ge) { return ge is GeometryElement && ((GeometryElement)ge).Geometry == polygonGeometry; });
+                                        if (arg.Element == null) continue;
                                         m_Application.Map.MapToolCtrl.ElementCtrl.RemoveElement(null, arg);
                                     }
                                 }

@@ -461,8 +461,10 @@ namespace TALDANEX.Map.MapTool
                     System.Drawing.Pen cPen = new Pen(Color.Red);
                     try
                     {
-                        cPen = TALDANEX.Types.UserDefinedPen.GetPenByLineStyle(tmpLinearStyle.GeneralStyleProperties.LineWeight,
+                        Pen stylePen = TALDANEX.Types.UserDefinedPen.GetPenByLineStyle(tmpLinearStyle.GeneralStyleProperties.LineWeight,
                             tmpLinearStyle.GeneralStyleProperties.Color, tmpLinearStyle.GeneralStyleProperties.LineStyle);
+                        cPen.Dispose();
+                        cPen = stylePen;
                     }
                     catch
                     {
@@ -480,6 +482,7 @@ namespace TALDANEX.Map.MapTool
                        }
 
                     }
+                    cPen.Dispose();
                     g.Dispose();
                 }
             }
@@ -644,9 +647,8 @@ namespace TALDANEX.Map.MapTool
 
                     m_Args.Attribute = customPro;
                     m_Application.Map.MapToolCtrl.ElementCtrl.AddElement(null, m_Args); //调用添加函数
-                    // flage marks a finished measurement. The next MouseDown removes the last
-                    // element of each graph layer in the drawing layer before a new measurement
-                    // starts.
+                    // flage marks a finished measurement. The next MouseDown removes this element
+                    // from the drawing layer before a new measurement starts.
                     flage = true;//双击地图完成量算后变为true
                 }
 
@@ -787,8 +789,8 @@ namespace TALDANEX.Map.MapTool
                     if (m_Application.Map.MapObjects[j] is RenderableObjectList)//判断是否为地图窗口图层列表
                     {
                         RenderableObjectList rollback = (RenderableObjectList)m_Application.Map.MapObjects[j];
-                        // Only the render list named "绘制层" is searched. For each of its graph
-                        // layers, the last element is removed.
+                        // Only the render list named "绘制层" is searched, in each of its graph
+                        // layers.
                         if (rollback.Name == "绘制层")
                         {
                             int count = rollback.Count;
@@ -800,11 +802,10 @@ namespace TALDANEX.Map.MapTool
                                     if (m_Application.Map.MapToolCtrl.ElementCtrl != null)
                                     {
                                         MapToolRemoveArgs m_Args = new MapToolRemoveArgs();
-                                        // An empty graph layer stops the whole removal and returns
-                                        // false, so later layers are not processed.
-                                        if (farest.GeoElements.Count - 1 < 0)
-                                            return false;
-                                        m_Args.Element = farest.GeoElements[farest.GeoElements.Count - 1];
+                                        // Only the element this tool added is removed.
+                                        if (!farest.GeoElements.Contains(M_measurelength))
+                                            continue;
+                                        m_Args.Element = M_measurelength;
                                         m_Application.Map.MapToolCtrl.ElementCtrl.RemoveElement(null, m_Args);
                                     }
                                 }

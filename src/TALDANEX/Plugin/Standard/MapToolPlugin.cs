@@ -533,18 +533,15 @@ namespace TALDANEX.Plugin.Standard
                             if (m_Application.Map.MapObjects[i] is TALDANEX.Map.Layers.RenderableObjectList)
                             {
                                 TALDANEX.Map.Layers.RenderableObjectList objX = (TALDANEX.Map.Layers.RenderableObjectList)m_Application.Map.MapObjects[i];
-                                // m starts at zero on every list, so rasterVector is resized to
-                                // this list's count, not to a running total. With two non-empty
-                                // lists, e.g. 3 then 2, the second resize cuts the array to 2
-                                // while rasterVectorCount is already 3. The write then throws and
-                                // is swallowed by the outer catch.
+                                // rasterVector grows by each non-empty list's count, so the
+                                // rasters collected from earlier lists are kept.
                                 int m = 0;
                                 int n = objX.Count;
                                 if (n > 0)
                                 {
                                     m = m + objX.Count;
                                     //遥感地图集
-                                    Array.Resize<Range>(ref rasterVector, m);
+                                    Array.Resize<Range>(ref rasterVector, rasterVector.Length + m);
                                     if (objX.Name == "影像数据")
                                     {
                                         for (int k = 0; k < objX.Count; k++)

@@ -1614,7 +1614,7 @@ namespace TALDANEX.Server.Agent
             DataTable dt = null;
             try
             {
-                dt = GetMapServer().GetMapFullByMapID(MapID, MapSystemID, "");
+                dt = GetMapServer().GetMapFullByMapID(MapID, MapSystemID, Version);
             }
             catch
             {

@@ -1870,9 +1870,11 @@ namespace TALDANEX.Server.SubServers
                 oraAdp.SelectCommand.ExecuteNonQuery();
                 oraAdp.Fill(DT);
 
-                // This return exits through no finally, so the connection stays open.
                 if (DT.Rows.Count == 0)
+                {
+                    cnn.Close();
                     return null;
+                }
 
                 ToolTip = new ToolTip();
                 foreach (DataRow dr in DT.Rows)
@@ -1933,7 +1935,10 @@ namespace TALDANEX.Server.SubServers
                 // With a header but no entries, null is returned instead of a tooltip without
                 // entries.
                 if (DT.Rows.Count == 0)
+                {
+                    cnn.Close();
                     return null;
+                }
 
                 foreach (DataRow dr in DT.Rows)
                 {
