@@ -113,6 +113,9 @@ namespace TALDANEX.Tests
             ToolTipEntry e = new ToolTipEntry();
             e.SetAttrByName("AttrName", "NAME");
             e.SetAttrByName("Prefix", "名称");
+            // 自定义属性按名称存取
+            e.SetAttrByName("Unit", "米");
+            Assert.Equal("米", e.GetAttrByName("Unit"));
             t.ToolTipEntries.Append(e);
             var r = RoundTrip(t);
             e = (ToolTipEntry)r.ToolTipEntries[0];
