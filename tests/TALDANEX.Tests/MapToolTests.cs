@@ -576,6 +576,8 @@ namespace TALDANEX.Tests
             GraphLayer layer = Drawing("1", "stLinearStyle");
             Click(-8, 2);
             DoubleClick(-8, 12);
+            // 提交前先询问(工具在设为当前工具时读取这一设置)
+            App.Environment.Setting[@"Catch\AffirmRefer"].Value = "true";
             TALDANEX.Map.MapTool.GeometryMove tool = new TALDANEX.Map.MapTool.GeometryMove(App);
             Tool = tool;
             // 可编辑的图元(如 SpatialDataBaseSave 新加的图元)
@@ -585,25 +587,8 @@ namespace TALDANEX.Tests
             Rendered();
             Drag(-8, 2, -4, 4);
             Assert.Equal("PolylineGeometry 255: -4,4 -4,14", Drawn(layer));
-        }
-
-        [Fact]
-        public void GeometryMoveOfTheWholeShapeIsUndoneWhenTheSubmitIsDeclined()
-        {
-            GraphLayer layer = Drawing("1", "stLinearStyle");
-            Click(-8, 2);
-            DoubleClick(-8, 12);
-            App.Environment.Setting[@"Catch\AffirmRefer"].Value = "true";
-            TALDANEX.Map.MapTool.GeometryMove tool = new TALDANEX.Map.MapTool.GeometryMove(App);
-            Tool = tool;
-            ((GeometryElement)layer.GeoElements[0]).IsEdit = true;
-            tool.AddPoints((GeometryElement)layer.GeoElements[0]);
+            // 整体移动后,提交时的确认框按取消:回到移动之前
             tool.IsMoveState = true;
-            tool.MoveGeometry();
-            Rendered();
-            Drag(-8, 2, -4, 4);
-            Assert.Equal("PolylineGeometry 255: -4,4 -4,14", Drawn(layer));
-            // 提交时的确认框按取消
             PluginTests.Answered(tool.Refer);
             Assert.Equal("PolylineGeometry 255: -8,2 -8,12", Drawn(layer));
         }
