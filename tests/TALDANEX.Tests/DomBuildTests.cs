@@ -129,6 +129,16 @@ namespace TALDANEX.Tests
             // 空位不随结束信号送出，服务器收下三格
             Assert.True(writer.Write(1, 0, 2, new Range(), new byte[] { 1 }));
             Assert.Equal(3, agent.DOMCount("dom2"));
+            // 满 100 格时服务器不可达:这一批失败,以后的格子照常存下
+            System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            writer = new DOMBlockServerWriter(new Connection("tcp://127.0.0.1:" + port + "/"), "dom3", 16);
+            for (int col = 0; col < 99; col++)
+                writer.Write(5, 0, col, new Range(), new byte[] { 1 });
+            Assert.False(writer.Write(5, 0, 99, new Range(), new byte[] { 1 }));
+            Assert.True(writer.Write(5, 0, 100, new Range(), new byte[] { 1 }));
         }
     }
 }

@@ -63,6 +63,9 @@ namespace TALDANEX.Tests
             Assert.False(gm.Geo_PolygonInsectPolyline(Square(0, 10), new[] { P(-5, 5), P(-1, 20) }));
             PointD[] hits = gm.GetIntersectPoints(new[] { P(0, 0), P(10, 10) }, new[] { P(0, 10), P(10, 0) });
             Assert.Equal(5, hits.Single().X, 9);
+            // 自交点:相邻两段共用的顶点不算
+            hits = gm.GetIntersectPoints(new[] { P(0, 0), P(10, 10), P(10, 0), P(0, 10) });
+            Assert.Equal(new[] { 5.0, 5.0 }, new[] { System.Math.Round(hits.Single().X, 9), System.Math.Round(hits.Single().Y, 9) });
             bool onLine;
             Vector v = gm.LineIntersect(new Line { Start = new Vector { x = 0, y = 0 }, Ends = new Vector { x = 4, y = 4 } }, new Line { Start = new Vector { x = 0, y = 4 }, Ends = new Vector { x = 4, y = 0 } }, out onLine);
             Assert.Equal(new[] { 2.0, 2.0 }, new[] { v.x, v.y });

@@ -140,6 +140,13 @@ namespace TALDANEX.Tests
             Assert.Equal("sp a int in 4", string.Join(" ", rp.SPName, a.ParaName, a.ParaType, a.ParaDirection, a.ParaSize));
 
             Assert.Throws<Exception>(() => new DSFactory().LoadDS(new MemoryStream(new byte[8])));
+            // 结果码如 HRESULT:0 成功,负数失败
+            new DSFactory().OleCheck(0);
+            Assert.Throws<Exception>(() => new DSFactory().OleCheck(-1));
+            // 按所列的属性名 IsEntirety 读回
+            IssueElement element = new IssueElement();
+            element.SetAttrByName("IsEntirety", EntiretyTypeEnum.etPolyLine);
+            Assert.Equal(EntiretyTypeEnum.etPolyLine, element.GetAttrByName("IsEntirety"));
         }
 
         [Fact]

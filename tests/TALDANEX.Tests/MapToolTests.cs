@@ -313,24 +313,36 @@ namespace TALDANEX.Tests
             Click(3, 12);
             DoubleClick(25, 12);
             Assert.Equal("PolylineGeometry 255: -3,2 3,12 25,12", Drawn(layer));
+            // 大的投影坐标:点击的点不截成 float
+            View.SetView(15549600.3, 5, 0, 40, 30, Angle.Zero);
+            Click(15549600.3, 5);
+            DoubleClick(15549610.3, 5);
+            GeometryElement element = (GeometryElement)layer.GeoElements[layer.GeoElements.Count - 1];
+            Assert.Equal(15549600.3, ((SimpleGeometry)element.Geometry).Vectors[0, 0], 1);
         }
         // 样式中给了特征类:画完后添加属性窗口列出该类可见的属性
         [Fact]
         public void PlotOfAFeatureClassListsItsVisibleAttributes()
         {
-            Drawing("PlotPolyline", "stLinearStyle", "<FeatureClassName Name=\"ROAD\"/>");
+            GraphLayer layer = Drawing("PlotPolyline", "stLinearStyle", "<FeatureClassName Name=\"ROAD\"><Attributes><NAME>样式</NAME></Attributes></FeatureClassName>");
             Click(-3, 2);
             DoubleClick(25, 12);
             string listed = "";
             foreach (Form form in System.Windows.Forms.Application.OpenForms)
                 if (form is AddAttributes)
                 {
-                    foreach (DataGridViewRow row in ((AddAttributes)form).Column.DataGridView.Rows)
+                    DataGridView grid = ((AddAttributes)form).Column.DataGridView;
+                    foreach (DataGridViewRow row in grid.Rows)
                         listed += row.Cells[0].Value + ";";
-                    form.Close();
+                    // 表格中填的值替换样式中同名的值,其后的属性也存下
+                    grid[1, 0].Value = "人民路";
+                    grid[1, 1].Value = "2";
+                    ((AddAttributes)form).BtnAdd.PerformClick();
                     break;
                 }
             Assert.Equal("NAME;DLDJ;", listed);
+            TALDANEX.Entities.FeatureEntity.Feature feature = ((GeometryElement)layer.GeoElements[layer.GeoElements.Count - 1]).Feature;
+            Assert.Equal(new object[] { "人民路", "2" }, new[] { feature.GetAttrByName("NAME"), feature.GetAttrByName("DLDJ") });
         }
 
         [Fact]
@@ -842,7 +854,10 @@ namespace TALDANEX.Tests
             Assert.Equal(@"基础地图\道路\道路中线(1)\中山路", Field<TreeView>(form, "treeView1").SelectedNode.FullPath);
             ListView info = (ListView)Field<TALDANEX.Controls.ElementInfo.ElementInfoControl>(form, "elementInfoControl1").Controls[0];
             Assert.Equal("中山路", info.Items[0].SubItems[1].Text);
+            // 按名设置的工具(不是 MapTool 对象)时关闭,选择集的事件也解开
+            Tool = "PlotPolyline";
             form.Close();
+            Assert.Null(typeof(TALDANEX.Map.Elements.SelectedObjects).GetField("MouseClick", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(App.Map.SelectedObjects));
         }
     }
 }

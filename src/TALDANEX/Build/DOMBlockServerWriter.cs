@@ -70,18 +70,18 @@ namespace TALDANEX.Build
                 tmpCells[index] = domCell;
                 index = index + 1;
 
-                // Sending at exactly 100 keeps index within the array bounds for the next store.
+                // Sending at exactly 100 keeps index within the array bounds for the next store;
+                // the buffer starts again before the call, so a failed send loses only its batch.
                 if (index == 100)
                 {
-                    serverCallAgent.DOMUpdateCells(m_ModelID, tmpCells);
                     index = 0;
+                    serverCallAgent.DOMUpdateCells(m_ModelID, tmpCells);
                     return true;
                 }
             }
             catch
             {
-                // Any failure, including from the server call, is reported as false and leaves
-                // index unchanged.
+                // Any failure, including from the server call, is reported as false.
                 return false;
             }
             return true;

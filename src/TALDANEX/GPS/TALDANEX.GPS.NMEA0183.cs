@@ -634,11 +634,11 @@ namespace TALDANEX.GPS
             catch
             {
             }
-            // The variation direction and mode are read outside the try. A sentence without field
-            // 12 throws to the caller, so receivers that send the shorter form without a mode
-            // field fail here.
-            this.Gprmc.MagAngleDirect = S.Split(new char[] { ',' })[11];
-            str = S.Split(new char[] { ',' })[12].Split(new char[] { '*' })[0];
+            // The variation direction and mode are read outside the try. Receivers before NMEA 2.3
+            // send no mode field: the checksum then follows field 11 and the mode has no
+            // information.
+            this.Gprmc.MagAngleDirect = S.Split(new char[] { ',' })[11].Split(new char[] { '*' })[0];
+            str = S.Split(new char[] { ',' }).Length > 12 ? S.Split(new char[] { ',' })[12].Split(new char[] { '*' })[0] : "";
             switch (str)
             {
                 case "A":

@@ -885,11 +885,11 @@ namespace TALDANEX.Math
                 {
                     intersectArray[0] = FirstP[i - 1];
                     intersectArray[1] = FirstP[i];
-                    // lineB starts at FirstP[i], the end of the current segment, so each segment
-                    // is compared only with itself and later segments, and each pair is visited
+                    // lineB starts at FirstP[i + 1], so each segment is compared only with the
+                    // later segments that do not share its end point, and each pair is visited
                     // once.
-                    TALDANEX.Types.PointD[] lineB = new TALDANEX.Types.PointD[FirstP.Length - i];
-                    Array.Copy(FirstP, i, lineB, 0, FirstP.Length - i);
+                    TALDANEX.Types.PointD[] lineB = new TALDANEX.Types.PointD[FirstP.Length - i - 1];
+                    Array.Copy(FirstP, i + 1, lineB, 0, FirstP.Length - i - 1);
 
                     TALDANEX.Types.PointD[] lineIntersectPoint = GetIntersectPoints(intersectArray, lineB);
                     if (lineIntersectPoint.Length > 0)

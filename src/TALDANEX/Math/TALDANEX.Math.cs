@@ -1275,8 +1275,13 @@ namespace TALDANEX.Math
         public void TransWorldToTaster(double[,] WorldPoint, out int[,] RWorldPoint)
         {
             // WorldPoint must have two columns (x, y); the row count is taken from Length / 2. X
-            // is floored and Y is ceiled. The per-axis scales are used directly, without the
-            // FRasterScale default.
+            // is floored and Y is ceiled. Unset per-axis scales take FRasterScale, as in
+            // TransWorldToRaster.
+            if (m_RasterXScale == 0 && m_RasterYScale == 0)
+            {
+                m_RasterXScale = FRasterScale;
+                m_RasterYScale = FRasterScale;
+            }
             RWorldPoint = new int[WorldPoint.Length / 2, 2];
             int Index = 0;
             while (Index < WorldPoint.GetLength(0))
@@ -1297,8 +1302,8 @@ namespace TALDANEX.Math
         private void CalcCellSizeByLevel(int ALevel, out double vCW, out double vCH)
         
         {
-            int Size;
-            Size = (int)(((int)1 << ALevel)*Global.GHigh/TopSizeZeroLevel *Global.GWidth/TopSizeZeroLevel);
+            double Size;
+            Size = ((int)1 << ALevel)*Global.GHigh/TopSizeZeroLevel *Global.GWidth/TopSizeZeroLevel;
             vCW = (Global.GWidth /Size )* Global.GHigh /TopSizeZeroLevel;
             vCH = Global.GHigh / Size * Global.GWidth /TopSizeZeroLevel;
         }

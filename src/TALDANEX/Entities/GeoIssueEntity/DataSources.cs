@@ -573,7 +573,7 @@ namespace TALDANEX.Entities.GeoIssueEntity
                     return this.ObjectType;
                 case "OBJECTID":
                     return ObjectID;
-                case "ISENTIERTY":
+                case "ISENTIRETY":
                     return IsEntirety;
                 case "METACLASSNAME":
                     return MetaClassName;
@@ -1095,11 +1095,12 @@ namespace TALDANEX.Entities.GeoIssueEntity
             throw new Exception(" ErrorCode" + Result);
         }
         /// <summary>
-        /// Any nonzero result counts as success here; only exactly zero makes OleCheck throw.
+        /// As with an HRESULT, zero and positive results are success; a negative one makes OleCheck
+        /// throw.
         /// </summary>
         private bool Succeeded(double Result)
         {
-            if (Result == 0)
+            if (Result < 0)
             {
                 return false;
             }

@@ -625,7 +625,8 @@ namespace TALDANEX.Map.MapTool
             // into this dialog once it has closed.
             if (m_Application != null)
             {
-                (m_Application.Map.MapToolCtrl.MapTool as MapTool).OnAfterDrawEvent -= new OnAfterDrawEventHandler(AttributeInformation_OnAfterDrawEvent);
+                if (m_Application.Map.MapToolCtrl.MapTool is MapTool)
+                    (m_Application.Map.MapToolCtrl.MapTool as MapTool).OnAfterDrawEvent -= new OnAfterDrawEventHandler(AttributeInformation_OnAfterDrawEvent);
                 this.m_Application.Map.SelectedObjects.MouseClick -= new SelectedEventHandler(selected_MouseClick);
             }
             try
@@ -633,15 +634,17 @@ namespace TALDANEX.Map.MapTool
                 treeView1.Nodes.Clear();
                 if (this.plotPolygon != null)
                 {
-                    // Drawing modes are switched off before the tools are dropped, so the tools
-                    // stop drawing for this dialog.
+                    // Drawing modes are switched off and the handler taken off before the tools
+                    // are dropped, so the tools stop drawing for this dialog.
                     plotPolygon.MPlotPlygon = false;
+                    plotPolygon.OnAfterDrawEvent -= new OnAfterDrawEventHandler(AttributeInformation_OnAfterDrawEvent);
                     plotPolygon = null;
                 }
 
                 if (this.plotCircle != null)
                 {
                     this.plotCircle.MPlotCircle = false;
+                    this.plotCircle.OnAfterDrawEvent -= new OnAfterDrawEventHandler(AttributeInformation_OnAfterDrawEvent);
                     plotCircle = null;
                 }
             }

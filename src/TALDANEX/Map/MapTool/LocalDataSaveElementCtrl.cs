@@ -266,9 +266,8 @@ namespace TALDANEX.Map.MapTool
 			{
 				for(int i=0;i<attributeCount;i++)
 				{
-					// Add throws when a name is already present, for example one supplied by
-					// ParseXml; the catch then closes the window.
-					m_Attributes .Add(m_AddAttributesName[i],addatt.Column .DataGridView [1,i].Value );
+					// The grid's value replaces a value of the same name supplied by ParseXml.
+					m_Attributes [m_AddAttributesName[i]]=addatt.Column .DataGridView [1,i].Value ;
 				}
 			}
 			catch

@@ -198,9 +198,10 @@ namespace TALDANEX.Map.MapTool
                 {
                     m_Application.Map.ActivedMapview.Cursor = MapViewCursors.Mark;
                 }
-                // This replaces the vertex just stored with the values held in u, at float
-                // precision and with Z set to 0. It overwrites the WorldZ assigned above.
-                point[point.Length - 1] = new PointD(CatchPointFAtFeature.X, CatchPointFAtFeature.Y, 0);
+                // A vertex caught on a feature (CatchPoint returns false) replaces the click, at
+                // float precision and with Z set to 0; otherwise the click is kept as it is.
+                if (!eventType)
+                    point[point.Length - 1] = new PointD(CatchPointFAtFeature.X, CatchPointFAtFeature.Y, 0);
                 try
                 {
                     // The style is fetched again on every click, so a style change in the middle

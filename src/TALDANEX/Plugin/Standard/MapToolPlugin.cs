@@ -932,11 +932,13 @@ namespace TALDANEX.Plugin.Standard
             form.Close();
         }
         /// <summary>
-        /// Closing is cancelled and the form is hidden, so the single cached form and its handlers
-        /// survive for the next time it is opened.
+        /// A user's close is cancelled and the form is hidden, so the single cached form and its
+        /// handlers survive for the next time it is opened. Other closes (exit, owner) go through.
         /// </summary>
         private void form_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             e.Cancel = true;
             form.Hide();
             m_Application.Map.ActivedMapview.Focus();
@@ -1069,10 +1071,9 @@ namespace TALDANEX.Plugin.Standard
             // The starting folder is a fixed path. If it does not exist, the dialog falls back to
             // its own default.
             m_SaveFileDialog.InitialDirectory = @"C:\Documents and Settings\Administrator\桌面";
-            m_SaveFileDialog.ShowDialog();
-            // A cancelled dialog leaves FileName as its last value, or empty on first use. So a
-            // cancel after an earlier save writes over that earlier file.
-            string path = m_SaveFileDialog.FileName;
+            // A cancelled dialog leaves FileName as its last value, so only OK takes the name; a
+            // cancel saves nothing, as on first use.
+            string path = m_SaveFileDialog.ShowDialog() == DialogResult.OK ? m_SaveFileDialog.FileName : string.Empty;
             if (img != null && path != string.Empty)
                 img.Save(path);
             else

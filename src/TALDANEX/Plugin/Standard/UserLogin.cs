@@ -173,8 +173,9 @@ namespace TALDANEX.Plugin.Standard
                 this.SetView(m_Range);
 
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("构网失败：" + ex.Message);
             }
         }
         private void SetView(TALDANEX.Types.Range _Range)

@@ -581,7 +581,7 @@ namespace TALDANEX.Server.SubServers
                 {
                     string DataSource_ID = DynamicInfo[i, 11];
                     string[,] DataSourceInfo = GetStaticOrDynamicDataSource(DataSource_ID, SysID);
-                    if (DataSourceInfo != null)
+                    if (DataSourceInfo != null && DataSourceInfo.GetLength(0) > 0)
                     {
                         DataSource = DataSourceInfo[0, 5];
                         UserID = DataSourceInfo[0, 3];

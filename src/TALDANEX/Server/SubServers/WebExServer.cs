@@ -744,11 +744,14 @@ namespace TALDANEX.Server.SubServers
             string SystemID = funQueryclass.ObjectID + "_" + SysID;
 		    Byte[] feaBytes = COMEntityToSafeArray(funQueryclass);
 		    // The cache is static and shared by every instance, so a later visit overwrites the
-		    // bytes stored for the same key.
-		    if (FunQueries_Cache.ContainsKey(SystemID) == true)
-                FunQueries_Cache[SystemID] = feaBytes;
-            else
-		        FunQueries_Cache.Add(SystemID, feaBytes);
+		    // bytes stored for the same key. Writers take the cache's lock, one at a time.
+		    lock (FunQueries_Cache.SyncRoot)
+		    {
+		        if (FunQueries_Cache.ContainsKey(SystemID) == true)
+                    FunQueries_Cache[SystemID] = feaBytes;
+                else
+		            FunQueries_Cache.Add(SystemID, feaBytes);
+		    }
 
             // Queries with children become open/close Item elements wrapping their children.
             // Leaves become self-closing Items.
@@ -1017,10 +1020,13 @@ namespace TALDANEX.Server.SubServers
             string SystemID1 = funQuery.ObjectID + "_" + SystemID;
             GeoIssueEntity.IFunQuery funQuery1 = ToCOMFunQuery(funQuery);
             Byte[] feaBytes = COMEntityToSafeArray(funQuery1);
-            if (FunQueries_Cache.ContainsKey(SystemID1) == true)
-                FunQueries_Cache[SystemID1] = feaBytes;
-            else
-                FunQueries_Cache.Add(SystemID1, feaBytes);
+            lock (FunQueries_Cache.SyncRoot)
+            {
+                if (FunQueries_Cache.ContainsKey(SystemID1) == true)
+                    FunQueries_Cache[SystemID1] = feaBytes;
+                else
+                    FunQueries_Cache.Add(SystemID1, feaBytes);
+            }
 
             if (funQuery.FunQueries.Count > 0)
             {
