@@ -1275,20 +1275,17 @@ namespace TALDANEX.Math
         public void TransWorldToTaster(double[,] WorldPoint, out int[,] RWorldPoint)
         {
             // WorldPoint must have two columns (x, y); the row count is taken from Length / 2. X
-            // is floored and Y is ceiled. Unset per-axis scales take FRasterScale, as in
-            // TransWorldToRaster.
-            if (m_RasterXScale == 0 && m_RasterYScale == 0)
-            {
-                m_RasterXScale = FRasterScale;
-                m_RasterYScale = FRasterScale;
-            }
+            // is floored and Y is ceiled. Each point goes through TransWorldToRaster, so unset
+            // per-axis scales take FRasterScale.
             RWorldPoint = new int[WorldPoint.Length / 2, 2];
             int Index = 0;
             while (Index < WorldPoint.GetLength(0))
             {
-             RWorldPoint[Index, 0] = (int)System.Math.Floor((double)((WorldPoint[Index, 0] - FRXLow)/ m_RasterXScale));
+             double RX, RY;
+             TransWorldToRaster(WorldPoint[Index, 0], WorldPoint[Index, 1], out RX, out RY);
+             RWorldPoint[Index, 0] = (int)System.Math.Floor(RX);
              
-             RWorldPoint[Index, 1] = (int)System.Math.Ceiling ((double)((WorldPoint[Index, 1] - FRYLow) /m_RasterYScale));
+             RWorldPoint[Index, 1] = (int)System.Math.Ceiling (RY);
                 Index++;
             }
         }
