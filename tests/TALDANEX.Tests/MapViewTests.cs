@@ -258,6 +258,14 @@ namespace MapViewTestPlugin
             typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(client.MapView, new object[] { new MouseEventArgs(MouseButtons.Left, 1, client.MapView.Width / 2, client.MapView.Height / 2, 0) });
             Assert.Equal("oldinit;toolinit;tool10;client10;", Listener.Log);
+            // 按下事件交出按下的键,不是上次抬起的键
+            Keys down = Keys.None;
+            client.MapView.OnKeyDownEvent += (v, e) => down = e.KeyCode;
+            typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(client.MapView, new object[] { new KeyEventArgs(Keys.A) });
+            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(client.MapView, new object[] { new KeyEventArgs(Keys.Escape) });
+            Assert.Equal(Keys.Escape, down);
             client.FindForm().Close();
         }
 

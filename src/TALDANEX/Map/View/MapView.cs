@@ -822,6 +822,7 @@ namespace TALDANEX.Map.View
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
+            eventArgs.KeyCode = e.KeyCode;
             eventArgs.Alt = e.Alt;
 
             eventArgs.Ctrl = e.Control;
